@@ -1,0 +1,24 @@
+namespace Internetmarke.www.rennedex.de.messaging {
+    using System.Xml.Serialization;
+
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://bo.symelin.de/")]
+    public class KeyValue : BuisinessObject {
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public int keyValueId;
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool keyValueIdSpecified;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public RSAKeyValue RSAKeyValue;
+        
+        public KeyValue() {
+        }
+    }
+}

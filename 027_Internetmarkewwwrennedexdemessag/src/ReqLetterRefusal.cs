@@ -1,0 +1,20 @@
+namespace Internetmarke.www.rennedex.de.messaging {
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+    public class ReqLetterRefusal : request {
+        
+        [System.Xml.Serialization.XmlElement(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string identifier;
+        
+        [System.Xml.Serialization.XmlElement(DataType="base64Binary", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public byte[] image;
+        
+        [System.Xml.Serialization.XmlElement(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string organization;
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace Internetmarke.www.rennedex.de.messaging
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+    public class ReqLoginInternetMarke : request
+    {
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string internetMarkeAccount;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string internetMarkePassword;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string organization;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public bool store;
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool storeSpecified;
+    }
+}

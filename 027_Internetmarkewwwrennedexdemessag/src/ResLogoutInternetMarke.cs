@@ -1,0 +1,15 @@
+using System;
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace Internetmarke.www.rennedex.de.messaging
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+    public class ResLogoutInternetMarke : response
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Internetmarke.www.rennedex.de.messaging
+{
+	using System.Xml.Serialization;
+	using System;
+	
+	
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+	public partial class ResPrintMailMergeLetters : response {
+	}
+}

@@ -1,0 +1,23 @@
+namespace Internetmarke.www.rennedex.de.messaging {
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+    public class ResReadCommunicationSummary : response {
+        
+        [System.Xml.Serialization.XmlElement(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public int faxReceived;
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool faxReceivedSpecified;
+        
+        [System.Xml.Serialization.XmlElement(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public int SMSReceived;
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool SMSReceivedSpecified;
+    }
+}

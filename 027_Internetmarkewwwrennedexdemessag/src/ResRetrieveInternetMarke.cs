@@ -1,0 +1,23 @@
+using System;
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace Internetmarke.www.rennedex.de.messaging
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://request.symelin.de/")]
+    public class ResRetrieveInternetMarke : response
+    {
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public int balance;
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool balanceSpecified;
+        
+        [System.Xml.Serialization.XmlElementAttribute("stamps", Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[][] stamps;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Internetmarke.www.rennedex.de.messaging {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.1.0.8000-736b5b66")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://service.symelin.de/")]
+    public partial class reqCreateMailMerge {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("reqCreateMailMerge", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public ReqCreateMailMerge reqCreateMailMerge1;
+    }
+}

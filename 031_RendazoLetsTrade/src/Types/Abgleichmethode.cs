@@ -1,0 +1,7 @@
+namespace Rendazo.LetsTrade.Types
+{
+	/// <summary>
+	/// Methode der Buchungsableichung
+	/// </summary>
+	public enum Abgleichmethode { amZweiteAbfrage, amStandard };
+}

@@ -1,0 +1,3 @@
+namespace Rendazo.LetsTrade.Types {
+	public enum HashCompareMethod { cmEntireHash, cmWithoutFromDateAndCounter, cmAmountOnly, cmAmountAndMajor, cmAmountAndMajorAndValidity };
+}

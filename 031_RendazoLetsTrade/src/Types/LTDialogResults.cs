@@ -1,0 +1,4 @@
+namespace Rendazo.LetsTrade.Types
+{
+    public enum LTDialogResults { ltDialogResultOK, ltDialogResultCancelled, ltDialogNoDialogAvailable };
+}

@@ -1,0 +1,16 @@
+namespace Rendazo.LetsTrade.Types.LTErrorReportWebService
+{
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://letstrade.rendazo.de/")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.1")]
+    public enum ECharSet {
+        Alphanumeric,
+        Numeric,
+        Alpha,
+        AlphaAndSpecial,
+        NumericAndSpecial,
+        AlphaNumericAndSpecial,
+        SpecialOnly,
+        Empty,
+    }
+}

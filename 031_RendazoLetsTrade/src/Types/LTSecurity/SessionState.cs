@@ -1,0 +1,9 @@
+namespace Rendazo.LetsTrade.Types.LTSecurity
+{
+	public enum SessionState
+	{
+		NotConnected,
+		Connecting,
+		Connected
+	};
+}

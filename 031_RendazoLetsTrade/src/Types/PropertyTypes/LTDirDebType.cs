@@ -1,0 +1,10 @@
+namespace Rendazo.LetsTrade.Types.PropertyTypes
+{
+	public enum LTDirDebType
+	{
+		First,
+		Recurring,
+		Once,
+		Final
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Text;
+
+namespace Reporting.Tables
+{
+
+    /// <summary>
+    /// Exception holding a two-column name/value table and one current row; the current-row
+    /// accessors return null when the table is null or empty.
+    /// </summary>
+    class RowTableException : ApplicationException
+    {
+        /// <summary>
+        /// Rows are indexed as [row, column], with names in column 0 and values in column 1.
+        /// </summary>
+        const int KeyColumn = 0;
+        const int ValueColumn = 1;
+
+        string[,] rows;
+        int currentIndex;
+        string label;
+
+        static string FormatRows (string[,] c)
+        {
+            // Null or empty tables give null, not an empty string, so callers must handle null.
+            if (c == null || c.Length == 0) return null;
+            StringBuilder o = new StringBuilder (c[0, 0] + ScraperStrings.E9BDTaaGfN(38646) + c[0, 1]);
+            for (int s = 1 ; s < c.GetLength(0) ; s++)
+                o.Append (ScraperStrings.E9BDTaaGfN(38652) + c[s, 0] + ScraperStrings.E9BDTaaGfN(38658) + c[s, 1]);
+            
+            return o.ToString();
+        }
+
+        public string CurrentValue()
+        {
+            // currentIndex is not range-checked here; it must be below rows.GetLength(0).
+            if (rows != null && rows.Length != 0)
+                return rows[currentIndex, 1];
+            else
+                return null;
+        }
+
+        public string CurrentKey()
+        {
+            if (rows != null && rows.Length != 0)
+                return rows[currentIndex, 0];
+            else
+                return null;
+        }
+
+        public string Label ()
+        {
+            return label;
+        }
+
+        public string[,] GetRows()
+        {
+            return rows;
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Text;
+using System.Runtime.CompilerServices;
+
+namespace ErrorReporting
+{
+    internal class KeyValueTableException : System.ApplicationException
+    {
+        private const int KeyColumn = 0;
+        private const int ValueColumn = 1;
+        private string[,] table;
+        private int index;
+        private string description;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string FormatTable(string[,] c)
+        {
+            // A null or zero-cell table yields null, not an empty string, so callers must handle
+            // null.
+            if (c == null || c.Length == 0)
+                return null;
+            StringBuilder n = new StringBuilder(
+                c[0, 0] + StringResolver.Resolve(33854) + c[0, 1]);
+            // Row 0 goes in without a leading separator and each later row adds one, so three rows
+            // get two separators.
+            for (int o = 1; o < c.GetLength(0); o++)
+                n.Append(
+                    StringResolver.Resolve(33860) + c[o, 0] +
+                    StringResolver.Resolve(33866) + c[o, 1]);
+            return n.ToString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Value()
+        {
+            // Index must be a valid row, or the array access throws.
+            if (table != null && table.Length != 0)
+                return table[index, 1];
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Key()
+        {
+            if (table != null && table.Length != 0)
+                return table[index, 0];
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Description()
+        {
+            return description;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string[,] Table()
+        {
+            return table;
+        }
+    }
+}
