@@ -53,9 +53,9 @@ namespace DtausFields
         {
             string x = value;
             x = x.ToUpper();
-            x = FieldFormatter.bq(x);
+            x = TextUtilities.FieldFormatter.NormalizeChars(x);
 
-            if (!FieldFormatter.bp(x))
+            if (!TextUtilities.FieldFormatter.ValidateCharacters(x))
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("RABUAEEAUwB0AHIAaQBuAGcAIABjAG8AbgB0AGEAaQBuAHMAIABuAG8AdAAgAGEAbABsAG8AdwBlAGQAIABjAGgAYQByAGEAYwB0AGUAcgBzAC4AIABBAGwAbABvAHcAZQBkACAAYwBoAGEAcgBhAGMAdABlAHIAcwAgAGEAcgBlADoAIABBAEIAQwBEAEUARgBHAEgASQBKAEsATABNAE4ATwBQAFEAUgBTAFQAVQBWAFcAWABZAFoAMQAyADMANAA1ADYANwA4ADkAMAAgAC4ALAAmAC0AKwAqACUALwAkAFsAXABdAH4ALgA="));
 
             if (x.Length < GetMinLength() || x.Length > GetMaxLength())
@@ -69,16 +69,16 @@ namespace DtausFields
             switch (fillType)
             {
                 case PaddingMode.SpaceLeading:
-                    return FieldFormatter.l3SOUXusk(GetValue(), fillTo, ' ', true);
+                    return TextUtilities.FieldFormatter.FitToLength(GetValue(), fillTo, ' ', true);
 
                 case PaddingMode.SpaceTrailing:
-                    return FieldFormatter.l3SOUXusk(GetValue(), fillTo, ' ', false);
+                    return TextUtilities.FieldFormatter.FitToLength(GetValue(), fillTo, ' ', false);
 
                 case PaddingMode.ZeroLeading:
-                    return FieldFormatter.l3SOUXusk(GetValue(), fillTo, '0', true);
+                    return TextUtilities.FieldFormatter.FitToLength(GetValue(), fillTo, '0', true);
 
                 case PaddingMode.ZeroTrailing:
-                    return FieldFormatter.l3SOUXusk(GetValue(), fillTo, '0', false);
+                    return TextUtilities.FieldFormatter.FitToLength(GetValue(), fillTo, '0', false);
 
                 default:
                     throw new InvalidOperationException();

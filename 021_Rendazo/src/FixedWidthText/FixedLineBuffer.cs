@@ -71,16 +71,16 @@ namespace FixedWidthText
             switch (e)
             {
                 case Alignment.SpaceLeft:
-                    return FieldFormatter.FieldFormatter.l3SOUXusk(str, width, ' ', true);
+                    return TextUtilities.FieldFormatter.FitToLength(str, width, ' ', true);
 
                 case Alignment.SpaceRight:
-                    return FieldFormatter.FieldFormatter.l3SOUXusk(str, width, ' ', false);
+                    return TextUtilities.FieldFormatter.FitToLength(str, width, ' ', false);
 
                 case Alignment.ZeroRight:
-                    return FieldFormatter.FieldFormatter.l3SOUXusk(str, width, '0', false);
+                    return TextUtilities.FieldFormatter.FitToLength(str, width, '0', false);
 
                 case Alignment.ZeroLeft:
-                    return FieldFormatter.FieldFormatter.l3SOUXusk(str, width, '0', true);
+                    return TextUtilities.FieldFormatter.FitToLength(str, width, '0', true);
             }
             throw new InvalidOperationException(StringHelpers.DecodeBase64Unicode(""));
         }
@@ -100,8 +100,8 @@ namespace FixedWidthText
         private string NormalizeLine(string text)
         {
             string s = text.ToUpper();
-            s = FieldFormatter.FieldFormatter.bq(s);
-            if (!FieldFormatter.FieldFormatter.bp(s))
+            s = TextUtilities.FieldFormatter.NormalizeChars(s);
+            if (!TextUtilities.FieldFormatter.ValidateCharacters(s))
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("RABUAEEATQB1AGwAdABpAFMAdAByAGkAbgBnACAAYwBvAG4AdABhAGkAbgBzACAAbgBvAHQAIABhAGwAbABvAHcAZQBkACAAYwBoAGEAcgBhAGMAdABlAHIAcwAuACAAQQBsAGwAbwB3AGUAZAAgAGMAaABhAHIAYQBjAHQAZQByAHMAIABhAHIAZQA6ACAAQQBCAEMARABFAEYARwBIAEkASgBLAEwATQBOAE8AUABRAFIAUwBUAFUAVgBXAFgAWQBaADEAMgAzADQANQA2ADcAOAA5ADAAIAAuACwAJgAtACsAKgAlAC8AJABbAFwAXQB+AC4A"));
             }

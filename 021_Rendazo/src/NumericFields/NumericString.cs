@@ -15,7 +15,7 @@ namespace NumericFields
             this.SetMaxLength(maxLength);
             if (padValue)
             {
-                this.SetValue(FieldFormatter.FieldFormatter.l3SOUXusk("", maxLength, '0', true));
+                this.SetValue(TextUtilities.FieldFormatter.FitToLength("", maxLength, '0', true));
             }
             else
             {
@@ -62,7 +62,7 @@ namespace NumericFields
             }
             string str = newValue;
             str = str.Replace(StringHelpers.DecodeBase64Unicode("IAA="), "");
-            if (!FieldFormatter.FieldFormatter.uOAfNWTkM(str))
+            if (!TextUtilities.FieldFormatter.IsNumeric(str))
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("RABUAEEATgB1AG0AZQByAGkAYwBTAHQAcgBpAG4AZwAgAGkAcwAgAG4AbwB0ACAAbgB1AG0AZQByAGkAYwAhAA=="));
             }
@@ -77,7 +77,7 @@ namespace NumericFields
         {
             bool flag = mode == PadMode.Left;
             string text = this.GetValue();
-            return FieldFormatter.FieldFormatter.l3SOUXusk(text, width, '0', flag);
+            return TextUtilities.FieldFormatter.FitToLength(text, width, '0', flag);
         }
 
         public override string ToString()
