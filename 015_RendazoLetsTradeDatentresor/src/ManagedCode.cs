@@ -64,6 +64,9 @@ namespace Rendazo.LetsTrade.Datentresor
     /// Datentresor wird NICHT über HBCI benutzt.
     /// </summary>
     Non_HBCI,
+    BonusCard,
+    LetsTrade02,
+    PINTAN,
   }
   /// <summary>
   /// Result of a function invocation.
@@ -82,6 +85,7 @@ namespace Rendazo.LetsTrade.Datentresor
     /// Function invocation failed, property LastError of ITresorManager can be used to get a descriptive error message.
     /// </summary>
     Error,
+    ok = OK,
   }
   /// <summary>
   /// Data of a data entry.
