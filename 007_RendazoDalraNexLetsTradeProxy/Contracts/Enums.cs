@@ -1,0 +1,142 @@
+namespace Rendazo.DalraNex.LetsTrade.Constanten
+{
+    /// <summary>
+    /// Access types of a contact; the proxy maps them to and from the engine's LTAccessType by name.
+    /// </summary>
+    public enum AccessType
+    {
+        HBCI,
+        FinTS,
+        Screenparser,
+        Offline,
+        ExternalAPI,
+        PinRequired,
+        Depot,
+        ChipTan,
+        DDV,
+        PIN_TAN,
+        OnlineBanking
+    }
+
+    /// <summary>
+    /// Account types; mapped to and from the engine's LTAccountType by name. Empty marks an unset type.
+    /// </summary>
+    public enum AccountType
+    {
+        Empty,
+        Unknown,
+        CheckingAccount,
+        SavingsAccounts,
+        FixedTermDeposit,
+        TermDepositAccount,
+        LoanAccount,
+        Loan,
+        Mortgage,
+        HousingSavingsLoan,
+        RevolvingCredit,
+        OverdraftAccount,
+        CreditCard,
+        Deposit,
+        Depot,
+        depot,
+        Portfolio,
+        Exchange,
+        LifeInsurance,
+        BonusCard,
+        EPayment
+    }
+
+    /// <summary>
+    /// Contact types; mapped from the engine's LTContactType by name.
+    /// </summary>
+    public enum ContactType
+    {
+        VELSAFEN,
+        BonusCard,
+        PayService,
+        ExternalAPI
+    }
+
+    /// <summary>
+    /// What the client's PIN handler supplied: a PIN (0), or a password that the proxy does not pass on.
+    /// </summary>
+    public enum PinStatus
+    {
+        Pin,
+        Password
+    }
+
+    /// <summary>
+    /// How a booking compares with the bookings the client already holds.
+    /// </summary>
+    public enum TransactionComparison
+    {
+        None,
+        New,
+        Picked,
+        Updated,
+        Rejected
+    }
+
+    /// <summary>
+    /// Periods of a standing order.
+    /// </summary>
+    public enum TimeUnits
+    {
+        Monthly,
+        Weekly,
+        Month,
+        Week
+    }
+
+    /// <summary>
+    /// Log categories of the proxy, cast to the application model's categories.
+    /// </summary>
+    public enum LogCategories
+    {
+        LtProxy = 1
+    }
+
+    /// <summary>
+    /// Business transactions; mapped to and from the engine's LTTransactionType by name.
+    /// </summary>
+    public enum TransactionType
+    {
+        Unknown, SAL, KAZ, EKA, UEB, LAS, SUB, SLA, TUE, EIL, TUL, TUA, TUB, DAE, DAA, DAN, DAL, DAB, ESU, AOM, AUB, STP,
+        PAE, TLF, PSP, TSP, TAZ, TLA, KDM, WPD, UMB, PPD, WPO, WOA, WPS, WOH, AZK, KKS, KKU, KIF, CCS, LWB, LSW, URK, DSE,
+        CSE, CDL, CDN, CCM, CUM, CUB, BME, DME, DSW, DSB, ACC_INFO, ACC_ADMIN, Saldoanfrage, Umsatzanfrage, Ueberweisung,
+        BUM, SPA, CSB, CDB, CDE, BSE, CSL, CSA,
+        AccountBalance, AccountBusinessTransactions, AccountPortfolioSet, AccountStatement, AccountTransactions,
+        AllSEPAStandingOrders, BanksidedCrossEntry, CANCEL_STANDING_ORDER, CancelPostdSingRemitt,
+        CancelSEPAPostdatedSingleRemitt, CancelSEPAStandingOrder, Consumer, CreateEUStandardRemittance,
+        CreateMultipleRemittance, CreateRemittance, CreateSEPAPostdatedSingleRemitt, CreateSEPARemittance,
+        CreateSingleSEPAMultipleRemittance, EuroStandardTransferPayment, ExistentPayeeAccounts, GET_STANDING_ORDERS,
+        GetPostdSingRemitt, GetSEPAPostdatedSingleRemittList, GetTanMethoden, MODIFY_STANDING_ORDER,
+        ModifyPostdSingRemitt, ModifySEPAPostdatedSingleRemitt, ModifySEPAStandingOrder, PrepaidLoad,
+        SETUP_STANDING_ORDER_SINGLE, SetupSEPAStandingOrder, SingDirDeb, SubmitPostdSingRemitt, TANList, TANListBlock,
+        TANListDisplay, TANListEnable
+    }
+}
+
+namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
+{
+    /// <summary>
+    /// Types of an account-setup field; mapped from the engine's parameter type by name.
+    /// </summary>
+    public enum ParameterType
+    {
+        alphanumeric,
+        numeric
+    }
+}
+
+namespace Rendazo.DalraNex.LetsTrade.Constanten.Helper
+{
+    /// <summary>
+    /// How a contact logs in; File is a key file (no chip card and no PIN/TAN).
+    /// </summary>
+    public enum LoginType
+    {
+        File
+    }
+}
