@@ -382,9 +382,9 @@ namespace Webstamp
                     prodList = customerData.product_lists.ToString();
                     writeLogFile("(public setPASS)003 übergeben wird:" + customerData.product_lists[0].ToString());
                     writeLogFile("(public setPASS)004 übergeben wird:" + lincensState.ToString());
-                    // accountType is set only when more than one product list is returned. With
-                    // one list it keeps its previous value, which is null on a first login.
-                    if (customerData.product_lists.Length > 1)
+                    // The first product list decides the account type: list 1 is the business
+                    // ("gk") list, any other the private ("pk") one.
+                    if (customerData.product_lists.Length > 0)
                     {
                         if (customerData.product_lists[0] == 1)
                         {

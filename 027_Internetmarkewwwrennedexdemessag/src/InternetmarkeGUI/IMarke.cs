@@ -373,7 +373,6 @@ namespace InternetmarkeGUI {
             }
 			
 			if(upToDate) {
-				needToUpdate = true;
                 // Preisliste abrufen
                 ReqDownloadInternetMarkePricelist reqDownloadInternetMarkePricelist =  new ReqDownloadInternetMarkePricelist();
                 reqDownloadInternetMarkePricelist.service = "www.rennedex.de/services";
@@ -382,6 +381,9 @@ namespace InternetmarkeGUI {
 
                 ResDownloadInternetMarkePricelist resDownloadInternetMarkePricelist = new SymeLinMessagingInterfaceService().reqDownloadInternetMarkePricelist(reqDownloadInternetMarkePricelist);
                 
+				// Only a successful download rewrites the file, so a failed one is tried again
+				// on the next start instead of being stored as current.
+				needToUpdate = resDownloadInternetMarkePricelist.responseCode == 0;
 				// This replaces whatever was read from the file. A null list is caught by the
 				// check below.
 				needEntry = resDownloadInternetMarkePricelist.pricelist;
@@ -489,8 +491,8 @@ namespace InternetmarkeGUI {
 			reqRetrieveInternetMarke.amountSpecified = true;
 			// The price is in euros and total in cents. For example, 0.85 * 100 * 3 = 255. checked
 			// makes a total above int.MaxValue throw OverflowException instead of wrapping, and
-			// the cast truncates any fraction.
-			reqRetrieveInternetMarke.total = checked((int) (info.Price.price * 100 * info.AmountToPurchase));
+			// rounding keeps 0.58 * 100 (57.99999...) at 58 cents.
+			reqRetrieveInternetMarke.total = checked((int) Math.Round(info.Price.price * 100 * info.AmountToPurchase));
 			reqRetrieveInternetMarke.totalSpecified = true;
 			
 			reqRetrieveInternetMarke.userToken = userToken;

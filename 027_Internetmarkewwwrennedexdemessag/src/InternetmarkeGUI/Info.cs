@@ -42,7 +42,7 @@ namespace InternetmarkeGUI
 		public System.Windows.Forms.ComboBox cbProduct;		
 		
 		/// <summary>
-		/// Result of checkout. If result = 0 then purchase was successful.
+		/// Result of checkout. If result = 1 then purchase was successful.
 		/// </summary>
 		public int Result
 		{
@@ -427,6 +427,11 @@ namespace InternetmarkeGUI
 			if(cbProduct.SelectedItem.Equals("- INTERNATIONALER VERSAND -"))
 			   cbProduct.SelectedIndex=cbProduct.SelectedIndex+1;			
 			
+			//A new product starts without services; unchecking a box re-enables the others
+			cbEinwurfEinschreiben.Checked = false;
+			cbEinschreiben.Checked = false;
+			cbEigenhaendig.Checked = false;
+
 			//Get the pricelist for the selected product
 			price=(Internetmarke.www.rennedex.de.messaging.pricelistEntry)internetmarke.Products[cbProduct.SelectedItem];
 
