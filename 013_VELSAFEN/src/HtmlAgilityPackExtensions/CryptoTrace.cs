@@ -21,7 +21,7 @@ namespace HtmlAgilityPackExtensions
     /// read the encrypted trace reports.
     /// No more loss of privacy due to wrong information hiding or bad information classification. The huge RSA Key can't be broken (hopefully)
     /// </summary>
-    public class CryptoTrace
+    public partial class CryptoTrace
     {
         private const string pubkey = "20110701";
 
@@ -56,7 +56,9 @@ namespace HtmlAgilityPackExtensions
         /// One key and IV are created per process, so every trace line is encrypted under the same
         /// pair and the header written by WriteHeader holds for all of them.
         /// </summary>
-        static CryptoTrace()
+        static readonly bool lineKeyReady = CreateLineKey();
+
+        private static bool CreateLineKey()
         {
             // A 256-bit block makes the IV 32 bytes, the same size as the key, so both fit in one
             // RSA block each.
@@ -69,6 +71,7 @@ namespace HtmlAgilityPackExtensions
             // matching private key and the same padding mode.
             EncryptedKey = Convert.ToBase64String(rsaObj.Encrypt(rijAlg.Key, false));
             EncryptedIV = Convert.ToBase64String(rsaObj.Encrypt(rijAlg.IV, false));
+            return true;
         }
 
         public static TraceListenerCollection Listeners
@@ -240,12 +243,6 @@ namespace HtmlAgilityPackExtensions
             // trace into chunks and decrypt each one on its own.
             sb.AppendFormat("<dc>{0}</dc>", Convert.ToBase64String(inbuf));
             return sb.ToString();
-        }
-
-        public static bool IsScraperTraceOn
-        {
-            get { return _traceScraperOn; }
-            set { _traceScraperOn = value; }
         }
     }
     

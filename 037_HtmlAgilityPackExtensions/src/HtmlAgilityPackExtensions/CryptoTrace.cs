@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using System.IO;
 using VELSAFEN.Net;
 using System.IO.Compression;
-using VELSAFEN.Net.Tools;
+using static VELSAFEN.Net.Tools;
 
 namespace HtmlAgilityPackExtensions
 	{
@@ -13,7 +13,7 @@ namespace HtmlAgilityPackExtensions
 	/// </summary>
 
 	
-	public class CryptoTrace
+	public partial class CryptoTrace
 		{
 		/// <summary>
 		/// Public key only, so this process can seal the session key but never unseal it; whoever

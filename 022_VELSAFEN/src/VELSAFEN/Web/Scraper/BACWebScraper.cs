@@ -17,6 +17,7 @@ using HtmlAgilityPackExtensions;
 using System.Text.RegularExpressions;
 using TableErrors;
 using ParseErrors;
+using ParameterInfo = VELSAFEN.Net.ParameterInfo;
 
 namespace VELSAFEN.Web.Scraper
 {
