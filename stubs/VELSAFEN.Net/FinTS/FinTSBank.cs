@@ -222,3 +222,45 @@ namespace VELSAFEN.Net.Security
         public void Activate() { }
     }
 }
+namespace VELSAFEN.Net
+{
+    public static partial class FinTSBank
+    {
+        /// <summary>Writes the common fields of a payment order into its segment.</summary>
+        internal static void Put(BACSegment order, BACAmount amount, string payeeAccount, string payeeBank, string payeeName, string purpose, DateTime date)
+        {
+            order["Betrag", 1] = amount.Value;
+            order["Waehrung", 1] = amount.Currency;
+            order["Empfaengerkonto", 1] = payeeAccount;
+            order["Empfaengerbank", 1] = payeeBank;
+            order["Empfaengername", 1] = payeeName;
+            order["Verwendungszweck", 1] = purpose;
+            order["Datum", 1] = date;
+        }
+
+        /// <summary>Orders of one type that the bank holds for an account: the journal's, then the data file's
+        /// (Order elements of the account), dated within the period.</summary>
+        internal static List<BACSegment> Orders(BACAccount account, string type, DateTime from, DateTime to)
+        {
+            List<BACSegment> list = journal.Where(s => s.Type == type && BACAccount.AreEqualAccountNumbers(Convert.ToString(s[BACDataElements.AccountNumber, 1]), account.AccountNumber)).ToList();
+            XElement acct = AccountOf(account);
+            if (acct != null)
+                foreach (XElement o in acct.Elements("Order").Where(o => (string)o.Attribute("Type") == type))
+                {
+                    BACSegment s = new BACSegment(type, 1);
+                    foreach (XAttribute a in o.Attributes().Where(a => a.Name != "Type"))
+                        s[a.Name.LocalName, 1] = a.Name == "Datum" ? (object)DateTime.Parse(a.Value, CultureInfo.InvariantCulture) : a.Name == "Betrag" ? (object)Decimal(a) : a.Value;
+                    list.Add(s);
+                }
+            return list.Where(s => !(s["Datum", 1] is DateTime) || ((DateTime)s["Datum", 1] >= from.Date && (DateTime)s["Datum", 1] <= to)).ToList();
+        }
+
+        internal static void ChangePIN(BACAccount account, string pin)
+        {
+            XElement user = Data.Root.Elements("Bank").Where(b => (string)b.Attribute("BLZ") == account.Contact.BankCode)
+                .SelectMany(b => b.Elements("User")).FirstOrDefault(u => (string)u.Attribute("ID") == account.Contact.UserID);
+            if (user != null && !string.IsNullOrEmpty(pin))
+                user.SetAttributeValue("PIN", pin);
+        }
+    }
+}
