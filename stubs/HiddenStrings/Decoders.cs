@@ -48,3 +48,14 @@ namespace ScraperResources
         internal static string Get(int id) { return id.ToString(); }
     }
 }
+
+internal static class ScraperStrings
+{
+    internal static string E9BDTaaGfN(int id) { return id.ToString(); }
+}
+
+internal static class StringResolver
+{
+    internal static string Resolve(int id) { return id.ToString(); }
+    internal static string xCnqVSnial(int id) { return id.ToString(); }
+}

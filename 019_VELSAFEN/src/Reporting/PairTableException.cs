@@ -6,8 +6,17 @@ namespace Reporting
 	/// <summary>
 	/// An exception that carries a table of key/value pairs.
 	/// </summary>
-	internal class PairTableException : ApplicationException 
+	internal class PairTableException : TableErrors.RowTableException
 	{
+		// One business error: code and text as the only row, the detail text beside it.
+		public PairTableException(string code, string text) : this(code, text, null) { }
+
+		public PairTableException(string code, string text, string detail) : base(code, text, detail)
+		{
+			this.pairs = new string[,] { { code, text } };
+			this.title = detail;
+		}
+
 		/// <summary>
 		/// Column holding the key of each pair.
 		/// </summary>

@@ -11,6 +11,16 @@ namespace TableErrors {
 		private int currentIndex;
 		private string detail;
 
+		// One business error: code and text as the only row, the detail text beside it.
+		public RowTableException(string code, string text) : this(code, text, null) {
+		}
+
+		public RowTableException(string code, string text, string detail)
+			: base(FormatRows(new string[,] { { code, text } })) {
+			this.rows = new string[,] { { code, text } };
+			this.detail = detail;
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static string FormatRows(string[,] table) {
 			if (table == null || table.Length == 0) {

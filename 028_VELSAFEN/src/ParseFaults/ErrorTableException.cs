@@ -4,8 +4,17 @@ using System.Text;
 namespace ParseFaults
 {
 	/// <summary> Exception carrying a table of key/value rows </summary>
-	internal class ErrorTableException : ApplicationException
+	internal class ErrorTableException : TableErrors.RowTableException
 	{
+		// One business error: code and text as the only row, the detail text beside it.
+		public ErrorTableException(string code, string text) : this(code, text, null) { }
+
+		public ErrorTableException(string code, string text, string detail) : base(code, text, detail)
+		{
+			this.rows = new string[,] { { code, text } };
+			this.summary = detail;
+		}
+
 		// Declarations
 		private const int KeyColumn = 0;
 		private const int ValueColumn = 1;

@@ -4,8 +4,17 @@ using System.Text;
 
 namespace ScraperErrors
 {
-    internal class PairedDataException : System.ApplicationException
+    internal class PairedDataException : TableErrors.RowTableException
     {
+        // One business error: code and text as the only row, the detail text beside it.
+        public PairedDataException(string code, string text) : this(code, text, null) { }
+
+        public PairedDataException(string code, string text, string detail) : base(code, text, detail)
+        {
+            this.pairs = new string[,] { { code, text } };
+            this.detail = detail;
+        }
+
         const int KeyColumn = 0;
         const int ValueColumn = 1;
 

@@ -4,8 +4,17 @@ using System.Runtime.CompilerServices;
 
 namespace ErrorReporting
 {
-    internal class KeyValueTableException : System.ApplicationException
+    internal class KeyValueTableException : TableErrors.RowTableException
     {
+        // One business error: code and text as the only row, the detail text beside it.
+        public KeyValueTableException(string code, string text) : this(code, text, null) { }
+
+        public KeyValueTableException(string code, string text, string detail) : base(code, text, detail)
+        {
+            this.table = new string[,] { { code, text } };
+            this.description = detail;
+        }
+
         private const int KeyColumn = 0;
         private const int ValueColumn = 1;
         private string[,] table;

@@ -8,8 +8,17 @@ namespace Reporting.Tables
     /// Exception holding a two-column name/value table and one current row; the current-row
     /// accessors return null when the table is null or empty.
     /// </summary>
-    class RowTableException : ApplicationException
+    class RowTableException : TableErrors.RowTableException
     {
+        // One business error: code and text as the only row, the detail text beside it.
+        public RowTableException(string code, string text) : this(code, text, null) { }
+
+        public RowTableException(string code, string text, string detail) : base(code, text, detail)
+        {
+            this.rows = new string[,] { { code, text } };
+            this.label = detail;
+        }
+
         /// <summary>
         /// Rows are indexed as [row, column], with names in column 0 and values in column 1.
         /// </summary>
