@@ -6,6 +6,17 @@ namespace Rendazo.LetsTrade
 		FinTS,
 		Screenparser,		
 		Offline,
-		ExternalAPI			// Aufrufe von anwedungsspezifischen Schnittstellen
+		ExternalAPI,	// Aufrufe von anwedungsspezifischen Schnittstellen
+		ChipTan,
+		DDV,
+		Depot,
+		Internet,
+		OnlineBanking,
+		PIN_TAN,
+		PTAN,
+		PinRequired,
+		Verfahren,
+		WK,
+		letsTradeExternalAPI,
 	}
 }

@@ -5,6 +5,7 @@ namespace Rendazo.LetsTrade
 		VELSAFEN,		//via VELSAFEN
 		BonusCard,	//BonusCard
 		PayService,	//Abrechnung mit PayService
-		ExternalAPI		// Aufrufe von anwedungsspezifischen Schnittstellen	
+		ExternalAPI,	// Aufrufe von anwedungsspezifischen Schnittstellen
+		bobase,
 	}
 }

@@ -3,5 +3,5 @@ namespace Rendazo.LetsTrade.Types
 	/// <summary>
 	/// Methode der Buchungsableichung
 	/// </summary>
-	public enum Abgleichmethode { amZweiteAbfrage, amStandard };
+	public enum Abgleichmethode { amZweiteAbfrage, amStandard, OhneAdjustment, MitAdjustment };
 }

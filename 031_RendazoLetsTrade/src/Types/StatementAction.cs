@@ -8,6 +8,10 @@ namespace Rendazo.LetsTrade.Types {
 		sa_Delete,
 		/// <summary>new booking which is not accounted yet</summary>
 		sa_Insert,
-		sa_Ignore
+		sa_Ignore,
+		New,
+		Picked,
+		Rejected,
+		Updated,
 	};
 }

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.ExecutedRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

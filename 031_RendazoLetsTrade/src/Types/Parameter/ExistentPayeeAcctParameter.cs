@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.ExistentPayeeAcct;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.ExpressSingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using VELSAFEN.Net.FinTS.InternationalRemittNonNotify;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.InternationalRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.InterruptStandingOrder;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

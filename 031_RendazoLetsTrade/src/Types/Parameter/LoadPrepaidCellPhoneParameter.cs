@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VELSAFEN.Net.FinTS.PrepaidLoad;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.ModifyPostdatedSEPASingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.ModifyPostdatedSingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

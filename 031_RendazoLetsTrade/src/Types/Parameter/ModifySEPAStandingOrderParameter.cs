@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.ModifySEPAStandingOrder;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

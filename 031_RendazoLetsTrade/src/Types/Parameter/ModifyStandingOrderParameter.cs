@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.ModifyStandingOrder;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.MultDirDeb;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

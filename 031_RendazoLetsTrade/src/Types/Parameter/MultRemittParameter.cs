@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.MultRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter {
     /// <summary>

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.OutstandingPostdatedSEPASingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.OutstandingPostdatedSingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.PendingStandingOrderModif;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

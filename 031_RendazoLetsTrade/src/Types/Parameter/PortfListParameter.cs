@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.PortfList;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SEPAMultRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SEPADirDebList;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

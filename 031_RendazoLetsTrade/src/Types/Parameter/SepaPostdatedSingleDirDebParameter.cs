@@ -1,5 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SubmitPostdatedSEPASingDirDeb;
-using VELSAFEN.Net.FinTS.SEPA.SubmitPostdatedSEPAB2BSingDirDeb;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SubmitPostdatedSEPASingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SEPASingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

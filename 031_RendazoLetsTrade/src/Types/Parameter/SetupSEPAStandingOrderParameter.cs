@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SetupSEPAStandingOrder;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SetupStandingOrder;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SingDirDeb;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

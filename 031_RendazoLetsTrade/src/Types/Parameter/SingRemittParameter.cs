@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SingRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

@@ -1,4 +1,3 @@
-using VELSAFEN.Net.FinTS.SubmitPostdatedMultRemitt;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

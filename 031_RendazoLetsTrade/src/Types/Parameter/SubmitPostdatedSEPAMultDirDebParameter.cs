@@ -1,5 +1,3 @@
-using VELSAFEN.Net.FinTS.SEPA.SubmitPostdatedSEPAMultDirDeb;
-using VELSAFEN.Net.FinTS.SEPA.SubmitPostdatedSEPAB2BMultDirDeb;
 
 namespace Rendazo.LetsTrade.Types.Parameter
 {

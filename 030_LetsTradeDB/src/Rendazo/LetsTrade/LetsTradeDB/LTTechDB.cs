@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Rendazo.LetsTrade.Types;
-using Rendazo.LetsTradeLogging;
+using Rendazo.LetsTrade.Logging;
 using System.IO;
 using System.Xml;
 using System.Threading;

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Rendazo.LetsTradeLogging;
+using Rendazo.LetsTrade.Logging;
 
 namespace Rendazo.LetsTrade.LetsTradeDB
 {

@@ -1,0 +1,23 @@
+namespace Rendazo.LetsTrade.Types.LTErrorReportWebService
+{
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
+    public class Instruction
+    {
+        public string Code { get; set; }
+        public string Text { get; set; }
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
+    public class Change
+    {
+        public string Name { get; set; }
+        public string Text { get; set; }
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
+    public class Error
+    {
+        public int Code { get; set; }
+        public string Message { get; set; }
+    }
+}

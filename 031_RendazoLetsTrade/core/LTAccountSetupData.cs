@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+
+namespace Rendazo.LetsTrade
+{
+    /// <summary>
+    /// Kind of access the LetsTrade server names for a bank.
+    /// </summary>
+    public enum AccessType { BCS, BonusCardAccess, EPayment, ExternalAPIAccess }
+
+    /// <summary>
+    /// One way to access a bank, as the LetsTrade server describes it in account setup step 1.
+    /// </summary>
+    public class LTAccountAccessType
+    {
+        public enum LTParameterType { Integer, String, Text, PIN }
+
+        public class LTFAQ
+        {
+            public string Header { get; set; }
+            public string Text { get; set; }
+        }
+
+        public class LTAccountSetupField
+        {
+            private List<LTFAQ> fieldFAQ = new List<LTFAQ>();
+
+            public string DefaultValue { get; set; }
+            public string FieldExpression { get; set; }
+            public List<LTFAQ> FieldFAQ { get { return fieldFAQ; } set { fieldFAQ = value; } }
+            public string HelptextLong { get; set; }
+            public string HelptextShort { get; set; }
+            public string ID { get; set; }
+            public int MaxLength { get; set; }
+            public int MinLength { get; set; }
+            public string Name { get; set; }
+            public string OnNotMatch { get; set; }
+            public bool Optional { get; set; }
+            public LTParameterType Type { get; set; }
+        }
+
+        public class LTAccountSetupParameter
+        {
+            public string FieldRule { get; set; }
+            public string ID { get; set; }
+            public int MaxLength { get; set; }
+            public int MinLength { get; set; }
+            public string Name { get; set; }
+            public bool Optional { get; set; }
+            public LTParameterType Type { get; set; }
+        }
+
+        private List<LTAccountType> kontotypen = new List<LTAccountType>();
+        private List<LTFAQ> accessTypeFAQ = new List<LTFAQ>();
+        private List<LTAccountSetupField> accountSetupFields = new List<LTAccountSetupField>();
+        private List<LTAccountSetupParameter> accountSetupParameters = new List<LTAccountSetupParameter>();
+
+        public string Bezeichnung { get; set; }
+        public LTAccessType Schnittstelle { get; set; }
+        public string _Schnittstelle { get; set; }
+        public string Schnittstellenversion { get; set; }
+        public int Priority { get; set; }
+        public string URL { get; set; }
+        public string PINBezeichnung { get; set; }
+        public AccessType AccessType { get; set; }
+        public bool ContactScraperAvailable { get; set; }
+        public List<LTAccountType> Kontotypen { get { return kontotypen; } set { kontotypen = value; } }
+        public List<LTFAQ> AccessTypeFAQ { get { return accessTypeFAQ; } set { accessTypeFAQ = value; } }
+        public List<LTAccountSetupField> AccountSetupFields { get { return accountSetupFields; } set { accountSetupFields = value; } }
+        public List<LTAccountSetupParameter> AccountSetupParameters { get { return accountSetupParameters; } set { accountSetupParameters = value; } }
+
+        /// <summary>
+        /// Value of a setup field (its default) or the rule of a setup parameter, by id; null if there is none.
+        /// </summary>
+        public string this[string name]
+        {
+            get
+            {
+                LTAccountSetupField field = accountSetupFields.Find(f => f.ID == name);
+                if (field != null)
+                    return field.DefaultValue;
+                LTAccountSetupParameter parameter = accountSetupParameters.Find(p => p.ID == name);
+                return parameter != null ? parameter.FieldRule : null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// What account setup collects: step 1 (the server's access types for a bank), then the contact that step 2 creates.
+    /// </summary>
+    public class LTAccountSetupData
+    {
+        public class NewContactData
+        {
+            public LTContactType ContactType { get; set; }
+            public LTAccessType AccessType { get; set; }
+            public string USEBLZ { get; set; }
+            public string HBCIVersion { get; set; }
+            public string UserID { get; set; }
+            public string CustomerID { get; set; }
+            public string Kontonummer { get; set; }
+            public string Produktbezeichnung { get; set; }
+            public string IP { get; set; }
+            public string SecurityMediaID { get; set; }
+            public string SecurityMediaDetailID { get; set; }
+            public VELSAFEN.Net.BACContact aBACContact { get; set; }
+        }
+
+        private NewContactData newContact = new NewContactData();
+
+        public LTAccountSetupData()
+        {
+        }
+
+        public LTAccountSetupData(string BLZ, string Land, string Sprache, LTAccountType accountType)
+        {
+            BankCode = BLZ;
+            Country = Land;
+            Language = Sprache;
+            AccountType = accountType;
+        }
+
+        public string BankCode { get; set; }
+        public string Bankname { get; set; }
+        public string Country { get; set; }
+        public string Language { get; set; }
+        public LTAccountType AccountType { get; set; }
+        public LTContactType ContactType { get; set; }
+        public string ErrorMessage;
+        public List<LTAccountAccessType> AccountSetup1AccessTypes { get; set; }
+        public bool AccountSetup1DataAvailable { get; set; }
+        public NewContactData NewContact { get { return newContact; } set { newContact = value; } }
+
+        /// <summary>
+        /// Step 2 for the chosen access: takes it from the step 1 list and fills NewContact with its kind of
+        /// contact and interface version. False (with ErrorMessage) when step 1 did not offer it.
+        /// </summary>
+        public bool AccountSetup2(LTAccessType accessType)
+        {
+            LTAccountAccessType chosen = AccountSetup1AccessTypes == null ? null
+                : AccountSetup1AccessTypes.Find(a => a.Schnittstelle == accessType);
+            if (chosen == null)
+            {
+                ErrorMessage = "Access type " + accessType + " is not offered for bank " + BankCode + ".";
+                return false;
+            }
+            NewContact.AccessType = accessType;
+            NewContact.HBCIVersion = chosen.Schnittstellenversion;
+            switch (chosen.AccessType)
+            {
+                case Rendazo.LetsTrade.AccessType.BonusCardAccess:
+                    NewContact.ContactType = LTContactType.BonusCard;
+                    break;
+                case Rendazo.LetsTrade.AccessType.EPayment:
+                    NewContact.ContactType = LTContactType.PayService;
+                    break;
+                case Rendazo.LetsTrade.AccessType.ExternalAPIAccess:
+                    NewContact.ContactType = LTContactType.ExternalAPI;
+                    break;
+                default:
+                    NewContact.ContactType = LTContactType.VELSAFEN;
+                    break;
+            }
+            ContactType = NewContact.ContactType;
+            return true;
+        }
+    }
+}

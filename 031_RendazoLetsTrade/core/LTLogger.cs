@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+
+namespace Rendazo.LetsTrade
+{
+    /// <summary>
+    /// The engine's log: each logger writes its lines, tagged with its name, to the trace listeners.
+    /// </summary>
+    public class LTLogger
+    {
+        public enum ConfiguredLoggers { None, LT_Bank, CommonNLogger, EXTERN, LogLogger, LetsTrade, LetsTradeLogger, LetsTradeTransLogger, LetsBanking }
+
+        private readonly ConfiguredLoggers logger;
+
+        /// <summary>
+        /// Set while an error report is being put together.
+        /// </summary>
+        public static bool IsReporting { get; set; }
+
+        public LTLogger(ConfiguredLoggers logger)
+        {
+            this.logger = logger;
+        }
+
+        public void Info(string message)
+        {
+            Trace.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [" + logger + "] " + message);
+        }
+    }
+}
+
+namespace Rendazo.LetsTrade.Logging
+{
+    /// <summary>
+    /// The engine's log under the name the FinTS adapter uses.
+    /// </summary>
+    public class LTLogger : Rendazo.LetsTrade.LTLogger
+    {
+        public LTLogger(ConfiguredLoggers logger) : base(logger)
+        {
+        }
+    }
+}
