@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 namespace Rendazo.LetsTrade.Types.BaseTypes
 {
-    public class Amount
+    public partial class Amount
     {
         public Amount()
         {
@@ -21,14 +21,14 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string Currency { get; set; }
     }
 
-    public class Balance
+    public partial class Balance
     {
         public Amount Amount { get; set; }
         public DateTime? Date { get; set; }
         public DateTime? Time { get; set; }
     }
 
-    public class Timestamp
+    public partial class Timestamp
     {
         public DateTime? Date { get; set; }
         public DateTime? Time { get; set; }
@@ -38,7 +38,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
     /// A bank of the bank list, or a service that the engine offers as a bank.
     /// </summary>
     [Serializable]
-    public class Bank
+    public partial class Bank
     {
         public string BankCode { get; set; }
         public string FullName { get; set; }
@@ -53,7 +53,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string WEB { get; set; }
     }
 
-    public class Account
+    public partial class Account
     {
         public string AccountNumber { get; set; }
         public string SubAccountNumber { get; set; }
@@ -62,14 +62,14 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string AcctName { get; set; }
     }
 
-    public class SEPAAccount
+    public partial class SEPAAccount
     {
         public string IBAN { get; set; }
         public string BIC { get; set; }
         public string AcctName { get; set; }
     }
 
-    public class SingRemitt
+    public partial class SingRemitt
     {
         private List<string> purposeLines = new List<string>();
 
@@ -86,11 +86,11 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         }
     }
 
-    public class SingDirDeb : SingRemitt
+    public partial class SingDirDeb : SingRemitt
     {
     }
 
-    public class MultRemitt
+    public partial class MultRemitt
     {
         private List<SingRemitt> remitts = new List<SingRemitt>();
 
@@ -103,13 +103,13 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         }
     }
 
-    public class PostdatedSingRemitt : SingRemitt
+    public partial class PostdatedSingRemitt : SingRemitt
     {
         public string OrderId { get; set; }
         public DateTime? ExecutionDate { get; set; }
     }
 
-    public class StandingOrder_Details
+    public partial class StandingOrder_Details
     {
         public enum TimeUnits { Monthly, Weekly }
 
@@ -120,7 +120,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public int ExecDay { get; set; }
     }
 
-    public class StandingOrder : SingRemitt
+    public partial class StandingOrder : SingRemitt
     {
         private StandingOrder_Details details = new StandingOrder_Details();
 
@@ -136,7 +136,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
     /// <summary>
     /// SEPA data format (pain descriptor) of an order, kept as XML.
     /// </summary>
-    public class SEPAPainInformation
+    public partial class SEPAPainInformation
     {
         public string Descriptor { get; set; }
         public string Version { get; set; }
@@ -159,7 +159,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         }
     }
 
-    public class SEPABaseOrder
+    public partial class SEPABaseOrder
     {
         public Account PayeeAcct { get; set; }
         public Amount Amount { get; set; }
@@ -167,13 +167,13 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string SEPAPurpose { get; set; }
     }
 
-    public class SEPARemitt : SEPABaseOrder
+    public partial class SEPARemitt : SEPABaseOrder
     {
         public string PayeeName { get; set; }
         public string EndToEndId { get; set; }
     }
 
-    public class SwiftStatement
+    public partial class SwiftStatement
     {
         private List<SwiftStatementLine> statementLines = new List<SwiftStatementLine>();
 
@@ -190,7 +190,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
     /// <summary>
     /// One booking of a statement, with the fields of the payment services.
     /// </summary>
-    public class SwiftStatementLine
+    public partial class SwiftStatementLine
     {
         private List<string> purposeLines = new List<string>();
 

@@ -5,7 +5,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
     /// <summary>
     /// What a turnover download keeps between runs to recognise bookings already delivered.
     /// </summary>
-    public class BookingHashBlob
+    public partial class BookingHashBlob
     {
         public bool UseBlob { get; set; }
         public DateTime Grenztag { get; set; }

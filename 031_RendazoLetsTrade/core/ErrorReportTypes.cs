@@ -1,21 +1,21 @@
 namespace Rendazo.LetsTrade.Types.LTErrorReportWebService
 {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
-    public class Instruction
+    public partial class Instruction
     {
         public string Code { get; set; }
         public string Text { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
-    public class Change
+    public partial class Change
     {
         public string Name { get; set; }
         public string Text { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
-    public class Error
+    public partial class Error
     {
         public int Code { get; set; }
         public string Message { get; set; }

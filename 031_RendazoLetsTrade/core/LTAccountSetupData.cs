@@ -10,17 +10,17 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// One way to access a bank, as the LetsTrade server describes it in account setup step 1.
     /// </summary>
-    public class LTAccountAccessType
+    public partial class LTAccountAccessType
     {
         public enum LTParameterType { Integer, String, Text, PIN }
 
-        public class LTFAQ
+        public partial class LTFAQ
         {
             public string Header { get; set; }
             public string Text { get; set; }
         }
 
-        public class LTAccountSetupField
+        public partial class LTAccountSetupField
         {
             private List<LTFAQ> fieldFAQ = new List<LTFAQ>();
 
@@ -38,7 +38,7 @@ namespace Rendazo.LetsTrade
             public LTParameterType Type { get; set; }
         }
 
-        public class LTAccountSetupParameter
+        public partial class LTAccountSetupParameter
         {
             public string FieldRule { get; set; }
             public string ID { get; set; }
@@ -87,9 +87,9 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// What account setup collects: step 1 (the server's access types for a bank), then the contact that step 2 creates.
     /// </summary>
-    public class LTAccountSetupData
+    public partial class LTAccountSetupData
     {
-        public class NewContactData
+        public partial class NewContactData
         {
             public LTContactType ContactType { get; set; }
             public LTAccessType AccessType { get; set; }

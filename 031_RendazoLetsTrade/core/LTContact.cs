@@ -9,7 +9,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// Access of one user to one bank (or service) with its accounts; kept in the contact store.
     /// </summary>
-    public class LTContact
+    public partial class LTContact
     {
         private List<LTAccount> accounts = new List<LTAccount>();
 
@@ -81,7 +81,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// One account of a contact.
     /// </summary>
-    public class LTAccount
+    public partial class LTAccount
     {
         public string BankCode { get; set; }
         public string Kontonummer { get; set; }
@@ -116,7 +116,7 @@ namespace Rendazo.LetsTrade
         }
     }
 
-    public class LTTransactionDefinition
+    public partial class LTTransactionDefinition
     {
         public LTTransactionDefinition()
         {
@@ -130,7 +130,7 @@ namespace Rendazo.LetsTrade
         public LTTransactionType Type { get; set; }
     }
 
-    public class LTAccountsListInfo
+    public partial class LTAccountsListInfo
     {
         public string Benutzerkennung;
         public string BLZ;

@@ -1,6 +1,6 @@
 namespace Rendazo.LetsTrade.Types.PropertyTypes
 {
-    public static class LTDirDeb
+    public static partial class LTDirDeb
     {
         /// <summary>
         /// Sequence type of a SEPA direct debit as the pain format writes it.

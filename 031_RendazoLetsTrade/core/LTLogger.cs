@@ -6,7 +6,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// The engine's log: each logger writes its lines, tagged with its name, to the trace listeners.
     /// </summary>
-    public class LTLogger
+    public partial class LTLogger
     {
         public enum ConfiguredLoggers { None, LT_Bank, CommonNLogger, EXTERN, LogLogger, LetsTrade, LetsTradeLogger, LetsTradeTransLogger, LetsBanking }
 
@@ -34,7 +34,7 @@ namespace Rendazo.LetsTrade.Logging
     /// <summary>
     /// The engine's log under the name the FinTS adapter uses.
     /// </summary>
-    public class LTLogger : Rendazo.LetsTrade.LTLogger
+    public partial class LTLogger : Rendazo.LetsTrade.LTLogger
     {
         public LTLogger(ConfiguredLoggers logger) : base(logger)
         {

@@ -5,7 +5,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// One input of a bank access (user id, PIN, ...), as the setup wizard asks for it.
     /// </summary>
-    public class LTBankContactParam
+    public partial class LTBankContactParam
     {
         public string Name { get; set; }
         public string Alias { get; set; }
@@ -19,7 +19,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// The inputs a bank asks for one access type.
     /// </summary>
-    public class LTBankContactInformation
+    public partial class LTBankContactInformation
     {
         private List<LTBankContactParam> parameter = new List<LTBankContactParam>();
 
@@ -35,7 +35,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// A contact being set up: the bank's inputs are filled in, then AccountSetup2 creates the contact.
     /// </summary>
-    public abstract class LTNewContact
+    public abstract partial class LTNewContact
     {
         private List<LTBankContactInformation> bankContactInformation = new List<LTBankContactInformation>();
 

@@ -4,7 +4,7 @@ using Rendazo.LetsTrade.Utils;
 
 namespace Rendazo.LetsTrade.Types.Requests
 {
-    public class AccountMovementsSpecifiedPeriodRequest
+    public partial class AccountMovementsSpecifiedPeriodRequest
     {
         public DateTime? StartDate { get; set; }
         public DateTime? EndDate { get; set; }
@@ -16,24 +16,24 @@ namespace Rendazo.LetsTrade.Types.Requests
         }
     }
 
-    public class AcctStatementRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class AllSEPAStandingOrdersRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class AllStandingOrdersRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class BlockPINRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class CancelPostdatedSEPASingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class CancelPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class CancelSEPAStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class CancelStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class ChangePINRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class CustMsgRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class DirDebListRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class EUStandRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class EuroSTPPaymtRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class ExistentPayeeAcctRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class InternationalRemittNonNotifyRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class InternationalRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class SubmitPostdatedSEPAMultDirDebRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class SubmitPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class SubmitSEPADirDebRejectRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public class TANListRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class AcctStatementRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class AllSEPAStandingOrdersRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class AllStandingOrdersRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class BlockPINRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CancelPostdatedSEPASingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CancelPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CancelSEPAStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CancelStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class ChangePINRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CustMsgRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class DirDebListRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class EUStandRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class EuroSTPPaymtRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class ExistentPayeeAcctRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class InternationalRemittNonNotifyRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class InternationalRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class SubmitPostdatedSEPAMultDirDebRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class SubmitPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class SubmitSEPADirDebRejectRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class TANListRequest { public override string ToString() { return this.ToNameValueString(false); } }
 }

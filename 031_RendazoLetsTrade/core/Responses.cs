@@ -6,19 +6,19 @@ namespace Rendazo.LetsTrade.Types.Responses
     /// <summary>
     /// Result of a business transaction: TransResult is empty on success, else an RC_ code; Message is the bank's text.
     /// </summary>
-    public class TransactionResponse
+    public partial class TransactionResponse
     {
         public string Message { get; set; }
         public string TransResult { get; set; }
     }
 
-    public class AccountBalanceResponse : TransactionResponse
+    public partial class AccountBalanceResponse : TransactionResponse
     {
         public Balance CurrentValutaBalance { get; set; }
         public string AccountCurrency { get; set; }
     }
 
-    public class AccountMovementsSpecifiedPeriodResponse : TransactionResponse
+    public partial class AccountMovementsSpecifiedPeriodResponse : TransactionResponse
     {
         public AccountMovementsSpecifiedPeriodResponse()
         {
@@ -31,47 +31,47 @@ namespace Rendazo.LetsTrade.Types.Responses
         public string Blob { get; set; }
     }
 
-    public class AcctDetailsResponse : TransactionResponse { }
-    public class AcctStatementResponse : TransactionResponse { }
-    public class AllSEPAStandingOrdersResponse : TransactionResponse { }
-    public class AllStandingOrdersResponse : TransactionResponse { }
-    public class BlockPINResponse : TransactionResponse { }
-    public class CancelPostdatedSEPASingRemittResponse : TransactionResponse { }
-    public class CancelPostdatedSingRemittResponse : TransactionResponse { }
-    public class CancelSEPAStandingOrderResponse : TransactionResponse { }
-    public class CancelStandingOrderResponse : TransactionResponse { }
-    public class ChangePINResponse : TransactionResponse { }
-    public class CustMsgResponse : TransactionResponse { }
-    public class DirDebListResponse : TransactionResponse { }
-    public class EUStandRemittResponse : TransactionResponse { }
-    public class EuroSTPPaymtResponse : TransactionResponse { }
-    public class ExistentPayeeAcctResponse : TransactionResponse { }
-    public class InternationalRemittNonNotifyResponse : TransactionResponse { }
-    public class InternationalRemittResponse : TransactionResponse { }
-    public class LoadPrepaidCellPhoneResponse : TransactionResponse { }
-    public class ModifyPostdatedSEPASingRemittResponse : TransactionResponse { }
-    public class ModifyPostdatedSingRemittResponse : TransactionResponse { }
-    public class ModifySEPAStandingOrderResponse : TransactionResponse { }
-    public class ModifyStandingOrderResponse : TransactionResponse { }
-    public class MultDirDebResponse : TransactionResponse { }
-    public class MultRemittResponse : TransactionResponse { }
-    public class OutstandingPostdatedSEPASingRemittResponse : TransactionResponse { }
-    public class OutstandingPostdatedSingRemittResponse : TransactionResponse { }
-    public class PortfListResponse : TransactionResponse { }
-    public class ReclassificationResponse : TransactionResponse { }
-    public class ReferenzkontoUeberweisungResponse : TransactionResponse { }
-    public class SEPADirDebListResponse : TransactionResponse { }
-    public class SEPAMultRemittResponse : TransactionResponse { }
-    public class SEPASingRemittPayeeAcctResponse : TransactionResponse { }
-    public class SepaPostdatedSingleDirDebResponse : TransactionResponse { }
-    public class SepaPostdatedSingleRemittResponse : TransactionResponse { }
-    public class SepaSingRemittResponse : TransactionResponse { }
-    public class SetupSEPAStandingOrderResponse : TransactionResponse { }
-    public class SetupStandingOrderResponse : TransactionResponse { }
-    public class SingDirDebResponse : TransactionResponse { }
-    public class SingRemittResponse : TransactionResponse { }
-    public class SubmitPostdatedSEPAMultDirDebResponse : TransactionResponse { }
-    public class SubmitPostdatedSingRemittResponse : TransactionResponse { }
-    public class SubmitSEPADirDebRejectResponse : TransactionResponse { }
-    public class TANListResponse : TransactionResponse { }
+    public partial class AcctDetailsResponse : TransactionResponse { }
+    public partial class AcctStatementResponse : TransactionResponse { }
+    public partial class AllSEPAStandingOrdersResponse : TransactionResponse { }
+    public partial class AllStandingOrdersResponse : TransactionResponse { }
+    public partial class BlockPINResponse : TransactionResponse { }
+    public partial class CancelPostdatedSEPASingRemittResponse : TransactionResponse { }
+    public partial class CancelPostdatedSingRemittResponse : TransactionResponse { }
+    public partial class CancelSEPAStandingOrderResponse : TransactionResponse { }
+    public partial class CancelStandingOrderResponse : TransactionResponse { }
+    public partial class ChangePINResponse : TransactionResponse { }
+    public partial class CustMsgResponse : TransactionResponse { }
+    public partial class DirDebListResponse : TransactionResponse { }
+    public partial class EUStandRemittResponse : TransactionResponse { }
+    public partial class EuroSTPPaymtResponse : TransactionResponse { }
+    public partial class ExistentPayeeAcctResponse : TransactionResponse { }
+    public partial class InternationalRemittNonNotifyResponse : TransactionResponse { }
+    public partial class InternationalRemittResponse : TransactionResponse { }
+    public partial class LoadPrepaidCellPhoneResponse : TransactionResponse { }
+    public partial class ModifyPostdatedSEPASingRemittResponse : TransactionResponse { }
+    public partial class ModifyPostdatedSingRemittResponse : TransactionResponse { }
+    public partial class ModifySEPAStandingOrderResponse : TransactionResponse { }
+    public partial class ModifyStandingOrderResponse : TransactionResponse { }
+    public partial class MultDirDebResponse : TransactionResponse { }
+    public partial class MultRemittResponse : TransactionResponse { }
+    public partial class OutstandingPostdatedSEPASingRemittResponse : TransactionResponse { }
+    public partial class OutstandingPostdatedSingRemittResponse : TransactionResponse { }
+    public partial class PortfListResponse : TransactionResponse { }
+    public partial class ReclassificationResponse : TransactionResponse { }
+    public partial class ReferenzkontoUeberweisungResponse : TransactionResponse { }
+    public partial class SEPADirDebListResponse : TransactionResponse { }
+    public partial class SEPAMultRemittResponse : TransactionResponse { }
+    public partial class SEPASingRemittPayeeAcctResponse : TransactionResponse { }
+    public partial class SepaPostdatedSingleDirDebResponse : TransactionResponse { }
+    public partial class SepaPostdatedSingleRemittResponse : TransactionResponse { }
+    public partial class SepaSingRemittResponse : TransactionResponse { }
+    public partial class SetupSEPAStandingOrderResponse : TransactionResponse { }
+    public partial class SetupStandingOrderResponse : TransactionResponse { }
+    public partial class SingDirDebResponse : TransactionResponse { }
+    public partial class SingRemittResponse : TransactionResponse { }
+    public partial class SubmitPostdatedSEPAMultDirDebResponse : TransactionResponse { }
+    public partial class SubmitPostdatedSingRemittResponse : TransactionResponse { }
+    public partial class SubmitSEPADirDebRejectResponse : TransactionResponse { }
+    public partial class TANListResponse : TransactionResponse { }
 }

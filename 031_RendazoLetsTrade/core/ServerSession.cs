@@ -10,7 +10,7 @@ namespace Rendazo.LetsTrade.LTSecurity
     /// The security context of the session with the LetsTrade server; its persistent crypto encrypts
     /// data kept on disk (the technical DB) once a key is set and it is enabled.
     /// </summary>
-    public class ServerSession
+    public partial class ServerSession
     {
         private static readonly ServerSession instance = new ServerSession();
 
@@ -31,7 +31,7 @@ namespace Rendazo.LetsTrade.LTSecurity
     /// <summary>
     /// AES over UTF-8 text, cipher text as Base64.
     /// </summary>
-    public class LTCrypto : ILTCrypto
+    public partial class LTCrypto : ILTCrypto
     {
         private byte[] key;
         private byte[] iv;

@@ -8,7 +8,7 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// Runs a bank order on a worker thread and reports OnAlive once a second while it runs.
     /// </summary>
-    public class ThreadedTransaction
+    public partial class ThreadedTransaction
     {
         public static bool ThreadedExec { get; set; }
 

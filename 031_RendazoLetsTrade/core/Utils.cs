@@ -6,7 +6,7 @@ using System.Text;
 
 namespace Rendazo.LetsTrade.Utils
 {
-    public static class ObjectExtensions
+    public static partial class ObjectExtensions
     {
         /// <summary>
         /// "Name=Value" of each public property, one a line (for logs); lists give their count.
@@ -29,7 +29,7 @@ namespace Rendazo.LetsTrade.Utils
         }
     }
 
-    public static class Conversions
+    public static partial class Conversions
     {
         /// <summary>
         /// Amount text to decimal; the separator tells which character is the decimal point.
