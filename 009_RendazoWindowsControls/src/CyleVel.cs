@@ -123,6 +123,14 @@ namespace Rendazo.Windows.Controls
 		// create the handle, can be called many times
 		protected override void OnHandleCreated(EventArgs e) {
 			base.OnHandleCreated( e);
+			// Where no ActiveX browser was attached (no IE, as under Mono) the browser stand-in
+			// takes its place, with this control's event sink connected.
+			if (m_axIWebBrowser2 == null && !this.DesignMode) {
+				InternetExplorerStandIn standIn = new InternetExplorerStandIn(this);
+				m_events = new RendazoWebBrowserEvents(this);
+				standIn.Advise(m_events);
+				m_axIWebBrowser2 = standIn;
+			}
 		}
 		#endregion
 
@@ -1382,6 +1390,48 @@ namespace Rendazo.Windows.Controls
 		}
 #endregion
 #region transparency navigation
+		// These hide the WebBrowser members of the same name so that they act on the attached
+		// browser object, where IE's WebBrowser sends them too; navigating creates the browser
+		// when the control has none yet.
+		public new void Navigate(string urlString) {
+			this.Navigate(urlString, null, null, null);
+		}
+
+		public new void Navigate(Uri url) {
+			this.Navigate(url.ToString());
+		}
+
+		public new void Navigate(string urlString, string targetFrameName, byte[] postData, string additionalHeaders) {
+			if (m_axIWebBrowser2 == null && !IsHandleCreated) {
+				CreateHandle();
+			}
+			object oUrl = urlString;
+			object oOptions = null;
+			object oTargetFrame = targetFrameName;
+			object oPostData = postData;
+			object oHeaders = additionalHeaders;
+			this.m_axIWebBrowser2.Navigate2(ref oUrl, ref oOptions, ref oTargetFrame, ref oPostData, ref oHeaders);
+		}
+
+		public new void Stop() {
+			if (this.m_axIWebBrowser2 != null) {
+				this.m_axIWebBrowser2.Stop();
+			}
+		}
+
+		public new WebBrowserReadyState ReadyState {
+			get {
+				return this.m_axIWebBrowser2 == null ? WebBrowserReadyState.Uninitialized : this.m_axIWebBrowser2.ReadyState;
+			}
+		}
+
+		public new BrowserDocument Document {
+			get {
+				object doc = this.m_axIWebBrowser2 == null ? null : this.m_axIWebBrowser2.Document;
+				return doc == null ? null : new BrowserDocument(doc);
+			}
+		}
+
 		// basic setting for navigate
 		public void NavigateEx(string url, Rendazo.Windows.Controls.CyleVel.NavigateOptions options) {
 			this.NavigateEx(url, options, null, null, null);
