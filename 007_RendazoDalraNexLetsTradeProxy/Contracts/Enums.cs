@@ -79,6 +79,14 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
     }
 
     /// <summary>
+    /// HBCI security procedures a new contact can use.
+    /// </summary>
+    public enum HBCISicherheitsVerfahren
+    {
+        ChipTAN
+    }
+
+    /// <summary>
     /// Periods of a standing order.
     /// </summary>
     public enum TimeUnits
@@ -132,6 +140,16 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
 
 namespace Rendazo.DalraNex.LetsTrade.Constanten.Helper
 {
+    /// <summary>
+    /// Result codes (TransResult) with which the engine reports a failed order.
+    /// </summary>
+    public static class LetsTradeError
+    {
+        public const string UserCancelled = "RC_USER_CANCELLED";
+        public const string Error = "RC_ERROR";
+        public const string Warning = "RC_WARNING";
+    }
+
     /// <summary>
     /// How a contact logs in; File is a key file (no chip card and no PIN/TAN).
     /// </summary>

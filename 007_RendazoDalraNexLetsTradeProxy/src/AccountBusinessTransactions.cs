@@ -10,6 +10,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
     using System.Collections;
     using System.Collections.Generic;
     using System.Reflection;
+    using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
     /// <summary>
     /// Class AccountBusinessTransactions

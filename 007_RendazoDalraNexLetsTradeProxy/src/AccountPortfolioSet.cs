@@ -14,6 +14,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
     using System;
     using System.Collections.Generic;
     using System.Reflection;
+    using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
     /// <summary>
     /// Class AccountPortfolioSet.

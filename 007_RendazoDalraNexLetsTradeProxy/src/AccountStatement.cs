@@ -7,6 +7,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
     using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
     using Rendazo.DalraNex.LetsTrade.Contracts;
     using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+    using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
     /// <summary>
     /// Class AccountStatement.

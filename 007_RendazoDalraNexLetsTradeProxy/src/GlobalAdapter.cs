@@ -21,6 +21,7 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Unity.Configuration;
 
 using Rendazo.DalraNex.LetsTrade.Proxy.Dialogs;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
 
 #endregion

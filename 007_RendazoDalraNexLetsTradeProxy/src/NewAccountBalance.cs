@@ -10,6 +10,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes;
 using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Contracts;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 using ResponseTypes = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Types = Rendazo.DalraNex.LetsTrade.Constanten.Types;
 namespace Rendazo.DalraNex.LetsTrade.Proxy

@@ -14,6 +14,7 @@ using SwiftStatementLine = Rendazo.LetsTrade.Types.BaseTypes.SwiftStatementLine;
 using Rendazo.ApplicationModel.Contracts;
 using System.Reflection;
 using System;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

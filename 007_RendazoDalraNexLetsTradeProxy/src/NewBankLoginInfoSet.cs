@@ -6,6 +6,7 @@ using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Constanten;
 using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

@@ -13,6 +13,7 @@ using TransactionResponsePostdatedSingRemitt = Rendazo.DalraNex.LetsTrade.Consta
 using BankItem = Rendazo.DalraNex.LetsTrade.Constanten.Types.BankItem;
 using System.Linq;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

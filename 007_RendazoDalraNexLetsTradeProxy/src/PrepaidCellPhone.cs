@@ -8,6 +8,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes;
 using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 using ResponseTypes = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Types = Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using LetsTradeError=Rendazo.DalraNex.LetsTrade.Constanten.Helper.LetsTradeError;

@@ -10,6 +10,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
     using System.Reflection;
     using System.Threading;
     using Rendazo.DalraNex.LetsTrade.Constanten;
+    using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
     /// <summary>
     /// Class ProxyBase

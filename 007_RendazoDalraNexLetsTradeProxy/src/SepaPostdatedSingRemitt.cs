@@ -10,6 +10,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
 using ApplicationModel.Types.Constants;
+using OutstandingPostdatedSingRemittResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.OutstandingPostdatedSingRemittResponse;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

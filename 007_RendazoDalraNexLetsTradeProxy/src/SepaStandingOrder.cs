@@ -7,6 +7,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes;
 using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+using AllStandingOrdersResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.AllStandingOrdersResponse;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

@@ -8,6 +8,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Proxy;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
 using VELSAFEN.Net.DTAUS;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 using BaseResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.BaseResponse;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy

@@ -11,6 +11,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

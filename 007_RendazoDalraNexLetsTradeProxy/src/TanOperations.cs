@@ -6,6 +6,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten;
 using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Proxy;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
 using TanInfo = Rendazo.DalraNex.LetsTrade.Constanten.Types.TanInfo;
 using TanListResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.TanListResponse;
 using TanMediumResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.TanMediumResponse;

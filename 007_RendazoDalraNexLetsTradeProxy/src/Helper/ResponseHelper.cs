@@ -6,6 +6,8 @@ using Rendazo.LetsTrade.Types.Responses;
 using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
 using Rendazo.LetsTrade.Types.BaseTypes;
+using OutstandingPostdatedSingRemittResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.OutstandingPostdatedSingRemittResponse;
+using AllStandingOrdersResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.AllStandingOrdersResponse;
 using Instruction = Rendazo.DalraNex.LetsTrade.Constanten.Types.Instruction;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy.Helper
