@@ -1,6 +1,6 @@
 using System;
 
-namespace Rendazo.LetsTrade.Types.BaseTypes
+namespace Rendazo.LetsTrade.Types
 {
     /// <summary>
     /// What a turnover download keeps between runs to recognise bookings already delivered.
@@ -10,5 +10,33 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public bool UseBlob { get; set; }
         public DateTime Grenztag { get; set; }
         public Abgleichmethode Methode { get; set; }
+    }
+}
+
+namespace Rendazo.LetsTrade.Types
+{
+    /// <summary>
+    /// A booking hash blob to and from the text the client keeps between downloads.
+    /// </summary>
+    public static partial class BookingHashSerializer
+    {
+        public static string Serialize(BookingHashBlob blob)
+        {
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(BookingHashBlob));
+            using (System.IO.StringWriter writer = new System.IO.StringWriter())
+            {
+                serializer.Serialize(writer, blob);
+                return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(writer.ToString()));
+            }
+        }
+
+        public static BookingHashBlob Deserialize(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(BookingHashBlob));
+            using (System.IO.StringReader reader = new System.IO.StringReader(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text))))
+                return (BookingHashBlob)serializer.Deserialize(reader);
+        }
     }
 }
