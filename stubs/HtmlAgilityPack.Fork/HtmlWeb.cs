@@ -29,6 +29,9 @@ namespace HtmlAgilityPack
 
         public bool UseCookies { get; set; }
 
+        /// <summary>The HTTP status of the last answer.</summary>
+        public HttpStatusCode StatusCode { get; protected set; }
+
         /// <summary>Where the last answer redirected to (it is not followed for a POST); null if it did not.</summary>
         public string RedirectUrl { get; protected set; }
 
@@ -73,6 +76,7 @@ namespace HtmlAgilityPack
             if (method == "POST" && request.ContentLength < 0)
                 request.ContentLength = 0;
             BACHttpWebResponse response = request.GetResponse();
+            StatusCode = response.StatusCode;
             int status = (int)response.StatusCode;
             string location = response.Headers[HttpResponseHeader.Location];
             if (status >= 300 && status < 400 && !string.IsNullOrEmpty(location))

@@ -76,7 +76,7 @@ namespace VELSAFEN.Net
     public partial class BACChallengeResponseData
     {
         public string Challenge { get; set; }
-        public string ChallengeTimestamp { get; set; }
+        public DateTime ChallengeTimestamp { get; set; }
         /// <summary>The TAN the user entered.</summary>
         public string Response { get; set; }
     }

@@ -22,7 +22,7 @@ namespace VELSAFEN.Net
         public string Purpose { get; set; }
         public string EndToEndId { get; set; }
         public BACSepaAccount FromAccount { get; private set; }
-        public BACSepaAccount ToAccount { get; private set; }
+        public BACSepaAccount ToAccount { get; set; }
     }
 
     public partial class BACSepaOrders : List<BACSepaOrder>

@@ -51,6 +51,7 @@ namespace HtmlAgilityPackExtensions
         public static string DEFAULT_CUSTOMER_NAME = "Kunde";
         public static string DEFAULT_TRANSACTION_REFERENCE_NUMBER = "TRANSACTION_REFERENCE_NUMBER"; // service supplier does not deliver a transaction reference number!
         public static string DEFAULT_STATEMENT_NUMBER = "0";
+        public static string DEFAULT_BIC = "";
         public static string DEFAULT_TRANSACTION_TYPE = "TRANSACTION_TYPE";
 
         public static int DEFAULT_DEBIT_TRANSACTION_CODE = 20;
@@ -290,7 +291,7 @@ namespace HtmlAgilityPackExtensions
                 formNode = doc.DocumentNode.SelectSingleNode("//form[@name='" + formName + "']");
 
                 if (formNode == null) {
-                    formNode = SafeSelectSingleNode(doc.DocumentNode, "//FORM[@NAME='" + formName + "']");
+                    formNode = SafeSelectSingleNode(doc.DocumentNode, "//form[@name='" + formName + "']");
                 }
             }
             return Post(formNode, buttonName);
@@ -311,10 +312,10 @@ namespace HtmlAgilityPackExtensions
             if (buttonName != null && buttonName != "") {
                 //user wants to click a form button
 
-                buttonNode = formNode.SelectSingleNode(".//INPUT[@NAME='" + buttonName + "']");
+                buttonNode = formNode.SelectSingleNode(".//input[@name='" + buttonName + "']");
 
                 if (buttonNode == null) {
-                    buttonNode = formNode.SelectSingleNode(".//INPUT[@NAME='" + buttonName + "']");
+                    buttonNode = formNode.SelectSingleNode(".//input[@name='" + buttonName + "']");
                 }
 
                 if (buttonNode == null) {
@@ -338,7 +339,7 @@ namespace HtmlAgilityPackExtensions
             HtmlWebScraper.FormFields formFields = new HtmlWebScraper.FormFields(formNode.OwnerDocument.Encoding);
 
             // INPUT fields
-            HtmlNodeCollection formInputNodes = formNode.SelectNodes(".//INPUT");
+            HtmlNodeCollection formInputNodes = formNode.SelectNodes(".//input");
 
             if (formInputNodes != null) {
                 foreach (HtmlNode formInputNode in formInputNodes) {
@@ -381,14 +382,14 @@ namespace HtmlAgilityPackExtensions
             }
 
             //INPUT fields of IMAGE-type only
-            HtmlNodeCollection formImageNodes = formNode.SelectNodes(".//INPUT[@TYPE='image']");
+            HtmlNodeCollection formImageNodes = formNode.SelectNodes(".//input[@type='image']");
 
             if (formImageNodes != null) {
                 foreach (HtmlNode formImageNode in formImageNodes) {
 
                     // An image input contributes a pair only when its direct parent is an anchor.
                     // The value posted is the anchor's href.
-                    HtmlNode parentNode = formImageNode.SelectSingleNode("parent::A");
+                    HtmlNode parentNode = formImageNode.SelectSingleNode("parent::a");
 
                     if (parentNode != null) {
                         formFields.Add(formImageNode.GetAttributeValue("name", ""), parentNode.GetAttributeValue("href", ""));
@@ -397,12 +398,11 @@ namespace HtmlAgilityPackExtensions
             }
 
             //select fields
-            HtmlNodeCollection formSelectNodes = formNode.SelectNodes(".//SELECT");
+            HtmlNodeCollection formSelectNodes = formNode.SelectNodes(".//select");
             if (formSelectNodes != null) {
                 foreach (HtmlNode listNode in formSelectNodes) {
-                    // A select is posted with its raw inner HTML as the value, not with a selected
-                    // option.
-                    formFields.Add(listNode.GetAttributeValue("name", ""), listNode.InnerHtml);
+                    // A select is posted with the value of its selected option.
+                    formFields.Add(listNode.GetAttributeValue("name", ""), new HtmlSelectBox(listNode).GetSelectedOptionValue());
                 }
             }
 
@@ -440,7 +440,7 @@ namespace HtmlAgilityPackExtensions
             // default behavior: action goes to the same location
             Uri postUri = LastResponseUri;
             if (actionNode != null) {
-                string href = HttpUtility.HtmlDecode(actionNode.GetAttributeValue("href", null));
+                string href = HttpUtility.HtmlDecode(actionNode.GetAttributeValue("action", null));
                 postUri = new Uri(LastResponseUri, href);
             }
             return postUri;
@@ -541,13 +541,12 @@ namespace HtmlAgilityPackExtensions
         /// <returns>A new HtmlWebScraper.HtmlDocument containing the results of the Request or null if no node found under path.</returns>
         public HtmlDocument Load(HtmlNode node) {
             string strAtt;
-            // Only nodes whose Name is exactly "A" or "FRAME" are followed. Any other name returns
-            // null instead of loading.
+            // Only a and frame nodes are followed. Any other name returns null instead of loading.
             switch (node.Name) {
-                case "A":
+                case "a":
                     strAtt = "href";
                     break;
-                case "FRAME":
+                case "frame":
                     strAtt = "src";
                     break;
                 default:
@@ -863,7 +862,7 @@ namespace HtmlAgilityPackExtensions
             // translate() upper-cases only the letters of "refresh", so "Refresh" and "REFRESH" in
             // the equiv attribute both match.
             HtmlNode refreshNode =
-                doc.DocumentNode.SelectSingleNode(@"//META[translate(@equiv,'refresh','REFRESH')='REFRESH']");
+                doc.DocumentNode.SelectSingleNode(@"//meta[translate(@http-equiv,'refresh','REFRESH')='REFRESH']");
             if (refreshNode != null) {
                 // A refresh meta tag loads the target with Load(string), which applies the refresh
                 // again when AutomaticRefresh is set. Chained refresh pages are therefore followed
@@ -871,12 +870,12 @@ namespace HtmlAgilityPackExtensions
                 return Load(
                     new Uri(LastResponseUri,
                         Regex.Match(refreshNode.GetAttributeValue("content", ""), @"URL=(.*?)$", RegexOptions.IgnoreCase)
-                        .Groups["0"].Value).ToString());
+                        .Groups[1].Value).ToString());
             }
 
             //after authentification some backs require to reload url set in attribute "style" after body tag
             //this action may lead to  reenter login data...
-            HtmlNode bodyNode = doc.DocumentNode.SelectSingleNode(@"//BODY");
+            HtmlNode bodyNode = doc.DocumentNode.SelectSingleNode(@"//body");
             // A document without a BODY is returned unchanged.
             if (bodyNode == null) return doc;
             string bodyStyle = bodyNode.GetAttributeValue("style", "");

@@ -99,7 +99,7 @@ namespace VELSAFEN.Net.Swift
         public BACSwiftStatement Statement { get; private set; }
         public DateTime EntryDate { get; set; }
         public DateTime ValidityDate { get; set; }
-        public DateTime RealValidityDate { get; set; }
+        public string RealValidityDate { get; set; }
         public decimal Amount { get; set; }
         public string CurrencyCode { get; set; }
         public string TransactionType { get; set; }

@@ -31,6 +31,9 @@ namespace VELSAFEN.Web.Scraper
         protected BACContact contact = null;
         protected IBACSecurity security = null;
 
+        /// <summary>Name of the form for creating or changing a scheduled transfer.</summary>
+        public const string FORMAT_CREATE_OR_CHANGE_SCHEDULED_TRANSFER = "orderForm";
+
         private IntPtr parentHandle;
 
         static BACWebScraper()
@@ -277,10 +280,10 @@ namespace VELSAFEN.Web.Scraper
                 // carries the rows if it was already created.
                 if (transactionHKIDN != null)
                 {
-                    transactionHKIDN.Acknowledgement = Acknowledgement("9010", tableEx.Rows());
+                    transactionHKIDN.Acknowledgement = Acknowledgement("HIRMS", tableEx.Rows());
                 }
 
-                request.Acknowledgement = Acknowledgement("9100", "0010", "Übertragungsfehler.");
+                request.Acknowledgement = Acknowledgement("HIRMG", "9100", "Übertragungsfehler.");
             }
             catch (ParseException parseEx)
             {
@@ -1231,19 +1234,19 @@ namespace VELSAFEN.Web.Scraper
             }
 
             // The message acknowledgement comes from the evaluated status of the whole request:
-            // below 3000, below 9000, or 9000 and above each map to one fixed code pair and text.
+            // below 3000, below 9000, or 9000 and above each map to one fixed code and text.
             BACEvaluateResult evaluateResult = request.Evaluate();
             if (evaluateResult.GetStatusCode() < 3000)
             {
-                request.Acknowledgement = Acknowledgement("9000", "9999", "Operation canceled.");
+                request.Acknowledgement = Acknowledgement("HIRMG", "0010", "Nachricht entgegengenommen.");
             }
             else if (evaluateResult.GetStatusCode() < 9000)
             {
-                request.Acknowledgement = Acknowledgement("0100", "9100", "Instruction processing");
+                request.Acknowledgement = Acknowledgement("HIRMG", "3060", "Bitte beachten Sie die enthaltenen Warnungen / Hinweise.");
             }
             else
             {
-                request.Acknowledgement = Acknowledgement("9010", "9999", "Local error.");
+                request.Acknowledgement = Acknowledgement("HIRMG", "9010", "Local error.");
             }
             return request;
         }
@@ -1339,7 +1342,7 @@ namespace VELSAFEN.Web.Scraper
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static BACSegment Acknowledgement(string type, string code, string text)
         {
-            BACSegment segment = new BACSegment("HI" + type, 0);
+            BACSegment segment = new BACSegment(type, 0);
             // Drops every tag except b, i and u, whether opening or closing and in any case.
             // Example: "<p>Done</p>" becomes "Done".
             text = Regex.Replace(text, @"(?i)<(?!(/?b|/?i|/?u))[^>]*>", string.Empty);
@@ -1368,7 +1371,7 @@ namespace VELSAFEN.Web.Scraper
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static BACSegment Acknowledgement(string type, string[,] response)
         {
-            BACSegment segment = new BACSegment("HI" + type, 0);
+            BACSegment segment = new BACSegment(type, 0);
             int i = 0;
             int nLine = 1;
             for (; i < response.GetLength(0); i++)
