@@ -224,12 +224,12 @@ namespace Rendazo.LetsTrade.Types
       {
         try
         {
-            if ((_Options == null) || !_Options.ContainsKey("CliVer"))
+            if ((_Options == null) || !_Options.ContainsKey("ClientYear"))
                 return 0;
 
             int result;
 
-            if (int.TryParse(_Options["CliVer"].ToString(), out result))
+            if (int.TryParse(_Options["ClientYear"].ToString(), out result))
                 return result;
             else
                 return 0;

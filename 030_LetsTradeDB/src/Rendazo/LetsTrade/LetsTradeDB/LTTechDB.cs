@@ -195,7 +195,7 @@ namespace Rendazo.LetsTrade.LetsTradeDB
         {
             string dbString = serverSession.SessionPersistantSecurity.Encrypt(this.XML.OuterXml);
 
-            FileStream fs = new FileStream(Filename, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream(Filename, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
 
             sw.Write(dbString);
@@ -217,6 +217,7 @@ namespace Rendazo.LetsTrade.LetsTradeDB
                 FileStream fs = new FileStream(Filename, FileMode.OpenOrCreate);
                 StreamReader sr = new StreamReader(fs);
                 string dbString = sr.ReadToEnd();
+                sr.Close();
 
                 dbString = serverSession.SessionPersistantSecurity.Decrypt(dbString);
 
