@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
+using Rendazo.Plugin;
 
 namespace Rendazo.LansaLin
 {

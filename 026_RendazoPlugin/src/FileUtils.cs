@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using WinApi = Rendazo.LansaLin.WinApi;
 namespace Rendazo.Plugin
 {
     /// <summary>

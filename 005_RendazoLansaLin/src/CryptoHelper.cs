@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Rendazo.Utils
+{
+    /// <summary>
+    /// Decrypts password protected content (e.g. encrypted nodes of the embedded xml).
+    /// Format: Base64 of the 8 byte IV followed by the TripleDES (CBC, PKCS7) cipher text of the
+    /// UTF-8 content; the key is the UTF-8 password cut or zero padded to the key size, as
+    /// XmlDocumentEncryption builds it.
+    /// </summary>
+    public static class CryptoHelper
+    {
+        public static string Decrypt(string base64Data, SecureString password)
+        {
+            byte[] data = Convert.FromBase64String(base64Data);
+
+            using (TripleDES algorithm = TripleDES.Create())
+            {
+                byte[] key = new byte[algorithm.KeySize / 8];
+                IntPtr bstr = Marshal.SecureStringToBSTR(password);
+                try
+                {
+                    byte[] pwd = Encoding.UTF8.GetBytes(Marshal.PtrToStringBSTR(bstr));
+                    Array.Copy(pwd, key, Math.Min(pwd.Length, key.Length));
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
+
+                byte[] iv = new byte[algorithm.BlockSize / 8];
+                Array.Copy(data, iv, iv.Length);
+
+                using (ICryptoTransform decryptor = algorithm.CreateDecryptor(key, iv))
+                {
+                    byte[] plain = decryptor.TransformFinalBlock(data, iv.Length, data.Length - iv.Length);
+                    return Encoding.UTF8.GetString(plain);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Security;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+using Rendazo.Zalbenix.Xml;
+using Xunit;
+
+namespace Zalbenix.App.Tests
+{
+    // Z11: encrypted nodes of the embedded xml, XSD validation, XML encryption.
+    public class Z11EmbeddedXmlTests
+    {
+        const string Password = "page-password-0815-xyz";
+        const string Ns = "urn:rendazo:test";
+
+        static SecureString Secure(string text)
+        {
+            var s = new SecureString();
+            foreach (char c in text) s.AppendChar(c);
+            return s;
+        }
+
+        // The page's encrypted content as its publisher writes it: Base64(IV + TripleDES(content)).
+        static string EncryptForPage(string content, string password)
+        {
+            using (var des = TripleDES.Create())
+            {
+                var key = new byte[24];
+                var pwd = Encoding.UTF8.GetBytes(password);
+                Array.Copy(pwd, key, Math.Min(24, pwd.Length));
+                des.IV = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }; // fixed: the wrong-password case stays deterministic
+                var plain = Encoding.UTF8.GetBytes(content);
+                var cipher = des.CreateEncryptor(key, des.IV).TransformFinalBlock(plain, 0, plain.Length);
+                var all = new byte[des.IV.Length + cipher.Length];
+                des.IV.CopyTo(all, 0);
+                cipher.CopyTo(all, des.IV.Length);
+                return Convert.ToBase64String(all);
+            }
+        }
+
+        [Fact]
+        public void EncryptedNodeIsDecryptedWithThePassword()
+        {
+            string secret = "<product xmlns=\"" + Ns + "\">Offline</product>";
+            string xml = "<metasystem xmlns=\"" + Ns + "\"><content type=\"encrypted\">" +
+                         EncryptForPage(secret, Password) + "</content></metasystem>";
+            var handler = new XmlHandler();
+            Assert.True(handler.Load(xml, "metasystem"), handler.LastError);
+            handler.Password = Secure(Password);
+
+            handler.CheckForEncryption("content");
+
+            XmlNode content = handler.GetNodeByName("content");
+            Assert.Equal("plain", content.Attributes["type"].Value);
+            Assert.Equal("Offline", handler.GetNodeText(handler.GetNodeByName("product")));
+
+            // a wrong password leaves the node encrypted
+            var other = new XmlHandler();
+            other.Load(xml, "metasystem");
+            other.Password = Secure("another-password-4711-abc");
+            Assert.ThrowsAny<Exception>(() => other.CheckForEncryption("content"));
+            Assert.Equal("encrypted", other.GetNodeByName("content").Attributes["type"].Value);
+        }
+
+        [Fact]
+        public void ValidateChecksTheLoadedDocumentAgainstTheSchema()
+        {
+            string xsd = Path.Combine(Path.GetTempPath(), "z11_" + Guid.NewGuid() + ".xsd");
+            File.WriteAllText(xsd,
+                "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"" + Ns + "\" elementFormDefault=\"qualified\">" +
+                "<xs:element name=\"metasystem\"><xs:complexType><xs:sequence>" +
+                "<xs:element name=\"version\" type=\"xs:int\"/></xs:sequence></xs:complexType></xs:element></xs:schema>");
+            try
+            {
+                var handler = new XmlHandler();
+                Assert.False(handler.Validate(xsd)); // nothing loaded yet
+
+                handler.Load("<metasystem xmlns=\"" + Ns + "\"><version>3</version></metasystem>", "metasystem");
+                Assert.True(handler.Validate(xsd), handler.LastError);
+                Assert.True(handler.Validated);
+
+                handler.Load("<metasystem xmlns=\"" + Ns + "\"><version>three</version></metasystem>", "metasystem");
+                Assert.False(handler.Validate(xsd));
+                Assert.Contains("version", handler.LastError);
+            }
+            finally { File.Delete(xsd); }
+        }
+
+        [Fact]
+        public void XmlDocumentEncryptionRoundTrip()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<registration><serial>1234-5678</serial><user>Erika</user></registration>");
+            var enc = new XmlDocumentEncryption(doc, Secure(Password), null);
+
+            enc.Encrypt("serial");
+            Assert.DoesNotContain("1234-5678", doc.OuterXml);
+            Assert.Equal(1, doc.GetElementsByTagName("EncryptedData").Count);
+
+            var dec = new XmlDocumentEncryption(doc, Secure(Password), enc.IV);
+            dec.Decrypt();
+            Assert.Equal("1234-5678", doc.SelectSingleNode("/registration/serial").InnerText);
+            Assert.Equal(0, doc.GetElementsByTagName("EncryptedData").Count);
+        }
+    }
+}
