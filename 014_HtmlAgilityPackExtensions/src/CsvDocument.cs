@@ -307,7 +307,7 @@ namespace HtmlAgilityPackExtensions
                 // indexes pass these checks and fail in the underlying list instead.
                 if (rowIndex < CountRows)
                 {
-                    if (columnIndex < CountColumns)
+                    if (columnIndex < this[rowIndex].Count)
                     {
                         // Uses the raw row index, so with a header, index 0 is the header row. In
                         // the example, csv[1,1] is "111" from the first data line.
