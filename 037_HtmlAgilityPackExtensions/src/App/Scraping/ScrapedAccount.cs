@@ -12,7 +12,7 @@ namespace App.Scraping {
         public string Reference;
         public string AmountText;
         public string SaldoText;
-        public System.DateTime get_Date() {
+        public System.DateTime Date { get {
             if (DateText != null) {
                 System.Nullable<System.DateTime> parsed;
                 parsed = VELSAFEN.Web.Scraper.Utilities.ParseDate(DateText);
@@ -22,7 +22,7 @@ namespace App.Scraping {
             }
             // Fallback parse with the scraper's culture; a null DateText reaches it and throws.
             return System.DateTime.Parse(DateText, VELSAFEN.Web.Scraper.ZalmeRo.NumberCulture);
-        }
+        } }
         public void set_Timestamp(string value) {
             // An empty string leaves both the timestamp and the raw date unset.
             if (value != "") {
@@ -39,15 +39,15 @@ namespace App.Scraping {
                 }
             }
         }
-        public System.DateTime get_Timestamp() {
+        public System.DateTime Timestamp { get {
             return timestamp;
-        }
-        public string get_RawDate() {
+        } }
+        public string RawDate { get {
             return rawDate;
-        }
-        public bool get_HasRawDate() {
+        } }
+        public bool HasRawDate { get {
             return hasRawDate;
-        }
+        } }
         public decimal Saldo {
             get {
                 if (SaldoText != null) {
@@ -61,7 +61,7 @@ namespace App.Scraping {
                 return System.Convert.ToDecimal(SaldoText);
             }
         }
-        public decimal get_Amount() {
+        public decimal Amount { get {
             if (AmountText != null) {
                 System.Nullable<decimal> parsed;
                 parsed = VELSAFEN.Web.Scraper.Utilities.ParseDecimal(AmountText);
@@ -71,9 +71,9 @@ namespace App.Scraping {
             }
             // Null amount text also yields 0 here.
             return System.Convert.ToDecimal(AmountText);
-        }
-        public string get_Label() {
+        } }
+        public string Label { get {
             return StringTable.StringTable.a3RKl4qgJG(39128);
-        }
+        } }
     }
 }

@@ -12,6 +12,9 @@ namespace VELSAFEN.Web.Scraper
     /// </summary>
     public class AccountDetails
     {
+        /// <summary>The bank's identification (country code and bank code of 1822direkt).</summary>
+        public const string CreditInstituteIdentification = "280:50050201";
+
         private string _accountNumber;
         public string AccountNumber
         {

@@ -13,7 +13,7 @@ namespace VELSAFEN.Web.Scraper
     using System.Web ;
     using VELSAFEN.Net ;
     using VELSAFEN.Net.Swift ;
-    using Exceptions ;
+    using ExternalErrors ;
     using HtmlAgilityPack ;
     using HtmlAgilityPackExtensions ;
     using Reporting ;
@@ -37,6 +37,40 @@ namespace VELSAFEN.Web.Scraper
         /// </summary>
         private const bool DAILY_TAN_MODE_SUPPORTED = true ;
 
+        private const string LOGIN_FAILED_ERROR_CODE = BACErrorCode.BAC_CMD_LOGIN_FAILED ;
+        private const string LOGIN_FAILED_ERROR_TEXT = "Anmeldung fehlgeschlagen. Bitte prüfen Sie Kundennummer und PIN." ;
+        private const string ERROR_OK_TEXT = "Auftrag ausgeführt." ;
+        private const string ERROR_USERNEEDSTOUSEDIFFERENTTAN_TEXT = "Kein Konto zugänglich." ;
+        private const string ACCOUNT_DATA_RETRIEVAL_FAILED = "9800" ;
+        private const string ERROR_HKSAL_SYSTEM_FAILURE_CODE = "9800" ;
+        private const string ERROR_HKSAL_SYSTEM_FAILURE_TEXT = "Die Kontodaten konnten nicht gelesen werden." ;
+        private const string ERROR_UNDEFINED_CODE = BACBankCodes.ErrorUndefined ;
+        private const string ERROR_UNDEFINED_TEXT = "Unbekannter Fehler der Bank." ;
+        private const string AUFTRAG_NICHT_AUSFUEHRBAR = "9120" ;
+        private const string ERRTXT_INSUFFICIENT_ORDER_DATA = "Auftrag nicht ausführbar: Auftragsdaten unvollständig." ;
+        private const string ERROR_CANNOT_RESPOND_TO_CHALLENGE_CODE = "9941" ;
+        private const string ERROR_CANNOT_RESPOND_TO_CHALLENGE_TEXT = "Die TAN-Abfrage der Bank konnte nicht beantwortet werden." ;
+        private const string ERROR_INVALID_FIELD_CODE = BACBankCodes.ErrorFilledInDataIncorrect ;
+        private const string ERROR_MESSAGE_NOT_SENT_TEXT = "Die Nachricht wurde nicht gesendet." ;
+        private const string ERROR_FILLED_IN_DATA_INCORRECT_CODE = BACBankCodes.ErrorFilledInDataIncorrect ;
+        private const string ERROR_RESPONSE_DESCRIPTION_MISSING_TEXT = "Bitte geben Sie die TAN ein." ;
+        private const string ERROR_CANCELED_BY_USER_CODE = "9942" ;
+        private const string ERROR_CANCELED_BY_USER_TEXT = "Vom Benutzer abgebrochen." ;
+        private const string HIPINS_INDIZIERTE_TAN_LINE1 = "Bitte geben Sie die TAN zu " ;
+        private const string HIPINS_INDIZIERTE_TAN_LINE2 = " ein." ;
+        private const string HIPINS_INDIZIERTE_TAN_LINE3 = "Bitte geben Sie eine TAN ein." ;
+        /// <summary>The attribute the site's select boxes keep their chosen value in.</summary>
+        private const string ATTR_NAME_OPTION_VALUE = "ld_ffw:optionvalue" ;
+
+        /// <summary>The dialog texts of the scraper's parameters.</summary>
+        private static class RES
+        {
+            public static string GetString(string name)
+            {
+                return name == "Dialog_Descr_Customer_Number_DD" ? "Kundennummer" : "Ihre Kundennummer finden Sie in Ihren Kontounterlagen." ;
+            }
+        }
+
         #endregion
 
         #region Fields
@@ -45,6 +79,9 @@ namespace VELSAFEN.Web.Scraper
         private List<AccountDetails> sAccountDetails ;
         private HtmlDocument accountOverviewDocument ;
         private string SurName ;
+
+        /// <summary>The customer number the user is asked for (see Parameters).</summary>
+        private string CustomerId { get { return security == null ? null : security.getParameter("custId") ; } }
 
         private static readonly char[] NameSeparators = new char[] { '(' , ')' } ;
 

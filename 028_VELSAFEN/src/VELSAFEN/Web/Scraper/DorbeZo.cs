@@ -2,11 +2,9 @@ using System;
 using System.Web;
 using VELSAFEN.Net;
 using VELSAFEN.Web.Scraper;
-using KeyValueStore;
 using ParseFaults;
 using ScraperErrors;
 using StringLookup;
-using mDNl1gcZaupshNDo3J;
 
 using System.Runtime.CompilerServices;
 

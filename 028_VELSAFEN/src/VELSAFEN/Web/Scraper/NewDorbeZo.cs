@@ -299,7 +299,7 @@ public class NewDorbeZo : BACWebScraper
         Match f = _transferHbciTextRegex.Match(Utilities.HtmlDecode(result));
         if (!f.Success)
         {
-            throw new ScraperErrors.ScraperException("unexpected format of hbci transfer text");
+            throw new ExternalErrors.ScraperException("unexpected format of hbci transfer text");
         }
         return f.Groups[1].Value + f.Groups[2].Value;
     }
@@ -323,7 +323,7 @@ public class NewDorbeZo : BACWebScraper
         }
         else
         {
-            throw new ScraperErrors.ScraperException("unexpected status -> " + color);
+            throw new ExternalErrors.ScraperException("unexpected status -> " + color);
         }
         result["STABST" + resultNumber, "1"] = color;
         string stringResult = this.ParseTransferText(HtmlWebScraper.SafeSelectSingleNode(resultNode, "td[1]").InnerText);
@@ -442,7 +442,7 @@ public class NewDorbeZo : BACWebScraper
                 if (node != null)
                 {
 
-                    throw new ScraperErrors.ScraperException("Zugang für die Finanzsoftware gesperrt. Möglicherweise wurden mehrfach falsche Logindaten eingegeben. Bitte wenden Sie sich an Ihre Bank.");
+                    throw new ExternalErrors.ScraperException("Zugang für die Finanzsoftware gesperrt. Möglicherweise wurden mehrfach falsche Logindaten eingegeben. Bitte wenden Sie sich an Ihre Bank.");
                 }
                 else
                 {

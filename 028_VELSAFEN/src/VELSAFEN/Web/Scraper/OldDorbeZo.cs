@@ -204,7 +204,7 @@ namespace VELSAFEN.Web.Scraper
 						if (colText.Length > 0) colText += " | ";
 						colText += node.InnerText;
 					}
-					throw new ScraperErrors.ScraperException("Account number could not be found in account selection panel! Found: '" + colText + "'");
+					throw new ExternalErrors.ScraperException("Account number could not be found in account selection panel! Found: '" + colText + "'");
 				}
 			}
 
@@ -338,7 +338,7 @@ namespace VELSAFEN.Web.Scraper
 
 			if(!accountNumberMatch.Success)
 			{
-				throw new ScraperErrors.ScraperException("Account number not found!");
+				throw new ExternalErrors.ScraperException("Account number not found!");
 			}
 			
 			// Keeps only the first eight digits of the first ten-digit run, e.g. "1234567890"
@@ -494,7 +494,7 @@ namespace VELSAFEN.Web.Scraper
 
 			if((error = doc.DocumentNode.SelectSingleNode("//p[@class='bermittlungsfehler']/span")) != null)
 			{
-				throw new ScraperErrors.ScraperException("Newer scrape errror." +
+				throw new ExternalErrors.ScraperException("Newer scrape errror." +
 										"Please increment versions in \"lbsde.txt\", so" +
 										"the new banking bpd's get downloaded and tested.");
 								

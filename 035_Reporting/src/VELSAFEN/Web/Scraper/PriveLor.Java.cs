@@ -9,12 +9,22 @@ using VELSAFEN.Web.Scraper;
 using HtmlAgilityPack;
 using HtmlAgilityPackExtensions;
 using Reporting.Tables;
+using ParseErrors;
 
 namespace VELSAFEN.Web.Scraper
 {
     public class PriveLor : BACWebScraper
     {
         private HtmlDocument _currentSiteDocument;
+
+        private const string scrapingError_LOGIN_FAILED = "9931";
+        private const string scrapingError_SELECT_ACCOUNT_FAILED = "9210";
+        private const string errorAborting = "9942";
+        private const string errorAccount404 = "9210";
+        private const string errorLoading_DATA_FAILED = "9800";
+        private const string errorUnspported_MIME_TYPE = "9800";
+        private const string parsingError_INVALID_AMOUNT = "9050";
+        private const string parsingError_INVALID_DATE = "9050";
 
         private static BACSegments serverSegments = new BACSegments();
 

@@ -134,7 +134,7 @@ namespace VELSAFEN.Web.Scraper
 
 			HtmlAgilityPack.HtmlNodeCollection accounts =
 				HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectNodes(
-					currentDoc, "//span[@id='MKP_Results.rows:0.colRetOwn-Own']" + mPalceholderOriginalCode + "//span[not(child::span)]/font[not(@*)]");
+					currentDoc, "//span[@id='MKP_Results.rows:0.colRetOwn-Own']//span[not(child::span)]/font[not(@*)]");
 
 			foreach (HtmlAgilityPack.HtmlNode account in accounts)
 			{
@@ -143,7 +143,7 @@ namespace VELSAFEN.Web.Scraper
 				// Visa lines produce no account entry.
 				if (!accLine.StartsWith("Visa"))
 				{
-					string[] parts = Regex.Split(accLine, " (?=\\S*$)");
+					string[] parts = Regex.Split(accLine, " +");
 
 					int length = parts.Length;
 

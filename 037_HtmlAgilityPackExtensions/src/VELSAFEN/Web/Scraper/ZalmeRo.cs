@@ -358,7 +358,7 @@ namespace VELSAFEN.Web.Scraper
 					{
 						ScrapedAccount statement = new ScrapedAccount();
 						statement.DateText = transactions[0].InnerText.Trim();
-						statement.Timestamp = transactions[1].InnerText.Trim();
+						statement.set_Timestamp(transactions[1].InnerText.Trim());
 						statement.Note = transactions[2].InnerText.Trim();
 
 						// The booking text is cut to 27 characters.

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using VELSAFEN.Net;
+
+namespace Scrapers.Banks.Tests
+{
+    /// <summary>Plays the banking library: the user's secrets, the contact, and the accounts it keeps.</summary>
+    internal static class BankingHost
+    {
+        public static BACSecurity Security(string id, string value)
+        {
+            var security = new BACSecurity();
+            security.setParameter(id, value);
+            return security;
+        }
+
+        /// <summary>The German banking program runs in de-DE, which the sites' amounts are written in.</summary>
+        public static BACContact Contact(string userId, string bankCode)
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            return new BACContact { UserID = userId, BankCode = bankCode };
+        }
+
+        public static IEnumerable<BACSegment> Responses(BACMessage message)
+        {
+            foreach (BACTransaction transaction in message.Transactions)
+                foreach (BACSegment segment in transaction.ResponseSegments)
+                    yield return segment;
+        }
+
+        /// <summary>The return codes of a transaction's acknowledgement.</summary>
+        public static List<int> Codes(BACTransaction transaction)
+        {
+            return new List<int>(new BACStatusSegment(transaction.Acknowledgement).StatusCodes);
+        }
+    }
+}
