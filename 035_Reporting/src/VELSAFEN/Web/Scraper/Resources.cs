@@ -1,13 +1,13 @@
 namespace VELSAFEN.Web.Scraper
 {
     /// <summary>
-    /// The scrapers' acknowledgement resources: segment type suffixes (BACWebScraper.Acknowledgement
-    /// puts "HI" in front), return codes and texts.
+    /// The scrapers' acknowledgement resources: segment types (BACWebScraper.Acknowledgement
+    /// takes them as given), return codes and texts.
     /// </summary>
     internal static class Resources
     {
-        public const string Ackn_NoErrorsOccured = "RMS";
-        public const string Ackn_NoDataFound = "RMS";
+        public const string Ackn_NoErrorsOccured = "HIRMS";
+        public const string Ackn_NoDataFound = "HIRMS";
         public const string Resps_SuccessfulApplicationWithInformation = "Auftrag ausgeführt.";
         public const string EN0100 = "3010";
     }
