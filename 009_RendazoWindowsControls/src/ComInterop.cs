@@ -314,8 +314,12 @@ namespace Rendazo.Windows.Controls
 		}
 
 		public static class User32 {
-			[DllImport("user32.dll", CharSet = CharSet.Auto)]
-			public static extern int MessageBox(IntPtr hWnd, string text, string caption, uint type);
+			/// <summary>MessageBox through WinForms, whose buttons, icons and results carry the
+			/// MB_* and ID* values of user32.</summary>
+			public static int MessageBox(IntPtr hWnd, string text, string caption, uint type) {
+				return (int)System.Windows.Forms.MessageBox.Show(System.Windows.Forms.Control.FromHandle(hWnd), text, caption,
+					(System.Windows.Forms.MessageBoxButtons)(type & 0xF), (System.Windows.Forms.MessageBoxIcon)(type & 0xF0));
+			}
 
 			[DllImport("user32.dll", CharSet = CharSet.Auto)]
 			public static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);

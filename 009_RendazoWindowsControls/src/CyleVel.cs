@@ -107,6 +107,9 @@ namespace Rendazo.Windows.Controls
 // ====================================================	
 		public CyleVel()
 		{
+			// WebBrowser's documented defaults, which Mono's base class leaves false.
+			this.WebBrowserShortcutsEnabled = true;
+			this.IsWebBrowserContextMenuEnabled = true;
 		}
 #endregion
 

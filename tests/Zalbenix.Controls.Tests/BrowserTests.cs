@@ -119,5 +119,26 @@ namespace Zalbenix.Controls.Tests
                 Assert.Equal(unchecked((int)0x800C0005), status);
             }
         }
+    
+        [Fact]
+        public void HostBlocksRefreshAndNewWindowKeysAndUnlocksPainting()
+        {
+            using (Form form = new Form())
+            using (CyleVel browser = new CyleVel())
+            {
+                form.Controls.Add(browser);
+                form.Show();
+                ComInterfaces.IDocHostUIHandler host = browser;
+                Guid group = Guid.Empty;
+                ComClasses.tagMSG f5 = new ComClasses.tagMSG { message = 0x100, wParam = (IntPtr)0x74, lParam = (IntPtr)0x003F0001 };
+                Assert.Equal(HRESULT.S_OK, host.TranslateAccelerator(ref f5, ref group, 0));
+                browser.AllowRefresh = true;
+                Assert.Equal(HRESULT.S_FALSE, host.TranslateAccelerator(ref f5, ref group, 0));
+
+                browser.LockBrowserUpdate(true);
+                browser.LockBrowserUpdate(false);
+                browser.RefreshBrowser();
+            }
+        }
     }
 }

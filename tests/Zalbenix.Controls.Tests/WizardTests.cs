@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Rendazo.Windows.Controls;
+using Xunit;
+
+namespace Zalbenix.Controls.Tests
+{
+    public class WizardTests
+    {
+        private static void Click(RendazoRegistrationControl wizard, RendazoWizardControlPanel.ControlButtonType button)
+        {
+            wizard.ControlPanel[button].PerformClick();
+        }
+
+        [Fact]
+        public void RegistrationWizardHandsActivationToTheHostAndStaysOnRefusal()
+        {
+            using (Form form = new Form())
+            {
+                RendazoRegistrationControl wizard = new RendazoRegistrationControl();
+                List<string> requests = new List<string>();
+                bool grant = false;
+                wizard.OnExternalAction += (s, e) =>
+                {
+                    requests.Add(e.ActionType + ":" + e.ActionParamIn);
+                    if (e.ActionType == RendazoRegistrationControl.ExternActionType.ExternActionDrmGarantieActivate)
+                    {
+                        e.Success = grant;
+                        e.ActionParamOut = grant ? "KEY-1" : "Bitte geben Sie eine gültige Garantie-Nummer ein.";
+                    }
+                };
+                form.Controls.Add(wizard);
+                form.Show();
+                wizard.IsForcedMode = true;
+                wizard.Serial = "AB-123";
+                wizard.Activate();
+                Assert.True(wizard.IsFirstPage);
+
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Next);
+                Assert.Equal((int)RendazoRegistrationControl.PageType.PageSerial, wizard.SelectedIndex);
+                Assert.Equal("", wizard.ActivationKey);
+
+                grant = true;
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Next);
+                Assert.True(wizard.IsLastPage);
+                Assert.Equal("KEY-1", wizard.ActivationKey);
+
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Cancel);
+                Assert.Equal(new[] { "ExternActionDrmGarantieActivate:AB-123", "ExternActionDrmGarantieActivate:AB-123", "ExternActionClose:" }, requests);
+            }
+        }
+    }
+}
