@@ -1,0 +1,123 @@
+// Stand-in for the LetsTrade server's web services: account setup step 1 (the access types of a
+// bank, from a data file), the business-transaction check and the error-report service (reports
+// are numbered and kept; a report sent again with the customer's data gets a tracking id). XML
+// documents are posted to http://127.0.0.1:port/service/<operation>.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+
+namespace LetsTradeServer
+{
+    public class LetsTradeServer : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly XDocument _banks;
+
+        /// <summary>The error reports received, in order.</summary>
+        public List<XElement> Reports { get; } = new List<XElement>();
+
+        /// <summary>The business transactions checked, in order.</summary>
+        public List<XElement> Checks { get; } = new List<XElement>();
+
+        public string Url { get; private set; }
+
+        public LetsTradeServer(string bankFile)
+        {
+            _banks = XDocument.Load(bankFile);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port + "/service/";
+            _listener.Prefixes.Add(Url);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public static void Main(string[] args)
+        {
+            using (LetsTradeServer server = new LetsTradeServer(args.Length > 0 ? args[0] : "letstrade-banks.xml"))
+            {
+                Console.WriteLine(server.Url);
+                Console.ReadLine();
+            }
+        }
+
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = _listener.GetContext(); } catch { return; }
+                XElement reply;
+                try
+                {
+                    XElement request = XElement.Load(new StreamReader(ctx.Request.InputStream, Encoding.UTF8));
+                    lock (this)
+                        reply = Answer(ctx.Request.Url.Segments.Last(), request);
+                }
+                catch (Exception ex)
+                {
+                    reply = null;
+                    ctx.Response.StatusCode = 500;
+                    Console.Error.WriteLine(ex.Message);
+                }
+                byte[] body = Encoding.UTF8.GetBytes(reply == null ? "" : reply.ToString());
+                ctx.Response.ContentType = "text/xml; charset=utf-8";
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+        }
+
+        private XElement Answer(string operation, XElement request)
+        {
+            XNamespace ns = request.Name.Namespace;
+            switch (operation)
+            {
+                case "AccountSetup1":
+                    string blz = (string)request.Element(ns + "BLZ");
+                    XElement bank = _banks.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == blz);
+                    return new XElement(ns + "AccountSetup1Result",
+                        new XElement(ns + "Success", "true"),
+                        new XElement(ns + "ErrorMessage", bank == null ? "Keine Zugangsdaten für Bankleitzahl " + blz + " vorhanden." : ""),
+                        new XElement(ns + "BankInformationInDB", bank == null ? "false" : "true"),
+                        new XElement(ns + "Zugangsarten", bank == null ? null : bank.Elements().Select(a => Qualify(a, ns))));
+                case "CheckBusinessTransaction":
+                    Checks.Add(request);
+                    return new XElement(ns + "AccountSetup1Result", new XElement(ns + "Success", "true"));
+                case "ReportErrorExtended":
+                    XElement reply = request.Element(ns + "Reply");
+                    string reportId = reply == null ? null : (string)reply.Element(ns + "ReportID");
+                    XElement customer = request.Element(ns + "Customer");
+                    bool isNew = string.IsNullOrEmpty(reportId);
+                    Reports.Add(request);
+                    if (isNew)
+                        reportId = "R" + Reports.Count.ToString("D6");
+                    return new XElement(ns + "LTErrorReport_Reply",
+                        new XElement(ns + "Message", isNew ? "Fehlerbericht erhalten." : "Vielen Dank, wir melden uns."),
+                        new XElement(ns + "ReportID", reportId),
+                        new XElement(ns + "TrackingID", customer == null ? "" : "T-" + reportId),
+                        new XElement(ns + "NeedLogFiles", string.IsNullOrEmpty((string)request.Element(ns + "LogFile")) ? "true" : "false"));
+                default:
+                    throw new InvalidOperationException("Unknown operation " + operation);
+            }
+        }
+
+        /// <summary>Puts a data-file element and its children into the service's namespace.</summary>
+        private static XElement Qualify(XElement e, XNamespace ns)
+        {
+            return new XElement(ns + e.Name.LocalName, e.Attributes(), e.Nodes().Select(n => n is XElement ? Qualify((XElement)n, ns) : n));
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}
