@@ -56,10 +56,10 @@ namespace BankSites
                 if ((bool)a.Attribute("giro"))
                     html.Append("<a data-analytics-event='Überweisung' href='/ffw/ueberweisung?konto=" + number + "'>Überweisung</a>");
                 html.Append("<a data-analytics-event='Umsätze Kontoansicht' href='/ffw/umsaetze?konto=" + number + "'>Umsätze</a></h3>"
-                    + "<div class='bankkonto_ouvert'>Guthaben " + (string)a.Attribute("balance") + " €</div>"
-                    + "<div class='unterziehungsrahmen_ouvert'>Dispo " + (string)a.Attribute("creditLine") + "</div>"
-                    + "<div class='unterziehungsrahmen_vorgemerkt'>Vorgemerkter Betrag " + (string)a.Attribute("prebooked") + " €</div>"
-                    + "<div class='unterziehungsrahmen_verfuegt'>Verfügbar " + (string)a.Attribute("available") + "</div></div>");
+                    + "<div class='bankkonto_ouvert'>Guthaben<span>" + (string)a.Attribute("balance") + "</span>€</div>"
+                    + "<div class='unterziehungsrahmen_ouvert'>Dispo<span>" + (string)a.Attribute("creditLine") + "</span></div>"
+                    + "<div class='unterziehungsrahmen_vorgemerkt'>Vorgemerkter Betrag<span>" + (string)a.Attribute("prebooked") + "</span>€</div>"
+                    + "<div class='unterziehungsrahmen_verfuegt'>Verfügbar<span>" + (string)a.Attribute("available") + "</span></div></div>");
             }
             return Html(html.ToString());
         }

@@ -603,7 +603,7 @@ namespace VELSAFEN.Web.Scraper
             accountOverview.SafeSelectSingleNode("//select[@id='endYear']").SetAttributeValue("ld_ffw:optionvalue", endDate.Year.ToString()) ;
 
             // Post account information
-            accountOverview = Post(accountOverview, "//a[@title=\'Auswahl bestätigen\']", "/ffw/zeigeKontostand") ;
+            accountOverview = Post(collectFormFields(accountOverview.DocumentNode, accountOverview.SafeSelectSingleNode("//a[@title=\'Auswahl bestätigen\']")), ROOT_URL + "/ffw/zeigeKontostand") ;
 
             // Parse link information to BACSwiftStatement
             var statement = new BACSwiftStatement() ;
