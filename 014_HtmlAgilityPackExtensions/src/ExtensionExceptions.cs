@@ -1,5 +1,8 @@
 using System;
+using System.Runtime.CompilerServices;
 using HtmlAgilityPack;
+
+[assembly: InternalsVisibleTo("Scrapers.Framework.Tests")]
 
 namespace HtmlAgilityPackExtensions
 {
