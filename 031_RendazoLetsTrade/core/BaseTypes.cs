@@ -111,7 +111,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
     public partial class StandingOrder_Details
     {
-        public enum TimeUnits { Monthly, Weekly }
+        public enum TimeUnits { Monthly, Weekly, monthly, weekly, Month, Week }
 
         public DateTime? FirstExecutionDate { get; set; }
         public DateTime? LastExecutionDate { get; set; }
@@ -196,8 +196,8 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
         public string AccountNumber { get; set; }
         public Amount Amount { get; set; }
-        public DateTime? EntryDate { get; set; }
-        public DateTime? ValidityDate { get; set; }
+        public DateTime EntryDate { get; set; }
+        public DateTime ValidityDate { get; set; }
         public string Name { get; set; }
         public string TransactionType { get; set; }
         public int BusinessTransactionCode { get; set; }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Rendazo.LetsTrade
@@ -56,7 +57,25 @@ namespace Rendazo.LetsTrade
 
         public string Bezeichnung { get; set; }
         public LTAccessType Schnittstelle { get; set; }
-        public string _Schnittstelle { get; set; }
+        private string schnittstelleName;
+
+        /// <summary>
+        /// The access kind by the name the server sends; a name of LTAccessType or AccessType sets that one too.
+        /// </summary>
+        public string _Schnittstelle
+        {
+            get { return schnittstelleName; }
+            set
+            {
+                schnittstelleName = value;
+                LTAccessType schnittstelle;
+                if (Enum.TryParse(value, out schnittstelle))
+                    Schnittstelle = schnittstelle;
+                AccessType accessType;
+                if (Enum.TryParse(value, out accessType))
+                    AccessType = accessType;
+            }
+        }
         public string Schnittstellenversion { get; set; }
         public int Priority { get; set; }
         public string URL { get; set; }
@@ -145,7 +164,7 @@ namespace Rendazo.LetsTrade
             }
             NewContact.AccessType = accessType;
             NewContact.HBCIVersion = chosen.Schnittstellenversion;
-            switch (chosen.AccessType)
+            switch (chosen.Schnittstelle == LTAccessType.ExternalAPI ? Rendazo.LetsTrade.AccessType.ExternalAPIAccess : chosen.AccessType)
             {
                 case Rendazo.LetsTrade.AccessType.BonusCardAccess:
                     NewContact.ContactType = LTContactType.BonusCard;

@@ -21,6 +21,7 @@ namespace Rendazo.LetsTrade
         public string ContactID { get; set; }
         public LTAccessType AccessType { get; set; }
         public string BankCode { get; set; }
+        public string UserID { get; set; }
 
         public List<LTAccount> Accounts
         {

@@ -27,20 +27,30 @@ namespace Rendazo.LetsTrade
         }
 
         /// <summary>
-        /// (Re)reads the contacts from the technical DB.
+        /// A new store with the contacts of the technical DB.
         /// </summary>
         public static void Initialize()
         {
             LTContactStore store = new LTContactStore();
+            store.LoadContacts();
+            instance = store;
+        }
+
+        /// <summary>
+        /// (Re)reads the contacts from the technical DB.
+        /// </summary>
+        public void LoadContacts()
+        {
+            List<LTContact> loaded = new List<LTContact>();
             XmlNode list = LTTechDB.Instance.XML.SelectSingleNode("/LTContactFile/LTContacts/ArrayOfLTContact");
             if (list != null)
             {
                 using (StringReader reader = new StringReader(list.OuterXml))
-                    store.contacts = (List<LTContact>)CreateSerializer().Deserialize(reader);
-                foreach (LTContact contact in store.contacts)
+                    loaded = (List<LTContact>)CreateSerializer().Deserialize(reader);
+                foreach (LTContact contact in loaded)
                     contact.OnLoad();
             }
-            instance = store;
+            contacts = loaded;
         }
 
         public List<LTContact> Contacts
@@ -76,6 +86,20 @@ namespace Rendazo.LetsTrade
                 account = match;
                 return;
             }
+        }
+
+        /// <summary>
+        /// The contact of a user's access to a bank: same bank code and access, and the same user id or the account.
+        /// </summary>
+        public LTContact GetContact(string userID, string bankCode, string kontonummer, LTAccessType accessType)
+        {
+            return contacts.Find(c => c.BankCode == bankCode && c.AccessType == accessType
+                && ((!string.IsNullOrEmpty(userID) && c.UserID == userID) || c.Accounts.Exists(a => a.Kontonummer == kontonummer)));
+        }
+
+        public void SaveContact(LTContact contact)
+        {
+            AddContact(contact);
         }
 
         public void AddContact(LTContact contact)

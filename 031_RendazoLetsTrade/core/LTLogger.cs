@@ -17,6 +17,11 @@ namespace Rendazo.LetsTrade
         /// </summary>
         public static bool IsReporting { get; set; }
 
+        /// <summary>
+        /// When set, the lines are also appended to this file.
+        /// </summary>
+        public static string LogFileName { get; set; }
+
         public LTLogger(ConfiguredLoggers logger)
         {
             this.logger = logger;
@@ -24,7 +29,14 @@ namespace Rendazo.LetsTrade
 
         public void Info(string message)
         {
-            Trace.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [" + logger + "] " + message);
+            string line = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " [" + logger + "] " + message;
+            Trace.WriteLine(line);
+            string file = LogFileName;
+            if (!string.IsNullOrEmpty(file))
+            {
+                lock (typeof(LTLogger))
+                    System.IO.File.AppendAllText(file, line + Environment.NewLine);
+            }
         }
     }
 }

@@ -36,4 +36,7 @@ namespace Rendazo.LetsTrade.Types.Requests
     public partial class SubmitPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class SubmitSEPADirDebRejectRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class TANListRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class TANListBlockRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class TANListDisplayRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class TANListEnableRequest { public override string ToString() { return this.ToNameValueString(false); } }
 }

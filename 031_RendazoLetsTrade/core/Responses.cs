@@ -74,4 +74,9 @@ namespace Rendazo.LetsTrade.Types.Responses
     public partial class SubmitPostdatedSingRemittResponse : TransactionResponse { }
     public partial class SubmitSEPADirDebRejectResponse : TransactionResponse { }
     public partial class TANListResponse : TransactionResponse { }
+    public partial class CheckIbanBicResponse : TransactionResponse { }
+    public partial class RetrieveIbanAndBicResponse : TransactionResponse { }
+    public partial class TANListBlockResponse : TransactionResponse { }
+    public partial class TANListDisplayResponse : TransactionResponse { }
+    public partial class TANListEnableResponse : TransactionResponse { }
 }

@@ -373,3 +373,99 @@ namespace VELSAFEN.Net.FinTS.SEPA
         }
     }
 }
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class ChangePIN
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class CustMsg
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class DirDebList
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class EUStandRemitt
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class EuroSTPPaymt
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class TANList
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS
+{
+    public partial class SubmitPostdatedSingRemitt
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}
+namespace VELSAFEN.Net.FinTS.SEPA
+{
+    public partial class SubmitSEPADirDebReject
+    {
+        public partial class Parameter
+        {
+            public int? MaxNoOrders;
+            public int? MinNoSig;
+            public int? SecurityClass;
+        }
+    }
+}

@@ -10,7 +10,7 @@ namespace Rendazo.LetsTrade.Types.LTErrorReportWebService {
   [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
   [System.Diagnostics.DebuggerStepThroughAttribute()]
   [System.ComponentModel.DesignerCategoryAttribute("code")]
-  public class LTErrorReport_Reply {
+  public partial class LTErrorReport_Reply {
     
     private string messageField;
     
