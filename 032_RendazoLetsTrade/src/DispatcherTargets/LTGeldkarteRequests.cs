@@ -1,12 +1,7 @@
 using System;
 
-using Rendazo.LetsTrade.BusinessLogic;
-using Rendazo.LetsTrade.Dispatcher;
 using Rendazo.LetsTrade.Logging;
-using Rendazo.LetsTrade.ServerAdapter;
 using Rendazo.LetsTrade.Utils;
-using Rendazo.XmlTools;
-using Datentresor;
 using Rendazo.LetsTrade.VELSAFENAdapter;
 
 namespace Rendazo.LetsTrade.DispatcherTargets
@@ -30,6 +25,7 @@ namespace Rendazo.LetsTrade.DispatcherTargets
             try
             {
                 sXMLOut = LTGeldkarte.GetContentsAsXML();
+                bRetVal = true;
             }
             catch (Exception ex)
             {
@@ -37,8 +33,6 @@ namespace Rendazo.LetsTrade.DispatcherTargets
                 _log.Info(ex.Message + global::TextHelpers.DecodeBase64Text("IAAoAEQAbwBHAGUAbABkAGsAYQByAHQAZQApAA=="));
             }
 
-            // Never set to true, so the return value always reports false whether or not the read
-            // succeeded.
             return bRetVal;
         }
     }
