@@ -1,4 +1,6 @@
 using System;
+using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -197,7 +199,7 @@ namespace Rendazo.LorleVan
         {
           if (node.LocalName == "buildtime")
           {
-            resultList.Add(node.LocalName, Utils.BdmscHelper.ConvertFromISODateTime(node.InnerText).ToString());
+            resultList.Add(node.LocalName, ZalbenixHelper.ConvertFromISODateTime(node.InnerText).ToString());
           }
           else resultList.Add(node.LocalName, node.InnerText);
         }

@@ -1,6 +1,7 @@
 namespace Rendazo.LorleVan
 {
   using Rendazo.LansaLin;
+using Rendazo.Plugin;
 
   /// <summary>
   /// Helper class
@@ -14,7 +15,7 @@ namespace Rendazo.LorleVan
     {
       if (logWriter != null)
       {
-        BdmscModuleInfos b = new BdmscModuleInfos(on4u3Path, logWriter);
+        ZalbenixModuleInfos b = new ZalbenixModuleInfos(on4u3Path, logWriter);
         // Failures while logging are swallowed so that module logging can never stop the caller.
         try
         {

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Text;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using System.Collections.Generic;
 
 namespace Rendazo.LorleVan

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Rendazo.Xml;
+using Rendazo.Zalbenix.Xml;
 
 namespace Rendazo.LorleVan
 {

@@ -1,4 +1,5 @@
 using System;
+using Rendazo.Plugin;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -14,11 +15,11 @@ namespace Rendazo.LorleVan
     public enum ContentType { Plain, Encrypted };
 
     private ContentType m_type;
-    private Classes.info m_info;
+    private info m_info;
     /// <summary>
     /// Starts as an empty list so callers can test Count without a null check.
     /// </summary>
-    private Classes.PluginsRequired m_pluginsrequired = new PluginsRequired();
+    private PluginsRequired m_pluginsrequired = new PluginsRequired();
 
     public Content()
     {
@@ -35,7 +36,7 @@ namespace Rendazo.LorleVan
     }
 
     [XmlElement("info")] // fixed element name !
-    public Classes.info Info
+    public info Info
     {
       get { return m_info; }
       set { m_info = value; }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using System.Net.Cache;
 using System.ComponentModel;
 

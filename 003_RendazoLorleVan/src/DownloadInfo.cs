@@ -1,9 +1,10 @@
 using System;
-using CalvaLor;
+using Rendazo.MetaPluginManager;
 using System.Net;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using Rendazo.LorleVan;
-using Rendazo.DHtml;
+using Rendazo.Zalbenix.DHtml;
 using System.Xml.Serialization;
 
 namespace Rendazo.LorleVan

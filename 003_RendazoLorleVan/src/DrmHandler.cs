@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 
 namespace Rendazo.LorleVan
 {

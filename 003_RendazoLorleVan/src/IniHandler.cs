@@ -178,7 +178,7 @@ namespace Rendazo.LorleVan
 			if( iniLocation.Trim() == String.Empty )
 				iniLocation = DEFAULTINILOCATION;
 			else
-				iniLocation = iniLocation = BdmscHelper.ExtractSpecialPath(iniLocation);
+				iniLocation = iniLocation = ZalbenixHelper.ExtractSpecialPath(iniLocation);
 
 			int i = 0;
 			
@@ -232,7 +232,7 @@ namespace Rendazo.LorleVan
 			if( iniLocation.Trim() == String.Empty )
 				iniLocation = IniHandler.DEFAULTINILOCATION;
 			else
-				iniLocation = BdmscHelper.ExtractSpecialPath(iniLocation);
+				iniLocation = ZalbenixHelper.ExtractSpecialPath(iniLocation);
 
 			if( File.Exists(iniLocation) )
 			{

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Net;
 using System.Text.RegularExpressions;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 
 namespace Rendazo.LorleVan
 {

@@ -1,6 +1,7 @@
 namespace Rendazo.LorleVan
 {
     using Rendazo.LansaLin;
+    using Rendazo.Plugin;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -66,7 +67,7 @@ namespace Rendazo.LorleVan
 
         private string zalbenixPluginPath = string.Empty;
 
-        private readonly List<ZalbenixModuleInfo> moduleInfoList;
+        private readonly List<BdmscModuleInfo> moduleInfoList;
 
         private string moduleInfoStr = string.Empty;
 
@@ -95,7 +96,7 @@ namespace Rendazo.LorleVan
         {
             pathValid = false;
             this.logWriter = logWriter;
-            moduleInfoList = new List<ZalbenixModuleInfo>();
+            moduleInfoList = new List<BdmscModuleInfo>();
             if (string.IsNullOrEmpty(on4uLocation))
             {
                 // Keeps the directory with its trailing backslash, e.g. "C:\App\zalbenix.exe"
@@ -160,7 +161,7 @@ namespace Rendazo.LorleVan
             }
         }
 
-        public List<ZalbenixModuleInfo> ModuleInfoList
+        public List<BdmscModuleInfo> ModuleInfoList
         {
             get
             {
@@ -208,7 +209,7 @@ namespace Rendazo.LorleVan
                     // Only *.dll files are listed, so the executable added by Reset is not counted
                     // twice.
                     string[] files = Directory.GetFiles(ZalbenixMainPath, "*.dll", SearchOption.TopDirectoryOnly);
-                    var moduleType = ZalbenixModuleInfo.ZalbenixModuleType.Unknown;
+                    var moduleType = BdmscModuleInfo.BdmscModuleType.Unknown;
                     // With no library found, plugins are not scanned and the text stays empty,
                     // though the list still holds the executable.
                     if (files.Length > 0)
@@ -218,7 +219,7 @@ namespace Rendazo.LorleVan
                             // Files not in the table are still listed, with type Unknown.
                             moduleType = ZalbenixModuleExists(moduleLocation, false);
                             var versionInfo = FileVersionInfo.GetVersionInfo(moduleLocation);
-                            var zalbenixModuleInfo = new ZalbenixModuleInfo(moduleLocation, versionInfo, moduleType);
+                            var zalbenixModuleInfo = new BdmscModuleInfo(moduleLocation, versionInfo, moduleType);
                             moduleInfoList.Add(zalbenixModuleInfo);
                         }
 
@@ -230,7 +231,7 @@ namespace Rendazo.LorleVan
                             {
                                 moduleType = ZalbenixModuleExists(moduleLocation, true);
                                 var versionInfo = FileVersionInfo.GetVersionInfo(moduleLocation);
-                                var zalbenixModuleInfo = new ZalbenixModuleInfo(moduleLocation, versionInfo, moduleType);
+                                var zalbenixModuleInfo = new BdmscModuleInfo(moduleLocation, versionInfo, moduleType);
                                 moduleInfoList.Add(zalbenixModuleInfo);
                             }
                         }
@@ -260,17 +261,17 @@ namespace Rendazo.LorleVan
         /// Main-folder files are checked only against the main table and plugin-folder files only
         /// against the plugin table; any other name gives Unknown.
         /// </summary>
-        private ZalbenixModuleInfo.ZalbenixModuleType ZalbenixModuleExists(string moduleLocation, bool checkPlugin)
+        private BdmscModuleInfo.BdmscModuleType ZalbenixModuleExists(string moduleLocation, bool checkPlugin)
         {
             string fileName = Path.GetFileName(moduleLocation);
-            ZalbenixModuleInfo.ZalbenixModuleType result;
+            BdmscModuleInfo.BdmscModuleType result;
             if (!checkPlugin)
             {
                 foreach (string moduleName in MODULES_ZALBENIX)
                 {
                     if (moduleName == fileName.ToLower())
                     {
-                        result = ZalbenixModuleInfo.ZalbenixModuleType.Zalbenix;
+                        result = BdmscModuleInfo.BdmscModuleType.Bdmsc;
                         return result;
                     }
                 }
@@ -281,13 +282,13 @@ namespace Rendazo.LorleVan
                 {
                     if (pluginName == fileName.ToLower())
                     {
-                        result = ZalbenixModuleInfo.ZalbenixModuleType.Plugin;
+                        result = BdmscModuleInfo.BdmscModuleType.Plugin;
                         return result;
                     }
                 }
             }
 
-            return ZalbenixModuleInfo.ZalbenixModuleType.Unknown;
+            return BdmscModuleInfo.BdmscModuleType.Unknown;
         }
 
         /// <summary>
@@ -301,7 +302,7 @@ namespace Rendazo.LorleVan
             if (pathValid)
             {
                 var versionInfo = FileVersionInfo.GetVersionInfo(ZalbenixMainModule);
-                var zalbenixModuleInfo = new ZalbenixModuleInfo(ZalbenixMainModule, versionInfo, ZalbenixModuleInfo.ZalbenixModuleType.Zalbenix);
+                var zalbenixModuleInfo = new BdmscModuleInfo(ZalbenixMainModule, versionInfo, BdmscModuleInfo.BdmscModuleType.Bdmsc);
                 moduleInfoList.Add(zalbenixModuleInfo);
             }
         }
@@ -339,7 +340,7 @@ namespace Rendazo.LorleVan
             {
                 bool isTrusted;
                 bool isValid;
-                foreach (ZalbenixModuleInfo zalbenixModuleInfo in moduleInfoList)
+                foreach (BdmscModuleInfo zalbenixModuleInfo in moduleInfoList)
                 {
                     // Flags and text are reset for each module so no result carries over from the
                     // one before.

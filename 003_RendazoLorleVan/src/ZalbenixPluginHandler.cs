@@ -4,6 +4,7 @@ using System.Security;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using Rendazo.MetaPluginManager;
 
 namespace Rendazo.LorleVan {
@@ -19,13 +20,13 @@ namespace Rendazo.LorleVan {
         private bool m_alreadyDisposed;
         private Uri m_currentDocLocation;
         private ILogWriter m_logWriter;
-        private ZalbenixEmbeddedXmlHandler m_zalbenixXmlHandler;
+        private BdmscEmbeddedXmlHandler m_zalbenixXmlHandler;
         private CalvaLor m_pluginManager;
         private PluginsRequired m_pluginsHolder;
         private Thread m_pingThread;
 
         #region Constructor/Destructor
-        public ZalbenixPluginHandler(CalvaLor pluginManager, ZalbenixEmbeddedXmlHandler xmlHandler) {
+        public ZalbenixPluginHandler(CalvaLor pluginManager, BdmscEmbeddedXmlHandler xmlHandler) {
 
             if (xmlHandler == null) { throw new ArgumentException("invalid EmbeddedXmlHandler"); }
 
@@ -82,7 +83,7 @@ namespace Rendazo.LorleVan {
             }
         }
 
-        public ZalbenixEmbeddedXmlHandler XmlHandler {
+        public BdmscEmbeddedXmlHandler XmlHandler {
             get{
                 return m_zalbenixXmlHandler;
             }
@@ -150,7 +151,7 @@ namespace Rendazo.LorleVan {
                 List<plugin> ret = new List<plugin>();
 
                 foreach (plugin pl in m_pluginsHolder) {
-                    if (pl.Status == plugin.PluginStatus.OutOfDate || pl.Status == plugin.PluginStatus.NotAvailable) {
+                    if (pl.Status == plugin.PluginStatus.OutOfDate || pl.Status == plugin.PluginStatus.Undefined) {
                         ret.Add(pl);
                     }
                 } //Foreach-Plugin
@@ -255,7 +256,7 @@ namespace Rendazo.LorleVan {
             int ii = 0;
 
             foreach (plugin pl in m_pluginsHolder) {
-                if (getAll || pl.Status == plugin.PluginStatus.OutOfDate || pl.Status == plugin.PluginStatus.NotAvailable) {
+                if (getAll || pl.Status == plugin.PluginStatus.OutOfDate || pl.Status == plugin.PluginStatus.Undefined) {
 
                     found = false;
                     for (ii = 0; ii < pluginsList.Count; ii++) {

@@ -1,4 +1,4 @@
-using CalvaLor;
+using Rendazo.MetaPluginManager;
 using System.Xml.Serialization;
 
 //The XmlRootAttribute allows you to set an alternate name

@@ -1,4 +1,4 @@
-using CalvaLor;
+using Rendazo.MetaPluginManager;
 using System.Xml.Serialization;
 
 namespace Rendazo.LorleVan

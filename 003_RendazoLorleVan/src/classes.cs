@@ -1,6 +1,6 @@
 using System;
+using Rendazo.Plugin;
 using System.Xml.Serialization;
-using PluginManager.GlcExceptions;
 using System.Collections.Generic;
 
 namespace Rendazo.LorleVan

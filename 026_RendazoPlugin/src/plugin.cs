@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 
 using Rendazo.MetaPlugin;
 using mshtml;
+using Rendazo.LorleVan;
 
 namespace Rendazo.Plugin
 {
