@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Rendazo.LetsTrade.Types
 {
@@ -10,6 +11,11 @@ namespace Rendazo.LetsTrade.Types
         public bool UseBlob { get; set; }
         public DateTime Grenztag { get; set; }
         public Abgleichmethode Methode { get; set; }
+
+        /// <summary>
+        /// Matching hashes of the bookings from Grenztag on that were delivered already.
+        /// </summary>
+        public List<string> Hashes { get; set; } = new List<string>();
     }
 }
 
