@@ -8,6 +8,8 @@ using HtmlAgilityPackExtensions;
 using VELSAFEN.Web.Scraper;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Scrapers.Framework.Tests
 {
     /// <summary>S10: the extension library (form controls, encrypted trace, CSV, settings) and Utilities.</summary>
