@@ -47,6 +47,7 @@ namespace Rendazo.DalraNex.LetsTrade.Contracts
         void SetServerProperties(string caller, string callerVersion, string guid, string wkz, string client, bool logging, string logPath);
         void ChangedLogging(bool logging);
         void RegisterTechDbSaveEvent(EventHandler<TechDbEventArgs> handler);
+        string CreateBlobFromBookings(List<string> bookingHashes, DateTime? grenztag, Abgleichmethode abgleichMethode);
         void SendeErrorReport(string responseReportId, string kundenName, string kundenEmail, string kundenNummer, string kundenStadt);
         string SendeErrorReportAndGetTrackingId(string responseReportId, string kundenName, string kundenEmail, string kundenNummer, string kundenStadt);
         InfocenterResponse GetAccountDataForInfocenter(string blz, string kontonummer, string unterkontomerkmal, string kontaktId, string kontoname);

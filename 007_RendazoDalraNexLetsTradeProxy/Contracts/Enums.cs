@@ -98,6 +98,17 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
     }
 
     /// <summary>
+    /// How bookings are reconciled with a blob; mapped to the engine's Abgleichmethode by name.
+    /// </summary>
+    public enum Abgleichmethode
+    {
+        amZweiteAbfrage,
+        amStandard,
+        OhneAdjustment,
+        MitAdjustment
+    }
+
+    /// <summary>
     /// Log categories of the proxy, cast to the application model's categories.
     /// </summary>
     public enum LogCategories

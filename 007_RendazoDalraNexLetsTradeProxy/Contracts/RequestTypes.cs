@@ -60,7 +60,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes
     public class SetupSEPAPostdatedSingRemittRequest : BaseRequest
     {
         public Amount Amount { get; set; }
-        public string ExecutingDate { get; set; }
+        public DateTime ExecutingDate { get; set; }
         public Account PayeeAccount { get; set; }
         public string PayeeName1 { get; set; }
         public string SEPAPurpose { get; set; }

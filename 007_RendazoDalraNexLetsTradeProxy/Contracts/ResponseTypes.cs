@@ -69,7 +69,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes
         public TransactionComparison Action { get; set; }
         public Amount Amount { get; set; }
         public string BankCode { get; set; }
-        public string BusinessTransactionCode { get; set; }
+        public int BusinessTransactionCode { get; set; }
         public string BusinessTransactionText { get; set; }
         public Amount ChargesAmount { get; set; }
         public bool ContainsSepa { get; set; }
@@ -77,7 +77,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes
         public string CustomerReference { get; set; }
         public string DifferentOriginator { get; set; }
         public string EndToEndID { get; set; }
-        public DateTime EntryDate { get; set; }
+        public DateTime? EntryDate { get; set; }
         public DateTime Grenztag { get; set; }
         public string Hash { get; set; }
         public string InstitutionReference { get; set; }
@@ -96,7 +96,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes
         public string SupplementaryDetails { get; set; }
         public string TextKeySupplement { get; set; }
         public string TransactionType { get; set; }
-        public DateTime ValidityDate { get; set; }
+        public DateTime? ValidityDate { get; set; }
     }
 
     [Serializable]
@@ -123,7 +123,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes
         public decimal OverdraftLimit { get; set; }
         public string Owner { get; set; }
         public decimal Saldo { get; set; }
-        public DateTime SaldoVom { get; set; }
+        public DateTime? SaldoVom { get; set; }
         public string SecurityFunction { get; set; }
         public string Unterkontenmerkmal { get; set; }
         public string Url { get; set; }
@@ -386,7 +386,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes
         public string KundenID { get; set; }
         public string Laenderkennzeichen { get; set; }
         public string Medium { get; set; }
-        public string OnlineZeitraum { get; set; }
+        public int OnlineZeitraum { get; set; }
         public string Produktbezeichnung { get; set; }
         public string TANVerfahren { get; set; }
         public string Unterkontomerkmal { get; set; }

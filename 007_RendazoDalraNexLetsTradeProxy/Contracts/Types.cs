@@ -19,14 +19,14 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
             Currency = currency;
         }
 
-        public Amount(decimal value, string currency, DateTime date, string time) : this(value, currency)
+        public Amount(decimal value, string currency, DateTime? date, DateTime? time) : this(value, currency)
         {
             Date = date;
             Time = time;
         }
 
-        public DateTime Date { get; set; }
-        public string Time { get; set; }
+        public DateTime? Date { get; set; }
+        public DateTime? Time { get; set; }
         public decimal Value { get; set; }
         public string Currency { get; set; }
     }
@@ -46,7 +46,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
     {
         public string BLZ { get; set; }
         public string BankCode { get; set; }
-        public string BankID { get; set; }
+        public int BankID { get; set; }
         public string Bankname { get; set; }
         public string CountryCode { get; set; }
         public string Currency { get; set; }
@@ -63,16 +63,16 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
     [Serializable]
     public class Balance
     {
-        public DateTime Date { get; set; }
-        public string Time { get; set; }
+        public DateTime? Date { get; set; }
+        public DateTime? Time { get; set; }
         public Amount Amount { get; set; }
     }
 
     [Serializable]
     public class TimeStamp
     {
-        public DateTime Date { get; set; }
-        public string Time { get; set; }
+        public DateTime? Date { get; set; }
+        public DateTime? Time { get; set; }
     }
 
     [Serializable]
@@ -197,6 +197,30 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
     }
 
     [Serializable]
+    public class RequestAccountData
+    {
+        public string BIC { get; set; }
+        public string BLZ { get; set; }
+        public string Bankname { get; set; }
+        public string Benutzerkennung { get; set; }
+        public string Bezeichnung { get; set; }
+        public string ContactID { get; set; }
+        public string Herausgeber { get; set; }
+        public string IBAN { get; set; }
+        public string Inhabername { get; set; }
+        public string KontoName { get; set; }
+        public string KontoNummer { get; set; }
+        public string KontoTyp { get; set; }
+        public string Laenderkennzeichen { get; set; }
+        public string SecurityFunction { get; set; }
+        public string TANMedia { get; set; }
+        public string Unterkontomerkmal { get; set; }
+        public string Validation { get; set; }
+        public string Waehrung { get; set; }
+        public string ZugangsArt { get; set; }
+    }
+
+    [Serializable]
     public class Person
     {
         public string City { get; set; }
@@ -249,7 +273,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
         public string ExecuteFirstTimeOn { get; set; }
         public int? ExecutingDay { get; set; }
         public string LastScheduledDate { get; set; }
-        public int PeriodLength { get; set; }
+        public int? PeriodLength { get; set; }
         public TimeUnits TimeUnit { get; set; }
     }
 
@@ -298,8 +322,8 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
         public Account PayeeAccount { get; set; }
         public string PayeeName1 { get; set; }
         public string PayeeName2 { get; set; }
-        public string PaymentPurpose { get; set; }
-        public string ScheduledDate { get; set; }
+        public List<string> PaymentPurpose { get; set; }
+        public DateTime ScheduledDate { get; set; }
         public string SepaPurpose { get; set; }
         public string TextKey { get; set; }
         public string TextKeyExtension { get; set; }

@@ -15,6 +15,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
     using System.Collections.Generic;
     using System.Reflection;
     using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
+    using Balance = Rendazo.DalraNex.LetsTrade.Constanten.Types.Balance;
+    using Amount = Rendazo.DalraNex.LetsTrade.Constanten.Types.Amount;
 
     /// <summary>
     /// Class AccountPortfolioSet.

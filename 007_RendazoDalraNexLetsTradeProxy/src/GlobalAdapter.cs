@@ -22,6 +22,9 @@ using Microsoft.Practices.Unity.Configuration;
 
 using Rendazo.DalraNex.LetsTrade.Proxy.Dialogs;
 using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
+using Abgleichmethode = Rendazo.DalraNex.LetsTrade.Constanten.Abgleichmethode;
+using RequestAccountData = Rendazo.DalraNex.LetsTrade.Constanten.Types.RequestAccountData;
+using TPerson = Rendazo.LetsTrade.Types.LTErrorReportWebService.TPerson;
 
 
 #endregion

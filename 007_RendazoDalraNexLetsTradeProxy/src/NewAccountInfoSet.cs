@@ -15,6 +15,7 @@ using AccountSetupException = Rendazo.DalraNex.LetsTrade.Constanten.AccountSetup
 using AccountType = Rendazo.DalraNex.LetsTrade.Constanten.AccountType;
 using Instruction = Rendazo.DalraNex.LetsTrade.Constanten.Types.Instruction;
 using Person = Rendazo.DalraNex.LetsTrade.Constanten.Types.Person;
+using LTErrorReport_Reply = Rendazo.LetsTrade.Types.LTErrorReportWebService.LTErrorReport_Reply;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

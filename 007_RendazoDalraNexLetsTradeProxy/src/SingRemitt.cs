@@ -16,11 +16,11 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 	using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
 	using VELSAFEN.Net.DTAUS;
 	using VELSAFEN.Net.DTAZV;
-	using LetsTradeTypes;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
 	using Rendazo.ApplicationModel.Contracts;
+	using Amount = Rendazo.LetsTrade.Types.BaseTypes.Amount;
 
 	/// <summary>
 	/// Each public method resolves the ordering account, fills one engine request, sends it through

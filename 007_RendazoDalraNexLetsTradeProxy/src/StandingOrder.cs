@@ -12,6 +12,7 @@ using Rendazo.DalraNex.LetsTrade.Constanten.Types;
 using Rendazo.DalraNex.LetsTrade.Contracts;
 using Rendazo.DalraNex.LetsTrade.Proxy.Helper;
 using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
+using Rendazo.ApplicationModel.Contracts;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {

@@ -9,6 +9,8 @@ using Rendazo.LetsTrade.Types.BaseTypes;
 using OutstandingPostdatedSingRemittResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.OutstandingPostdatedSingRemittResponse;
 using AllStandingOrdersResponse = Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes.AllStandingOrdersResponse;
 using Instruction = Rendazo.DalraNex.LetsTrade.Constanten.Types.Instruction;
+using Account = Rendazo.DalraNex.LetsTrade.Constanten.Types.Account;
+using Amount = Rendazo.DalraNex.LetsTrade.Constanten.Types.Amount;
 
 namespace Rendazo.DalraNex.LetsTrade.Proxy.Helper
 {
