@@ -96,5 +96,13 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
 
             return ret_val;
         }
+
+        /// <summary>
+        /// Step 2 takes the chosen access from the step 1 list, as for a bank.
+        /// </summary>
+        public override bool LTAccountSetup2(LTAccessType AccessType, ref LTAccountSetupData WebServiceData)
+        {
+            return WebServiceData.AccountSetup2(AccessType);
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
         /// <summary>
         /// Requires a prior PopulateNewContact call, since BankContactInformation[0] must exist.
         /// </summary>
-        public override LTContact AccountSetup2(Rendazo.LetsTrade.Types.LTAccessType aType, string Kontonummer, string Kontoname, out string ResultText)
+        public override LTContact AccountSetup2(LTAccessType aType, string Kontonummer, string Kontoname, out string ResultText)
         {
             ResultText = "";
 
