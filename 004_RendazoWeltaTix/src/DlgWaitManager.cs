@@ -4,8 +4,9 @@ using System.Windows.Forms;
 using System.Threading;
 using System.ComponentModel;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 
-namespace Rendazo.WeltaTix
+namespace Rendazo.Zalbenix.Dialogs
 {
   // Singelton Class (without constructor)
   /// <summary>

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Rendazo.WeltaTix
+namespace Rendazo.Zalbenix.Dialogs
 {
   partial class SelectUserDlg
   {

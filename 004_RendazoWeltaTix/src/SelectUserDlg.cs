@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Security;
 
-namespace Rendazo.WeltaTix
+namespace Rendazo.Zalbenix.Dialogs
 {
   /// <summary>
   /// Dialog zur Auswahl eines Benutzers und Eingabe seines Kennwortes - möglicherweise 
