@@ -47,6 +47,15 @@ namespace LetsTrade.Core.Tests
             Assert.False(manager.CanRecordBeAddedToDTA(dta, first));
             Assert.Throws<Exception>(() => first.SetTypeByTextKeyString("99999"));
 
+            // Capital-forming payments carry rate and year in the key; the record needs the full year to be valid.
+            first.SetTypeByTextKeyString("54105");
+            Assert.Equal(DTARecordType.GutschriftVermoegenswirksameLeistung, first.Type);
+            Assert.Equal("10", first.VLProzentsatzSparzulage);
+            Assert.Equal("54105", first.GetTypeAsTextKeyString());
+            Assert.False(first.CheckRecord());
+            first.VLFuerJahr = "2025";
+            Assert.True(first.CheckRecord());
+
             dta.DeleteRecord(second);
             Assert.Equal(1, dta.RecordCount);
         }

@@ -317,7 +317,7 @@ namespace Rendazo.LetsTrade.DTAUS {
                     break;
                 case DTARecordType.GutschriftVermoegenswirksameLeistung:
                     type = StringHelpers.DecodeBase64Unicode("NQA0AA==");
-                    type = type + this.VLProzentsatzSparzulage + this.VLFuerJahr.Substring(3, 1);
+                    type = type + this.VLProzentsatzSparzulage + this.VLFuerJahr.Substring(this.VLFuerJahr.Length - 1, 1);
                     break;
                 case DTARecordType.GutschriftOeffentlicherKassen:
                     type = StringHelpers.DecodeBase64Unicode("NQA2ADAAMAAwAA==");
