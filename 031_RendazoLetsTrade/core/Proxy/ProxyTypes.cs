@@ -86,6 +86,22 @@ namespace Rendazo.LetsTrade
         public bool Virtual;
     }
 
+    public partial class LTAccountSetupData
+    {
+        /// <summary>
+        /// The new contact's data as the client sets it before setup step 2.
+        /// </summary>
+        public class Contact : NewContactData
+        {
+        }
+
+        public partial class NewContactData
+        {
+            public string CountryCode { get; set; }
+            public bool ForceSync { get; set; }
+        }
+    }
+
     public partial class LTAccountAccessType
     {
         public partial class LTAccountSetupField
