@@ -146,9 +146,9 @@ namespace Rendazo.Windows.Controls
 		private static int Fetch(string url, byte[] postData, string headers, out string html)
 		{
 			html = string.Empty;
-			Uri uri = new Uri(url);
 			try
 			{
+				Uri uri = new Uri(url);
 				if (uri.Scheme == "about")
 				{
 					html = "<html><head></head><body></body></html>";
@@ -194,12 +194,9 @@ namespace Rendazo.Windows.Controls
 				HttpWebResponse response = e.Response as HttpWebResponse;
 				return response != null ? (int)response.StatusCode : INET_E_RESOURCE_NOT_FOUND;
 			}
-			catch (IOException)
+			catch (Exception)
 			{
-				return INET_E_RESOURCE_NOT_FOUND;
-			}
-			catch (UnauthorizedAccessException)
-			{
+				// Missing files, unknown schemes (res:) and unreachable hosts.
 				return INET_E_RESOURCE_NOT_FOUND;
 			}
 		}

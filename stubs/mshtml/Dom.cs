@@ -27,9 +27,11 @@ namespace mshtml
 
         static HTMLDocumentClass()
         {
-            // IE nests option text and form controls inside their elements.
+            // IE nests option text and form controls inside their elements, and keeps an XML data
+            // island (<xml>) as its source text.
             HtmlNode.ElementsFlags.Remove("option");
             HtmlNode.ElementsFlags["form"] = HtmlElementFlag.CanOverlap;
+            HtmlNode.ElementsFlags["xml"] = HtmlElementFlag.CData;
         }
 
         public HTMLDocumentClass() { }
