@@ -79,6 +79,7 @@ namespace BankSites
                 if (context.Request.HttpMethod == "POST")
                     lock (Posts) Posts.Add(new KeyValuePair<string, NameValueCollection>(context.Request.Url.AbsolutePath, form));
                 string page;
+                ContentType = "text/html; charset=utf-8";
                 try { page = Page(context.Request.Url.AbsolutePath, form); }
                 catch (Exception ex) { page = null; Console.Error.WriteLine(ex); }
                 if (page != null && page.StartsWith("redirect:"))
@@ -89,12 +90,15 @@ namespace BankSites
                 }
                 byte[] body = Encoding.UTF8.GetBytes(page ?? "<html><body><h1>Not found</h1></body></html>");
                 context.Response.StatusCode = page == null ? 404 : 200;
-                context.Response.ContentType = "text/html; charset=utf-8";
+                context.Response.ContentType = ContentType;
                 context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
             }
         }
+
+        /// <summary>The content type of the answer Page gives (HTML unless Page sets another).</summary>
+        protected string ContentType;
 
         /// <summary>The page for a path, "redirect:/path", or null (404). form holds the posted fields and the query.</summary>
         protected abstract string Page(string path, NameValueCollection form);

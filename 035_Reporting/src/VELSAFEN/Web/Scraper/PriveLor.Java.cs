@@ -113,7 +113,7 @@ namespace VELSAFEN.Web.Scraper
             foreach (HtmlNode div in divs)
             {
                 BACSegment segHVKKB = new BACSegment("HVKKB", 5);
-                var accountNode = div.SafeSelectSingleNode("ul/li[" + i.ToString() + "]/span[contains(@class,'at-currentAccountNumber')]");
+                var accountNode = div.SafeSelectSingleNode("ul/li[" + (i + 1).ToString() + "]/span[contains(@class,'at-currentAccountNumber')]");
                 segHVKKB["Rek.-IBAN", "Rec.-IBAN"] = accountNode.InnerText;
                 segHVKKB["Limit", 1] = "1";
                 segHVKKB["Kontoinhaber", 1] = owner;
@@ -315,7 +315,7 @@ namespace VELSAFEN.Web.Scraper
             int i = 0;
             foreach (HtmlNode tableRow in tableRows)
             {
-                var accountIBAN = tableRow.SafeSelectSingleNode("td[" + i.ToString() + "]/span[contains(@class,'at-accountNumber')]").InnerText;
+                var accountIBAN = tableRow.SafeSelectSingleNode("td[" + (i + 1).ToString() + "]/span[contains(@class,'at-accountNumber')]").InnerText;
                 // Unless all accounts are requested, rows for other accounts are skipped; with a
                 // null executing account every row is skipped.
                 if (!fAllAccounts && (executingAccount == null || executingAccount.AccountNumber != accountIBAN))
@@ -329,7 +329,7 @@ namespace VELSAFEN.Web.Scraper
                 seg["Kontoproduktbezeichnung", 1] = "Rabo Konto Plus";
                 string currency = "";
                 {
-                    HtmlNode valueCell = tableRow.SafeSelectSingleNode("td[" + i.ToString() + "]/span[contains(@class,'amount')]");
+                    HtmlNode valueCell = tableRow.SafeSelectSingleNode("td[" + (i + 1).ToString() + "]/span[contains(@class,'amount')]");
                     decimal? valueAmount = Utilities.ParseDecimal(valueCell.InnerText, ref currency);
                     if (!valueAmount.HasValue)
                         throw new ParseException(parsingError_INVALID_AMOUNT);
@@ -337,7 +337,7 @@ namespace VELSAFEN.Web.Scraper
                     seg["Saldow\u00E4hrung", "Balance Currency"] = currency;
                 }
                 {
-                    HtmlNode cashCell = tableRow.SafeSelectSingleNode("td[" + i.ToString() + "]/span[contains(@class,'best_amount')]");
+                    HtmlNode cashCell = tableRow.SafeSelectSingleNode("td[" + (i + 1).ToString() + "]/span[contains(@class,'best_amount')]");
                     decimal? cashAmount = Utilities.ParseDecimal(cashCell.InnerText, ref currency);
                     if (!cashAmount.HasValue)
                         throw new ParseException(parsingError_INVALID_AMOUNT);
@@ -499,9 +499,9 @@ namespace VELSAFEN.Web.Scraper
 
         private String CryptTwo()
         {
-            // Takes a fixed 39 characters starting 14 characters after the start of the context
-            // token marker in the raw page text.
-            return _currentSiteDocument.ParsedText.Substring(_currentSiteDocument.ParsedText.IndexOf("var contexttoken=\"") + 14, 39);
+            // Takes a fixed 39 characters right after the context token marker in the raw page
+            // text.
+            return _currentSiteDocument.ParsedText.Substring(_currentSiteDocument.ParsedText.IndexOf("var contexttoken=\"") + 18, 39);
         }
 
         private String CryptThree()

@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using VELSAFEN.Net;
+using VELSAFEN.Web.Scraper;
+using Xunit;
+
+namespace Scrapers.Banks.Tests
+{
+    public class PriveLorTests
+    {
+        [Fact]
+        public void S5_LoginAccountsBalancesTurnoversLogout()
+        {
+            using (var site = new BankSites.PriveLor())
+            {
+                var scraper = new PriveLor();
+                BACContact contact = BankingHost.Contact("700123456", "50010517");
+                BACSecurity security = BankingHost.Security("pin", "12345678");
+                BACMessage connect = scraper.Connect(contact, security);
+
+                Assert.True(site.LoggedIn);
+                Assert.Null(security.getParameter("pin"));
+                Assert.Equal(new[] { "DE12500105170648489890", "DE88500105170648489891" },
+                    BankingHost.Responses(connect).Where(s => s.Type == "HVKKB").Select(s => s["Rek.-IBAN", "Rec.-IBAN"]));
+
+                // The library keeps the account; balances stop at Utilities.ParseDecimal's hidden amount pattern.
+                var upd = new BACSegment("HIUPD", 6);
+                upd[BACDataElements.AccountNumber, 1] = "DE12500105170648489890";
+                contact.AddCustomAccount(new BACAccount(contact, upd));
+                var balances = new BACSegment("HKSAL", 5);
+                balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
+                Assert.Equal("ParseException", Assert.Throws<BACException>(() => scraper.Execute(balances)).InnerException.GetType().Name);
+
+                // The statement is downloaded with the page's context token; its booking dates stop at the hidden date pattern (9050).
+                BACMessage turnovers = scraper.Execute(new BACSegment("HKKAZ", 5));
+                Assert.Equal("ctx-0123456789-0123456789-0123456789-ab", site.Posts.Last().Value["j_idt172"]);
+                Assert.Contains(9050, BankingHost.Codes(turnovers.Transactions[0]));
+
+                scraper.Disconnect();
+                Assert.False(site.LoggedIn);
+            }
+        }
+    }
+}
