@@ -1207,7 +1207,7 @@ namespace Rendazo.Windows.Controls
 			try {
 				if(this.m_axIWebBrowser2 != null) {
 					// Any exception is written to WriteDebug and not rethrown.
-					m_axIWebBrowser2.ExecWB(cmd, cmdexecopt, ref pvaIn, (IntPtr)pvaOut);
+					m_axIWebBrowser2.ExecWB(cmd, cmdexecopt, ref pvaIn, pvaOut == null ? IntPtr.Zero : (IntPtr)pvaOut);
 				}
 			} catch(Exception ex) {
 				this.WriteDebug(ex.Message);
@@ -1220,7 +1220,7 @@ namespace Rendazo.Windows.Controls
 				if(!QueryOleClientStatus(cmd)) {
 					return;
 				}
-				m_axIWebBrowser2.ExecWB(cmd, cmdexecopt, ref pvaIn, (IntPtr)pvaOut);
+				m_axIWebBrowser2.ExecWB(cmd, cmdexecopt, ref pvaIn, pvaOut == null ? IntPtr.Zero : (IntPtr)pvaOut);
 			}
 		}
 		private bool QueryOleClientStatus(ComEnums.OLECMDID cmd) {

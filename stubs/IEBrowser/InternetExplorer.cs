@@ -18,6 +18,7 @@ namespace Rendazo.Windows.Controls
 	{
 		// INET_E_RESOURCE_NOT_FOUND: what IE reports for an address it cannot reach.
 		private const int INET_E_RESOURCE_NOT_FOUND = unchecked((int)0x800C0005);
+		private const uint CONTEXT_MENU_DEFAULT = 0;
 
 		private readonly Control m_host;
 		private readonly StandInDocument m_document;
@@ -33,6 +34,15 @@ namespace Rendazo.Windows.Controls
 			m_document.NavigateRequested += delegate(string url, string frame, byte[] postData, string headers) {
 				object oUrl = url, oFlags = null, oFrame = frame, oPost = postData, oHeaders = headers;
 				Navigate2(ref oUrl, ref oFlags, ref oFrame, ref oPost, ref oHeaders);
+			};
+			// A right click on the page offers the context menu to the host's UI handler first; the
+			// stand-in has no menu of its own to show when the handler declines.
+			host.MouseUp += delegate(object sender, MouseEventArgs e) {
+				if (e.Button == MouseButtons.Right && m_document.UIHandler != null) {
+					System.Drawing.Point screen = host.PointToScreen(e.Location);
+					ComClasses.tagPOINT pt = new ComClasses.tagPOINT { x = screen.X, y = screen.Y };
+					m_document.UIHandler.ShowContextMenu(CONTEXT_MENU_DEFAULT, ref pt, null, null);
+				}
 			};
 		}
 
@@ -276,8 +286,12 @@ namespace Rendazo.Windows.Controls
 			return HRESULT.S_OK;
 		}
 
+		/// <summary>The host's UI handler, asked before the context menu shows.</summary>
+		internal ComInterfaces.IDocHostUIHandler UIHandler;
+
 		public int SetUIHandler(ComInterfaces.IDocHostUIHandler pUIHandler)
 		{
+			UIHandler = pUIHandler;
 			return HRESULT.S_OK;
 		}
 

@@ -121,7 +121,7 @@ namespace Zalbenix.Controls.Tests
         }
     
         [Fact]
-        public void HostBlocksRefreshAndNewWindowKeysAndUnlocksPainting()
+        public void HostUiHandlerBlocksKeysAndOffersTheContextMenu()
         {
             using (Form form = new Form())
             using (CyleVel browser = new CyleVel())
@@ -134,6 +134,14 @@ namespace Zalbenix.Controls.Tests
                 Assert.Equal(HRESULT.S_OK, host.TranslateAccelerator(ref f5, ref group, 0));
                 browser.AllowRefresh = true;
                 Assert.Equal(HRESULT.S_FALSE, host.TranslateAccelerator(ref f5, ref group, 0));
+
+                uint menu = 99;
+                ComClasses.tagPOINT pt = new ComClasses.tagPOINT { x = 5, y = 7 };
+                Assert.Equal(HRESULT.S_FALSE, host.ShowContextMenu(4, ref pt, null, null));
+                browser.DisplayContextMenu += (s, e) => { menu = e.dwID; e.handled = true; e.x = 1; };
+                Assert.Equal(HRESULT.S_OK, host.ShowContextMenu(0, ref pt, null, null));
+                Assert.Equal(0u, menu);
+                Assert.Equal(1, pt.x);
 
                 browser.LockBrowserUpdate(true);
                 browser.LockBrowserUpdate(false);
