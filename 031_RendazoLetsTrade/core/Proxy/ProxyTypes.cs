@@ -263,6 +263,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
     /// </summary>
     public partial class DTA
     {
+        public VELSAFEN.Net.DTAUS.BACDTAUSFile DTAFile { get; set; }
     }
 
     /// <summary>
