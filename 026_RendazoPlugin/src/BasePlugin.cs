@@ -6,6 +6,7 @@ using System.Security;
 using System.Security.Permissions;
 
 using Rendazo.MetaPlugin;
+using Rendazo.LansaLin;
 
 
 namespace Rendazo.Plugin

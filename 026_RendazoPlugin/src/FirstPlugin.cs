@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Rendazo.Common.Base;
-using Rendazo.Common.Utilities;
-using Rendazo.Common.Security;
+using Rendazo.LansaLin;
+using Rendazo.LorleVan;
 using mshtml;
 
 namespace Rendazo.Plugin
@@ -29,10 +28,10 @@ namespace Rendazo.Plugin
 
 			bool logIsBackup = false;
 
-			if (!BdmscHelper.GetBdmscPath("log", ref bdmscPath, true))
+			if (!ZalbenixHelper.GetZalbenixPath("log", ref bdmscPath, true))
 				bdmscPath = defPath;
 
-			m_doLog = BdmscHelper.IsLogActive("WBC", ref logIsBackup);
+			m_doLog = ZalbenixHelper.IsLogActive("WBC", out logIsBackup);
 			// The file name is appended with no separator, so bdmscPath must already end with a
 			// directory separator; Path.GetTempPath() returns one.
 			m_logWriter = new LogWriter(bdmscPath + FIRST_PLUGIN_LOG, logIsBackup, m_doLog);
