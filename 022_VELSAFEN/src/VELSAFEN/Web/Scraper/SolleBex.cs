@@ -30,12 +30,12 @@ namespace VELSAFEN.Web.Scraper
         /// letter.
         /// </summary>
         private static Regex AccountNumberRegex = new Regex(@"^(?:[cC]ash )?(?:[dD][vV][aA] )?([ -\.0-9A-Z]+)");
-        protected static Regex doPostBackCallRegex = new Regex(@"__doPostBack\('(.*?)'(?:,|\);)\s*'(.*?)'");
+        protected static Regex doPostBackCallRegex = new Regex(@"__doPostBack\('(?<eventTarget>.*?)'(?:,|\);)\s*'(?<eventArgument>.*?)'");
         protected static Regex doPostBackWithOptionsCallRegex = new Regex(
             @"var(?:\s+)theForm(?:[\s+=\.]+)document.forms\['(.*?)'\](?:[;\s]+)" +
             @"if(?:[\s\(]+)theForm.onsubmit(?:[\s+\)]+){(?:[\s+if\(theForm.onsubmit\(\)]+){0,1}" +
-            @"theForm.__EVENTTARGET.value(?:[\s+=]+)'(.*?)'(?:[\s+;]+)" +
-            @"theForm.__EVENTARGUMENT.value(?:[\s+=]+)'(.*?)';(?:[\s+theForm.submit\(\);\}return false;]+)'");
+            @"theForm.__EVENTTARGET.value(?:[\s+=]+)'(?<eventTarget>.*?)'(?:[\s+;]+)" +
+            @"theForm.__EVENTARGUMENT.value(?:[\s+=]+)'(?<eventArgument>.*?)';(?:[\s+theForm.submit\(\);\}return false;]+)'");
         /// <summary>
         /// Matches one record header of an ASP.NET partial-page response, length|type|id|. The
         /// content that follows is exactly length characters long. For example,
