@@ -1,6 +1,6 @@
 // Example host: plays the banking library VELSAFEN.Net. It creates a scraper, opens the dialog
 // (Connect: HKIDN/HKVVB), executes an order segment and closes the dialog (Disconnect), against
-// the bank-site stand-in of stubs/BankSites on 127.0.0.1.
+// the 1822direkt site stand-in of stubs/BankSites on 127.0.0.1 (a balance order, HKSAL).
 using System;
 using VELSAFEN.Net;
 using VELSAFEN.Web.Scraper;
@@ -22,34 +22,25 @@ namespace ScraperHost
 
         private static int Main()
         {
-            using (new BankSites.SBroker())
+            // The banking program runs in de-DE, the culture the site's amounts are written in.
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            using (new BankSites.Direkt1822())
             {
-                IDialog dialog = new sBrokerScraper();
-                BACContact contact = new BACContact { UserID = "4711", BankCode = "60010111" };
+                IDialog dialog = new Direkt1822Scraper();
+                BACContact contact = new BACContact { UserID = "1234567", BankCode = "50050201" };
                 BACSecurity security = new BACSecurity();
-                security.setParameter("Passwort", "geheim");
+                security.setParameter("custId", "54321");
 
                 Print("Connect", dialog.Connect(contact, security));
 
-                BACSegment depot = new BACSegment("HIUPD", 6);
-                depot[BACDataElements.AccountNumber, 1] = "1234567";
-                contact.AddCustomAccount(new BACAccount(contact, depot));
-                BACSegment order = new BACSegment("HKWPD", 6);
-                order[BACDataElements.AccountNumber, 1] = "1234567";
-                int exitCode = 0;
-                try
-                {
-                    Print("Execute", dialog.Execute(order));
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine("Execute stopped: " + ex.GetType().Name + ": " + ex.Message);
-                    exitCode = 2;
-                }
+                BACSegment order = new BACSegment("HKSAL", 5);
+                order[BACDataElements.AccountNumber, 1] = contact.Accounts[0].AccountNumber;
+                order[BACDataElementsTypes.BISisAllAccounts, 1] = false;
+                Print("Execute", dialog.Execute(order));
 
                 dialog.Disconnect();
                 Console.WriteLine("Disconnected.");
-                return exitCode;
+                return 0;
             }
         }
     }
