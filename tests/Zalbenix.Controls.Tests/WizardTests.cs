@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Rendazo.Windows.Controls;
 using Xunit;
@@ -47,6 +48,35 @@ namespace Zalbenix.Controls.Tests
 
                 Click(wizard, RendazoWizardControlPanel.ControlButtonType.Cancel);
                 Assert.Equal(new[] { "ExternActionDrmGarantieActivate:AB-123", "ExternActionDrmGarantieActivate:AB-123", "ExternActionClose:" }, requests);
+            }
+        }
+    
+        [Fact]
+        public void PhoneActivationSendsSerialAndKeyAndFinishesAtTheStartPage()
+        {
+            using (Form form = new Form())
+            {
+                RendazoRegistrationControl wizard = new RendazoRegistrationControl();
+                List<string> requests = new List<string>();
+                wizard.OnExternalAction += (s, e) =>
+                {
+                    requests.Add(e.ActionType + ":" + e.ActionParamIn);
+                    e.ActionParamOut = "K-9";
+                };
+                form.Controls.Add(wizard);
+                form.Show();
+                wizard.Serial = "AB-123";
+                wizard.Activate();
+                wizard.TabPages[0].Controls.OfType<RadioButton>().Last().Checked = true;
+
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Next);
+                Assert.Equal((int)RendazoRegistrationControl.PageType.PageActivationKey, wizard.SelectedIndex);
+                Assert.Empty(requests);
+                wizard.TabPages[1].Controls.OfType<TextBox>().First().Text = "K-9";
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Next);
+                Assert.True(wizard.IsLastPage);
+                Click(wizard, RendazoWizardControlPanel.ControlButtonType.Cancel);
+                Assert.Equal(new[] { "ExternActionDrmPreActivate:AB-123;K-9", "ExternActionStartPage:" }, requests);
             }
         }
     }
