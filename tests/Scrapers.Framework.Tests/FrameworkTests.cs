@@ -216,3 +216,35 @@ namespace Scrapers.Framework.Tests
         }
     }
 }
+
+namespace Scrapers.Framework.Tests
+{
+    /// <summary>S1: the page transport the scrapers rest on (HtmlWebScraper over the HtmlAgilityPack fork shim).</summary>
+    public class PageTransportTests
+    {
+        [Fact]
+        public void PostFollowsTheRedirectWithTheSessionCookieAndPostsTheForm()
+        {
+            string posted = null;
+            using (LoopbackSite site = new LoopbackSite((path, body) =>
+            {
+                if (path == "/login") { posted = body; return "redirect:/home"; }
+                if (path == "/home;s1") return "<html><body><p id='state'>logged in</p></body></html>";
+                if (path == "/home") return "<html><body><p id='state'>no session</p></body></html>";
+                return "<html><body><form action='/login' method='post'><input name='user' value='4711'/>"
+                    + "<select name='kind'><option value='a'>A</option><option value='b' selected>B</option></select>"
+                    + "<input type='submit' name='go' value='Los'/></form></body></html>";
+            }))
+            {
+                HtmlAgilityPackExtensions.HtmlWebScraper web = new HtmlAgilityPackExtensions.HtmlWebScraper();
+                HtmlAgilityPack.HtmlDocument login = web.Load(site.Url);
+                HtmlAgilityPack.HtmlDocument home = web.Post(login.DocumentNode.SelectSingleNode("//form"), "go");
+
+                Assert.StartsWith("user=4711&", posted);
+                Assert.Contains("&kind=b&go=Los", posted);
+                Assert.Equal("logged in", home.GetElementbyId("state").InnerText);
+                Assert.Equal(site.Url + "home", web.LastResponseUri.AbsoluteUri);
+            }
+        }
+    }
+}

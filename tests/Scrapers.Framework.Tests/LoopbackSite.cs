@@ -7,7 +7,8 @@ using System.Threading;
 
 namespace Scrapers.Framework.Tests
 {
-    /// <summary>A web site on 127.0.0.1 whose pages come from the test's handler (path, form body) -> HTML.</summary>
+    /// <summary>A web site on 127.0.0.1 whose pages come from the test's handler (path, form body) -> HTML;
+    /// an answer "redirect:/path" redirects there and sets the cookie "session".</summary>
     internal sealed class LoopbackSite : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
@@ -36,7 +37,16 @@ namespace Scrapers.Framework.Tests
                 try { context = listener.GetContext(); }
                 catch (Exception) { return; }
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                byte[] page = Encoding.UTF8.GetBytes(handler(context.Request.Url.AbsolutePath, body));
+                string path = context.Request.Url.AbsolutePath;
+                Cookie session = context.Request.Cookies["session"];
+                string answer = handler(session == null ? path : path + ";" + session.Value, body);
+                if (answer.StartsWith("redirect:"))
+                {
+                    context.Response.SetCookie(new Cookie("session", "s1", "/"));
+                    context.Response.Redirect(Url + answer.Substring(10));
+                    answer = "";
+                }
+                byte[] page = Encoding.UTF8.GetBytes(answer);
                 context.Response.ContentType = "text/html; charset=utf-8";
                 context.Response.OutputStream.Write(page, 0, page.Length);
                 context.Response.Close();
