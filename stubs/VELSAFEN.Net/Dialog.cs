@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using System.Xml;
 
 namespace VELSAFEN.Net
 {
@@ -33,17 +32,6 @@ namespace VELSAFEN.Net
     public partial class ParameterInfo
     {
         public ParameterInfo() { Type = ParameterType.Text; }
-
-        public ParameterInfo(XmlElement xml) : this()
-        {
-            ID = xml.GetAttribute("ID");
-            Name = xml.GetAttribute("Name");
-            Info = xml.GetAttribute("Info");
-            int n;
-            if (int.TryParse(xml.GetAttribute("MinLength"), out n)) MinLength = n;
-            if (int.TryParse(xml.GetAttribute("MaxLength"), out n)) MaxLength = n;
-            IsPassword = ShowCrypted = xml.GetAttribute("IsPassword") == "true";
-        }
 
         public string ID { get; set; }
         public string Name { get; set; }

@@ -11,7 +11,6 @@ namespace VELSAFEN.Net
     public partial class BACHttpWebRequest
     {
         private readonly HttpWebRequest request;
-        private bool autoRedirect = true;
 
         public BACHttpWebRequest(Uri uri)
         {
@@ -19,20 +18,16 @@ namespace VELSAFEN.Net
         }
 
         public HttpWebRequest Request { get { return request; } }
-        public Uri RequestUri { get { return request.RequestUri; } }
         public WebHeaderCollection Headers { get { return request.Headers; } }
         public CookieContainer CookieContainer { get { return request.CookieContainer; } set { request.CookieContainer = value; } }
         public long ContentLength { get { return request.ContentLength; } set { request.ContentLength = value; } }
         public string ContentType { get { return request.ContentType; } set { request.ContentType = value; } }
         public string Method { get { return request.Method; } set { request.Method = value; } }
-        public string UserAgent { get { return request.UserAgent; } set { request.UserAgent = value; } }
-        public string Referer { get { return request.Referer; } set { request.Referer = value; } }
         public int Timeout { get { return request.Timeout; } set { request.Timeout = value; } }
         public Stream GetRequestStream() { return request.GetRequestStream(); }
 
         /// <summary>Whether the caller follows a redirect answer itself after this request.</summary>
-        public bool GetAutoRedirect() { return autoRedirect; }
-        public void SetAutoRedirect(bool value) { autoRedirect = value; }
+        public bool GetAutoRedirect() { return true; }
 
         public BACHttpWebResponse GetResponse()
         {
