@@ -64,9 +64,6 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
     public partial class SEPAAccount
     {
-        public string IBAN { get; set; }
-        public string BIC { get; set; }
-        public string AcctName { get; set; }
     }
 
     public partial class SingRemitt
@@ -116,8 +113,8 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public DateTime? FirstExecutionDate { get; set; }
         public DateTime? LastExecutionDate { get; set; }
         public TimeUnits TimeUnit { get; set; }
-        public int PeriodLen { get; set; }
-        public int ExecDay { get; set; }
+        public int? PeriodLen { get; set; }
+        public int? ExecDay { get; set; }
     }
 
     public partial class StandingOrder : SingRemitt
@@ -201,7 +198,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string Name { get; set; }
         public string TransactionType { get; set; }
         public int BusinessTransactionCode { get; set; }
-        public string MatchingHash { get; set; }
+        public BookingHash MatchingHash { get; set; }
         public StatementAction Action { get; set; }
 
         public List<string> PurposeLines
@@ -237,5 +234,65 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string PLZ { get; set; }
         public string TelefonnummerderKontaktperson { get; set; }
         public string Brutto { get; set; }
+    }
+}
+
+namespace Rendazo.LetsTrade.Types.BaseTypes
+{
+    /// <summary>
+    /// One debit of a SEPA direct debit order, with its mandate.
+    /// </summary>
+    public partial class SEPADebit : SEPARemitt
+    {
+        /// <summary>
+        /// The payee's account in SEPA form (the same account the order holds).
+        /// </summary>
+        public new SEPAAccount PayeeAcct
+        {
+            get { return base.PayeeAcct as SEPAAccount; }
+            set { base.PayeeAcct = value; }
+        }
+
+        public string MandateId { get; set; }
+        public DateTime MandateDate { get; set; }
+        public string CreditorId { get; set; }
+    }
+
+    /// <summary>
+    /// A pending (postdated) transfer shown in SEPA form; a national one keeps its data.
+    /// </summary>
+    public partial class SEPAPostdatedSingRemitt : PostdatedSingRemitt
+    {
+        public SEPAPostdatedSingRemitt()
+        {
+        }
+
+        public SEPAPostdatedSingRemitt(PostdatedSingRemitt remitt)
+        {
+            OrderId = remitt.OrderId;
+            ExecutionDate = remitt.ExecutionDate;
+            OrderingCustAcct = remitt.OrderingCustAcct;
+            PayeeAcct = remitt.PayeeAcct;
+            PayeeName = remitt.PayeeName;
+            Amount = remitt.Amount;
+            TextKey = remitt.TextKey;
+            PurposeLines = remitt.PurposeLines;
+        }
+    }
+}
+
+namespace Rendazo.LetsTrade.Types
+{
+    public static partial class Utils
+    {
+        /// <summary>
+        /// The bank code to use for a bank: its USEBLZ in the bank list, else the code itself.
+        /// </summary>
+        public static string GetUseBLZ(string blz)
+        {
+            VELSAFEN.Net.BlzInfo blzInfo = new VELSAFEN.Net.BlzInfo();
+            string useBlz = blzInfo.GetValue(blzInfo.FindByBLZ(blz), "//BANK/USEBLZ");
+            return string.IsNullOrEmpty(useBlz) ? blz : useBlz;
+        }
     }
 }

@@ -10,6 +10,28 @@ using Rendazo.LetsTrade.Types.Responses;
 namespace Rendazo.LetsTrade.Types
 {
     /// <summary>
+    /// The matching hash of a booking.
+    /// </summary>
+    public partial class BookingHash
+    {
+        public BookingHash()
+        {
+        }
+
+        public BookingHash(string hash)
+        {
+            Hash = hash;
+        }
+
+        public string Hash { get; set; }
+
+        public string GetHash()
+        {
+            return Hash;
+        }
+    }
+
+    /// <summary>
     /// The matching hash of a booking: the fields that identify it, hashed (SHA-1, hex).
     /// </summary>
     public partial class CalculateBookingHash
@@ -47,10 +69,10 @@ namespace Rendazo.LetsTrade.Types
             Add(line.Amount == null ? null : line.Amount.Currency);
         }
 
-        public string GetHash()
+        public BookingHash GetHash()
         {
             using (SHA1 sha = SHA1.Create())
-                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(fields.ToString()))).Replace("-", "");
+                return new BookingHash(BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(fields.ToString()))).Replace("-", ""));
         }
     }
 }
@@ -85,7 +107,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
             bool anyNew = false;
             foreach (SwiftStatementLine line in Lines(Response))
             {
-                bool known = Blob != null && Blob.Hashes.Contains(line.MatchingHash) && line.EntryDate.Date >= Blob.Grenztag.Date;
+                bool known = Blob != null && line.MatchingHash != null && Blob.Hashes.Contains(line.MatchingHash.GetHash()) && line.EntryDate.Date >= Blob.Grenztag.Date;
                 line.Action = known ? StatementAction.sa_Ignore : StatementAction.sa_Insert;
                 anyNew |= !known;
             }
@@ -99,8 +121,8 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         {
             BookingHashBlob blob = new BookingHashBlob { UseBlob = true, Grenztag = FromDate, Methode = Abgleichmethode.MitAdjustment };
             foreach (SwiftStatementLine line in Lines(InitialResponse).Concat(Lines(ResponseFromNewStartDate)))
-                if (line.EntryDate.Date >= FromDate.Date && !string.IsNullOrEmpty(line.MatchingHash) && !blob.Hashes.Contains(line.MatchingHash))
-                    blob.Hashes.Add(line.MatchingHash);
+                if (line.EntryDate.Date >= FromDate.Date && line.MatchingHash != null && !blob.Hashes.Contains(line.MatchingHash.GetHash()))
+                    blob.Hashes.Add(line.MatchingHash.GetHash());
             return blob;
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Rendazo.LetsTrade.Types.PropertyTypes;
 using Rendazo.LetsTrade.Types.BaseTypes;
 using Rendazo.LetsTrade.Utils;
 
@@ -25,16 +27,92 @@ namespace Rendazo.LetsTrade.Types.Requests
     public partial class CancelSEPAStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class CancelStandingOrderRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class ChangePINRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public partial class CustMsgRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public partial class DirDebListRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class CustMsgRequest
+    {
+        public string CustomerMessageText { get; set; }
+
+        public override string ToString()
+        {
+            return this.ToNameValueString(false);
+        }
+    }
+    public partial class DirDebListRequest
+    {
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
+
+        public override string ToString()
+        {
+            return this.ToNameValueString(false);
+        }
+    }
     public partial class EUStandRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class EuroSTPPaymtRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class ExistentPayeeAcctRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class InternationalRemittNonNotifyRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class InternationalRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public partial class SubmitPostdatedSEPAMultDirDebRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class SubmitPostdatedSEPAMultDirDebRequest
+    {
+        private List<SEPADebit> sepaDebits = new List<SEPADebit>();
+
+        public bool B2B { get; set; }
+        public bool SingleBookingDesired { get; set; }
+        public LTDirDebType DirDebType { get; set; }
+        public DateTime ExecutionDate { get; set; }
+        public bool VerifySchema { get; set; }
+
+        public List<SEPADebit> SepaDebits
+        {
+            get { return sepaDebits; }
+            set { sepaDebits = value; }
+        }
+
+        public decimal TotalAmountValue
+        {
+            get
+            {
+                decimal amount = 0;
+                foreach (SEPADebit debit in SepaDebits)
+                    if (debit.Amount != null)
+                        amount += debit.Amount.Value;
+                return amount;
+            }
+        }
+
+        /// <summary>
+        /// Sequence type as the pain format writes it (FRST, RCUR, OOFF, FNAL).
+        /// </summary>
+        public string GetDirDebType()
+        {
+            return LTDirDeb.ConvertType(DirDebType);
+        }
+
+        public override string ToString()
+        {
+            return this.ToNameValueString(false);
+        }
+    }
     public partial class SubmitPostdatedSingRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public partial class SubmitSEPADirDebRejectRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class SubmitSEPADirDebRejectRequest
+    {
+        public Amount Amount { get; set; } = new Amount();
+        public DateTime Booking_Date { get; set; }
+        public DateTime Booking_Time { get; set; }
+        public Account PayeeAcct { get; set; } = new Account();
+        public string PayeeName { get; set; }
+        public string EndToEndId { get; set; }
+        public string Identificationcode { get; set; }
+        public string MndtId { get; set; }
+        public string OrderID { get; set; }
+        public string PayeeID { get; set; }
+        public string PaymentPurpose { get; set; }
+        public string RejectReason { get; set; }
+
+        public override string ToString()
+        {
+            return this.ToNameValueString(false);
+        }
+    }
     public partial class TANListRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class TANListBlockRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class TANListDisplayRequest { public override string ToString() { return this.ToNameValueString(false); } }

@@ -56,7 +56,16 @@ namespace Rendazo.LetsTrade.Types.Responses
     public partial class MultDirDebResponse : TransactionResponse { }
     public partial class MultRemittResponse : TransactionResponse { }
     public partial class OutstandingPostdatedSEPASingRemittResponse : TransactionResponse { }
-    public partial class OutstandingPostdatedSingRemittResponse : TransactionResponse { }
+    public partial class OutstandingPostdatedSingRemittResponse : TransactionResponse
+    {
+        private System.Collections.Generic.List<PostdatedSingRemitt> postdatedSingRemitts = new System.Collections.Generic.List<PostdatedSingRemitt>();
+
+        public System.Collections.Generic.List<PostdatedSingRemitt> PostdatedSingRemitts
+        {
+            get { return postdatedSingRemitts; }
+            set { postdatedSingRemitts = value; }
+        }
+    }
     public partial class PortfListResponse : TransactionResponse { }
     public partial class ReclassificationResponse : TransactionResponse { }
     public partial class ReferenzkontoUeberweisungResponse : TransactionResponse { }

@@ -267,7 +267,7 @@ namespace Rendazo.LetsTrade.Types.LTErrorReportWebService {
   [System.Xml.Serialization.XmlTypeAttribute(Namespace=@"http://letstrade.example/")]
   [System.Diagnostics.DebuggerStepThroughAttribute()]
   [System.ComponentModel.DesignerCategoryAttribute("code")]
-  public class TPerson {
+  public partial class TPerson {
     
     private string customerNumberField;
     
