@@ -10,12 +10,17 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
         Screenparser,
         Offline,
         ExternalAPI,
-        PinRequired,
-        Depot,
         ChipTan,
         DDV,
+        Depot,
+        Internet,
+        OnlineBanking,
         PIN_TAN,
-        OnlineBanking
+        PTAN,
+        PinRequired,
+        Verfahren,
+        WK,
+        letsTradeExternalAPI
     }
 
     /// <summary>
@@ -25,25 +30,44 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
     {
         Empty,
         Unknown,
+        Girokonto,
+        Bargeldkonto,
+        Haushaltsbuch,
+        Geldkarte,
+        Sparkonto,
+        Festgeldkonto,
+        Bausparvertrag,
+        Sparplan,
+        Punktekonto,
+        Zahlungsservice,
+        Kreditkarte,
+        Kredit,
+        Wertpapierdepot,
+        Versicherungsdepot,
+        Hypothek,
+        BonusCard,
         CheckingAccount,
-        SavingsAccounts,
-        FixedTermDeposit,
-        TermDepositAccount,
-        LoanAccount,
-        Loan,
-        Mortgage,
-        HousingSavingsLoan,
-        RevolvingCredit,
-        OverdraftAccount,
         CreditCard,
+        Default,
         Deposit,
         Depot,
-        depot,
-        Portfolio,
+        EPayment,
         Exchange,
+        FixedTermDeposit,
+        FremdwaehrungsKonto,
+        HousingSavingsLoan,
+        Kontokorrent,
         LifeInsurance,
-        BonusCard,
-        EPayment
+        Loan,
+        LoanAccount,
+        Mortgage,
+        OverdraftAccount,
+        Payment,
+        Portfolio,
+        RevolvingCredit,
+        SavingsAccounts,
+        TermDepositAccount,
+        depot
     }
 
     /// <summary>
@@ -54,7 +78,8 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
         VELSAFEN,
         BonusCard,
         PayService,
-        ExternalAPI
+        ExternalAPI,
+        bobase
     }
 
     /// <summary>
@@ -133,7 +158,7 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
         GetPostdSingRemitt, GetSEPAPostdatedSingleRemittList, GetTanMethoden, MODIFY_STANDING_ORDER,
         ModifyPostdSingRemitt, ModifySEPAPostdatedSingleRemitt, ModifySEPAStandingOrder, PrepaidLoad,
         SETUP_STANDING_ORDER_SINGLE, SetupSEPAStandingOrder, SingDirDeb, SubmitPostdSingRemitt, TANList, TANListBlock,
-        TANListDisplay, TANListEnable
+        TANListDisplay, TANListEnable, Accounts, Balances, Online, Pinged
     }
 }
 
@@ -144,8 +169,10 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten.Types
     /// </summary>
     public enum ParameterType
     {
-        alphanumeric,
-        numeric
+        Integer,
+        String,
+        Text,
+        PIN
     }
 }
 

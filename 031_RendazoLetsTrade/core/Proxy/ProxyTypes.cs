@@ -88,6 +88,11 @@ namespace Rendazo.LetsTrade
 
     public partial class LTAccountSetupData
     {
+        public bool ValidateAccountSetup1Data { get; set; }
+        public string BIC { get; set; }
+        public string USEBLZ { get; set; }
+        public string ALLVER { get; set; }
+
         /// <summary>
         /// The new contact's data as the client sets it before setup step 2.
         /// </summary>
@@ -403,6 +408,23 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
         public string SupplementaryDetails { get; set; }
         public string TextKeySupplement { get; set; }
         public DateTime Grenztag { get; set; }
+        public Types.BookingHash OldHash { get; set; }
+    }
+
+    /// <summary>
+    /// A payee account the bank already knows for the ordering account.
+    /// </summary>
+    public partial class ExistentPayeeAccount
+    {
+        public string AccountType { get; set; }
+        public string BIC { get; set; }
+        public string CountryCode { get; set; }
+        public string IBAN { get; set; }
+        public string Name { get; set; }
+        public string NationalAccountNumber { get; set; }
+        public string NationalBankCode { get; set; }
+        public string ProductName { get; set; }
+        public string SubaccountNumber { get; set; }
     }
 
     public partial class SEPAPainInformation
@@ -426,6 +448,14 @@ namespace Rendazo.LetsTrade.Types.LTErrorReportWebService
         public string LongText { get; set; }
         public string PossibleReason { get; set; }
         public string ShortText { get; set; }
+    }
+}
+
+namespace Rendazo.LetsTrade.Types.PropertyTypes
+{
+    public partial class ServerProperties
+    {
+        public string Client { get; set; }
     }
 }
 
@@ -644,6 +674,16 @@ namespace Rendazo.LetsTrade.Types.Responses
         public string Name1 { get; set; }
         public string Name2 { get; set; }
         public string Quittungscode { get; set; }
+    }
+
+    public partial class AllStandingOrdersResponse
+    {
+        public List<StandingOrder> StandingOrders { get; set; } = new List<StandingOrder>();
+    }
+
+    public partial class ExistentPayeeAcctResponse
+    {
+        public List<ExistentPayeeAccount> ExistentPayeeAccounts { get; set; } = new List<ExistentPayeeAccount>();
     }
 
     public partial class AllSEPAStandingOrdersResponse
