@@ -1,4 +1,4 @@
 namespace Rendazo.LetsTrade.Types
 {
-    public enum LTDialogResults { ltDialogResultOK, ltDialogResultCancelled, ltDialogNoDialogAvailable, Ok, Cancel, Abort, Success };
+    public enum LTDialogResults { ltDialogResultOK, ltDialogResultCancelled, ltDialogNoDialogAvailable, Ok, Cancel, Abort, Success = Ok };
 }
