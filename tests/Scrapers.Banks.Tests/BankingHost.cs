@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using VELSAFEN.Net;
+using Xunit;
+
+// The scrapers change process-wide state (HtmlAgilityPack's element flags, shared BPD lists, the thread culture): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Scrapers.Banks.Tests
 {

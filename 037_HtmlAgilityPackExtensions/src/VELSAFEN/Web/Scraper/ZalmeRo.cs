@@ -16,7 +16,7 @@ namespace VELSAFEN.Web.Scraper
 		/// </summary>
 		static ZalmeRo()
 		{
-			NumberCulture = new CultureInfo("en-US");
+			NumberCulture = new CultureInfo("de-DE");
 		}
 
 		public ZalmeRo()
@@ -109,7 +109,7 @@ namespace VELSAFEN.Web.Scraper
 			// Ends on the eighth navigation entry before the dialog-end acknowledgement is set.
 			this.currentDoc = HandleErrors(this.Load(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(this.currentDoc, "/html/body/nav/ul/li[8]/a")));
 
-			transHKVVB.Acknowledgement = VELSAFEN.Web.Scraper.BACWebScraper.Acknowledgement("0010", "HKVVB", "Dialog beendet");
+			transHKVVB.Acknowledgement = VELSAFEN.Web.Scraper.BACWebScraper.Acknowledgement("HIRMS", "0010", "Dialog beendet");
 		}
 
 		/// <summary>
@@ -254,7 +254,7 @@ namespace VELSAFEN.Web.Scraper
 
 					if (nodes != null && nodes.Count >= 4)
 					{
-						HtmlAgilityPack.HtmlDocument accountLines = this.Load(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(nodes[3], ".//table[1]"));
+						HtmlAgilityPack.HtmlDocument accountLines = this.Load(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(nodes[3], ".//table[1]//a"));
 						OverviewAccount currentAccountData = new OverviewAccount();
 						HtmlAgilityPack.HtmlNodeCollection currentAccount = accountLines.DocumentNode.SelectNodes("//div");
 
@@ -367,7 +367,7 @@ namespace VELSAFEN.Web.Scraper
 
 						// Each row opens its own detail page to read the purpose, so one request
 						// is made per transaction.
-						HtmlAgilityPack.HtmlDocument accountDetail = HandleErrors(this.Load(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(transactions[0], "div")));
+						HtmlAgilityPack.HtmlDocument accountDetail = HandleErrors(this.Load(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(transactions[0], "div/a")));
 
 						foreach (string line in Utilities.WrapPurpose(HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(accountDetail, "//div[@id='djv_account_details_purpose']/p").InnerText.Trim()))
 							statement.Reference = statement.Reference + line + "\n";
@@ -453,10 +453,7 @@ namespace VELSAFEN.Web.Scraper
 			if ((string)transaction.OrderSegment["SLTAB.otherDebtorAccountNumber.otherDebtorAccountInternational.iban", "1"] != "DE")
 				throw new HbciErrors.HbciException("9050", "ACHTUNG Auslaendische Kontonummer IBAN startet nicht mit DE.");
 
-			// The amount is formatted with NumberCulture, set to en-US in the static constructor,
-			// so the decimal separator is '.', not ','. With that culture IndexOf(',') finds no
-			// comma for ordinary amounts and the whole string goes into the euro field, for
-			// example 12.50 gives "12.50" in the euro field and "00" in the cent field.
+			// The amount is formatted with NumberCulture (de-DE), so the decimal separator is ','.
 			decimal orderAmountOfMoney = (decimal)transaction.OrderSegment["PaymentInstructionDetailsSepa.transactionDetails.amount.amount", "HKTUE"];
 			orderValue = orderAmountOfMoney.ToString("", NumberCulture);
 
@@ -674,7 +671,7 @@ namespace VELSAFEN.Web.Scraper
 				// account.
 				if (fAllAccounts == true || executingAccount != null && executingAccount.AccountNumber == account.GetAccountNumber() && executingAccount.BankCode == account.GetBankCode())
 				{
-					VELSAFEN.Net.BACSegment response = new VELSAFEN.Net.BACSegment("HKSAL", bpdSegment.Version);
+					VELSAFEN.Net.BACSegment response = new VELSAFEN.Net.BACSegment("HISAL", bpdSegment.Version);
 					response["KTV.number", "KTV.bankCode"] = account.GetAccountNumber();
 					response["KTV.country", "KTV.currency"] = "DE,EUR";
 					response["KTV.number", "KTV.bankCode.suffix"] = account.GetBankCode();
@@ -689,10 +686,9 @@ namespace VELSAFEN.Web.Scraper
 					if (!String.IsNullOrEmpty(account.Kreditlinie) == true)
 					{
 						decimal kredit = decimal.Parse(account.Kreditlinie, NumberCulture);
-						// When a credit line exists, its absolute value replaces the balance
-						// amount set above, and the sign stays that of the balance.
-						response["value", "value.amountunit"] = Math.Abs(kredit);
-						response["value", "value.valueunit"] = "EUR";
+						// A credit line is answered beside the balance, as its absolute value.
+						response["kredit", "value.amountunit"] = Math.Abs(kredit);
+						response["kredit", "value.valueunit"] = "EUR";
 					}
 
 					transaction.ResponseSegments.Add(response);

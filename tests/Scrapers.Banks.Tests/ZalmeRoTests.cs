@@ -1,0 +1,46 @@
+using System.Linq;
+using VELSAFEN.Net;
+using VELSAFEN.Net.Swift;
+using VELSAFEN.Web.Scraper;
+using Xunit;
+
+namespace Scrapers.Banks.Tests
+{
+    public class ZalmeRoTests
+    {
+        [Fact]
+        public void S9_LoginAccountsBalancesTurnoversLogout()
+        {
+            using (var site = new BankSites.ZalmeRo())
+            {
+                var scraper = new ZalmeRo();
+                BACContact contact = BankingHost.Contact("max.mustermann", "50010517");
+                BACMessage connect = scraper.Connect(contact, BankingHost.Security("Input.PIN", "12345"));
+
+                Assert.True(site.LoggedIn);
+                BACSegment account = BankingHost.Responses(connect).Single(s => s.Type == "HIKAZS" && s["version", 1] != null);
+                Assert.Equal("1234567890", account["KTV.number", "KTV.bankCode"]);
+                Assert.Equal("50010517", account["KTV.number", "KTV.bankCode.suffix"]);
+
+                var upd = new BACSegment("HIUPD", 6);
+                upd[BACDataElements.AccountNumber, 1] = "1234567890";
+                contact.AddCustomAccount(new BACAccount(contact, upd));
+                var balances = new BACSegment("HKSAL", 5);
+                balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
+                BACSegment hisal = BankingHost.Responses(scraper.Execute(balances)).Single();
+                Assert.Equal("HISAL", hisal.Type);
+                Assert.Equal(1234.56m, hisal["value", "value.amountunit"]);
+                Assert.Equal(500m, hisal["kredit", "value.amountunit"]);
+
+                BACSwiftStatement statement = (BACSwiftStatement)BankingHost.Responses(scraper.Execute(new BACSegment("HKKAZ", 5))).Single()["HIKAZ.bookedTransactions", 1];
+                Assert.Equal(new[] { 2100m, -45.10m }, statement.StatementLines.Select(l => l.Amount));
+                Assert.Equal("Strom Maerz\n", statement.StatementLines[1].Purpose);
+                Assert.Equal(-820.34m, statement.OpeningBalanceAmount);
+                Assert.Equal(1234.56m, statement.ClosingBalanceAmount);
+
+                scraper.Disconnect();
+                Assert.False(site.LoggedIn);
+            }
+        }
+    }
+}
