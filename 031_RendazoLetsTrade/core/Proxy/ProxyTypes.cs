@@ -72,6 +72,7 @@ namespace Rendazo.LetsTrade
         public string Accountname { get; set; }
         public string TanMedium { get; set; }
         public string TanVerfahren { get; set; }
+        [System.Xml.Serialization.XmlIgnore]
         public Dictionary<string, string> AccountParameters { get; set; } = new Dictionary<string, string>();
     }
 
