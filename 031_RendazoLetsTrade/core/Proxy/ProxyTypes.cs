@@ -442,6 +442,11 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
 namespace Rendazo.LetsTrade.Types.LTErrorReportWebService
 {
+    public partial class LTErrorReport_Reply
+    {
+        public string ErrorMessage { get; set; }
+    }
+
     public partial class Instruction
     {
         public string Activity { get; set; }
