@@ -14,8 +14,6 @@ namespace Rendazo.Windows.Controls
 		[DispId(106)] void Stop();
 		[DispId(200)] object Application { get; }
 		[DispId(203)] object Document { get; }
-		[DispId(211)] string LocationURL { get; }
-		[DispId(212)] bool Busy { get; }
 		[DispId(407)] bool FullScreen { get; set; }
 		[DispId(500)] void Navigate2([In] ref object URL, [In] ref object Flags, [In] ref object TargetFrameName, [In] ref object PostData, [In] ref object Headers);
 		[DispId(501)] ComEnums.OLECMDF QueryStatusWB([In] ComEnums.OLECMDID cmdID);

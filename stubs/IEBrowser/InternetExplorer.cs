@@ -24,7 +24,6 @@ namespace Rendazo.Windows.Controls
 		private readonly StandInDocument m_document;
 		private ComInterfaces.DWebBrowserEvents2 m_sink;
 		private WebBrowserReadyState m_readyState = WebBrowserReadyState.Uninitialized;
-		private string m_url = "about:blank";
 		private int m_navigation;
 
 		public InternetExplorerStandIn(Control host)
@@ -54,8 +53,6 @@ namespace Rendazo.Windows.Controls
 
 		public object Application { get { return this; } }
 		public object Document { get { return m_readyState == WebBrowserReadyState.Uninitialized ? null : m_document; } }
-		public string LocationURL { get { return m_url; } }
-		public bool Busy { get { return m_readyState != WebBrowserReadyState.Complete; } }
 		public WebBrowserReadyState ReadyState { get { return m_readyState; } }
 		public bool FullScreen { get; set; }
 		public bool Offline { get; set; }
@@ -140,7 +137,6 @@ namespace Rendazo.Windows.Controls
 				}
 				return;
 			}
-			m_url = url;
 			m_document.Load(html, url);
 			m_readyState = WebBrowserReadyState.Complete;
 			if (m_sink != null)
@@ -215,7 +211,6 @@ namespace Rendazo.Windows.Controls
 		internal void DocumentLoaded(string url)
 		{
 			m_navigation++;
-			m_url = url;
 			m_readyState = WebBrowserReadyState.Complete;
 			m_host.BeginInvoke((MethodInvoker)delegate {
 				object oUrl = url;

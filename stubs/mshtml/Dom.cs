@@ -55,7 +55,6 @@ namespace mshtml
         }
 
         public string readyState { get { return m_readyState; } }
-        public string url { get { return m_url; } }
         public IHTMLLocation location { get { return new HTMLLocationClass(m_url); } }
         public IHTMLWindow2 parentWindow { get { return m_window; } }
 
@@ -175,8 +174,6 @@ namespace mshtml
             get { return Attr("id"); }
             set { SetAttr("id", value); }
         }
-
-        public string tagName { get { return Node.Name.ToUpperInvariant(); } }
 
         public string innerHTML
         {
@@ -394,11 +391,6 @@ namespace mshtml
             return HTMLElementCollectionClass.Item(Controls, name, index);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return Controls.GetEnumerator();
-        }
-
         public void submit()
         {
             Submit(null);
@@ -456,12 +448,6 @@ namespace mshtml
 
     public class HTMLSelectElementClass : HTMLElementClass, IHTMLSelectElement
     {
-        public string name
-        {
-            get { return Attr("name"); }
-            set { SetAttr("name", value); }
-        }
-
         internal List<HTMLOptionElementClass> Options
         {
             get { return Node.Descendants("option").Select(n => (HTMLOptionElementClass)Doc.Wrap(n)).ToList(); }

@@ -11,8 +11,6 @@ namespace mshtml
         string readyState { get; }
         IHTMLLocation location { get; }
         IHTMLElement body { get; }
-        string title { get; }
-        string url { get; }
         bool queryCommandEnabled(string cmdID);
     }
 
@@ -34,12 +32,7 @@ namespace mshtml
         string protocol { get; }
     }
 
-    public interface IHTMLEventObj
-    {
-        IHTMLElement srcElement { get; }
-        string type { get; }
-        object returnValue { get; set; }
-    }
+    public interface IHTMLEventObj { }
 
     public interface IHTMLWindow2
     {
@@ -63,7 +56,6 @@ namespace mshtml
     public interface IHTMLElement
     {
         string id { get; set; }
-        string tagName { get; }
         string innerHTML { get; set; }
         string innerText { get; set; }
         string outerHTML { get; }
@@ -87,7 +79,7 @@ namespace mshtml
         object item(object name, object index);
     }
 
-    public interface IHTMLFormElement : IEnumerable
+    public interface IHTMLFormElement
     {
         string action { get; set; }
         string target { get; set; }
@@ -104,13 +96,11 @@ namespace mshtml
         string name { get; set; }
         string value { get; set; }
         bool disabled { get; set; }
-        bool @checked { get; set; }
         IHTMLFormElement form { get; }
     }
 
     public interface IHTMLSelectElement
     {
-        string name { get; set; }
         int length { get; }
         int selectedIndex { get; set; }
         bool multiple { get; set; }
@@ -122,7 +112,6 @@ namespace mshtml
         bool selected { get; set; }
         bool defaultSelected { get; set; }
         string text { get; set; }
-        string value { get; set; }
         int index { get; }
     }
 
