@@ -1,4 +1,5 @@
 using mshtml;
+using Rendazo.Plugin;
 using System.Runtime.InteropServices;
 
 namespace Rendazo.Zalbenix.DHtml
