@@ -108,7 +108,7 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
     public partial class StandingOrder_Details
     {
-        public enum TimeUnits { Monthly, Weekly, monthly, weekly, Month, Week }
+        public enum TimeUnits { Monthly, Weekly, monthly, weekly, Month, Week, Months, Weeks }
 
         public DateTime? FirstExecutionDate { get; set; }
         public DateTime? LastExecutionDate { get; set; }

@@ -128,6 +128,33 @@ namespace Rendazo.LetsTrade.Utils
         {
             return date.HasValue ? date.Value.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
         }
+
+        /// <summary>
+        /// A request date (yyyy-MM-dd) as the bank's date (yyyyMMdd).
+        /// </summary>
+        public static VirtualDate TranslateRequestStringToVirtualDate(string date)
+        {
+            return new VirtualDate(string.IsNullOrEmpty(date) ? date : date.Replace("-", string.Empty));
+        }
+
+        /// <summary>
+        /// Appends the bank's notices to a result node: one BankInfo element each, its text the message.
+        /// </summary>
+        public static void AddBankInfoList(System.Xml.XmlNode resultNode, List<TransactionResponse.BankInfo> infoList)
+        {
+            if (infoList == null)
+            {
+                return;
+            }
+            foreach (var info in infoList)
+            {
+                var element = resultNode.OwnerDocument.CreateElement("BankInfo");
+                element.SetAttribute("Date", info.InfoDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
+                element.SetAttribute("Subject", info.Subject ?? string.Empty);
+                element.InnerText = info.Message ?? string.Empty;
+                resultNode.AppendChild(element);
+            }
+        }
     }
 }
 
