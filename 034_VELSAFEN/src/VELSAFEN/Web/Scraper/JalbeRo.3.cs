@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Security.Claims;
-using VELSAFEN.Util;
 using VELSAFEN.Net;
 using VELSAFEN.Net.Swift;
 using VELSAFEN.Web;

@@ -76,18 +76,18 @@ namespace VELSAFEN.Web.Scraper
 			// A failed load means the bank connection is unusable; the transfer is refused and the
 			// stored load error message is passed on.
 			if(hasLoadError == true) throw new ScraperErrors.PairedDataException(ScraperResources.StringTable.GetString(45446), loadErrorMessage);
-			ExecuteTransfer(bpdSegment, executingAccount, transaction);
+			PayToAccount(bpdSegment, executingAccount, transaction);
 		}
 
 		/// <summary>
-		/// Same guard as the standard transfer: both segment kinds share ExecuteTransfer, so the
+		/// Same guard as the standard transfer: both segment kinds share PayToAccount, so the
 		/// load check must come before it in each.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ExecuteHKTUE(BACSegment bpdSegment, BACAccount executingAccount, BACTransaction transaction)
 		{
 			if(hasLoadError == true) throw new ScraperErrors.PairedDataException(ScraperResources.StringTable.GetString(45458), loadErrorMessage);
-				ExecuteTransfer(bpdSegment, executingAccount, transaction);
+				PayToAccount(bpdSegment, executingAccount, transaction);
 		}
 		#endregion
 	}

@@ -12,7 +12,7 @@ namespace VELSAFEN.Web.Scraper
 {
     using System.Runtime.CompilerServices;
 
-    using StringTable = VELSAFEN.Web.Scraper.ScraperResources.StringTable;
+    using StringTable = ScraperResources.StringTable;
 
     public partial class JalbeRo : BACWebScraper
     {

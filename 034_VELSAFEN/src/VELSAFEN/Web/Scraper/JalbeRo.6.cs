@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Web;
 using HtmlAgilityPack;
 using VELSAFEN.Net;
-using VELSAFEN.Net.BACBanking;
+using static VELSAFEN.Net.BACBanking;
 using HtmlAgilityPackExtensions;
 using ScraperErrors;
 

@@ -8,7 +8,6 @@ using HtmlAgilityPack;
 using VELSAFEN;
 using VELSAFEN.Net;
 
-using VELSAFEN.Web.Scraper.Utils;
 using HtmlAgilityPackExtensions;
 
 namespace VELSAFEN.Web.Scraper
