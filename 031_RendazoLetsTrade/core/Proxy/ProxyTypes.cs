@@ -55,8 +55,29 @@ namespace Rendazo.LetsTrade
     /// <summary>
     /// The contacts the contact manager holds.
     /// </summary>
-    public partial class LTContacts : List<LTContact>
+    public partial class LTContacts : IEnumerable<LTContact>
     {
+        private readonly List<LTContact> _contacts;
+
+        public LTContacts(IEnumerable<LTContact> contacts)
+        {
+            _contacts = new List<LTContact>(contacts);
+        }
+
+        public static implicit operator LTContacts(List<LTContact> contacts)
+        {
+            return new LTContacts(contacts);
+        }
+
+        public IEnumerator<LTContact> GetEnumerator()
+        {
+            return _contacts.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 
     /// <summary>
