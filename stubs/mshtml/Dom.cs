@@ -698,7 +698,7 @@ namespace mshtml
     }
 
     /// <summary>The page's window. There is no script engine: no event is ever current and
-    /// execScript runs nothing.</summary>
+    /// execScript refuses.</summary>
     public class HTMLWindow2Class : MarshalByRefObject, HTMLWindow2
     {
         public override object InitializeLifetimeService()
@@ -710,7 +710,7 @@ namespace mshtml
 
         public object execScript(string code, string language)
         {
-            return null;
+            throw new NotSupportedException("The page runs no script.");
         }
     }
 }
