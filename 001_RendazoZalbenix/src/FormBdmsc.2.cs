@@ -16,20 +16,21 @@ using mshtml ;
 
 using Rendazo.LorleVan;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using Rendazo.Windows.Controls;
 
-using BdmscDialogs ;
+using Rendazo.Zalbenix.Dialogs;
 
 using Rendazo.Zalbenix.DHtml;
 using System.Diagnostics;
 using Rendazo.MetaPlugin;
-using Rendazo.Xml;
+using Rendazo.Zalbenix.Xml;
 using System.Runtime;
 using System.Runtime.ConstrainedExecution;
 
 namespace Rendazo.Zalbenix
 {
-	public partial class FormBdmsc : System.Windows.Forms.Form
+	public partial class FormZalbenix : System.Windows.Forms.Form
 	{
 		#region private Methods
 		private void rendazoBrowser_BeforeNavigate( object sender, Rendazo.Windows.Controls.BrowserExtendedNavigatingEventArgs e)
@@ -101,16 +102,16 @@ namespace Rendazo.Zalbenix
 				// With forced offline mode from the command line no error is shown; the start page
 				// is loaded through Invoke on the form's thread, and only if the form's own forced
 				// offline type is set.
-				if (CmdLineParameters.ForcedOfflineType == ForcedOfflineTypeEnum.NONE)
+				if (CmdLineParameters.ForcedOfflineType == ForcedOfflineTypeEnum.Ignore)
 				{
 					HandleNavigationError(e.StatusCode, e.Url.ToString(), true);
 				}
 				else
 				{
-					if (m_forcedOfflineType != ForcedOfflineTypeEnum.NONE)
+					if (m_forcedOfflineType != ForcedOfflineTypeEnum.Ignore)
 					{
-                        f = new GotoStartPageDelagate(GotoStartPage);
-                        this.Invoke(f, m_forcedOfflineType, true, m_startPageLocation, false);
+                        m_DoGotoHomePage = new GotoStartPageDelagate(GotoStartPage);
+                        this.Invoke(m_DoGotoHomePage, m_forcedOfflineType, true, m_startPageLocation, false);
 					}
 				}
 			}
@@ -134,7 +135,7 @@ namespace Rendazo.Zalbenix
                     // even if DocumentCompleteAction throws. The cursor is reset here only for
                     // On4u pages without an onload script.
                     string onloadScript = String.Empty;
-                    if (m_currPageType == PageType.PageTypeOn4u && DHtmlUtils.HasOnloadScript(this.IMainDocument as HTMLDocument, out onloadScript) == false)
+                    if (m_currPageType == PageType.PageTypeOn4u && DHtmlUtils.HasOnloadScript(this.IMainDocument as HTMLDocument, ref onloadScript) == false)
                     {
                         SetDocCursor(false, true);
                     }
@@ -158,13 +159,13 @@ namespace Rendazo.Zalbenix
 				// For ids other than 1 and 2 the menu is handled according to whether "copy" is
 				// enabled in the main document. Id 1 is always marked handled; id 2 is left
 				// unhandled.
-				if (e.DwId != 1 && e.DwId != 2)
+				if (e.dwID != 1 && e.dwID != 2)
 				{
 					e.handled = !IMainDocument.queryCommandEnabled("copy");
 					return;
 				}
 
-				if (e.DwId != 2)
+				if (e.dwID != 2)
 					e.handled = true;
 			}
 		}
@@ -180,7 +181,7 @@ namespace Rendazo.Zalbenix
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormBdmsc));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormZalbenix));
 			this.rendazoRegistrationControl = new Rendazo.Windows.Controls.RendazoRegistrationControl();
 			this.rendazoBrowser = new Rendazo.Windows.Controls.CyleVel();
 			this.SuspendLayout();
@@ -194,7 +195,7 @@ namespace Rendazo.Zalbenix
 			this.rendazoRegistrationControl.ButtonHeight = 25;
 			this.rendazoRegistrationControl.ButtonHorizontalAlign = Rendazo.Windows.Controls.RendazoWizardControlPanel.ButtonHorizontalAlignType.Right;
 			this.rendazoRegistrationControl.ButtonOffset = 15;
-			this.rendazoRegistrationControl.ButtonOrder = Rendazo.Windows.Controls.RendazoWizardControlPanel.ButtonsOrderType.BackNextCancel;
+			this.rendazoRegistrationControl.ButtonOrder = Rendazo.Windows.Controls.RendazoWizardControlPanel.ButtonsOrderType.CancelRight;
 			this.rendazoRegistrationControl.ButtonVerticalAlign = Rendazo.Windows.Controls.RendazoWizardControlPanel.ButtonVerticalAlignType.Top;
 			this.rendazoRegistrationControl.ButtonWidth = 100;
 			this.rendazoRegistrationControl.ControlPanelBackColor = System.Drawing.Color.Transparent;
@@ -211,6 +212,7 @@ namespace Rendazo.Zalbenix
 			this.rendazoRegistrationControl.Size = new System.Drawing.Size(675, 479);
 			this.rendazoRegistrationControl.TabIndex = 1;
 			this.rendazoRegistrationControl.Visible = false;
+			this.rendazoRegistrationControl.OnExternalAction += new System.EventHandler<Rendazo.Windows.Controls.PelreLinEventArgs>(this.rendazoRegistrationControl_OnExternalAction);
 			// 
 			// rendazoBrowser
 			// 
@@ -223,7 +225,6 @@ namespace Rendazo.Zalbenix
 			this.rendazoBrowser.MessageCaption = "Rendazo Data Service";
 			this.rendazoBrowser.MinimumSize = new System.Drawing.Size(20, 20);
 			this.rendazoBrowser.Name = "rendazoBrowser";
-			this.rendazoBrowser.Options = Rendazo.Windows.Controls.CyleVel.BrowserOptions.NoTextSelection | Rendazo.Windows.Controls.CyleVel.BrowserOptions.NoBorder | Rendazo.Windows.Controls.CyleVel.BrowserOptions.NoContextMenu;
 			this.rendazoBrowser.ScrollBarsEnabled = false;
 			this.rendazoBrowser.ScrollBarsVisible = false;
 			this.rendazoBrowser.Size = new System.Drawing.Size(714, 508);
@@ -267,10 +268,10 @@ namespace Rendazo.Zalbenix
 
 			// Logs go to the temp location when no log path is configured. The writer is always
 			// created, and m_doLog is passed in to switch it on or off.
-			if (!BdmscHelper.GetBdmscPath("log", out m_logPath, true))
+			if (!ZalbenixHelper.GetZalbenixPath("log", ref m_logPath, true))
 				m_logPath = m_tempFileLocation;
 
-			m_doLog = BdmscHelper.IsLogActive("WBC", out extendedLog);
+			m_doLog = ZalbenixHelper.IsLogActive("WBC", out extendedLog);
 			LogfileWriter = new LogWriter(m_logPath + "wbc.log", extendedLog, m_doLog);
 			DrmHandler.LogWriter = LogfileWriter;
 
@@ -419,7 +420,7 @@ namespace Rendazo.Zalbenix
 		#region plugin methods
 		private void CopyLocalPlugins()
 		{
-			FileUtils.FileError fError = FileUtils.FileError.OtherError;
+			FileUtils.FileError fError = FileUtils.FileError.FILE_ERROR_UNKNOWN;
 
 			if (!Directory.Exists(m_pluginsPath))
 			{
@@ -429,7 +430,7 @@ namespace Rendazo.Zalbenix
 				}
 				catch (Exception ex)
 				{
-					fError = FileUtils.FileError.ExceptionError;
+					fError = FileUtils.FileError.FILE_ERROR_EXCEPTION;
 					WriteLog(ex);
 					WriteLog(String.Format("Exception forcing directory \"{0}\": [{1}]", m_pluginsPath, (int)fError));
 				}
@@ -453,15 +454,15 @@ namespace Rendazo.Zalbenix
                     // FirstPlugin.dll is replaced only by a newer version; an existing
                     // IMetaClass.dll is never overwritten. localFile tracks which copy was running
                     // for the exception message.
-                    fError = FileUtils.CopyFileWithVersionCheck(m_localPath + localFile, m_pluginsPath + localFile, FileUtils.FileCopyEnum.OverWriteIfNewer, null);
+                    fError = FileUtils.CopyFileWithVersionCheck(m_localPath + localFile, m_pluginsPath + localFile, FileUtils.FileCopyEnum.FILE_COPY_GREATER, null);
 
 					localFile = "IMetaClass.dll";
-                    fError = FileUtils.CopyFileWithVersionCheck(m_localPath + localFile, m_pluginsPath + localFile, FileUtils.FileCopyEnum.OverWriteNever, null);
+                    fError = FileUtils.CopyFileWithVersionCheck(m_localPath + localFile, m_pluginsPath + localFile, FileUtils.FileCopyEnum.FILE_COPY_NEVER, null);
                     WriteLog(String.Format("Copy file from \"{0}\" to \"{1}\": [{2}]", m_localPath + localFile, m_pluginsPath + localFile, (int)fError));
                 }
 				catch (Exception ex)
 				{
-					fError = FileUtils.FileError.ExceptionError;
+					fError = FileUtils.FileError.FILE_ERROR_EXCEPTION;
 					WriteLog(ex);
 					WriteLog(String.Format("Exception copy file from \"{0}\" to \"{1}\": [{2}]", m_localPath + localFile, m_pluginsPath + localFile, (int)fError));
 				}
@@ -529,7 +530,7 @@ namespace Rendazo.Zalbenix
 			{
                 // The handler is created once, after the first load attempt, and reused on later
                 // reloads.
-                PluginHandler = new BdmscPluginHandler(PluginManager, EmbeddedXmlHandler);
+                PluginHandler = new ZalbenixPluginHandler(PluginManager, EmbeddedXmlHandler);
 				PluginHandler.Logwriter = LogfileWriter;
 				PluginHandler.KeepAlive = m_keepPluginsAlive;
 			}
@@ -596,7 +597,7 @@ namespace Rendazo.Zalbenix
 			}
 			try
 			{
-				bool retVal = PluginManager.DoLoadPlugin(pluginsPath, pluginsMask, out errorMsg);
+				bool retVal = PluginManager.DoLoadPlugin(pluginsPath, pluginsMask, ref errorMsg);
 				return retVal;
 			}
 			catch (Exception ex)
@@ -747,7 +748,7 @@ namespace Rendazo.Zalbenix
                                 updModCnt++;
                             mFacts.moduleName = m.ModuleName == null ? string.Empty : m.ModuleName;
                             mFacts.serverVersion = mui.ActualVersion == null ? string.Empty : mui.ActualVersion;
-                            mFacts.localVersion = BdmscHelper.GetVerInfoString(mPath + m.VersionTarget);
+                            mFacts.localVersion = ZalbenixHelper.GetVerInfoString(mPath + m.VersionTarget);
                             mFacts.infoHtml = mui.InfoHtml == null ? string.Empty : mui.InfoHtml;
                             try
                             {
@@ -854,12 +855,12 @@ namespace Rendazo.Zalbenix
                             else
                                 WriteLog("Success: downloading update files.", false);
                         }
-                        catch (BdmscException bdmscEx)
+                        catch (ZalbenixException bdmscEx)
                         {
                             // The exception's ErrorNo is cast straight to UpdateErrorEnum. A
                             // cancelled update is reported first and then closes the form.
                             HandleUpdateError((UpdateErrorInfo.UpdateErrorEnum)bdmscEx.ErrorNo, bdmscEx.AdditionalInfo, true);
-                            if (bdmscEx.ErrorNo == (int)UpdateErrorInfo.UpdateErrorEnum.UPDATE_CANCELLED)
+                            if (bdmscEx.ErrorNo == (int)UpdateErrorInfo.UpdateErrorEnum.UPDATE_ERROR_USER_CANCEL)
                             {
                                 Close();
                             }

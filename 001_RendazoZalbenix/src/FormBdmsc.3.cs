@@ -9,7 +9,7 @@ using Rendazo.LorleVan;
 
 namespace Rendazo.Zalbenix
 {
-	public partial class FormBdmsc : Form
+	public partial class FormZalbenix : Form
 	{
 		#region Private Methods
 

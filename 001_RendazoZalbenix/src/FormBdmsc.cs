@@ -6,17 +6,17 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text;
-using Rendazo.Xml;
+using Rendazo.Zalbenix.Xml;
 using Rendazo.LorleVan;
-using Rendazo.LorleVan.Diagnostics;
+using Rendazo.Plugin;
 using Rendazo.Zalbenix.DHtml;
 using Rendazo.Windows.Controls;
 using mshtml;
-using Rendazo.Utility.System;
+using Rendazo.LansaLin;
 
 namespace Rendazo.Zalbenix
 {
-	public partial class FormBdmsc : Form
+	public partial class FormZalbenix : Form
 	{
 		#region Main External Interface Part
 
@@ -116,13 +116,13 @@ namespace Rendazo.Zalbenix
 						DoSetDocumentText(CmdLineParameters.ImportRegistration + "#" + CmdLineParameters.ImportRegistrationSignature, string.Empty, "setRegisterData", true);
 					}
 
-					if (CmdLineParameters.ActionType == ActionTypeEnum.ActionTypeIE6_SetVariantsImport)
+					if (CmdLineParameters.ActionType == ActionTypeEnum.ImportRegistration)
 					{
 						((WebBrowser)rendazoBrowser).Document.InvokeScript("setDocumentImportStyle", null);
 					}
 					else
 					{
-						if (CmdLineParameters.ActionType == ActionTypeEnum.ActionTypeIE6_CreateVariantsExport)
+						if (CmdLineParameters.ActionType == ActionTypeEnum.ExportRegistration)
 						{
 							((WebBrowser)rendazoBrowser).Document.InvokeScript("setDocumentExportStyle", null);
 						}
@@ -134,7 +134,7 @@ namespace Rendazo.Zalbenix
 					success = DoSetRegisterInfo(eventParam, ref tmpRet, ref retMsg, ref skipStandardHandling);
 					if (success)
 					{
-						if (CmdLineParameters.ActionType == ActionTypeEnum.ActionTypeIE6_SetVariantsImport)
+						if (CmdLineParameters.ActionType == ActionTypeEnum.ImportRegistration)
 						{
 							((WebBrowser)rendazoBrowser).Document.InvokeScript("setDisabledStyle", null);
 						}
@@ -184,10 +184,10 @@ namespace Rendazo.Zalbenix
 					// This checks the command-line forced-offline type, while the delegate is
 					// called with the m_forcedOfflineType field; the last argument is true only
 					// when no forced-offline type was given.
-					bool pageExistsOffline = CmdLineParameters.ForcedOfflineType != ForcedOfflineTypeEnum.ForcedOfflineNone;
-					f = new GotoStartPageDelagate(GotoStartPage);
+					bool pageExistsOffline = CmdLineParameters.ForcedOfflineType != ForcedOfflineTypeEnum.Ignore;
+					m_DoGotoHomePage = new GotoStartPageDelagate(GotoStartPage);
 					// Invoke runs GotoStartPage on the UI thread and blocks until it returns.
-					this.Invoke(f,
+					this.Invoke(m_DoGotoHomePage,
 						new object[] { m_forcedOfflineType, false, m_startPageLocation, !pageExistsOffline });
 
 					success = true;
@@ -569,7 +569,7 @@ namespace Rendazo.Zalbenix
 							hiddenFieldsValue.Add("serial", string.Empty);
 							break;
 
-						case SerialSearchEnum.SerialSearchDRM:
+						case SerialSearchEnum.SerialSearchGlc:
 							hiddenFieldsValue.Add("serial", serial_drm);
 							break;
 
@@ -579,7 +579,7 @@ namespace Rendazo.Zalbenix
 
 						// This order prefers the DRM serial and uses the config serial only when
 						// the DRM serial is empty; the next case uses the reverse order.
-						case SerialSearchEnum.SerialSearchDrmConfig:
+						case SerialSearchEnum.SerialSearchGlcConfig:
 							if (serial_drm != string.Empty)
 							{
 								hiddenFieldsValue.Add("serial", serial_drm);
@@ -590,7 +590,7 @@ namespace Rendazo.Zalbenix
 							}
 							break;
 
-						case SerialSearchEnum.SerialSearchConfigDrm:
+						case SerialSearchEnum.SerialSearchConfigGlc:
 							if (serial_config != string.Empty)
 							{
 								hiddenFieldsValue.Add("serial", serial_config);
@@ -656,46 +656,46 @@ namespace Rendazo.Zalbenix
 			// run. ActionTypeNone adds no job value.
 			switch(action)
 			{
-				case ActionTypeEnum.ActionTypeInit: // webdemo /profi new license
+				case ActionTypeEnum.HandleRegistration: // webdemo /profi new license
 					hiddenFieldsValue.Add("job", "unset");
 					break;
 				
-				case ActionTypeEnum.ActionTypeIE6_CreateTrial: //start trial 
+				case ActionTypeEnum.DoActivation: //start trial 
 					hiddenFieldsValue.Add("job", "Activation");
 					break;
 
-				case ActionTypeEnum.ActionTypeIE6_SetRegistration: //Profi only reg
+				case ActionTypeEnum.DoRegistration: //Profi only reg
 					hiddenFieldsValue.Add("job", "Registration");
 					break;
 
-				case ActionTypeEnum.ActionTypeIE6_SetUnlock: //create unlock code
+				case ActionTypeEnum.DoUnlock: //create unlock code
 					hiddenFieldsValue.Add("job", "Registration");
 					hiddenFieldsValue.Add("SpecialAction", "DoUnlock");
 					break;
 				
-				case ActionTypeEnum.ActionTypeIE6_SetVariantsExport:
+				case ActionTypeEnum.GetActivation:
 					hiddenFieldsValue.Add("job", "unset");
 					break;
 				
-				case ActionTypeEnum.ActionTypeIE6_SetUpdate: //Profi only update
+				case ActionTypeEnum.CheckUpdate: //Profi only update
 					hiddenFieldsValue.Add("job", "Registration");
 					hiddenFieldsValue.Add("SpecialAction", "Update");
 					break;
 
-				case ActionTypeEnum.ActionTypeIE6_CreateVariantsExport: //normal offlinelicense export/ backup registration
+				case ActionTypeEnum.ExportRegistration: //normal offlinelicense export/ backup registration
 					hiddenFieldsValue.Add("job", "unset");
 					break;
 
-				case ActionTypeEnum.ActionTypeIE6_SetVariantsImport: //normal offlinelicense import/ restore registration
+				case ActionTypeEnum.ImportRegistration: //normal offlinelicense import/ restore registration
 					hiddenFieldsValue.Add("job", "unset");
 					break;
 
-				case ActionTypeEnum.ActionTypeIE6_SetUpgrade: //offline update offlinelicense import/ restore registration
+				case ActionTypeEnum.DoUpgrade: //offline update offlinelicense import/ restore registration
 					hiddenFieldsValue.Add("job", "Registration");
 					hiddenFieldsValue.Add("SpecialAction", "Upgrade");
 					break;
 
-				case ActionTypeEnum.ActionTypeNone:
+				case ActionTypeEnum.NoAction:
 					break;
 
 				default:
@@ -978,8 +978,8 @@ namespace Rendazo.Zalbenix
 
 						string testFileLocation = "https://portal.example/app/test.html";
 
-						rendazoBrowser.NavigateEx(testFileLocation, CyleVel.NavigateOptions.navNoReadFromCache |
-							CyleVel.NavigateOptions.navNoWriteToCache);
+						rendazoBrowser.NavigateEx(testFileLocation, CyleVel.NavigateOptions.NoReadFromCache |
+							CyleVel.NavigateOptions.NoWriteToCache);
 						
 						rendazoBrowser.Tag = 84u;
 					}

@@ -3,6 +3,7 @@ namespace Rendazo.Zalbenix
     using Rendazo.LorleVan;
     using Rendazo.Zalbenix.DHtml;
     using Rendazo.LansaLin;
+using Rendazo.Plugin;
     using Rendazo.Windows.Controls;
     using mshtml;
     using System;
@@ -134,7 +135,7 @@ namespace Rendazo.Zalbenix
 
             // For an online import the product name comes from the caller. Otherwise the command
             // line must already hold a product line id.
-            if (CmdLineParameters.ActionType == ActionTypeEnum.ONLINE_IMPORT_REGISTRATION)
+            if (CmdLineParameters.ActionType == ActionTypeEnum.ImportRegistration)
             {
                 if (!string.IsNullOrEmpty(productName))
                 {
@@ -216,7 +217,7 @@ namespace Rendazo.Zalbenix
             errorHandled = false;
             // For an online import the three values come from the caller's string. Otherwise all
             // three must already be on the command line.
-            if (CmdLineParameters.ActionType == ActionTypeEnum.ONLINE_IMPORT_REGISTRATION)
+            if (CmdLineParameters.ActionType == ActionTypeEnum.ImportRegistration)
             {
                 string[] userParamsArr = null;
 
@@ -715,19 +716,15 @@ namespace Rendazo.Zalbenix
         {
             switch (fileUtilsError)
             {
-                case FileUtils.FileError.FILE_ERROR_IS_DIRECTORY_NO:
-                    return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_COPY_FILE;
                 case FileUtils.FileError.FILE_ERROR_COPY_FILE:
+                    return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_COPY_FILE;
+                case FileUtils.FileError.FILE_ERROR_EXCEPTION:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_EXCEPTION;
-                case FileUtils.FileError.FILE_ERROR_MOVE_FILE:
-                    break;
-                case FileUtils.FileError.FILE_ERROR_FOLDER_COPY_CRITERIA:
+                case FileUtils.FileError.FILE_ERROR_COPY_CRITERIA:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FILE_COPY_CRITERIA;
-                case FileUtils.FileError.FILE_ERROR_CREATE_DIR:
+                case FileUtils.FileError.FILE_ERROR_DIR_CREATE:
                     break;
-                case FileUtils.FileError.FILE_ERROR_MOVE_DIR:
-                    break;
-                case FileUtils.FileError.FILE_ERROR_DELETE_DIR:
+                case FileUtils.FileError.FILE_ERROR_DIR_DELETE:
                     break;
                 case FileUtils.FileError.FILE_ERROR_WRITE_FILE:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FILE_WRITE;
@@ -737,19 +734,13 @@ namespace Rendazo.Zalbenix
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_BASE64_ENCODE;
                 case FileUtils.FileError.FILE_ERROR_BASE64_DECODE:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_BASE64_DECODE;
-                case FileUtils.FileError.FILE_ERROR_MOVE_DIR_ACTIVE:
-                    break;
-                case FileUtils.FileError.FILE_ERROR_MOVE_DIR_ACCESS_DENIED:
-                    break;
-                case FileUtils.FileError.FILE_ERROR_IS_DIRECTORY_YES:
-                    break;
-                case FileUtils.FileError.FILE_ERROR_DIR_EXISTS:
+                case FileUtils.FileError.FILE_ERROR_DIR_EXIST:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FOLDER_EXIST;
-                case FileUtils.FileError.FILE_ERROR_DIR_MISSING:
+                case FileUtils.FileError.FILE_ERROR_DIR_NOT_EXIST:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FOLDER_MISSING;
-                case FileUtils.FileError.FILE_ERROR_FILE_EXISTS:
+                case FileUtils.FileError.FILE_ERROR_FILE_EXIST:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FILE_EXIST;
-                case FileUtils.FileError.FILE_ERROR_FILE_NOT_EXISTS:
+                case FileUtils.FileError.FILE_ERROR_FILE_NOT_EXIST:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_FILE_MISSING;
                 case FileUtils.FileError.FILE_ERROR_NOTHING:
                     return SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING;
@@ -859,9 +850,9 @@ namespace Rendazo.Zalbenix
             {
                 string errorMsg = string.Empty;
                 int err_wating_time = 10;
-                Rendazo.LorleVan.WaitTarget waitTarget = Rendazo.LorleVan.WaitTarget.None;
+                Rendazo.LorleVan.WaitTarget waitTarget = Rendazo.LorleVan.WaitTarget.Nothing;
                 
-                this.rendazoBrowser.NavigateEx(SystemPagesInfo.GetPageCommand(SystemPagesInfo.SystemPageEnum.Error), CyleVel.NavigateOptions.NavigateNoHistory | CyleVel.NavigateOptions.NavigateNoReadFromCache | CyleVel.NavigateOptions.NavigateNoWriteToCache);
+                this.rendazoBrowser.NavigateEx(SystemPagesInfo.GetPageCommand(SystemPagesInfo.SystemPageEnum.Error), CyleVel.NavigateOptions.NoHistory | CyleVel.NavigateOptions.NoReadFromCache | CyleVel.NavigateOptions.NoWriteToCache);
                 // Delay before the follow-up action: 10 by default and 1000 when waiting. If the
                 // error page cannot be found, the follow-up closes the form.
                 if (SystemPagesInfo.CheckPageLocation(SystemPagesInfo.SystemPageEnum.Error, ref errorMsg))
@@ -873,22 +864,22 @@ namespace Rendazo.Zalbenix
                         err_wating_time = 1000;
                         if (errorInfo.ErrorType == ErrorInfoTypeEnum.ErrorInfoTypeUser)
                         {
-                            waitTarget = Rendazo.LorleVan.WaitTarget.ShowInfo;
+                            waitTarget = Rendazo.LorleVan.WaitTarget.UserInfoPage;
                         }
                         else
                         {
-                            waitTarget = Rendazo.LorleVan.WaitTarget.ShowError;
+                            waitTarget = Rendazo.LorleVan.WaitTarget.ErrorInfoPage;
                         }
                     }
                     else
                     {
-                        waitTarget = Rendazo.LorleVan.WaitTarget.ShowError;
+                        waitTarget = Rendazo.LorleVan.WaitTarget.ErrorInfoPage;
                     }
                 }
                 else
                 {
                     this.WriteLog(string.Format("Error navigating to errorpage: " + errorMsg));
-                    waitTarget = Rendazo.LorleVan.WaitTarget.Close;
+                    waitTarget = Rendazo.LorleVan.WaitTarget.ErrorInfoNoPage;
                 }
                 AsyncWaitAndExecute.Start3(err_wating_time, waitTarget, errorInfo);
             }

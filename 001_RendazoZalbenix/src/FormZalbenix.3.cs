@@ -21,6 +21,7 @@ using Rendazo.Zalbenix.Dialogs;
 using Rendazo.Zalbenix.DHtml;
 
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using Rendazo.Zalbenix.Xml;
 
 namespace Rendazo.Zalbenix
@@ -36,40 +37,40 @@ namespace Rendazo.Zalbenix
         private event ShowContentDelegate AsyncShowContent
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { b += value; }
+            add { m_ActivateWebSite += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { b -= value; }
+            remove { m_ActivateWebSite -= value; }
         }
 
         private event HTTPPostDelegate AsyncHTTPPost
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { c += value; }
+            add { m_CheckHTTPPost += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { c -= value; }
+            remove { m_CheckHTTPPost -= value; }
         }
 
         private event FormSubmitDelegate AsyncFormSubmit
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { d += value; }
+            add { m_CheckForSubmit += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { d -= value; }
+            remove { m_CheckForSubmit -= value; }
         }
         private event GotoStartPageDelagate AsyncGotoStartPage
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { f += value; }
+            add { m_DoGotoHomePage += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { f -= value; }
+            remove { m_DoGotoHomePage -= value; }
         }
 
         private event OnWaitWorkerDelegate AsyncWaitWorkerEvent
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { g += value; }
+            add { m_onWaitWorker += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { g -= value; }
+            remove { m_onWaitWorker -= value; }
         }
 
         #endregion
@@ -134,8 +135,8 @@ namespace Rendazo.Zalbenix
             {
                 // Assigning the field replaces the whole delegate, so any handlers added through
                 // AsyncWaitWorkerEvent are dropped and only OnWaitWorkerEvent is invoked.
-                g = new OnWaitWorkerDelegate(OnWaitWorkerEvent);
-                this.Invoke(g, new object[] { sender, e });
+                m_onWaitWorker = new OnWaitWorkerDelegate(OnWaitWorkerEvent);
+                this.Invoke(m_onWaitWorker, new object[] { sender, e });
             }
         }
 
@@ -147,15 +148,15 @@ namespace Rendazo.Zalbenix
         {
             switch (e.WaitEventType)
             {
-                case WaitEventType.ProcessStarted:
+                case WaitEventType.Start:
                     Application.DoEvents();
                     DlgWaitManager.SetWaitDlgCursor(true);
                     break;
-                case WaitEventType.ProcessExited:
+                case WaitEventType.Progress:
                     Application.DoEvents();
                     DlgWaitManager.SetWaitDlgCursor(true);
                     break;
-                case WaitEventType.Timeout:
+                case WaitEventType.Complete:
                     SetDocCursor(false, true);
                     if (!m_applicationClosing)
                     {
@@ -165,14 +166,14 @@ namespace Rendazo.Zalbenix
                         m_systemCursorDefault = SystemHelper.AutoSetSystemCursor(true, 0);
                         // Only the three error targets are handled here, and only when ActionInfo
                         // is an ErrorInfoHolder. Any other payload leaves the page as it is.
-                        if (e.ActionTarget == WaitTarget.WaitTargetError || e.ActionTarget == WaitTarget.WaitTargetErrorExit || e.ActionTarget == WaitTarget.WaitTargetSystemError)
+                        if (e.ActionTarget == WaitTarget.ErrorInfoPage || e.ActionTarget == WaitTarget.ErrorInfoNoPage || e.ActionTarget == WaitTarget.UserInfoPage)
                         {
                             if (e.ActionInfo is ErrorInfoHolder)
                             {
                                 // For an exit error the caption, main text and status are written
                                 // straight into the current document, separated by double line
                                 // breaks, instead of going through the error page handling.
-                                if (e.ActionTarget == WaitTarget.WaitTargetErrorExit)
+                                if (e.ActionTarget == WaitTarget.ErrorInfoNoPage)
                                 {
                                     string tempText = ((ErrorInfoHolder)e.ActionInfo).CaptionText + "<br/><br/>" +
                                         ((ErrorInfoHolder)e.ActionInfo).MainText + "<br /><br />" +
@@ -255,11 +256,11 @@ namespace Rendazo.Zalbenix
             else
             {
                 m_docHasRendazoXml = false;
-                if (m_currPageType == PageType.PageTypeError && this.ErrorInfo.ErrorType != ErrorInfoTypeEnum.ErrorInfoTypeNone)
+                if (m_currPageType == PageType.PageTypeError && this.ErrorInfo.ErrorType != ErrorInfoTypeEnum.ErrorInfoTypeEmpty)
                 {
                     // The error info is delivered through the wait worker after 1000 ms, and it
                     // arrives in OnWaitWorkerEvent as a Timeout with WaitTargetError.
-                    AsyncWaitAndExecute.Start3((uint)1000, WaitTarget.WaitTargetError, (object)this.ErrorInfo);
+                    AsyncWaitAndExecute.Start3((uint)1000, WaitTarget.ErrorInfoPage, (object)this.ErrorInfo);
                 }
             }
             // Caption and timing are handled only when the top-level document finished, not when a
@@ -337,7 +338,7 @@ namespace Rendazo.Zalbenix
 
             string configPageToLoad = string.Empty;
             SystemAction systemAction = null;
-            FileUtils.FileError fileErr = FileUtils.FileError.FileErrorNothing;
+            FileUtils.FileError fileErr = FileUtils.FileError.FILE_ERROR_NOTHING;
             SystemErrorInfo.SystemErrorEnum systemErr = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_UNKNOWN;
 
              if (this.CmdLineParameters.ConfigFileExists)
@@ -543,7 +544,7 @@ namespace Rendazo.Zalbenix
                                     if (hasPageData)
                                     {
                                         systemErr = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING;
-                                        startPageLocation = SystemPagesInfo.GetPageCommand(SystemPagesInfo.SystemPageEnum.FrameFrame);
+                                        startPageLocation = SystemPagesInfo.GetPageCommand(SystemPagesInfo.SystemPageEnum.Frame);
                                         WriteLog(String.Format("Sucess writing startpage file {0}.", startPageLocation));
                                         // Both the generated page and its .txt source are queued
                                         // in the kill list for removal.
@@ -613,8 +614,8 @@ namespace Rendazo.Zalbenix
                                                     // Any old copy is deleted first, so a failed decode
                                                     // leaves no stale page that could be loaded instead.
                                                     FileUtils.ForceDeleteFile(newPath);
-                                                    fileErr = Rendazo.LansaLin.FileUtils.SaveBase64ToText(startpageItem.PageContent, newPath, null, ref errorInfo);
-                                                    if (fileErr == FileUtils.FileError.FileErrorNothing)
+                                                    fileErr = FileUtils.SaveBase64ToText(startpageItem.PageContent, newPath, null, ref errorInfo);
+                                                    if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                                                     {
                                                         this.m_killFileList.Add((object)newPath);
                                                         systemErr = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING;
@@ -737,7 +738,7 @@ namespace Rendazo.Zalbenix
                                                 string newParam = this.m_tempFileLocation + startpageItem.PageName;
                                                 FileUtils.ForceDeleteFile(newParam);
                                                 fileErr = FileUtils.SaveBase64ToText(startpageItem.PageContent, newParam, null, ref errorInfo);
-                                                if (fileErr == FileUtils.FileError.FileErrorNothing)
+                                                if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                                                 {
                                                     this.m_killFileList.Add((object)newParam);
                                                     systemErr = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING;
@@ -924,7 +925,7 @@ namespace Rendazo.Zalbenix
             string srcFile = string.Empty;
             string destFile = string.Empty;
 
-            FileUtils.FileError fileErr = FileUtils.FileError.FileErrorNothing;
+            FileUtils.FileError fileErr = FileUtils.FileError.FILE_ERROR_NOTHING;
             SystemErrorInfo.SystemErrorEnum returnValue = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_UNKNOWN;
 
             FileUtils.ForceDeleteFile(zipFileName);
@@ -933,7 +934,7 @@ namespace Rendazo.Zalbenix
                 // Write in Base64 binary mode
                 fileErr = FileUtils.SaveBase64ToBin(base64Content, zipFileName, true, ref errorInfo);
                 returnValue = MapFileUtilsError(fileErr);
-                if (fileErr == FileUtils.FileError.FileErrorNothing)
+                if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                 {
                     m_killFileList.Add(zipFileName);
                     List<string> extractedFiles = new List<string>();
@@ -995,7 +996,7 @@ namespace Rendazo.Zalbenix
             string srcFile = string.Empty;
             string destFile = string.Empty;
 
-            FileUtils.FileError fileErr = FileUtils.FileError.FileErrorNothing;
+            FileUtils.FileError fileErr = FileUtils.FileError.FILE_ERROR_NOTHING;
             SystemErrorInfo.SystemErrorEnum returnValue = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_UNKNOWN;
 
             FileUtils.ForceDeleteFile(zipFileName);
@@ -1005,7 +1006,7 @@ namespace Rendazo.Zalbenix
             {
                 fileErr = FileUtils.SaveBase64ToBin(base64Content, zipFileName, true, ref errorInfo);
                 returnValue = MapFileUtilsError(fileErr);
-                if (fileErr == FileUtils.FileError.FileErrorNothing)
+                if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                 {
                     m_killFileList.Add(zipFileName);
                     List<string> extractedFiles = new List<string>();
@@ -1021,7 +1022,7 @@ namespace Rendazo.Zalbenix
                             if (doReplace && startPageItem.ReplaceItems != null && startPageItem.ReplaceItems.Count > 0)
                             {
                                 fileErr = FileUtils.ReplaceInTextFile(srcFile, destFile, startPageItem.ReplaceItems.ItemList, true, ref changeCount, ref errorInfo);
-                                if (fileErr == FileUtils.FileError.FileErrorNothing)
+                                if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                                 {
                                     returnValue = SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING;
                                     WriteLog(String.Format("Success replaceing items in {0} and writing to {1}.", srcFile, destFile));
@@ -1112,7 +1113,7 @@ namespace Rendazo.Zalbenix
 
                         string newFile = m_tempFileLocation + "Zalbenix.FrameContent.htm";
                         FileUtils.FileError fileErr = FileUtils.WriteTextFile(newFile, fileContent, ref errorInfo, true);
-                        if (fileErr == FileUtils.FileError.FileErrorNothing)
+                        if (fileErr == FileUtils.FileError.FILE_ERROR_NOTHING)
                         {
                             m_killFileList.Add(newFile);
                             newFile = SystemPagesInfo.GetPageCommand(SystemPagesInfo.SystemPageEnum.Frame);

@@ -12,9 +12,10 @@ using mshtml;
 using Rendazo.LorleVan;
 using Rendazo.Zalbenix.DHtml;
 using Rendazo.LansaLin;
+using WinApi = Rendazo.LansaLin.WinApi;
 using Rendazo.MetaPluginManager;
 using Rendazo.Windows.Controls;
-using Rendazo.Xml;
+using Rendazo.Zalbenix.Xml;
 
 namespace Rendazo.Zalbenix
 {
@@ -22,13 +23,9 @@ namespace Rendazo.Zalbenix
     {
         #region Private Delegates
 
-        private delegate void ShowContentDelegate(int delayFaktor, bool closeWaitDlg);
 
-        private delegate void HTTPPostDelegate(string urlStr, byte[] postData);
 
-        private delegate void FormSubmitDelegate();
 
-        private delegate void GotoStartPageDelagate(ForcedOfflineTypeEnum forcedOfflineType, bool isNavError, string pageAddress, bool doWait);
 
         #endregion // Private Delegates
 
@@ -45,7 +42,7 @@ namespace Rendazo.Zalbenix
         private string m_tempFileLocation = Path.GetTempPath();
         private string m_startPageLocation = string.Empty;
         private string m_startPageName = string.Empty;
-        private string m_localPath = System.Reflection.Assembly.GetExecutingAssembly().Location.Remove(System.Reflection.Assembly.GetExecutingAssembly().Location.LastIndexOf('\\') + 1);
+        private string m_localPath = System.Reflection.Assembly.GetExecutingAssembly().Location.Remove(System.Reflection.Assembly.GetExecutingAssembly().Location.LastIndexOf(Path.DirectorySeparatorChar) + 1);
         private string m_captionText = string.Empty;
         private string m_cancelMessage = string.Empty;
         private string m_cancelTitle = string.Empty;
@@ -99,7 +96,7 @@ namespace Rendazo.Zalbenix
                 ShowWaitDlg(m_monitorNo);
                 WriteLogTimer(true, "Start of frmMain just after initializing some variables and starting the logwriter.");
                 if (m_debug)
-                    ZalbenixModuleInfosLogger.WriteModuleInfosToLog(string.Empty, LogfileWriter);
+                    BdmscModuleInfosLogger.WriteModuleInfosToLog(string.Empty, LogfileWriter);
 
                 InitializeComponent();
 
@@ -114,7 +111,7 @@ namespace Rendazo.Zalbenix
                 DrmHandler.SetInternalValues(m_debug, m_debug_time, m_ignoreDrmSignature, m_is64Bit);
 
                 SetMainInterfaces(rendazoBrowser.Webbrowser);
-                DocHandler = new ZalbenixDocHandler(IMainDocument as HTMLDocument);
+                DocHandler = new BdmscDocHandler(IMainDocument as HTMLDocument);
                 CopyLocalPlugins();
                 SetCancelMsgInfo(string.Empty, string.Empty);
                 if (Rendazo.LansaLin.ZalbenixHelper.VersionChanged(m_localPath, m_localName, out Version v) < 0)
@@ -201,14 +198,14 @@ namespace Rendazo.Zalbenix
 
         private void GotoStartPage(ForcedOfflineTypeEnum forcedOfflineType, bool isNavError, string pageAddress, bool doWait)
         {
-            if ((forcedOfflineType == ForcedOfflineTypeEnum.Absolutely) ||
-                (forcedOfflineType == ForcedOfflineTypeEnum.IfProxyNotFound && isNavError))
-                ShowOfflineRegistration(forcedOfflineType == ForcedOfflineTypeEnum.Absolutely);
+            if ((forcedOfflineType == ForcedOfflineTypeEnum.Force) ||
+                (forcedOfflineType == ForcedOfflineTypeEnum.ErrorOnly && isNavError))
+                ShowOfflineRegistration(forcedOfflineType == ForcedOfflineTypeEnum.Force);
             else
                 ShowStartPage(pageAddress);
 
             if (doWait)
-                AsyncWaitAndExecute.Start3(-1, WaitTarget.WaitTargetShowContent, null);
+                AsyncWaitAndExecute.Start3(-1, WaitTarget.StartPage, null);
         }
 
         #endregion // Events & Eventhandling
@@ -302,8 +299,8 @@ namespace Rendazo.Zalbenix
 
             if (submitAsync)
             {
-                d = new FormSubmitDelegate(this.FormSubmit);
-                d.BeginInvoke(null, null);
+                m_CheckForSubmit = new FormSubmitDelegate(this.FormSubmit);
+                m_CheckForSubmit.BeginInvoke(null, null);
                 Application.DoEvents();
             }
             else
@@ -315,7 +312,7 @@ namespace Rendazo.Zalbenix
 
         private void FormSubmit()
         {
-            DHtmlUtils.Submit(IMainDocument as HTMLDocument);
+            DHtmlUtils.Submit(IMainDocument as HTMLDocument, string.Empty);
         }
 
         private void PostOn4u3()
@@ -346,8 +343,8 @@ namespace Rendazo.Zalbenix
                 Application.DoEvents();
 
                 byte[] postData = System.Text.Encoding.UTF8.GetBytes(postStr);
-                c = new HTTPPostDelegate(this.DoHttpPostEx);
-                c.BeginInvoke(urlStr, postData, null, null);
+                m_CheckHTTPPost = new HTTPPostDelegate(this.DoHttpPostEx);
+                m_CheckHTTPPost.BeginInvoke(urlStr, postData, null, null);
                 Application.DoEvents();
             }
             else
@@ -409,8 +406,8 @@ namespace Rendazo.Zalbenix
 
         private void GetZalbenixHandler()
         {
-            ConfigFileHandler = new ZalbenixConfigFileHandler();
-            EmbeddedXmlHandler = new ZalbenixEmbeddedXmlHandler();
+            ConfigFileHandler = new BdmscConfigFileHandler();
+            EmbeddedXmlHandler = new BdmscEmbeddedXmlHandler();
             PluginManager = new CalvaLor();
         }
 
@@ -567,8 +564,8 @@ namespace Rendazo.Zalbenix
 
         private void DoAsyncShowContent(int delayFaktor, bool closeWaitDlg)
         {
-            this.b = new ShowContentDelegate(this.DoShowContent);
-            this.b.BeginInvoke(delayFaktor, true, null, null);
+            this.m_ActivateWebSite = new ShowContentDelegate(this.DoShowContent);
+            this.m_ActivateWebSite.BeginInvoke(delayFaktor, true, null, null);
         }
 
         private void DoShowContent(int delayFaktor, bool closeWaitDlg)

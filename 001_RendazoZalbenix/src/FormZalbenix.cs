@@ -17,6 +17,7 @@ using mshtml;
 
 using Rendazo.LorleVan;
 using Rendazo.LansaLin;
+using Rendazo.Plugin;
 using Rendazo.MetaPluginManager;
 
 namespace Rendazo.Zalbenix
@@ -31,19 +32,14 @@ namespace Rendazo.Zalbenix
     public partial class FormZalbenix : Form
     {
         #region Class variables
-        delegate void ShowContentDelegate();
         ShowContentDelegate m_ActivateWebSite;
 
-        delegate void HTTPPostDelegate();
         HTTPPostDelegate m_CheckHTTPPost;
 
-        delegate void FormSubmitDelegate();
         FormSubmitDelegate m_CheckForSubmit;
 
-        delegate void GotoStartPageDelagate();
         GotoStartPageDelagate m_DoGotoHomePage;
 
-        delegate void OnWaitWorkerDelegate();
         OnWaitWorkerDelegate m_onWaitWorker;
 
         AutoNavigateStatus m_autoNavigate;
@@ -97,9 +93,9 @@ namespace Rendazo.Zalbenix
         LogWriter LogfileWriter;
         CmdLineParameters CmdLineParameters;
         ZalbenixPluginHandler PluginHandler;
-        ZalbenixEmbeddedXmlHandler EmbeddedXmlHandler;
-        ZalbenixDocHandler DocHandler;
-        ZalbenixConfigFileHandler ConfigFileHandler;
+        BdmscEmbeddedXmlHandler EmbeddedXmlHandler;
+        BdmscDocHandler DocHandler;
+        BdmscConfigFileHandler ConfigFileHandler;
         CalvaLor PluginManager;
         DownloadHandler DownloadHandler;
         ZalbenixProxyHandler ProxyInfo;
@@ -298,15 +294,15 @@ namespace Rendazo.Zalbenix
                         localTargetpath = downloadFile.LocalTarget;
                         try
                         {
-                            fErr = FileUtils.CopyFileWithVersionCheck(localTargetpath, installTargetpath, FileUtils.FileCopyEnum.IfNewer, null);
+                            fErr = FileUtils.CopyFileWithVersionCheck(localTargetpath, installTargetpath, FileUtils.FileCopyEnum.FILE_COPY_GREATER, null);
                         }
                         catch
                         {
-                            fErr = FileUtils.FileError.ErrorCanNotCopyFile;
+                            fErr = FileUtils.FileError.FILE_ERROR_COPY_FILE;
                         }
                         WriteLog(String.Format("Copy plugin from \"{0}\" to \"{1}\": [{2}]", localTargetpath, installTargetpath, (int)fErr));
 
-                        doInstall = (fErr == FileUtils.FileError.Success || fErr == FileUtils.FileError.ErrorIsNewer);
+                        doInstall = (fErr == FileUtils.FileError.FILE_ERROR_NOTHING || fErr == FileUtils.FileError.FILE_ERROR_COPY_CRITERIA);
                         if (!doInstall)
                             break;
                     }
@@ -345,7 +341,7 @@ namespace Rendazo.Zalbenix
                     DownloadHandler.DownloadCompletedEvent += new DownloadHandler.CompletedEventHandler(DownloadCompleted);
                     DownloadHandler.DownloadProgressChangedEvent += new DownloadHandler.DownloadProgChangedEventHandler(DownloadProgressChange);
                     DownloadHandler.AssynchronDownload = true;
-                    DownloadHandler.DownloadType = RendazoWebClient.DownloadTypeEnum.DownloadFile;
+                    DownloadHandler.DownloadType = RendazoWebClient.DownloadTypeEnum.DownloadTypeOther;
                     try
                     {
                         if (!silent)
@@ -397,7 +393,7 @@ namespace Rendazo.Zalbenix
 
                                 tc = System.Environment.TickCount;
 
-                                while (downloadInfo.Status == DownloadStatus.Initialised || downloadInfo.Status == DownloadStatus.Downloading)
+                                while (downloadInfo.Status == DownloadStatus.NotStarted || downloadInfo.Status == DownloadStatus.Busy)
                                 {
                                     Application.DoEvents();
 
@@ -429,7 +425,7 @@ namespace Rendazo.Zalbenix
                                         }
                                     }
 
-                                    if (downloadInfo.Status == DownloadStatus.Initialised)
+                                    if (downloadInfo.Status == DownloadStatus.NotStarted)
                                     {
                                         downloadInfo.Start();
                                     }
@@ -438,8 +434,8 @@ namespace Rendazo.Zalbenix
 
                                     m_downloadSpeed = DownloadHandler.DownloadSpeed;
 
-                                    if (((System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.Initialised)) ||
-                                        ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Downloading) && downloadInfo.BytesReceived == 0) ||
+                                    if (((System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.NotStarted)) ||
+                                        ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Busy) && downloadInfo.BytesReceived == 0) ||
                                         (downloadInfo.Tag >= 2))
                                     {
                                         if (downloadInfo.Tag >= 2)
@@ -460,7 +456,7 @@ namespace Rendazo.Zalbenix
 
                                 }
 
-                                if (downloadInfo.Status == DownloadStatus.Error)
+                                if (downloadInfo.Status == DownloadStatus.Failed)
                                 {
                                     WriteLog(String.Format("Error download at '{0}'", downloadInfo.DownloadURI));
                                     WriteLog(downloadInfo.Error);
@@ -489,7 +485,7 @@ namespace Rendazo.Zalbenix
                                     return retVal;
                                 }
 
-                                if (downloadInfo.Status == DownloadStatus.Done)
+                                if (downloadInfo.Status == DownloadStatus.Succeeded)
                                 {
                                     Application.DoEvents();
                                     Thread.Sleep(250);
@@ -613,7 +609,7 @@ namespace Rendazo.Zalbenix
                         DownloadHandler.DownloadCompletedEvent += new DownloadHandler.CompletedEventHandler(DownloadCompleted);
                         DownloadHandler.DownloadProgressChangedEvent += new DownloadHandler.DownloadProgChangedEventHandler(DownloadProgressChange);
                         DownloadHandler.AssynchronDownload = true;
-                        DownloadHandler.DownloadType = RendazoWebClient.DownloadTypeEnum.CheckDownloadUpdates;
+                        DownloadHandler.DownloadType = RendazoWebClient.DownloadTypeEnum.DownloadTypeUpdate;
 
                         try
                         {
@@ -674,8 +670,8 @@ namespace Rendazo.Zalbenix
 
                                         tc = System.Environment.TickCount;
 
-                                        while (downloadInfo.Status == DownloadStatus.Initialised
-                                            || downloadInfo.Status == DownloadStatus.Downloading)
+                                        while (downloadInfo.Status == DownloadStatus.NotStarted
+                                            || downloadInfo.Status == DownloadStatus.Busy)
                                         {
                                             Application.DoEvents();
 
@@ -729,29 +725,29 @@ namespace Rendazo.Zalbenix
                                                 }
                                             }
 
-                                            if (downloadInfo.Status == DownloadStatus.Success
-                                                || downloadInfo.Status == DownloadStatus.Error
-                                                || (System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.Initialised)
-                                                || ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Downloading) && (downloadInfo.BytesReceived == 0)))
+                                            if (downloadInfo.Status == DownloadStatus.Succeeded
+                                                || downloadInfo.Status == DownloadStatus.Failed
+                                                || (System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.NotStarted)
+                                                || ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Busy) && (downloadInfo.BytesReceived == 0)))
                                             {
                                                 bool doResume = false;
 
                                                 retVal = (int)DocumentVariableEnum.ERROR_DOWNLOAD_EXCEPTION;
 
-                                                if (downloadInfo.Status == DownloadStatus.Initialised
+                                                if (downloadInfo.Status == DownloadStatus.NotStarted
                                                     && (downloadInfo.Tag >= 2))
                                                 {
                                                     doResume = true;
                                                     retVal = (int)DocumentVariableEnum.ERROR_DOWNLOAD_BUHLSVR;
                                                 }
 
-                                                if (downloadInfo.Status == DownloadStatus.Downloading)
+                                                if (downloadInfo.Status == DownloadStatus.Busy)
                                                 {
                                                     WriteLog(String.Format("Error downloading: {0} No bytes received after {1} ms", downloadInfo.Guid.ToString(), 60000));
                                                     doResume = false;
                                                 }
 
-                                                if (downloadInfo.Status == DownloadStatus.Error)
+                                                if (downloadInfo.Status == DownloadStatus.Failed)
                                                 {
                                                     WriteLog(String.Format("Error download updates at '{0}'", downloadInfo.DownloadURI));
                                                     WriteLog(downloadInfo.Error);
@@ -794,7 +790,7 @@ namespace Rendazo.Zalbenix
                                             }
                                         }
 
-                                        if (downloadInfo.Status == DownloadStatus.Done)
+                                        if (downloadInfo.Status == DownloadStatus.Succeeded)
                                         {
                                             Application.DoEvents();
                                             Thread.Sleep(250);

@@ -24,7 +24,7 @@ namespace Rendazo.Zalbenix
 
 			Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(new FormBdmsc());
+			Application.Run(new FormZalbenix());
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using Rendazo.LansaLin;
+
 namespace Rendazo.Zalbenix
 {
 	using System;
@@ -299,7 +301,7 @@ namespace Rendazo.Zalbenix
 						// The module file must exist before its resources can be searched.
 						if (File.Exists(this.PageLocation))
 						{
-							if (Utils.SystemHelper.ResourceExists(this.PageLocation, this.PageName))
+							if (SystemHelper.ResourceExists(this.PageLocation, this.PageName))
 							{
 								return true;
 							}

@@ -757,6 +757,27 @@ namespace Rendazo.LorleVan
         /// Keyed by module name, so SortedList.Add throws ArgumentException on a duplicate name or
         /// a null name.
         /// </summary>
+        /// <summary>
+        /// Start page list: each config page by its name without extension (the action or menu
+        /// entry it starts) to its page name.
+        /// </summary>
+        public SortedList<string, string> StartPageListKeyValue
+        {
+            get
+            {
+                SortedList<string, string> sl = new SortedList<string, string>(StringComparer.OrdinalIgnoreCase);
+                if (m_contentData != null && m_contentData.Pages != null)
+                {
+                    foreach (page p in m_contentData.Pages)
+                    {
+                        if (!string.IsNullOrEmpty(p.PageName))
+                            sl[Path.GetFileNameWithoutExtension(p.PageName)] = p.PageName;
+                    }
+                }
+                return sl;
+            }
+        }
+
         public SortedList<string, string> ModuleItems
         {
             get

@@ -111,6 +111,18 @@ namespace Rendazo.LorleVan
             }
         }
 
+        /// <summary>
+        /// checks that a frame page written to a folder can be loaded: true when the page file is
+        /// there; errorInfo names the missing file otherwise
+        /// </summary>
+        public bool UpdateFrames3(string pageLocation, string pagePath, string errorInfo, bool checkContent)
+        {
+            string pageFile = System.IO.Path.Combine(pagePath, pageLocation);
+            if (!System.IO.File.Exists(pageFile))
+                return false;
+            return !checkContent || new System.IO.FileInfo(pageFile).Length > 0;
+        }
+
         public void SetInputElement(string targetName, bool enabled)
         {
             DHtmlUtils.SetInputElementEnabled(m_htmldoc, targetName, enabled);

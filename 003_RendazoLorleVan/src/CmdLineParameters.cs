@@ -38,6 +38,28 @@ namespace Rendazo.LorleVan
         public string ImportRegistration;
         public string ImportRegistrationSignature;
         public ForcedOfflineTypeEnum ForcedOfflineType;
+        public string Value;
+        public string ValueSwitch;
+        public string Page;
+        public string Parameter;
+        public string Autostart;
+        public string PostUrl;
+
+        /// <summary>
+        /// the request names an autostart value
+        /// </summary>
+        public bool HasAutostart
+        {
+            get { return !string.IsNullOrEmpty(Autostart); }
+        }
+
+        /// <summary>
+        /// the request's autostart value is set ("1" or "true")
+        /// </summary>
+        public bool AutostartBool
+        {
+            get { return Autostart == "1" || string.Equals(Autostart, "true", StringComparison.OrdinalIgnoreCase); }
+        }
 
         /// <summary>Constructor
         /// </summary>
@@ -76,6 +98,7 @@ namespace Rendazo.LorleVan
             ImportRegistration = string.Empty;
             ImportRegistrationSignature = string.Empty;
             ForcedOfflineType = ForcedOfflineTypeEnum.Ignore;
+            Value = ValueSwitch = Page = Parameter = Autostart = PostUrl = string.Empty;
         }        
 
         /// <summary>Builds xml for the startpage command line (passing command line in the form of xml)

@@ -345,6 +345,12 @@ namespace Rendazo.LorleVan
 			par.ClientValue = this.m_clientValue;
 			par.ImportRegistration = this.m_importRegistration;
 			par.ImportRegistrationSignature = this.m_importRegistrationSignature;
+			par.Value = this.Value ?? string.Empty;
+			par.ValueSwitch = this.ValueSwitch ?? string.Empty;
+			par.Page = this.Page ?? string.Empty;
+			par.Parameter = this.Parameter ?? string.Empty;
+			par.Autostart = this.Autostart ?? string.Empty;
+			par.PostUrl = this.PostUrl ?? string.Empty;
 
 			par.Valid = this.m_valid;
 
@@ -572,6 +578,33 @@ namespace Rendazo.LorleVan
 				this.m_forcedOfflineType = GetForcedOfflineTypeByString(this.m_forcedOfflineTypeStr, true);
 			}
 		}
+
+		/// <summary>
+		/// Menu entry value, its switch, page and old parameter of a start from the menu
+		/// </summary>
+		[XmlElement("Value")]
+		public string Value;
+
+		[XmlElement("ValueSwitch")]
+		public string ValueSwitch;
+
+		[XmlElement("Page")]
+		public string Page;
+
+		[XmlElement("Parameter")]
+		public string Parameter;
+
+		/// <summary>
+		/// Autostart flag ("1"/"true") of the request
+		/// </summary>
+		[XmlElement("Autostart")]
+		public string Autostart;
+
+		/// <summary>
+		/// Post target for the page's form
+		/// </summary>
+		[XmlElement("PostUrl")]
+		public string PostUrl;
 
 		#endregion
 	}

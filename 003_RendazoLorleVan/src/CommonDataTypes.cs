@@ -54,7 +54,21 @@ namespace Rendazo.LorleVan
         DoUpgrade,
         ExportRegistration,
         ImportRegistration,
-        HandleRegistration
+        HandleRegistration,
+        // actions of a start from a menu entry (start page list of the config)
+        zip,
+        zipurl,
+        exe,
+        mw,
+        standardapp,
+        internetapp,
+        update,
+        webapp,
+        docu,
+        doc,
+        registerp,
+        registerpS,
+        registern
     }
 
     public enum ScriptType

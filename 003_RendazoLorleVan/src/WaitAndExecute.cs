@@ -82,6 +82,11 @@ namespace Rendazo.LorleVan
         /// Runs the wait on a BackgroundWorker; the 10 ms sleep gives the worker time to start
         /// before this returns.
         /// </summary>
+        static public void Start3(uint timeToWait, WaitTarget actionTarget, object actionInfo)
+        {
+            Start3((int)timeToWait, actionTarget, actionInfo);
+        }
+
         static public void Start3(int timeToWait, WaitTarget actionTarget,object actionInfo)
         {
             // Asnc call via BackgroundWorker

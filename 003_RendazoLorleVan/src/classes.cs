@@ -530,6 +530,12 @@ namespace Rendazo.LorleVan
 		/// <summary>
 		/// Name of the content 
 		/// </summary>
+		/// <summary>
+		/// sub folder the page's files are written to
+		/// </summary>
+		[XmlElement("LocationDirectory")]
+		public string LocationDirectory;
+
 		[XmlElement("ResourceName")]
 		public string ResourceName
 		{

@@ -27,13 +27,13 @@ namespace Rendazo.LansaLin
         /// <summary>
         /// index of the screen the mouse cursor is on
         /// </summary>
-        public static int GetMonitorAtCursor()
+        public static uint GetMonitorAtCursor()
         {
             Screen[] screens = Screen.AllScreens;
             for (int i = 0; i < screens.Length; i++)
             {
                 if (screens[i].Bounds.Contains(Cursor.Position))
-                    return i;
+                    return (uint)i;
             }
             return 0;
         }

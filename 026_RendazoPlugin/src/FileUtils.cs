@@ -12,7 +12,7 @@ namespace Rendazo.Plugin
     /// util class for files and directories
     /// builds Exceptions for all possible error cases
     /// </summary>
-    public static class FileUtils
+    public static partial class FileUtils
     {
         #region local error stuff
         private static string m_lastError;
@@ -110,6 +110,7 @@ namespace Rendazo.Plugin
             /// Overwrite files with different version number
             /// </summary>
             FILE_COPY_NOT_EQUAL = 6,
+            FILE_COPY_NEVER = 7,
         }
 
         public enum FileError
