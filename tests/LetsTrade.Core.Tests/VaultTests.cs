@@ -38,6 +38,7 @@ namespace LetsTrade.Core.Tests
             Assert.Equal(DTResult.OK, vault.InsertEntry(entry, "24680", false));
             Assert.Equal(DTResult.Error, vault.InsertEntry(entry, "11111", false));
             Assert.Equal(-107, vault.LastError.ErrorValue);
+            Assert.Equal("The entry already exists.", vault.LastError.ToString());
             Assert.Equal(DTResult.ok, vault.PinAvailable(key));
             Assert.Equal(DTResult.OK, vault.GetPin(key, out result));
             Assert.Equal("24680", result.Pin);
