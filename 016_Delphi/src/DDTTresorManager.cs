@@ -92,10 +92,7 @@ namespace Rendazo.LetsTrade.Datentresor.Delphi
 			DTDialogData dialog = new DTDialogData { DlgText = dialogText ?? defaultDialogData.DlgText, TypePin = defaultDialogData.TypePin,
 				MinLengthPin = defaultDialogData.MinLengthPin, MaxLengthPin = defaultDialogData.MaxLengthPin, TypeTan = defaultDialogData.TypeTan,
 				MinLengthTan = defaultDialogData.MinLengthTan, MaxLengthTan = defaultDialogData.MaxLengthTan };
-			TInputData input = tanFindInfo == null ? DDTInputDataAdapter.Convert(key, dialog) : DDTInputDataAdapter.Convert(key, tanFindInfo, dialog);
-			if (string.IsNullOrEmpty(input.BankName))
-				input.BankName = key.Bezeichnung;
-			return input;
+			return tanFindInfo == null ? DDTInputDataAdapter.Convert(key, dialog) : DDTInputDataAdapter.Convert(key, tanFindInfo, dialog);
 		}
 
 		private static DTPinTanResult PinTanResult(TOutputData output)
