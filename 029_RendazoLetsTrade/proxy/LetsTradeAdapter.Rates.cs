@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Rendazo.LetsTrade.ServerAdapter;
 using Rendazo.LetsTrade.ServerAdapter.LTWebservice;
+using Rendazo.LetsTrade.Types.PropertyTypes;
 using Rendazo.LetsTrade.Types.Requests;
 using Rendazo.LetsTrade.Types.Responses;
 
