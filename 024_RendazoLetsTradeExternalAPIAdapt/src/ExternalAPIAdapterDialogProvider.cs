@@ -76,8 +76,8 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
             if (DatenTresor.TresorAvailable)
             {
                 // A non-empty Bezeichnung from the current transaction account overrides the entry
-                // key's label; _TransactionAccount must not be null here.
-                EntryKey.Bezeichnung = string.IsNullOrEmpty(_TransactionAccount.Bezeichnung) ? 
+                // key's label.
+                EntryKey.Bezeichnung = _TransactionAccount == null || string.IsNullOrEmpty(_TransactionAccount.Bezeichnung) ? 
                     EntryKey.Bezeichnung : _TransactionAccount.Bezeichnung;
 
                 Boolean bEntryExists;

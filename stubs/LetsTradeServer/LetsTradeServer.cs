@@ -77,29 +77,30 @@ namespace LetsTradeServer
 
         private XElement Answer(string operation, XElement request)
         {
-            XNamespace ns = request.Name.Namespace;
+            // The serializer puts the root element in no namespace and its members in the service's.
+            XNamespace root = request.Name.Namespace;
+            XNamespace ns = request.Elements().Select(e => e.Name.Namespace).FirstOrDefault() ?? root;
             switch (operation)
             {
                 case "AccountSetup1":
                     string blz = (string)request.Element(ns + "BLZ");
                     XElement bank = _banks.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == blz);
-                    return new XElement(ns + "AccountSetup1Result",
+                    return new XElement(root + "AccountSetup1Result",
                         new XElement(ns + "Success", "true"),
                         new XElement(ns + "ErrorMessage", bank == null ? "Keine Zugangsdaten für Bankleitzahl " + blz + " vorhanden." : ""),
                         new XElement(ns + "BankInformationInDB", bank == null ? "false" : "true"),
                         new XElement(ns + "Zugangsarten", bank == null ? null : bank.Elements().Select(a => Qualify(a, ns))));
                 case "CheckBusinessTransaction":
                     Checks.Add(request);
-                    return new XElement(ns + "AccountSetup1Result", new XElement(ns + "Success", "true"));
+                    return new XElement(root + "AccountSetup1Result", new XElement(ns + "Success", "true"));
                 case "ReportErrorExtended":
-                    XElement reply = request.Element(ns + "Reply");
-                    string reportId = reply == null ? null : (string)reply.Element(ns + "ReportID");
+                    string reportId = (string)request.Element(ns + "ID");
                     XElement customer = request.Element(ns + "Customer");
                     bool isNew = string.IsNullOrEmpty(reportId);
                     Reports.Add(request);
                     if (isNew)
                         reportId = "R" + Reports.Count.ToString("D6");
-                    return new XElement(ns + "LTErrorReport_Reply",
+                    return new XElement(root + "LTErrorReport_Reply",
                         new XElement(ns + "Message", isNew ? "Fehlerbericht erhalten." : "Vielen Dank, wir melden uns."),
                         new XElement(ns + "ReportID", reportId),
                         new XElement(ns + "TrackingID", customer == null ? "" : "T-" + reportId),

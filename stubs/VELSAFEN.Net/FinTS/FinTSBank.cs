@@ -195,7 +195,8 @@ namespace VELSAFEN.Net
         {
             XElement user;
             string error = account.Contact == null ? "9010 Kein Kontakt." : Login(account.Contact, security, out user);
-            if (error == "" && account.FindOptimalBPDSegment(reply.OrderSegment.Type) == null)
+            if (error == "" && !Data.Root.Elements("Bank").Where(b => (string)b.Attribute("BLZ") == account.Contact.BankCode)
+                    .SelectMany(b => b.Element("Bpd").Elements("Order")).Any(o => (string)o.Attribute("Code") == reply.OrderSegment.Type))
                 error = "9400 Geschäftsvorfall " + reply.OrderSegment.Type + " wird nicht unterstützt.";
             BACSegment ack = new BACSegment("HIRMS", 2);
             ack["Rueckmeldung", BACDataElementsTypes.ReturnCode] = error == "" ? "0020" : error.Substring(0, 4);
@@ -261,6 +262,38 @@ namespace VELSAFEN.Net
                 .SelectMany(b => b.Elements("User")).FirstOrDefault(u => (string)u.Attribute("ID") == account.Contact.UserID);
             if (user != null && !string.IsNullOrEmpty(pin))
                 user.SetAttributeValue("PIN", pin);
+        }
+    }
+}
+namespace VELSAFEN.Net
+{
+    public partial class BACSegment
+    {
+        /// <summary>Text element of the group found by FindDEGPos, by name and index.</summary>
+        public string GetGDString(int degPos, string element, int index)
+        {
+            if (degPos < 0)
+                throw new BACException("Data element group not found: " + element, null);
+            return Convert.ToString(this[element, index], CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>True when the group is missing or the element is not set.</summary>
+        public bool IsGDNull(int degPos, string element, int index)
+        {
+            return degPos < 0 || this[element, index] == null;
+        }
+    }
+
+    public partial class BACSegments
+    {
+        /// <summary>The bank parameter segment of a type with the highest version; null if none.</summary>
+        public BACSegment FindBest(string type)
+        {
+            BACSegment best = null;
+            foreach (BACSegment s in this)
+                if (s.Type == type && (best == null || s.Version > best.Version))
+                    best = s;
+            return best;
         }
     }
 }

@@ -194,11 +194,12 @@ namespace VELSAFEN.Net.FinTS
         public Reclassification(BACAccount account) : base(account, Parameter.HBCICode) { }
         public BACAmount Amount { get; } = new BACAmount();
         public BACOrderAccount PayeeAcct { get; } = new BACOrderAccount();
-        public string PayeeName_ { get; set; }
+        public string PayeeName_1 { get; set; }
+        public string PayeeName_2 { get; set; }
         public BACPurposeLines PaymtPurpose { get; } = new BACPurposeLines();
         public string TextKey { get; set; }
         public string TextKeyExt { get; set; }
-        protected override void Fill(BACSegment order) { FinTSBank.Put(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_, PaymtPurpose.ToString(), DateTime.Today); }
+        protected override void Fill(BACSegment order) { FinTSBank.Put(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString(), DateTime.Today); }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKUMB"; public Parameter(BACSegment s) : base(s) { } }
     }
 
@@ -228,13 +229,14 @@ namespace VELSAFEN.Net.FinTS
         public BACAmount Amount { get; } = new BACAmount();
         public BACOrderAccount PayeeAcct { get; } = new BACOrderAccount();
         public BACOrderAccount OrderingCustAcct { get; } = new BACOrderAccount();
-        public string PayeeName_ { get; set; }
+        public string PayeeName_1 { get; set; }
+        public string PayeeName_2 { get; set; }
         public BACPurposeLines PaymtPurpose { get; } = new BACPurposeLines();
         public DateTime ScheduledDate { get; set; }
         public string TextKey { get; set; }
         public string TextKeyExt { get; set; }
         public Response getResponse { get; private set; }
-        protected override void Fill(BACSegment order) { FinTSBank.Put(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_, PaymtPurpose.ToString(), ScheduledDate); }
+        protected override void Fill(BACSegment order) { FinTSBank.Put(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString(), ScheduledDate); }
         protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = "T" + FinTSBank.Journal.Count.ToString("D6") }; reply.OrderSegment["Auftragsidentifikation", 1] = getResponse.OrderID; }
         public partial class Response { public string OrderID; }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKTUE"; public Parameter(BACSegment s) : base(s) { } }
