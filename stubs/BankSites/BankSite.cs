@@ -105,6 +105,8 @@ namespace BankSites
 
         protected IEnumerable<XElement> Accounts { get { return Data.Elements("Account"); } }
         protected string User(string attribute) { return (string)Data.Element("User").Attribute(attribute); }
+        /// <summary>Whether the form was sent by clicking the named button (its value, or its click coordinates).</summary>
+        protected static bool Clicked(NameValueCollection form, string button) { return form[button] != null || form[button + ".x"] != null; }
         protected static string Html(string body) { return "<html><head><title>Bank</title></head><body>" + body + "</body></html>"; }
         protected static string Enc(string text) { return HttpUtility.HtmlEncode(text); }
 

@@ -79,7 +79,7 @@ namespace VELSAFEN.Web.Scraper
             currentHtmlDocument = Load(ROOT_URL + "/banking/login");
             SafeSelectSingleNode(currentHtmlDocument, "//input[@name='teilnehmer']").SetAttributeValue("value", contact.UserID);
             SafeSelectSingleNode(currentHtmlDocument, "//input[@name='pin']").SetAttributeValue("value", security.getParameter("BACUserPIN"));
-            currentHtmlDocument = Post(SafeSelectSingleNode(currentHtmlDocument, "//form"), (HtmlNode)null);
+            currentHtmlDocument = Post(collectFormFields(currentHtmlDocument.DocumentNode, null), ROOT_URL + "/banking/login");
             if (currentHtmlDocument.DocumentNode.SelectSingleNode("//a[@id='logout']") == null)
                 throw new ScraperException("Login failed", CheckPageText(currentHtmlDocument));
         }
@@ -129,13 +129,12 @@ namespace VELSAFEN.Web.Scraper
             return CheckPageText(document).Length == 0 ? document : null;
         }
 
-        /// <summary>Posts the document's form, clicking the button found by xpath (if any).</summary>
+        /// <summary>Posts the page's fields to its form's action, clicking the button found by xpath (if any).</summary>
         private HtmlDocument Submit(HtmlDocument document, ref string uri, string buttonPath)
         {
-            HtmlNode form = SafeSelectSingleNode(document, "//form");
             HtmlNode button = buttonPath == null ? null : SafeSelectSingleNode(document, buttonPath);
-            uri = form.GetAttributeValue("action", "");
-            HtmlDocument answer = Post(form, button);
+            uri = SafeSelectSingleNode(document, "//form").GetAttributeValue("action", "");
+            HtmlDocument answer = Post(collectFormFields(document.DocumentNode, button), new Uri(LastResponseUri, uri).AbsoluteUri);
             return CheckPageText(answer).Length == 0 ? answer : null;
         }
 
