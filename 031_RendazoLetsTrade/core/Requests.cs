@@ -49,7 +49,26 @@ namespace Rendazo.LetsTrade.Types.Requests
     public partial class EUStandRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class EuroSTPPaymtRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class ExistentPayeeAcctRequest { public override string ToString() { return this.ToNameValueString(false); } }
-    public partial class InternationalRemittNonNotifyRequest { public override string ToString() { return this.ToNameValueString(false); } }
+    public partial class InternationalRemittNonNotifyRequest
+    {
+        /// <summary>
+        /// Who bears the charges of a foreign transfer.
+        /// </summary>
+        public enum CostBearers { Shared, OrderingCustomer, Payee }
+
+        public Amount Amount { get; set; } = new Amount();
+        public CostBearers CostBearer { get; set; }
+        public string OrderingCustName_AZV { get; set; }
+        public string PayeeIBAN { get; set; }
+        public string PayeeBIC { get; set; }
+        public string PayeeName_AZV { get; set; }
+        public string PaymtPurpose_AZV { get; set; }
+
+        public override string ToString()
+        {
+            return this.ToNameValueString(false);
+        }
+    }
     public partial class InternationalRemittRequest { public override string ToString() { return this.ToNameValueString(false); } }
     public partial class SubmitPostdatedSEPAMultDirDebRequest
     {

@@ -84,7 +84,11 @@ namespace Rendazo.LetsTrade.Types.Responses
     public partial class SubmitSEPADirDebRejectResponse : TransactionResponse { }
     public partial class TANListResponse : TransactionResponse { }
     public partial class CheckIbanBicResponse : TransactionResponse { }
-    public partial class RetrieveIbanAndBicResponse : TransactionResponse { }
+    public partial class RetrieveIbanAndBicResponse : TransactionResponse
+    {
+        public string IBAN { get; set; }
+        public string BIC { get; set; }
+    }
     public partial class TANListBlockResponse : TransactionResponse { }
     public partial class TANListDisplayResponse : TransactionResponse { }
     public partial class TANListEnableResponse : TransactionResponse { }

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Rendazo.LetsTrade.Types.BaseTypes;
+using VELSAFEN.Net;
+
+namespace Rendazo.LetsTrade.Types.Responses
+{
+    /// <summary>
+    /// Answers of the FinTS orders (VELSAFEN.Net) turned into the engine's responses.
+    /// </summary>
+    internal static class FinTSConversions
+    {
+        /// <summary>
+        /// A transfer the bank holds (its order segment) as a pending transfer.
+        /// </summary>
+        internal static PostdatedSingRemitt ToPostdatedSingRemitt(BACSegment order)
+        {
+            PostdatedSingRemitt remitt = new PostdatedSingRemitt();
+            remitt.OrderId = order["Auftragsidentifikation", 1] as string;
+            remitt.ExecutionDate = order["Datum", 1] as DateTime?;
+            remitt.PayeeAcct = new Account { AccountNumber = order["Empfaengerkonto", 1] as string, BankCode = order["Empfaengerbank", 1] as string };
+            remitt.PayeeName = order["Empfaengername", 1] as string;
+            remitt.Amount = new Amount(Convert.ToDecimal(order["Betrag", 1] ?? 0m, CultureInfo.InvariantCulture), order["Waehrung", 1] as string);
+            string purpose = order["Verwendungszweck", 1] as string;
+            if (!string.IsNullOrEmpty(purpose))
+                remitt.PurposeLines.Add(purpose);
+            return remitt;
+        }
+
+        internal static List<PostdatedSingRemitt> ToPostdatedSingRemitts(List<BACSegment> orders)
+        {
+            return orders.ConvertAll(ToPostdatedSingRemitt);
+        }
+    }
+
+    public partial class DirDebListResponse
+    {
+        public DirDebListResponse()
+        {
+        }
+
+        public DirDebListResponse(VELSAFEN.Net.FinTS.DirDebList order)
+        {
+            DirectDebits = FinTSConversions.ToPostdatedSingRemitts(order.Results);
+        }
+
+        /// <summary>
+        /// The debits the bank holds for the account in the period.
+        /// </summary>
+        public List<PostdatedSingRemitt> DirectDebits { get; set; } = new List<PostdatedSingRemitt>();
+    }
+
+    public partial class OutstandingPostdatedSingRemittResponse
+    {
+        public OutstandingPostdatedSingRemittResponse()
+        {
+        }
+
+        public OutstandingPostdatedSingRemittResponse(VELSAFEN.Net.FinTS.OutstandingPostdatedSingRemitt order)
+        {
+            PostdatedSingRemitts = FinTSConversions.ToPostdatedSingRemitts(order.Results);
+        }
+    }
+
+    public partial class OutstandingPostdatedSEPASingRemittResponse
+    {
+        public OutstandingPostdatedSEPASingRemittResponse()
+        {
+        }
+
+        public OutstandingPostdatedSEPASingRemittResponse(VELSAFEN.Net.FinTS.SEPA.OutstandingPostdatedSEPASingRemitt order)
+        {
+            foreach (BACSegment segment in order.Results)
+                PostdatedSingRemitts.Add(new SEPAPostdatedSingRemitt(FinTSConversions.ToPostdatedSingRemitt(segment)));
+        }
+    }
+
+    public partial class ExistentPayeeAcctResponse
+    {
+        public ExistentPayeeAcctResponse()
+        {
+        }
+
+        public ExistentPayeeAcctResponse(VELSAFEN.Net.FinTS.ExistentPayeeAcct.Response response)
+        {
+            foreach (BACOrderAccount account in response.PayeeAccounts)
+                ExistentPayeeAccounts.Add(new ExistentPayeeAccount { NationalAccountNumber = account.AcctNo, NationalBankCode = account.BankCode,
+                    CountryCode = account.CountryCode, IBAN = account.IBAN, BIC = account.BIC });
+        }
+    }
+
+    public partial class PortfListResponse
+    {
+        public PortfListResponse()
+        {
+        }
+
+        /// <summary>
+        /// The securities statement: one entry a holding (quantity, price, value) and the total as final amount.
+        /// </summary>
+        public PortfListResponse(VELSAFEN.Net.FinTS.PortfList.Response response)
+        {
+            PortfolioContent = new PortfolioContent();
+            foreach (VELSAFEN.Net.FinTS.PortfList.Holding holding in response.Holdings)
+                PortfolioContent.StatementEntries.Add(new SwiftStatementEntry
+                {
+                    ISIN = holding.ISIN,
+                    IdentificationOfSecurities = holding.Name,
+                    SecuritiesQuantity = holding.Quantity.ToString(CultureInfo.InvariantCulture),
+                    PricePerUnit = new Balance { Amount = new Amount(holding.Price, holding.Currency) },
+                    Value = new Balance { Amount = new Amount(holding.Quantity * holding.Price, holding.Currency) }
+                });
+            PortfolioContent.FinalAmount = new Balance { Amount = new Amount(response.TotalValue, response.Currency), Date = DateTime.Now };
+        }
+    }
+
+    public partial class SubmitPostdatedSingRemittResponse
+    {
+        public SubmitPostdatedSingRemittResponse()
+        {
+        }
+
+        public SubmitPostdatedSingRemittResponse(VELSAFEN.Net.FinTS.SubmitPostdatedSingRemitt.Response response)
+        {
+            OrderID = response.OrderID;
+        }
+
+        public string OrderID { get; set; }
+    }
+}
