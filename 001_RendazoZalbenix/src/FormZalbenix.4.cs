@@ -48,7 +48,7 @@ namespace Rendazo.Zalbenix
         private string m_cancelTitle = string.Empty;
         private string m_localName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name + ".exe";
         private string m_pluginsPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Rendazo Data Service\\on4u3\\plugins\\";
-        private string m_pluginsMask = "f*.dll";
+        private string m_pluginsMask = "F*.dll";
         private string m_logPath = string.Empty;
         private string m_downloadPath = string.Empty;
         private string m_systemInfoStr = string.Empty;

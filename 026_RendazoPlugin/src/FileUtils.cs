@@ -337,9 +337,9 @@ namespace Rendazo.Plugin
             {
                 return false;
             }
-            // Only a backslash separates folder from name. A path without one, or with one only at
-            // position 0, is rejected.
-            int pos = filePathName.LastIndexOf("\\");
+            // A backslash or the platform's separator separates folder from name. A path without
+            // one, or with one only at position 0, is rejected.
+            int pos = filePathName.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar });
             if (pos > 0)
             {
                 string filePath = filePathName.Substring(0, pos);
