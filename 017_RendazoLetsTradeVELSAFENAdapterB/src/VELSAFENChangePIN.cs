@@ -1,23 +1,16 @@
 using System;
 using System.Xml.Serialization;
 
-using Rendazo.LetsTrade.Types.Constants;
 using Rendazo.LetsTrade.Types.Callback;
 using Rendazo.LetsTrade.Types.Requests;
 using Rendazo.LetsTrade.Types.Responses;
 using Rendazo.LetsTrade.Types.Parameter;
-using Rendazo.LetsTrade.Resources;
 
 using Rendazo.LetsTrade.BusinessTransactions;
 
-using Rendazo.LetsTrade.Client.Tools;
 
-using Rendazo.Datentresor;
-using Rendazo.Datentresor.Types;
-using Rendazo.Datentresor.Constants;
 
 using Parameter = VELSAFEN.Net.FinTS.ChangePIN.Parameter;
-using Rendazo.LetsTrade.Types.Constants;
 using Rendazo.LetsTrade.Logging;
 
 namespace Rendazo.LetsTrade.VELSAFENAdapter.BusinessTransactions

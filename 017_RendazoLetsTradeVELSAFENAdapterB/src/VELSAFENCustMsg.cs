@@ -1,20 +1,14 @@
 using System;
 using System.Xml.Serialization;
 
-using Rendazo.LetsTrade.Types.Constants;
 using Rendazo.LetsTrade.Types.Callback;
 using Rendazo.LetsTrade.Types.Requests;
 using Rendazo.LetsTrade.Types.Responses;
 using Rendazo.LetsTrade.Types.Parameter;
-using Rendazo.LetsTrade.Resources;
 
 using Rendazo.LetsTrade.BusinessTransactions;
 
-using Rendazo.LetsTrade.Client.Tools;
 
-using Rendazo.Datentresor;
-using Rendazo.Datentresor.Types;
-using Rendazo.Datentresor.Constants;
 
 using Parameter = VELSAFEN.Net.FinTS.CustMsg.Parameter;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using Rendazo.LetsTrade.Types.Constants;
-using Rendazo.LetsTrade.Resources;
 using Rendazo.LetsTrade.Types.Callback;
 using Rendazo.LetsTrade.Types.Requests;
 using Rendazo.LetsTrade.Types.Responses;
@@ -11,11 +9,7 @@ using Rendazo.LetsTrade.Logging;
 
 using Rendazo.LetsTrade.BusinessTransactions;
 
-using Rendazo.LetsTrade.Client.Tools;
 
-using Rendazo.Datentresor;
-using Rendazo.Datentresor.Types;
-using Rendazo.Datentresor.Constants;
 
 using Parameter = VELSAFEN.Net.FinTS.DirDebList.Parameter;
 

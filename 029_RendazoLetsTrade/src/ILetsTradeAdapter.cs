@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Activation;
-using Rendazo.Datentresor;
-using VELSAFENTypes=Rendazo.LetsTrade.VELSAFENAdapter.VELSAFENTypes;
+using Rendazo.LetsTrade.Datentresor;
 using Rendazo.LetsTrade.ServerAdapter;
 using System.Xml;
 using Rendazo.LetsTrade.ServerAdapter.LTWebservice;
-using Rendazo.BonusCardAdapter;
+using Rendazo.LetsTrade.BonusCardAdapter;
 using Rendazo.LetsTrade.VELSAFENAdapter;
 using Rendazo.ChipcardReaders;
 
@@ -18,8 +17,9 @@ using Rendazo.LetsTrade.Types;
 using Rendazo.LetsTrade.Types.BaseTypes;
 using Rendazo.LetsTrade.Types.PropertyTypes;
 using Rendazo.LetsTrade.Types.Events;
+using Rendazo.LetsTrade.Types.LTErrorReportWebService;
 
-using LetsTradeLogging=Rendazo.LetsTrade.LTLogger.LTLogger;
+using LetsTradeLogging=Rendazo.LetsTrade.LTLogger;
 
 
 namespace Rendazo.LetsTrade

@@ -9,7 +9,7 @@ namespace Rendazo.LetsTrade
 {
 	public  class LTWebServiceAdapter
 	{
-		private Rendazo.LetsTrade.LTLogger.LTLogger m_Logger = new LTLogger.LTLogger(LTLogger.LTLogger.ConfiguredLoggers.None);
+		private Rendazo.LetsTrade.LTLogger m_Logger = new LTLogger(LTLogger.ConfiguredLoggers.None);
 
 		#region AccountSetup1
 			/// <summary>

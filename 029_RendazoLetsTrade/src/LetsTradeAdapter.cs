@@ -7,15 +7,14 @@ using System.Security.Cryptography;
 
 using System.Security.Cryptography.X509Certificates;
 
-using Rendazo.LetsTrade.Types.ErrorReport;
-using Rendazo.LetsTrade.Types.Util;
+using Rendazo.LetsTrade.Types.LTErrorReportWebService;
 using Rendazo.LetsTrade.Types.Responses;
 using Rendazo.LetsTrade.Types.Requests;
 using Rendazo.LetsTrade.Types.BaseTypes;
 
 // For LTLogging
 using Rendazo.LetsTrade.Logging;
-using Rendazo.LetsTrade.Types.Datentresor;
+using Rendazo.LetsTrade.Datentresor;
 using Rendazo.LetsTrade.ServerAdapter;
 using Rendazo.LetsTrade.Types;
 using Rendazo.LetsTrade.VELSAFENAdapter;

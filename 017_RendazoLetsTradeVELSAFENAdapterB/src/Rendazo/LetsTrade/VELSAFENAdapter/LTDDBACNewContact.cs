@@ -419,7 +419,7 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
             } 
             if (VELSAFENAdapter.BACDialogProvider.TransactionAccount == null)
             {
-                VELSAFENAdapter.BACDialogProvider.TransactionAccount = new Rendazo.LetsTrade.Types.LegacyAccountKey(Contact.BankCode, sKontonummer, aType, "", "", sProduktbezeichnung, "", "");
+                VELSAFENAdapter.BACDialogProvider.TransactionAccount = new Rendazo.LetsTrade.LegacyAccountKey(Contact.BankCode, sKontonummer, aType, "", "", sProduktbezeichnung, "", "");
                 VELSAFENAdapter.BACDialogProvider.TransactionAccount.Kontoname = global::b.i("");
             }
             else

@@ -1,0 +1,130 @@
+using System;
+using System.Xml.Serialization;
+using VELSAFEN.Net;
+
+namespace Rendazo.LetsTrade.VELSAFENAdapter
+{
+    /// <summary>
+    /// Contact of a bank reached through VELSAFEN.Net: the library's contact and the security of the
+    /// current session.
+    /// </summary>
+    public class LTDDBACContact : LTContact
+    {
+        public class LTTransactionContact
+        {
+            public BACContact Contact;
+            public IBACSecurity Security;
+        }
+
+        private LTTransactionContact transactionContact = new LTTransactionContact();
+
+        public LTDDBACContact()
+        {
+            ContactType = LTContactType.VELSAFEN;
+            transactionContact.Contact = new BACContact();
+        }
+
+        [XmlIgnore]
+        public LTTransactionContact TransactionContact { get { return transactionContact; } }
+
+        [XmlIgnore]
+        public VELSAFENSecurityParameter SecurityParameter { get; set; }
+
+        public string Benutzerkennung { get; set; }
+        public string KundenID { get; set; }
+        public string CountryCode { get; set; }
+
+        public override void OnLoad()
+        {
+            transactionContact.Contact.BankCode = BankCode;
+            transactionContact.Contact.UserID = Benutzerkennung;
+            transactionContact.Contact.CustomerID = KundenID;
+            foreach (LTAccount acc in Accounts)
+            {
+                acc.Contact = this;
+                LTDDBACAccount account = acc as LTDDBACAccount;
+                if (account != null && account.Account == null)
+                {
+                    account.Account = new BACAccount(transactionContact.Contact);
+                    account.Account.AccountNumber = account.Kontonummer;
+                    account.Account.BankCode = account.BankCode;
+                    account.Account.Currency = account.Waehrung;
+                    transactionContact.Contact.Accounts.Add(account.Account);
+                }
+            }
+        }
+
+        public override void ResetSecurity()
+        {
+            if (transactionContact.Security != null)
+                transactionContact.Security.Dispose();
+            transactionContact.Security = null;
+        }
+    }
+
+    /// <summary>
+    /// Account of a VELSAFEN.Net contact; it offers the orders the bank's parameters name.
+    /// </summary>
+    public class LTDDBACAccount : LTAccount
+    {
+        [XmlIgnore]
+        public BACAccount Account;
+
+        public string Waehrung { get; set; }
+        public string Unterkontomerkmal { get; set; }
+        public string CountryCode { get; set; }
+        public string Accountname { get; set; }
+
+        public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
+        {
+            return Account != null && Account.FindOptimalBPDSegment("HK" + tDef.Type) != null;
+        }
+    }
+
+    /// <summary>
+    /// Builds the PIN a bank expects from the PIN the user entered and further parameters, e.g. a
+    /// format ";%PIN%;Identifier;" whose parameter names are replaced by their values.
+    /// </summary>
+    public class VELSAFENSecurityParameter
+    {
+        private readonly string format;
+        private readonly string separator;
+        private readonly System.Collections.Generic.List<string[]> parameters = new System.Collections.Generic.List<string[]>();
+
+        public VELSAFENSecurityParameter(string format, string separator)
+        {
+            this.format = format ?? "";
+            this.separator = separator ?? "";
+        }
+
+        public void AddParameter(string name, string value)
+        {
+            parameters.Add(new[] { name ?? "", value ?? "" });
+        }
+
+        public string Get(string pin)
+        {
+            string result = format.Replace("%PIN%", pin);
+            foreach (string[] p in parameters)
+                result = p[0] == "" ? result + separator + p[1] : result.Replace(p[0], p[1]);
+            return result;
+        }
+    }
+
+    public class TanProvidedEventArgs : EventArgs
+    {
+        public string Tan { get; set; }
+    }
+
+    public class SecurityParameterEventArgs : EventArgs
+    {
+        public string Pin { get; set; }
+    }
+
+    public class InsertChipcardArgs : EventArgs
+    {
+        public string BankCode { get; set; }
+        public string AccountNumber { get; set; }
+        public bool Cancelled { get; set; }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using Rendazo.LetsTrade;
+using Rendazo.LetsTrade.Types.BaseTypes;
+using Rendazo.LetsTrade.Types.Requests;
+using Rendazo.LetsTrade.VELSAFENAdapter;
+using VELSAFEN.Net;
+using Xunit;
+
+namespace LetsTrade.Engine.Tests
+{
+    // L7: the FinTS adapter's new-contact logic and its transactions, run by the engine against the
+    // simulated bank of the VELSAFEN.Net stand-in.
+    [Collection("Engine")]
+    public class FinTSAdapterTests
+    {
+        private readonly LetsTradeAdapter engine;
+
+        public FinTSAdapterTests()
+        {
+            Environment.SetEnvironmentVariable("VELSAFEN_FINTS_BANK", Engine.Data("FinTSBank.xml"));
+            engine = Engine.Start();
+        }
+
+        private static LTDDBACContact NewContact(string pin, out string text)
+        {
+            Engine.Pin = pin;
+            // Each setup starts like a new wizard run, without an account of an earlier transaction.
+            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
+            LTDDBACNewContact setup = new LTDDBACNewContact { NCUserID = "anna" };
+            // A bank outside VELSAFEN.Net's bank list: its known banks stop at hidden element names.
+            Assert.True(setup.PopulateNewContact("99012300"));
+            return (LTDDBACContact)setup.AccountSetup2(LTAccessType.PTAN, "1234567", "Girokonto", out text);
+        }
+
+        [Fact]
+        public void NewContactSynchronisesTheBanksAccounts()
+        {
+            string text;
+            LTDDBACContact contact = NewContact("12345", out text);
+            Assert.Equal("1234567,7654321", string.Join(",", contact.Accounts.Select(a => a.Kontonummer)));
+            Assert.All(contact.Accounts, a => Assert.Equal(LTAccountType.Kontokorrent, a.AccountType));
+            Assert.Equal("DE02122990000001234567", ((LTDDBACAccount)contact.Accounts[0]).Account.IBAN);
+            Assert.Equal("anna", contact.Benutzerkennung);
+
+            Assert.Null(NewContact("99999", out text));
+            Assert.StartsWith("9931", text);
+
+            LTDDBACNewContact unknown = new LTDDBACNewContact();
+            Assert.True(unknown.PopulateNewContact("12345678"));
+            Assert.Equal(LTAccessType.PTAN, unknown.BankContactInformation.Single().AccessType);
+        }
+
+        [Fact]
+        public void TransactionsReachTheBank()
+        {
+            string text, message;
+            LTDDBACContact contact = NewContact("12345", out text);
+            LTContactStore.Instance.SaveContact(contact);
+            LTContactStore.Instance.LoadContacts();
+            contact = (LTDDBACContact)LTContactStore.Instance.GetContact(contact.ContactID);
+            LTAccount giro = contact.Accounts[0];
+
+            Assert.Equal("RC_OK", engine.Reclassification(giro, new ReclassificationRequest
+            {
+                Amount = new Amount(12.50m, "EUR"),
+                PayeeAcct = new Account { AcctNo = "7654321", BankID = new Bank { BankCode = "99012300", CountryCode = "280" } },
+                PayeeName_1 = "Anna Muster",
+                PaymentPurpose = { "Umbuchung" },
+            }, out message).TransResult);
+            BACSegment order = FinTSBank.Journal.Last();
+            Assert.Equal("HKUMB", order.Type);
+            Assert.Equal(12.50m, order["Betrag", 1]);
+            Assert.Equal("Umbuchung", order["Verwendungszweck", 1]);
+
+            Assert.Equal("RC_OK", engine.TANList(giro, new TANListRequest(), out message).TransResult);
+            Assert.Equal("HKTAZ", FinTSBank.Journal.Last().Type);
+
+            contact.TransactionContact.Security = null;
+            Engine.Pin = "00000";
+            Assert.Equal("RC_ERROR", engine.TANList(giro, new TANListRequest(), out message).TransResult);
+            Assert.Contains("PIN ist falsch", message);
+        }
+    }
+}
