@@ -1,5 +1,6 @@
 // Stand-in for the 1822direkt online banking site (banking.1822direkt.com) read by Direkt1822Scraper:
 // login form, account overview, turnover selection and list, logout; served from Data/Direkt1822.xml.
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text;
@@ -10,6 +11,11 @@ namespace BankSites
     public class Direkt1822 : BankSite
     {
         public Direkt1822() : base("Direkt1822.xml", "https://banking.1822direkt.com") { }
+
+        /// <summary>The orders confirmed with the right TAN, as their forms were posted.</summary>
+        public List<NameValueCollection> Executed = new List<NameValueCollection>();
+        /// <summary>The order form waiting for its TAN.</summary>
+        private NameValueCollection pending;
 
         private const string Logout = "<a title='Logout' href='/ffw/logout'>Logout</a>";
 
@@ -41,6 +47,25 @@ namespace BankSites
                     + "<select id='startDay' name='startDay'/><select id='startMonth' name='startMonth'/><select id='startYear' name='startYear'/>"
                     + "<select id='endDay' name='endDay'/><select id='endMonth' name='endMonth'/><select id='endYear' name='endYear'/>"
                     + "<a title='Auswahl bestätigen' href='#'>OK</a></form>" + Logout);
+            if (path == "/ffw/ueberweisung")
+                return Html("<form action='/ffw/veerueberweisungueberblick' method='post'><input type='hidden' name='konto' value='" + form["konto"] + "'/>"
+                    + "<input name='PayeePaymentAccountProductIdentifier'/><input name='CPayeePrintData5'/><input name='CPayeePrintData6'/><input name='amountEuro'/>"
+                    + "<input name='amountCent'/><input name='purposeLine1'/><input name='purposeLine2'/>" + (form["termin"] == null ? ""
+                    : "<input id='orderReferenceDayBox' name='day'/><input id='orderReferenceMonthBox' name='month'/><input name='orderReferenceYearBox'/>") + "</form>" + Logout);
+            if (path == "/ffw/veerueberweisungueberblick")
+            {
+                pending = form;
+                return Html("<form action='/ffw/headerloginTanVersuche' method='post'><div id='gpinp'><input id='responseTANText' name='tan'/></div>"
+                    + "<input type='button' id='authSubmitBtn' name='authSubmitBtn' value='TAN senden'/></form>" + Logout);
+            }
+            if (path == "/ffw/headerloginTanVersuche")
+            {
+                if (form["tan"] != User("tan"))
+                    return Html("<div class='ld_error'>Die Auftragserteilung konnte nicht durchgeführt werden, weitere Informationen finden Sie in der Nachricht der Bank.</div>"
+                        + "<pre>TAN ungültig</pre>" + Logout);
+                Executed.Add(pending);
+                return Html("<div class='ld_error'>Der Auftrag wurde ausgeführt.</div>" + Logout);
+            }
             if (path == "/ffw/zeigeKontostand")
                 return Turnovers(Accounts.First(a => (string)a.Attribute("number") == form["konto"]));
             return null;
@@ -54,7 +79,8 @@ namespace BankSites
                 string number = (string)a.Attribute("number");
                 html.Append("<div class='konto'><h3 class='bankkonto_kontonummer'>Konto-Nr. " + number);
                 if ((bool)a.Attribute("giro"))
-                    html.Append("<a data-analytics-event='Überweisung' href='/ffw/ueberweisung?konto=" + number + "'>Überweisung</a>");
+                    html.Append("<a data-analytics-event='Überweisung' href='/ffw/ueberweisung?konto=" + number + "'>Überweisung</a>"
+                        + "<a data-analytics-event='Terminüberweisung' href='/ffw/ueberweisung?konto=" + number + "&amp;termin=1'>Terminüberweisung</a>");
                 html.Append("<a data-analytics-event='Umsätze Kontoansicht' href='/ffw/umsaetze?konto=" + number + "'>Umsätze</a></h3>"
                     + "<div class='bankkonto_ouvert'>Guthaben<span>" + (string)a.Attribute("balance") + "</span>€</div>"
                     + "<div class='unterziehungsrahmen_ouvert'>Dispo<span>" + (string)a.Attribute("creditLine") + "</span></div>"

@@ -9,6 +9,20 @@ using Xunit;
 
 namespace Scrapers.Banks.Tests
 {
+    /// <summary>The library's TAN dialog as the user answers it: the TAN is handed on in the contact.</summary>
+    internal class TanDialog : BACDialogDataProvider
+    {
+        public string Tan;
+        public BACChallengeResponseData Challenge;
+
+        public override BACDialogResults QueryTAN(System.IntPtr parent, BACContact contact, BACChallengeResponseData data, BACConcreteTwoStepProcedure procedure, BACSegment order)
+        {
+            Challenge = data;
+            contact["TAN"] = Tan;
+            return BACDialogResults.OK;
+        }
+    }
+
     /// <summary>Plays the banking library: the user's secrets, the contact, and the accounts it keeps.</summary>
     internal static class BankingHost
     {

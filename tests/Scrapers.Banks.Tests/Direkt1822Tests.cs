@@ -38,5 +38,47 @@ namespace Scrapers.Banks.Tests
                 Assert.False(site.LoggedIn);
             }
         }
+    
+        [Fact]
+        public void S3_TransferAndDatedTransferWithTan()
+        {
+            using (var site = new Direkt1822())
+            {
+                var scraper = new Direkt1822Scraper();
+                BACContact contact = BankingHost.Contact("1234567", "50050201");
+                scraper.Connect(contact, BankingHost.Security("custId", "54321"));
+                var tanDialog = new TanDialog { Tan = "123456" };
+                BACBanking.DialogDataProvider = tanDialog;
+                try
+                {
+                    var transfer = new BACSegment("HKTUE", 2);
+                    transfer[BACDataElements.AccountNumber, 1] = "1234567890";
+                    transfer["CredTrf+AccCd+Acct+Id+IBAN", 1] = "DE89370400440532013000";
+                    transfer["CredTrf+FinInstnId+Id+BIC", 1] = "COBADEFFXXX";
+                    transfer["CredTrf+None+Nm", 1] = "Erika Muster";
+                    transfer["CredTrf+None+Amt+InstdAmt+Amt", 1] = 12.5m;
+                    transfer["CredTrf+RmtInf+Ustrd", 1] = "Rechnung 4711";
+                    scraper.Execute(transfer);
+                    var sent = site.Executed.Single();
+                    Assert.Equal(new[] { "Erika Muster", "DE89370400440532013000", "COBADEFFXXX", "12", "50", "Rechnung 4711" },
+                        new[] { sent["PayeePaymentAccountProductIdentifier"], sent["CPayeePrintData5"], sent["CPayeePrintData6"], sent["amountEuro"], sent["amountCent"], sent["purposeLine1"] });
+                    Assert.Equal("Bitte geben Sie eine TAN ein.", tanDialog.Challenge.Challenge);
+
+                    // The dated transfer opens the dated form; a refused TAN comes back as the bank's message (9210@ch).
+                    var dated = new BACSegment("HKUEB", 4);
+                    foreach (var e in transfer.Elements)
+                        dated[e.Key[0], e.Key[1]] = e.Value;
+                    dated["EndToEndId", 1] = new DateTime(2026, 4, 1);
+                    tanDialog.Tan = "000000";
+                    BACSegment ack = scraper.Execute(dated).Transactions[0].Acknowledgement;
+                    Assert.Equal("9210@ch", ack[BACDataElements.BankCode, BACBankCodes.BankCode]);
+                    Assert.Equal("1", site.Posts.Single(p => p.Key == "/ffw/veerueberweisungueberblick" && p.Value["day"] != null).Value["day"]);
+                }
+                finally
+                {
+                    BACBanking.DialogDataProvider = new BACDialogDataProvider();
+                }
+            }
+        }
     }
 }

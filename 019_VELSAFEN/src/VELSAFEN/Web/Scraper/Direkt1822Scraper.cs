@@ -836,7 +836,7 @@ namespace VELSAFEN.Web.Scraper
             AccountDetails accountDetails = FindAccountDetails ( debitAccount.AccountNumber ) ;
             // Giro and reference-account forms post to different actions.
             string actionUrl = ( accountDetails.IsGiro ) ? "/ffw/veerueberweisungueberblick" : "/ffw/konto" ;
-            remittanceForm = Post ( remittanceForm , actionUrl , "/ffw/veerueebersicht" ) ;
+            remittanceForm = Post ( collectFormFields ( remittanceForm.DocumentNode , null ) , ROOT_URL + actionUrl ) ;
 
             VerifyStateAfterControllerAction ( remittanceForm , orderSegment.Type ) ;
 
@@ -1392,7 +1392,7 @@ namespace VELSAFEN.Web.Scraper
 
             // The submit button is posted, and the reply is checked against the error box for this
             // segment type.
-            document = Post(document.SafeSelectSingleNode("//input[@id='authSubmitBtn']"), "/ffw/headerloginTanVersuche") ;
+            document = Post(collectFormFields(document.DocumentNode, document.SafeSelectSingleNode("//input[@id='authSubmitBtn']")), ROOT_URL + "/ffw/headerloginTanVersuche") ;
             VerifyStateAfterControllerAction ( document , taSegment.Type ) ;
         }
 
