@@ -73,6 +73,26 @@ namespace LetsTrade.Engine.Tests
             Assert.Equal(12.50m, order["Betrag", 1]);
             Assert.Equal("Umbuchung", order["Verwendungszweck", 1]);
 
+            Assert.Equal("RC_OK", engine.CustMsg(giro, new CustMsgRequest { CustomerMessageText = "Bitte Kontoauszug senden" }, out message).TransResult);
+            Assert.Equal("Bitte Kontoauszug senden", FinTSBank.Journal.Last()["Freitext", 1]);
+
+            Bank bank = new Bank { BankCode = "99012300", CountryCode = "280" };
+            var submitted = engine.SubmitPostdatedSingRemitt(giro, new SubmitPostdatedSingRemittRequest
+            {
+                Amount = new Amount(80m, "EUR"),
+                PayeeAcct = new Account { AcctNo = "7654321", BankID = bank },
+                OrderingCustAcct = new Account { AcctNo = "1234567", BankID = bank },
+                PayeeName_1 = "Vermieter",
+                PaymentPurpose = { "Miete" },
+                ScheduledDate = DateTime.Today.AddDays(10),
+            }, out message);
+            Assert.False(string.IsNullOrEmpty(submitted.OrderID));
+            Assert.Contains(engine.OutstandingPostdatedSingRemitt(giro, new OutstandingPostdatedSingRemittRequest(), out message).PostdatedSingRemitts,
+                r => r.OrderId == submitted.OrderID && r.Amount.Value == 80m);
+
+            Assert.Equal("DE76122990000007654321", engine.ExistentPayeeAcct(giro, new ExistentPayeeAcctRequest(), out message).ExistentPayeeAccounts.Single().IBAN);
+            Assert.Equal("DE0005190003", engine.PortfList(contact.Accounts[1], new PortfListRequest(), out message).PortfolioContent.StatementEntries.Single().ISIN);
+
             Assert.Equal("RC_OK", engine.TANList(giro, new TANListRequest(), out message).TransResult);
             Assert.Equal("HKTAZ", FinTSBank.Journal.Last().Type);
 

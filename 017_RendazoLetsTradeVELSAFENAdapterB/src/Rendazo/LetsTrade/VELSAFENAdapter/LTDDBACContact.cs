@@ -45,11 +45,15 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
                 LTDDBACAccount account = acc as LTDDBACAccount;
                 if (account != null && account.Account == null)
                 {
-                    account.Account = new BACAccount(transactionContact.Contact);
-                    account.Account.AccountNumber = account.Kontonummer;
-                    account.Account.BankCode = account.BankCode;
-                    account.Account.Currency = account.Waehrung;
-                    transactionContact.Contact.Accounts.Add(account.Account);
+                    BACAccount bacAccount = new BACAccount(transactionContact.Contact);
+                    bacAccount.AccountNumber = account.Kontonummer;
+                    bacAccount.BankCode = account.BankCode;
+                    bacAccount.Currency = account.Waehrung;
+                    bacAccount.IBAN = account.IBAN;
+                    bacAccount.BIC = account.BIC;
+                    bacAccount.NameEins = account.Owner;
+                    account.Account = bacAccount;
+                    transactionContact.Contact.Accounts.Add(bacAccount);
                 }
             }
         }
@@ -67,8 +71,30 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
     /// </summary>
     public class LTDDBACAccount : LTAccount
     {
+        private BACAccount account;
+
+        /// <summary>
+        /// The library's account; its IBAN, BIC and owner are kept with the contact for the next load.
+        /// </summary>
         [XmlIgnore]
-        public BACAccount Account;
+        public BACAccount Account
+        {
+            get { return account; }
+            set
+            {
+                account = value;
+                if (value != null)
+                {
+                    IBAN = value.IBAN;
+                    BIC = value.BIC;
+                    Owner = value.NameEins;
+                }
+            }
+        }
+
+        public string IBAN { get; set; }
+        public string BIC { get; set; }
+        public string Owner { get; set; }
 
         public string Waehrung { get; set; }
         public string Unterkontomerkmal { get; set; }
