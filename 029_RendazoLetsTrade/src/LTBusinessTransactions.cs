@@ -39,8 +39,13 @@ namespace Rendazo.LetsTrade
 		/// </summary>
 		public static T Find<T>(LTAccount account) where T : class
 		{
+			return account == null || account.Contact == null ? null : Find<T>(account.Contact.ContactType);
+		}
+
+		public static T Find<T>(LTContactType contactType) where T : class
+		{
 			Type[] types;
-			if (account == null || account.Contact == null || !Transactions.TryGetValue(account.Contact.ContactType, out types))
+			if (!Transactions.TryGetValue(contactType, out types))
 				return null;
 			Type type = types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
 			return type == null ? null : (T)Activator.CreateInstance(type);

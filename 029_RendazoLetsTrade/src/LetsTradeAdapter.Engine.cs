@@ -529,6 +529,11 @@ namespace Rendazo.LetsTrade
 			return Contacts.Where(c => String.IsNullOrEmpty(blz) || c.BankCode == blz).SelectMany(c => c.Accounts).Select(a => a.GetAccountsListInfo()).ToList();
 		}
 
+		public List<LTAccountsListInfo> GetContactsInfo(string blz, string contactId)
+		{
+			return String.IsNullOrEmpty(contactId) ? GetContactsInfo(blz) : GetContactsInfo(blz).Where(i => i.KontaktID == contactId).ToList();
+		}
+
 		public void ResetContactsSecurity()
 		{
 			foreach (LTContact contact in Contacts)
