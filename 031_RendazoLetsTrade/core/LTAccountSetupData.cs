@@ -146,7 +146,16 @@ namespace Rendazo.LetsTrade
         public LTContactType ContactType { get; set; }
         public string ErrorMessage;
         public List<LTAccountAccessType> AccountSetup1AccessTypes { get; set; }
-        public bool AccountSetup1DataAvailable { get; set; }
+        private bool accountSetup1DataAvailable;
+
+        /// <summary>
+        /// True when step 1 found the bank: set so, or access types were delivered.
+        /// </summary>
+        public bool AccountSetup1DataAvailable
+        {
+            get { return accountSetup1DataAvailable || (AccountSetup1AccessTypes != null && AccountSetup1AccessTypes.Count > 0); }
+            set { accountSetup1DataAvailable = value; }
+        }
         public NewContactData NewContact { get { return newContact; } set { newContact = value; } }
 
         /// <summary>
