@@ -104,6 +104,26 @@ namespace LetsTrade.Engine.Tests
             Assert.Equal(1234.56m, movements.BookedTransactions.ClosingBalance.Amount.Value);
         }
 
+        [Fact]
+        public void PayPalMovementsAreMatchedWithTheLastDownload()
+        {
+            LetsTradeAdapter engine = Engine.Start();
+            LTAccount account = NewPayPalContact("").Accounts[0];
+            Engine.Pin = "APIPWD123";
+            string message;
+
+            AccountMovementsSpecifiedPeriodResponse first = engine.AccountMovementsSpecifiedPeriod(account,
+                new AccountMovementsSpecifiedPeriodRequest { StartDate = new DateTime(2026, 10, 1), Blob = new BookingHashBlob { UseBlob = true } }, out message);
+            Assert.All(first.BookedTransactions.StatementLines, l => Assert.Equal(StatementAction.sa_Insert, l.Action));
+
+            BookingHashBlob blob = BookingHashSerializer.Deserialize(first.Blob);
+            blob.UseBlob = true;
+            AccountMovementsSpecifiedPeriodResponse second = engine.AccountMovementsSpecifiedPeriod(account,
+                new AccountMovementsSpecifiedPeriodRequest { StartDate = new DateTime(2026, 10, 1), Blob = blob }, out message);
+            Assert.NotEmpty(second.BookedTransactions.StatementLines);
+            Assert.All(second.BookedTransactions.StatementLines, l => Assert.Equal(StatementAction.sa_Ignore, l.Action));
+        }
+
         private static LTContact NewPayPalContact(string password)
         {
             LTExternalAPINewContact setup = new LTExternalAPINewContact { NCUserID = "shop_api1.example.org", Kontonummer = "shop@example.org" };
