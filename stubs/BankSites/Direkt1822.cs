@@ -52,9 +52,20 @@ namespace BankSites
                     + "<input name='PayeePaymentAccountProductIdentifier'/><input name='CPayeePrintData5'/><input name='CPayeePrintData6'/><input name='amountEuro'/>"
                     + "<input name='amountCent'/><input name='purposeLine1'/><input name='purposeLine2'/>" + (form["termin"] == null ? ""
                     : "<input id='orderReferenceDayBox' name='day'/><input id='orderReferenceMonthBox' name='month'/><input name='orderReferenceYearBox'/>") + "</form>" + Logout);
-            if (path == "/ffw/veerueberweisungueberblick")
+            if (path == "/ffw/dauerauftraege")
+                return StandingOrders(form["konto"]);
+            if (path == "/ffw/dauerauftrag")
+                return StandingOrder(Accounts.SelectMany(a => a.Elements("StandingOrder")).ElementAt(int.Parse(form["nr"])));
+            if (path == "/ffw/dauerauftrag/neu")
+                return Html("<form action='/ffw/dauerauftrag/anlegen' method='post'><input type='hidden' name='konto' value='" + form["konto"] + "'/>"
+                    + "<input id='orderReceiverNameText' name='name'/><input id='orderknownaccountNumberbox0' name='iban'/><input id='orderBankCodeText' name='bic'/>"
+                    + "<input name='amountEuro'/><input name='amountCent'/><input id='orderReferenceTimeUnitText' name='einheit'/><input id='orderReferenceMonthsText' name='monate'/>"
+                    + "<input id='orderReferenceDayText' name='tag'/><select id='orderReferenceYearCounterbox' name='ende'><option value='0'>unbefristet</option>"
+                    + "<option value='20271231'>31.12.2027</option></select><a title='Auswahl bestätigen' href='#'>OK</a></form>" + Logout);
+            if (path == "/ffw/veerueberweisungueberblick" || path == "/ffw/dauerauftrag/loeschen" || path == "/ffw/dauerauftrag/anlegen" || path == "/ffw/nachricht_an_die_bank/senden")
             {
                 pending = form;
+                pending["auftrag"] = path;
                 return Html("<form action='/ffw/headerloginTanVersuche' method='post'><div id='gpinp'><input id='responseTANText' name='tan'/></div>"
                     + "<input type='button' id='authSubmitBtn' name='authSubmitBtn' value='TAN senden'/></form>" + Logout);
             }
@@ -62,10 +73,20 @@ namespace BankSites
             {
                 if (form["tan"] != User("tan"))
                     return Html("<div class='ld_error'>Die Auftragserteilung konnte nicht durchgeführt werden, weitere Informationen finden Sie in der Nachricht der Bank.</div>"
-                        + "<pre>TAN ungültig</pre>" + Logout);
+                        + "<pre>TAN ungültig</pre>" + (pending["auftrag"] == "/ffw/nachricht_an_die_bank/senden"
+                        ? "<div class='ld_info'><p>Ihre Nachricht an die Bank konnte nicht gesendet werden.</p></div>" : "") + Logout);
                 Executed.Add(pending);
                 return Html("<div class='ld_error'>Der Auftrag wurde ausgeführt.</div>" + Logout);
             }
+            if (path == "/ffw/ueberweisungsformular")
+                return Html("<form id='ZeigeKontoFormWcms' action='/ffw/kontoansicht'><input type='hidden' name='seite' value='2'/></form>" + Logout);
+            if (path == "/ffw/kontoansicht")
+                return Html("<a id='serviceLink' href='/ffw/service'>Service</a>" + Logout);
+            if (path == "/ffw/service")
+                return Html("<a id='messageLink' href='/ffw/nachricht_an_die_bank'>Nachricht an die Bank</a>" + Logout);
+            if (path == "/ffw/nachricht_an_die_bank")
+                return Html("<form action='/ffw/nachricht_an_die_bank/senden' method='post'><select id='orderToBeginningText' name='betreff'><option value='Allgemein'>Allgemein</option>"
+                    + "<option value='Konto'>Konto</option></select><textarea id='orderCheckMessageText' name='text'></textarea><div id='bottomBarLeft'><a href='#'>Senden</a></div></form>" + Logout);
             if (path == "/ffw/zeigeKontostand")
                 return Turnovers(Accounts.First(a => (string)a.Attribute("number") == form["konto"]));
             return null;
@@ -73,14 +94,15 @@ namespace BankSites
 
         private string Overview()
         {
-            var html = new StringBuilder(Logout);
+            var html = new StringBuilder(Logout + "<form id='ZeigeUeberweisung' action='/ffw/ueberweisungsformular'><input type='hidden' name='seite' value='1'/></form>");
             foreach (XElement a in Accounts)
             {
                 string number = (string)a.Attribute("number");
                 html.Append("<div class='konto'><h3 class='bankkonto_kontonummer'>Konto-Nr. " + number);
                 if ((bool)a.Attribute("giro"))
                     html.Append("<a data-analytics-event='Überweisung' href='/ffw/ueberweisung?konto=" + number + "'>Überweisung</a>"
-                        + "<a data-analytics-event='Terminüberweisung' href='/ffw/ueberweisung?konto=" + number + "&amp;termin=1'>Terminüberweisung</a>");
+                        + "<a data-analytics-event='Terminüberweisung' href='/ffw/ueberweisung?konto=" + number + "&amp;termin=1'>Terminüberweisung</a>"
+                        + "<a data-analytics-event='StandingOrderLink' href='/ffw/dauerauftraege?konto=" + number + "'>Daueraufträge</a>");
                 html.Append("<a data-analytics-event='Umsätze Kontoansicht' href='/ffw/umsaetze?konto=" + number + "'>Umsätze</a></h3>"
                     + "<div class='bankkonto_ouvert'>Guthaben<span>" + (string)a.Attribute("balance") + "</span>€</div>"
                     + "<div class='unterziehungsrahmen_ouvert'>Dispo<span>" + (string)a.Attribute("creditLine") + "</span></div>"
@@ -88,6 +110,32 @@ namespace BankSites
                     + "<div class='unterziehungsrahmen_verfuegt'>Verfügbar<span>" + (string)a.Attribute("available") + "</span></div></div>");
             }
             return Html(html.ToString());
+        }
+
+        /// <summary>The account's standing orders, each with its delete link first and its detail form; then the form for a new one.</summary>
+        private string StandingOrders(string number)
+        {
+            var html = new StringBuilder();
+            int nr = 0;
+            foreach (XElement a in Accounts)
+                foreach (XElement o in a.Elements("StandingOrder"))
+                {
+                    if ((string)a.Attribute("number") == number)
+                        html.Append("<div class='bg-sand formListRow'><a href='/ffw/dauerauftrag/loeschen?nr=" + nr + "'>Löschen</a><form action='/ffw/dauerauftrag'>"
+                            + "<input type='hidden' name='nr' value='" + nr + "'/></form>" + Enc((string)o.Attribute("name")) + "</div>");
+                    nr++;
+                }
+            return Html(html + "<form name='orderForm' action='/ffw/dauerauftrag/neu' method='post'><input type='hidden' name='konto' value='" + number + "'/></form>" + Logout);
+        }
+
+        private string StandingOrder(XElement order)
+        {
+            return Html("<div id='orderDetails'><span id='orderReceiverName'>" + Enc((string)order.Attribute("name")) + "</span><span id='orderReceiverAccount'>"
+                + (string)order.Attribute("iban") + "</span><span id='orderReceiverBankCode'>" + (string)order.Attribute("bic") + "</span><span id='orderAmount'>"
+                + (string)order.Attribute("amount") + " EUR</span><span id='orderFirstExecution'>" + (string)order.Attribute("first") + "</span><span id='orderFrequency'>monatlich</span>"
+                + "<span class='orderPurpose'><span>" + Enc((string)order.Attribute("purpose")) + "</span></span><span id='orderSenderName'>Max Mustermann</span></div>"
+                + "<input type='hidden' id='orderKnownAccountNumberHidden0' value='" + (string)order.Attribute("iban") + "'/>"
+                + "<input type='hidden' id='orderknownaccountNumberbox0' value='" + (string)order.Attribute("iban") + "'/>" + Logout);
         }
 
         private string Turnovers(XElement account)

@@ -80,5 +80,63 @@ namespace Scrapers.Banks.Tests
                 }
             }
         }
+    
+        [Fact]
+        public void S3_StandingOrdersListCreateDeleteAndMessage()
+        {
+            using (var site = new Direkt1822())
+            {
+                var scraper = new Direkt1822Scraper();
+                BACContact contact = BankingHost.Contact("1234567", "50050201");
+                scraper.Connect(contact, BankingHost.Security("custId", "54321"));
+                var tanDialog = new TanDialog { Tan = "123456" };
+                BACBanking.DialogDataProvider = tanDialog;
+                try
+                {
+                    // The list reads each order's page; its amount stops at Utilities.ParseDecimal's hidden pattern.
+                    var list = new BACSegment("HKDAB", 4);
+                    list[BACDataElements.AccountNumber, 1] = "1234567890";
+                    Assert.Equal("Unable to parse the standing order amount.", Record.Exception(() => scraper.Execute(list)).Message);
+
+                    var create = new BACSegment("HKDAN", 1);
+                    create[BACDataElements.AccountNumber, 1] = "1234567890";
+                    create["RecurringSinglePayment+None+Cdtr+Nm", 1] = "Sportverein";
+                    create["RecurringSinglePayment+None+CdtrAcct+Id+IBAN", 1] = "DE02120300000000202051";
+                    create["RecurringSinglePayment+None+CdtrAgt+FinInstnId+BIC", 1] = "BYLADEM1001";
+                    create["RecurringSinglePayment+None+CdtrAcct+Amount+Amt", 1] = 15m;
+                    create["RecurringSinglePayment+None+ExecFreq+TimeUnit", 1] = "M";
+                    create["RecurringSinglePayment+None+CdtrAcct+Exec+EndDt", 1] = 20271231;
+                    create["Auftraggeber Laenderkennzeichen", 1] = "280";
+                    create["Empfaenger Laenderkennzeichen", 1] = "280";
+                    create["Empfaenger Anschrift", 1] = "Am Platz 1, Berlin";
+                    create[BACDataElementsTypes.EndMarker, 1] = "N";
+                    create[BACDataElementsTypes.Limit, 1] = 100m;
+                    scraper.Execute(create);
+                    var created = site.Executed.Single();
+                    Assert.Equal(new[] { "Sportverein", "DE02120300000000202051", "15", "00", "M", "20271231" },
+                        new[] { created["name"], created["iban"], created["amountEuro"], created["amountCent"], created["einheit"], created["ende"] });
+
+                    // Deleting finds the order by its account; a refused TAN comes back as the bank's message.
+                    var delete = new BACSegment("HKDAL", 1);
+                    delete[BACDataElements.AccountNumber, 1] = "1234567890";
+                    delete["DauerauftragKreditinstitutKontoKennung", 1] = "DE89370400440532013000";
+                    tanDialog.Tan = "000000";
+                    tanDialog.Challenge = null;
+                    Assert.Equal("9210@ch", scraper.Execute(delete).Transactions[0].Acknowledgement[BACDataElements.BankCode, BACBankCodes.BankCode]);
+                    Assert.NotNull(tanDialog.Challenge);
+
+                    // The message to the bank: its TAN is refused, so the message is reported as not sent (3040).
+                    var message = new BACSegment("HKKDM", 2);
+                    message[BACDataElements.AccountNumber, 1] = "1234567890";
+                    message[BACDataElements.MessageSubject, 1] = "Allgemein";
+                    message[BACDataElements.MessageContent, 1] = "Bitte senden Sie mir neue Kontoauszüge.";
+                    Assert.Equal("3040", scraper.Execute(message).Transactions[0].Acknowledgement[BACDataElements.BankCode, BACBankCodes.BankCode]);
+                }
+                finally
+                {
+                    BACBanking.DialogDataProvider = new BACDialogDataProvider();
+                }
+            }
+        }
     }
 }

@@ -219,8 +219,8 @@ namespace VELSAFEN.Web.Scraper
             // Four page loads in a fixed order lead from the stored overview to the message form.
             // GetAccountOverview must have run earlier in the session, or accountOverviewDocument
             // is null.
-            HtmlDocument accountOverviewForm = Load(accountOverviewDocument.SafeSelectSingleNode("//form[@id=\'ZeigeUeberweisung\']")) ;
-            HtmlDocument accountForm = Load(accountOverviewForm.SafeSelectSingleNode("//form[@id=\'ZeigeKontoFormWcms\']")) ;
+            HtmlDocument accountOverviewForm = Load(accountOverviewDocument.SafeSelectSingleNode("//form[@id=\'ZeigeUeberweisung\']"), null) ;
+            HtmlDocument accountForm = Load(accountOverviewForm.SafeSelectSingleNode("//form[@id=\'ZeigeKontoFormWcms\']"), null) ;
             HtmlDocument serviceForm = Load(accountForm.SafeSelectSingleNode("//a[@id=\'serviceLink\']")) ;
             return Load(serviceForm.SafeSelectSingleNode("//a[@id=\'messageLink\']")) ;
         }
@@ -903,7 +903,7 @@ namespace VELSAFEN.Web.Scraper
             // Each row's form is loaded separately, so each standing order costs one request.
             foreach (HtmlNode row in rows)
             {
-                var rowDoc = Load ( row.SelectSingleNode ( "form" ) ) ;
+                var rowDoc = Load ( row.SelectSingleNode ( "form" ) , null ) ;
                 string currentCreditAccount ;
                 LSeg standingOrder ;
                 ParseStandingOrder ( rowDoc , debitAccountNumber , out currentCreditAccount , out standingOrder ) ;
@@ -1065,7 +1065,7 @@ namespace VELSAFEN.Web.Scraper
                     var rows = doc.SafeSelectNodes ( "//div[starts-with(@class, 'bg-sand formListRow')]" ) ;
                     foreach (var row in rows)
                     {
-                        var rowDoc = Load(row.SafeSelectSingleNode("form")) ;
+                        var rowDoc = Load(row.SafeSelectSingleNode("form"), null) ;
                         VerifyStateAfterControllerAction ( rowDoc , orderSegment.Type ) ;
                         var currentCreditAccountAttribute = rowDoc.SafeSelectSingleNode("//input[starts-with(@id, 'orderKnownAccountNumberHidden')]") ;
                         string currentCreditAccount = currentCreditAccountAttribute.GetAttributeValue("value", "") ;
@@ -1157,7 +1157,7 @@ namespace VELSAFEN.Web.Scraper
             }
 
             // Confirm order
-            doc = Post(submitForm, "//a[@title=\'Auswahl bestätigen\']") ;
+            doc = Post(submitForm, submitForm.SafeSelectSingleNode("//a[@title=\'Auswahl bestätigen\']")) ;
             VerifyStateAfterControllerAction ( doc , orderSegment.Type ) ;
 
             try
@@ -1193,7 +1193,7 @@ namespace VELSAFEN.Web.Scraper
                 var rows = standingOrderAccountOverview.SafeSelectNodes("//div[starts-with(@class, 'bg-sand formListRow')]") ;
                 foreach (var row in rows)
                 {
-                    var rowDoc = Load(row.SafeSelectSingleNode("form")) ;
+                    var rowDoc = Load(row.SafeSelectSingleNode("form"), null) ;
                     VerifyStateAfterControllerAction ( rowDoc , orderSegment.Type ) ;
                     var currentCreditAccountAttribute = rowDoc.SafeSelectSingleNode("//input[starts-with(@id, 'orderknownaccountNumberbox')]") ;
                     string currentCreditAccount = currentCreditAccountAttribute.GetAttributeValue("value", "") ;
@@ -1252,7 +1252,7 @@ namespace VELSAFEN.Web.Scraper
             msgField.InnerHtml = (string)orderSegment[BACDataElements.MessageContent, 1] ;
 
             // Send order
-            messageForm = Post(messageForm, "//div[@id='bottomBarLeft']/descendant::a[1]", "/ffw/nachricht_an_die_bank/senden") ;
+            messageForm = Post(collectFormFields(messageForm.DocumentNode, messageForm.SafeSelectSingleNode("//div[@id='bottomBarLeft']/descendant::a[1]")), ROOT_URL + "/ffw/nachricht_an_die_bank/senden") ;
             VerifyStateAfterControllerAction ( messageForm , orderSegment.Type ) ;
 
             try
