@@ -90,6 +90,15 @@ namespace LetsTrade.Engine.Tests
             Assert.Contains(engine.OutstandingPostdatedSingRemitt(giro, new OutstandingPostdatedSingRemittRequest(), out message).PostdatedSingRemitts,
                 r => r.OrderId == submitted.OrderID && r.Amount.Value == 80m);
 
+            // The SEPA list holds the bank's SEPA order and, from the nested national list, the transfer above.
+            var sepa = engine.SepaOutstandingPostdatedSingRemitt(giro, new OutstandingPostdatedSEPASingRemittRequest(), out message);
+            Assert.Contains(sepa.PostdatedSingRemitts, r => r.Amount.Value == 99.00m);
+            Assert.Contains(sepa.PostdatedSingRemitts, r => r.OrderId == submitted.OrderID);
+
+            Assert.Equal("RC_OK", engine.EUStandRemitt(giro, new EUStandRemittRequest { Amount = new Amount(5m, "EUR"), PayeeIBAN = "AT611904300234573201",
+                BIC_BankPayee = "TESTATWWXXX", PayeeName_AZV = "Hotel", PaymtPurpose_AZV = "Anzahlung" }, out message).TransResult);
+            Assert.Equal("AT611904300234573201", FinTSBank.Journal.Last()["Empfaengerkonto", 1]);
+
             Assert.Equal("DE76122990000007654321", engine.ExistentPayeeAcct(giro, new ExistentPayeeAcctRequest(), out message).ExistentPayeeAccounts.Single().IBAN);
             Assert.Equal("DE0005190003", engine.PortfList(contact.Accounts[1], new PortfListRequest(), out message).PortfolioContent.StatementEntries.Single().ISIN);
 
