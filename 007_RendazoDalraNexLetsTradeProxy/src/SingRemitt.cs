@@ -1,7 +1,6 @@
 namespace Rendazo.DalraNex.LetsTrade.Proxy
 {
 	using Rendazo.LetsTrade;
-	using Rendazo.LetsTrade.Adapter;
 	using Rendazo.LetsTrade.BusinessTransactions;
 	using Rendazo.LetsTrade.Types.BaseTypes;
 	using Rendazo.LetsTrade.Types.Parameter;

@@ -714,7 +714,7 @@ namespace Rendazo.LetsTrade.Types.Responses
         public Timestamp BookingTime { get; set; }
         public Balance IncludingPendingTransactionsBalance { get; set; }
         public DateTime? MaturityDate { get; set; }
-        public Account OrderingCustomerAccount { get; set; }
+        public Account OrderingCustomerAccount { get; set; } = new Account();
         public Amount Overdraft { get; set; }
         public Amount OverdraftLimit { get; set; }
     }
