@@ -42,6 +42,8 @@ namespace BankSites
             }
             if (path == "/ffw/konten_und_kredite")
                 return Overview();
+            if (path == "/ffw/umsaetze" && (string)Accounts.First(a => (string)a.Attribute("number") == form["konto"]).Attribute("turnovers") == "blocked")
+                return Html("<div class='ld_error'><h2>Fehler</h2></div>" + Logout);
             if (path == "/ffw/umsaetze")
                 return Html("<form action='/ffw/umsaetze' method='post'><input type='hidden' name='konto' value='" + form["konto"] + "'/>"
                     + "<select id='startDay' name='startDay'/><select id='startMonth' name='startMonth'/><select id='startYear' name='startYear'/>"

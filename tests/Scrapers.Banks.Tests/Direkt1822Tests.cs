@@ -34,6 +34,10 @@ namespace Scrapers.Banks.Tests
                 Assert.Throws<InvalidOperationException>(() => scraper.Execute(turnovers));
                 Assert.Contains(site.Posts, p => p.Key == "/ffw/zeigeKontostand" && p.Value["startYear"] != null);
 
+                // An error box without a message is reported as an undefined error (9010), not as a crash.
+                turnovers[BACDataElements.AccountNumber, 1] = "9876543210";
+                Assert.Contains(9010, BankingHost.Codes(scraper.Execute(turnovers).Transactions[0]));
+
                 scraper.Disconnect();
                 Assert.False(site.LoggedIn);
             }

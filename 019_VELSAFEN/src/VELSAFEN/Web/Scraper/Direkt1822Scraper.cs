@@ -580,7 +580,7 @@ namespace VELSAFEN.Web.Scraper
         {
             string accountNumber = executingAccount.AccountNumber ;
             var accountOverview = Load(FindAccountDetails(accountNumber).SalesLink) ;
-            VerifyStateAfterControllerAction ( accountOverview, bpdSegment.Type ) ;
+            VerifyStateAfterControllerAction ( accountOverview, transaction.OrderSegment.Type ) ;
  
             if (startDate == DateTime.MinValue)
             {
@@ -734,7 +734,7 @@ namespace VELSAFEN.Web.Scraper
             if (titleNode != null && titleNode.InnerText.Equals("Fehler"))
             {
                 HtmlNodeCollection nodes = document.DocumentNode.SelectNodes(messageSelector) ;
-                if (nodes.Count == 0)
+                if (nodes == null || nodes.Count == 0)
                 {
                     acknowledgement = ERROR_UNDEFINED_TEXT ;
                 }
