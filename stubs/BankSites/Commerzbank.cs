@@ -13,7 +13,7 @@ namespace BankSites
     {
         public Commerzbank() : base("Commerzbank.xml", "https://kunden.commerzbank.de") { }
 
-        /// <summary>Orders the site executed: kind (created/deleted standing order, payment) and the fields posted for it.</summary>
+        /// <summary>Orders the site executed: kind (changed/deleted standing order, payment) and the fields posted for it.</summary>
         public List<KeyValuePair<string, NameValueCollection>> Executed = new List<KeyValuePair<string, NameValueCollection>>();
         private NameValueCollection review;
 
@@ -41,7 +41,7 @@ namespace BankSites
                 return StandingOrders(form);
             if (path == "/banking/dauerauftrag/ausfuehren" || path == "/banking/zahlungsverkehr/neu" && Clicked(form, "editFormNext"))
             {
-                Executed.Add(new KeyValuePair<string, NameValueCollection>(path.EndsWith("ausfuehren") ? (Clicked(review, "loeschen") ? "deleted" : "created") : "payment",
+                Executed.Add(new KeyValuePair<string, NameValueCollection>(path.EndsWith("ausfuehren") ? (Clicked(review, "loeschen") ? "deleted" : "changed") : "payment",
                     path.EndsWith("ausfuehren") ? review : form));
                 return Html("<div class='confirmation'>Ihr Auftrag wurde ausgeführt.</div>");
             }

@@ -59,12 +59,15 @@ namespace BankSites
             if (path == "/ffw/dauerauftrag")
                 return StandingOrder(Accounts.SelectMany(a => a.Elements("StandingOrder")).ElementAt(int.Parse(form["nr"])));
             if (path == "/ffw/dauerauftrag/neu")
-                return Html("<form action='/ffw/dauerauftrag/anlegen' method='post'><input type='hidden' name='konto' value='" + form["konto"] + "'/>"
-                    + "<input id='orderReceiverNameText' name='name'/><input id='orderknownaccountNumberbox0' name='iban'/><input id='orderBankCodeText' name='bic'/>"
-                    + "<input name='amountEuro'/><input name='amountCent'/><input id='orderReferenceTimeUnitText' name='einheit'/><input id='orderReferenceMonthsText' name='monate'/>"
-                    + "<input id='orderReferenceDayText' name='tag'/><select id='orderReferenceYearCounterbox' name='ende'><option value='0'>unbefristet</option>"
-                    + "<option value='20271231'>31.12.2027</option></select><a title='Auswahl bestätigen' href='#'>OK</a></form>" + Logout);
-            if (path == "/ffw/veerueberweisungueberblick" || path == "/ffw/dauerauftrag/loeschen" || path == "/ffw/dauerauftrag/anlegen" || path == "/ffw/nachricht_an_die_bank/senden")
+                return OrderForm("/ffw/dauerauftrag/anlegen", form["konto"], "");
+            if (path == "/ffw/dauerauftrag/bearbeiten")
+            {
+                pending = form;
+                pending["auftrag"] = "/ffw/dauerauftrag/loeschen";
+                return OrderForm("/ffw/dauerauftrag/aendern", form["nr"], "<div id='gpinp'><input id='responseTANText' name='tan'/></div>"
+                    + "<input type='button' id='authSubmitBtn' name='authSubmitBtn' value='Löschen mit TAN'/>");
+            }
+            if (path == "/ffw/veerueberweisungueberblick" || path == "/ffw/dauerauftrag/aendern" || path == "/ffw/dauerauftrag/anlegen" || path == "/ffw/nachricht_an_die_bank/senden")
             {
                 pending = form;
                 pending["auftrag"] = path;
@@ -92,6 +95,16 @@ namespace BankSites
             if (path == "/ffw/zeigeKontostand")
                 return Turnovers(Accounts.First(a => (string)a.Attribute("number") == form["konto"]));
             return null;
+        }
+
+        /// <summary>The standing order form (new or change; a change page can also delete the order with a TAN).</summary>
+        private string OrderForm(string action, string key, string delete)
+        {
+            return Html("<form action='" + action + "' method='post'><input type='hidden' name='key' value='" + key + "'/>"
+                    + "<input id='orderReceiverNameText' name='name'/><input id='orderknownaccountNumberbox0' name='iban'/><input id='orderBankCodeText' name='bic'/>"
+                    + "<input name='amountEuro'/><input name='amountCent'/><input id='orderReferenceTimeUnitText' name='einheit'/><input id='orderReferenceMonthsText' name='monate'/>"
+                    + "<input id='orderReferenceDayText' name='tag'/><select id='orderReferenceYearCounterbox' name='ende'><option value='0'>unbefristet</option>"
+                    + "<option value='20271231'>31.12.2027</option></select><a title='Auswahl bestätigen' href='#'>OK</a>" + delete + "</form>" + Logout);
         }
 
         private string Overview()
@@ -123,7 +136,7 @@ namespace BankSites
                 foreach (XElement o in a.Elements("StandingOrder"))
                 {
                     if ((string)a.Attribute("number") == number)
-                        html.Append("<div class='bg-sand formListRow'><a href='/ffw/dauerauftrag/loeschen?nr=" + nr + "'>Löschen</a><form action='/ffw/dauerauftrag'>"
+                        html.Append("<div class='bg-sand formListRow'><a href='/ffw/dauerauftrag/bearbeiten?nr=" + nr + "'>Bearbeiten</a><form action='/ffw/dauerauftrag'>"
                             + "<input type='hidden' name='nr' value='" + nr + "'/></form>" + Enc((string)o.Attribute("name")) + "</div>");
                     nr++;
                 }

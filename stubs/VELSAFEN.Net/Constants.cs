@@ -141,8 +141,8 @@ namespace VELSAFEN.Net
         public const string AcknowledgementSegment = "HIRMS";
         public const string AccountInfoResSegmentName = "HISAL";
         public const string AccountTurnoverResSegmentName = "HIKAZ";
-        public const string SingleTransferDEs = "HKUEB";
-        public const string ChangeScheduledTransfer = "HKTAE";
+        public const string SingleTransferDEs = "HKTUE";
+        public const string ChangeScheduledTransfer = "HKDAN";
         public const string BankMessage = "HKKDM";
     }
 

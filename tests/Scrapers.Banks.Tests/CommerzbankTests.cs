@@ -18,7 +18,7 @@ namespace Scrapers.Banks.Tests
         }
 
         [Fact]
-        public void S2_StandingOrderCreateAndDelete()
+        public void S2_StandingOrderChangeAndDelete()
         {
             using (var site = new BankSites.Commerzbank())
             {
@@ -29,11 +29,11 @@ namespace Scrapers.Banks.Tests
 
                 object[] standingOrder = { "KTOID", "KTOID", "K1", "KTOID", 1, "K1", "KTONR", "KTONR", "9999999999", "KTOBEZ", "KTOBEZ", "Miete", "KTOBEZ", 1, "Miete",
                     "WAEH", "CURRENCYCODE", "EUR", "BESTAND", "AMOUNT", 750.00m, "BLZ", "BLZ", "37040044", "BIC", "BIC", "COBADEFFXXX", "IBAN", "IBAN", "DE89370400440532013000" };
-                BACSegment create = Order("HKDAN", standingOrder.Concat(new object[] { "KTOTYP", "ACCOUNT_TYPE", "52", "SEGGRP", "SEGMENTGROUP", "1", "WEITERE", "CONTINUE_MARKER", 0,
+                BACSegment change = Order("HKDAN", standingOrder.Concat(new object[] { "KTOTYP", "ACCOUNT_TYPE", "52", "SEGGRP", "SEGMENTGROUP", "1", "WEITERE", "CONTINUE_MARKER", 0,
                     "WEITWNR", "CONTINUE_COMMERCIAL_NOTREF", 0, "Auftraggeber Laenderkennzeichen", 1, "280", "Empfaenger Laenderkennzeichen", 1, "280",
                     "Empfaenger Anschrift", 1, "Hauptstr. 1, Berlin", BACDataElementsTypes.Limit, 1, 1000m, BACDataElementsTypes.EndMarker, 1, "N" }).ToArray());
-                Assert.Contains(20, BankingHost.Codes(scraper.Execute(create).Transactions[0]));
-                Assert.Equal("created", site.Executed.Single().Key);
+                Assert.Contains(20, BankingHost.Codes(scraper.Execute(change).Transactions[0]));
+                Assert.Equal("changed", site.Executed.Single().Key);
                 Assert.Equal("K1", site.Executed[0].Value["formAction:selectable:selectedIndex"]);
                 Assert.Equal("0009", site.Executed[0].Value["anrede"]);
 

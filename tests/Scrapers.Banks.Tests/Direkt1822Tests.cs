@@ -25,7 +25,9 @@ namespace Scrapers.Banks.Tests
                 var balances = new BACSegment("HKSAL", 5);
                 balances[BACDataElements.AccountNumber, 1] = "1234567890";
                 balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
-                BACSegment hisal = BankingHost.Responses(scraper.Execute(balances)).Single();
+                BACMessage balance = scraper.Execute(balances);
+                Assert.Equal(new[] { 20 }, BankingHost.Codes(balance.Transactions[0]));
+                BACSegment hisal = BankingHost.Responses(balance).Single();
                 Assert.Equal(1234.56m, hisal[BACDataElements.AccountBalance, 1]);
 
                 // The statement page is read, then the closing balance stops at Utilities.ParseDecimal's hidden pattern.
@@ -55,7 +57,7 @@ namespace Scrapers.Banks.Tests
                 BACBanking.DialogDataProvider = tanDialog;
                 try
                 {
-                    var transfer = new BACSegment("HKTUE", 2);
+                    var transfer = new BACSegment("HKUEB", 4);
                     transfer[BACDataElements.AccountNumber, 1] = "1234567890";
                     transfer["CredTrf+AccCd+Acct+Id+IBAN", 1] = "DE89370400440532013000";
                     transfer["CredTrf+FinInstnId+Id+BIC", 1] = "COBADEFFXXX";
@@ -69,7 +71,7 @@ namespace Scrapers.Banks.Tests
                     Assert.Equal("Bitte geben Sie eine TAN ein.", tanDialog.Challenge.Challenge);
 
                     // The dated transfer opens the dated form; a refused TAN comes back as the bank's message (9210@ch).
-                    var dated = new BACSegment("HKUEB", 4);
+                    var dated = new BACSegment("HKTUE", 2);
                     foreach (var e in transfer.Elements)
                         dated[e.Key[0], e.Key[1]] = e.Value;
                     dated["EndToEndId", 1] = new DateTime(2026, 4, 1);
@@ -86,7 +88,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S3_StandingOrdersListCreateDeleteAndMessage()
+        public void S3_StandingOrdersListCreateChangeDeleteAndMessage()
         {
             using (var site = new Direkt1822())
             {
@@ -102,7 +104,7 @@ namespace Scrapers.Banks.Tests
                     list[BACDataElements.AccountNumber, 1] = "1234567890";
                     Assert.Equal("Unable to parse the standing order amount.", Record.Exception(() => scraper.Execute(list)).Message);
 
-                    var create = new BACSegment("HKDAN", 1);
+                    var create = new BACSegment("HKDAE", 1);
                     create[BACDataElements.AccountNumber, 1] = "1234567890";
                     create["RecurringSinglePayment+None+Cdtr+Nm", 1] = "Sportverein";
                     create["RecurringSinglePayment+None+CdtrAcct+Id+IBAN", 1] = "DE02120300000000202051";
@@ -110,15 +112,27 @@ namespace Scrapers.Banks.Tests
                     create["RecurringSinglePayment+None+CdtrAcct+Amount+Amt", 1] = 15m;
                     create["RecurringSinglePayment+None+ExecFreq+TimeUnit", 1] = "M";
                     create["RecurringSinglePayment+None+CdtrAcct+Exec+EndDt", 1] = 20271231;
-                    create["Auftraggeber Laenderkennzeichen", 1] = "280";
-                    create["Empfaenger Laenderkennzeichen", 1] = "280";
-                    create["Empfaenger Anschrift", 1] = "Am Platz 1, Berlin";
-                    create[BACDataElementsTypes.EndMarker, 1] = "N";
-                    create[BACDataElementsTypes.Limit, 1] = 100m;
+                    create[BACDataElementsTypes.OBJWIDDate, 1] = "20260501";
+                    create[BACDataElementsTypes.OBJWIDint1, 1] = 1;
+                    create[BACDataElementsTypes.OBJWIDtyp, 1] = "15";
                     scraper.Execute(create);
                     var created = site.Executed.Single();
-                    Assert.Equal(new[] { "Sportverein", "DE02120300000000202051", "15", "00", "M", "20271231" },
-                        new[] { created["name"], created["iban"], created["amountEuro"], created["amountCent"], created["einheit"], created["ende"] });
+                    Assert.Equal(new[] { "/ffw/dauerauftrag/anlegen", "Sportverein", "DE02120300000000202051", "15", "00", "M", "20271231" },
+                        new[] { created["auftrag"], created["name"], created["iban"], created["amountEuro"], created["amountCent"], created["einheit"], created["ende"] });
+
+                    // The change finds the order by its credit account and sends the changed form.
+                    var change = new BACSegment("HKDAN", 1);
+                    foreach (var e in create.Elements)
+                        change[e.Key[0], e.Key[1]] = e.Value;
+                    change["RecurringSinglePayment+None+CdtrAcct+Id+IBAN", 1] = "DE89370400440532013000";
+                    change["RecurringSinglePayment+None+CdtrAcct+Amount+Amt", 1] = 800m;
+                    change["Auftraggeber Laenderkennzeichen", 1] = "280";
+                    change["Empfaenger Laenderkennzeichen", 1] = "280";
+                    change["Empfaenger Anschrift", 1] = "Am Platz 1, Berlin";
+                    change[BACDataElementsTypes.EndMarker, 1] = "N";
+                    change[BACDataElementsTypes.Limit, 1] = 1000m;
+                    scraper.Execute(change);
+                    Assert.Equal(new[] { "/ffw/dauerauftrag/aendern", "0", "800" }, new[] { site.Executed[1]["auftrag"], site.Executed[1]["key"], site.Executed[1]["amountEuro"] });
 
                     // Deleting finds the order by its account; a refused TAN comes back as the bank's message.
                     var delete = new BACSegment("HKDAL", 1);

@@ -27,12 +27,16 @@ namespace Scrapers.Banks.Tests
                 contact.AddCustomAccount(new BACAccount(contact, upd));
                 var balances = new BACSegment("HKSAL", 5);
                 balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
-                BACSegment hisal = BankingHost.Responses(scraper.Execute(balances)).Single();
+                BACMessage balance = scraper.Execute(balances);
+                Assert.Equal(new[] { 20 }, BankingHost.Codes(balance.Transactions[0]));
+                BACSegment hisal = BankingHost.Responses(balance).Single();
                 Assert.Equal("HISAL", hisal.Type);
                 Assert.Equal(1234.56m, hisal["value", "value.amountunit"]);
                 Assert.Equal(500m, hisal["kredit", "value.amountunit"]);
 
-                BACSwiftStatement statement = (BACSwiftStatement)BankingHost.Responses(scraper.Execute(new BACSegment("HKKAZ", 5))).Single()["HIKAZ.bookedTransactions", 1];
+                BACMessage turnovers = scraper.Execute(new BACSegment("HKKAZ", 5));
+                Assert.Equal(new[] { 20 }, BankingHost.Codes(turnovers.Transactions[0]));
+                BACSwiftStatement statement = (BACSwiftStatement)BankingHost.Responses(turnovers).Single()["HIKAZ.bookedTransactions", 1];
                 Assert.Equal(new[] { 2100m, -45.10m }, statement.StatementLines.Select(l => l.Amount));
                 Assert.Equal("Strom Maerz\n", statement.StatementLines[1].Purpose);
                 Assert.Equal(-820.34m, statement.OpeningBalanceAmount);

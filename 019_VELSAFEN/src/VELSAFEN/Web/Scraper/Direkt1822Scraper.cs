@@ -572,6 +572,10 @@ namespace VELSAFEN.Web.Scraper
             {
                 transaction.Acknowledgement = BACWebScraper.Acknowledgement(BACSegmentTypes.AccountInfoResSegmentName, new string[2, 2] { { BACBankCodes.ErrorUserNeedsToUseDifferentTAN , ERROR_USERNEEDSTOUSEDIFFERENTTAN_TEXT } , { "TOKERR" , "return key does not have sufficient permissions for account." } }) ;
             }
+            else
+            {
+                transaction.Acknowledgement = GetAcknowledgement(2, BACBankCodes.Ok, ERROR_OK_TEXT) ;
+            }
         }
         #endregion
         #region ProcessHKKAZ
@@ -629,6 +633,7 @@ namespace VELSAFEN.Web.Scraper
                 response[BACDataElements.CustomerStatementMT940, 1] = statement ;
                 response.Verify() ;
                 transaction.ResponseSegments.Add(response) ;
+                transaction.Acknowledgement = GetAcknowledgement(2, BACBankCodes.Ok, ERROR_OK_TEXT) ;
             }
             else
             {

@@ -187,7 +187,7 @@ namespace VELSAFEN.Web.Scraper
                 }
 
                 transHKVVB.Acknowledgement = BACWebScraper.Acknowledgement(
-                    "0900", BPDCommands
+                    "HIRMS", BPDCommands
                     );
             }
         }
@@ -225,13 +225,13 @@ namespace VELSAFEN.Web.Scraper
             // acknowledgement.
             if (swiftMT535.StatementOfHoldingsEntries.Count == 0)
             {
-                transaction.Acknowledgement = BACWebScraper.Acknowledgement("3050", new string[,] { { "0020", "Es liegen keine Informationen der konnen entsprechenden Abfragekriterien" }, { "3072", "Die Abfrage enthielt kein Endergebnis." } });
+                transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", new string[,] { { "0020", "Es liegen keine Informationen der konnen entsprechenden Abfragekriterien" }, { "3072", "Die Abfrage enthielt kein Endergebnis." } });
 
             }
             else
             {
                 transaction.Acknowledgement = BACWebScraper.Acknowledgement(
-                    "0900", "0020", "Auftrag ausgeführt"
+                    "HIRMS", "0020", "Auftrag ausgeführt"
                     );
             }
         }

@@ -698,7 +698,9 @@ namespace VELSAFEN.Web.Scraper
 			// Code 3070 is returned when no account matched, or when ResponseSegments was already
 			// empty on entry and nothing was added.
 			if (transaction.ResponseSegments.Count == 0)
-				transaction.Acknowledgement = BACWebScraper.Acknowledgement("3070", new string [,] {{"HKSAL", "Basissegment"}, {"0020", "Es liegt keine Bankinformation vor"}});
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", new string [,] {{"3070", "HKSAL Basissegment"}, {"0020", "Es liegt keine Bankinformation vor"}});
+			else
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", "0020", "Auftrag ausgeführt.");
 		}
 
 		protected override void ExecuteHKKAZ(VELSAFEN.Net.BACSegment bpdSegment, VELSAFEN.Net.BACAccount executingAccount, VELSAFEN.Net.BACTransaction transaction, bool fAllAccounts, System.DateTime startDate, System.DateTime endDate)
@@ -791,7 +793,7 @@ namespace VELSAFEN.Web.Scraper
 
 					if (currentDoc.DocumentNode.SelectSingleNode(@"//*[contains(@id, 'marker-noEntries')]") != null)
 					{
-						transaction.Acknowledgement = BACWebScraper.Acknowledgement("3070", "HKKAZ", "Abholpositionen");
+						transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", "3070", "HKKAZ Abholpositionen");
 					}
 					else
 					{
@@ -876,6 +878,7 @@ namespace VELSAFEN.Web.Scraper
 						response["HIKAZ.bookedTransactions", 1] = swiftStatement;
 
 						transaction.ResponseSegments.Add(response);
+						transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", "0020", "Auftrag ausgeführt.");
 					}
 				}
 			}
