@@ -88,7 +88,8 @@ namespace Rendazo.LetsTrade
         public List<LTAccountSetupParameter> AccountSetupParameters { get { return accountSetupParameters; } set { accountSetupParameters = value; } }
 
         /// <summary>
-        /// Value of a setup field (its default) or the rule of a setup parameter, by id; null if there is none.
+        /// Value of a setup field by id (as entered, else its default); for a setup parameter its rule, where a
+        /// rule "$F" stands for the value of field F. Null if there is none.
         /// </summary>
         public string this[string name]
         {
@@ -96,9 +97,13 @@ namespace Rendazo.LetsTrade
             {
                 LTAccountSetupField field = accountSetupFields.Find(f => f.ID == name);
                 if (field != null)
-                    return field.DefaultValue;
+                    return string.IsNullOrEmpty(field.Value) ? field.DefaultValue : field.Value;
                 LTAccountSetupParameter parameter = accountSetupParameters.Find(p => p.ID == name);
-                return parameter != null ? parameter.FieldRule : null;
+                if (parameter == null)
+                    return null;
+                if (parameter.FieldRule != null && parameter.FieldRule.StartsWith("$") && parameter.FieldRule.Length > 1)
+                    return accountSetupFields.Exists(f => f.ID == parameter.FieldRule.Substring(1)) ? this[parameter.FieldRule.Substring(1)] : null;
+                return parameter.FieldRule;
             }
         }
     }
@@ -189,6 +194,27 @@ namespace Rendazo.LetsTrade
                     break;
             }
             ContactType = NewContact.ContactType;
+
+            // What the user entered in the access type's fields, where the caller set nothing itself.
+            if (string.IsNullOrEmpty(NewContact.UserID))
+                NewContact.UserID = chosen["USR"];
+            if (string.IsNullOrEmpty(NewContact.CustomerID))
+                NewContact.CustomerID = chosen["ID"];
+            if (string.IsNullOrEmpty(NewContact.USEBLZ))
+                NewContact.USEBLZ = chosen["USEBLZ"];
+            if (string.IsNullOrEmpty(NewContact.IP))
+                NewContact.IP = chosen["URL"] ?? chosen.URL;
+            if (NewContact.ContactType == LTContactType.VELSAFEN && NewContact.aBACContact == null)
+            {
+                NewContact.aBACContact = new VELSAFEN.Net.BACContact
+                {
+                    UserID = NewContact.UserID,
+                    CustomerID = NewContact.CustomerID,
+                    CountryCode = 280,
+                    BankCode = string.IsNullOrEmpty(NewContact.USEBLZ) ? BankCode : NewContact.USEBLZ,
+                    CommunicationsAddress = NewContact.IP
+                };
+            }
             return true;
         }
     }
