@@ -30,12 +30,15 @@ namespace LetsTrade.Proxy.Tests
             {
                 return;
             }
-            _server = new LetsTradeServer.LetsTradeServer(Data("letstrade-banks.xml"));
+            _server = new LetsTradeServer.LetsTradeServer(Data("proxy-banks.xml"));
             _payPal = new PayPalApiServer.PayPalApiServer(Data("paypal-accounts.xml"));
             Environment.SetEnvironmentVariable("LETSTRADE_SERVER_URL", _server.Url);
             Environment.SetEnvironmentVariable("PAYPAL_API_URL", _payPal.Url);
+            Environment.SetEnvironmentVariable("VELSAFEN_FINTS_BANK", Data("FinTSBank.xml"));
             LTTechDB.Instance.Filename = Path.Combine(Path.GetTempPath(), "lt-proxy-" + Guid.NewGuid().ToString("N") + ".tdb");
             Program.HostProxy();
+            // As the client program does on start: tell the engine who calls it.
+            Program.Connect<IGlobalAdapter>("GlobalAdapter").SetServerProperties("ProxyTests", "1.0", "GUID-1", "WKZ-1", "Client-1", false, Path.GetTempPath());
         }
 
         public static T Connect<T>(string service)

@@ -178,6 +178,16 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void CapabilitiesOfTheAccount()
+        {
+            string contactId = Import(Proxy.Global);
+            AccountBusinessTransactionResponse capabilities = Proxy.Connect<IAccountBusinessTransactions>("AccountBusinessTransactions")
+                .GetAvailableAccountBusinessTransactions(AccessType.letsTradeExternalAPI, Account, PayPalBankCode, contactId, "EUR", "", "EUR");
+            Assert.False(capabilities.ErrorOccured, capabilities.Message);
+            Assert.Equal("Accounts,Balances", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
+        }
+
+        [Fact]
         public void TransactionsWithThePinFromTheClient()
         {
             IGlobalAdapter global = Proxy.Global;
@@ -204,6 +214,28 @@ namespace LetsTrade.Proxy.Tests
     [Collection("Proxy")]
     public class EngineTableTests
     {
+        [Fact]
+        public void ChipCardContactsOfTheInsertedCard()
+        {
+            var chipcard = Proxy.Connect<IHbciChipcardSet2>("HbciChipcardSet2");
+            string card = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "proxy-chipcard.xml");
+            System.IO.File.WriteAllText(card, "<Card Number=\"4711\"><Contact BankCode=\"99012300\" UserID=\"anna\" CustomerID=\"anna\" SecurityMediaID=\"HBCI-1\" /></Card>");
+            Environment.SetEnvironmentVariable("CHIPCARD_READER_CARD", card);
+            try
+            {
+                Assert.True(chipcard.GetChipkarteVorhanden());
+                ChipkartenKontaktResponse contact = Assert.Single(chipcard.GetChipkartenKontakte("99012300"));
+                Assert.Equal("anna", contact.UserId);
+                Assert.Equal("4711", contact.Cid);
+                Assert.Empty(chipcard.GetChipkartenKontakte("12299000"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CHIPCARD_READER_CARD", null);
+            }
+            Assert.False(chipcard.GetChipkarteVorhanden());
+        }
+
         [Fact]
         public void TextKeysOfABusinessTransaction()
         {
