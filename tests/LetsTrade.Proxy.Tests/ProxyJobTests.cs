@@ -188,6 +188,21 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void OrdersThePayPalAdapterLacksEndAtTheEnginesRefusal()
+        {
+            string contactId = Import(Proxy.Global);
+            AccountStatementResponse statement = Proxy.Connect<IAccountStatement>("AccountStatement")
+                .GetAccountStatement(AccessType.letsTradeExternalAPI, Account, PayPalBankCode, contactId, false, "EUR", "", "EUR");
+            Assert.True(statement.ErrorOccured);
+            Assert.Equal(LTBusinessTransactions.NotAvailable, statement.Message);
+
+            BaseResponse debit = Proxy.Connect<ISingDirDeb>("SingDirDeb").CreateSingDirDeb(AccessType.letsTradeExternalAPI, Account, PayPalBankCode, contactId, "EUR", 5m,
+                "7654321", "99012300", "Anna Muster", "", "280", new List<string> { "Beitrag" }, "05", "000", false, "EUR", "");
+            Assert.True(debit.ErrorOccured);
+            Assert.Equal(LTBusinessTransactions.NotAvailable, debit.Message);
+        }
+
+        [Fact]
         public void TransactionsWithThePinFromTheClient()
         {
             IGlobalAdapter global = Proxy.Global;

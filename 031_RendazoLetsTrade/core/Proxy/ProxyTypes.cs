@@ -351,6 +351,16 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
 
     public partial class SingRemitt
     {
+        /// <summary>
+        /// A new order comes with its accounts and amount, which the caller fills field by field.
+        /// </summary>
+        public SingRemitt()
+        {
+            OrderingCustAcct = new Account();
+            PayeeAcct = new Account();
+            Amount = new Amount();
+        }
+
         public string PayeeName_1 { get; set; }
         public string PayeeName_2 { get; set; }
         public List<string> PaymentPurpose { get; set; } = new List<string>();
