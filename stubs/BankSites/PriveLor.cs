@@ -1,6 +1,7 @@
 // Stand-in for the Rabo Direkt online banking site (www.rabo-direkt.de) read by the PriveLor
 // scraper: JSF login, account overview, balances, statement selection and the "~"-separated
 // statement download (application/mt940); served from Data/PriveLor.xml.
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text;
@@ -13,6 +14,9 @@ namespace BankSites
         public PriveLor() : base("PriveLor.xml", "https://www.rabo-direkt.de") { }
 
         private const string Login = "/mfo/subscribers/login/login.xhtml";
+
+        /// <summary>The transfer forms confirmed with the right TAN.</summary>
+        public List<NameValueCollection> Transfers = new List<NameValueCollection>();
 
         protected override string Page(string path, NameValueCollection form)
         {
@@ -30,6 +34,25 @@ namespace BankSites
             {
                 LoggedIn = false;
                 return Html("<h1>Abgemeldet</h1>");
+            }
+            if (path == "/mfo/offlineservices/changecurrentaccount.xhtml" && form["j_idt189"] == null)
+                return Jsf("<h1>Konto wechseln</h1>");
+            if (path == "/mfo/offlineservices/changecurrentaccount.xhtml")
+                return Jsf("<multibankingaccounts>" + string.Concat(Data.Elements("Recipient").Select(r => "<multibankingaccount value='" + (string)r.Attribute("id") + "'"
+                    + ((string)r.Attribute("id") == "R1" ? " checked='checked'" : "") + ">" + Enc((string)r.Attribute("name")) + "</multibankingaccount>")) + "</multibankingaccounts>"
+                    + "<select id='bankingapplication:subscriber:select' name='recipient'>" + string.Concat(Data.Elements("Recipient").Select(r => "<option value='"
+                    + (string)r.Attribute("id") + "'>" + Enc((string)r.Attribute("name")) + "</option>")) + "</select>"
+                    + "<input type='radio' name='transfer:recipient' value='newrecipient'/><div id='transfer:recipientdata'></div>"
+                    + "<input type='radio' name='transfer:executiontype' value='now'/><input type='radio' name='transfer:executiontype' value='date'/>"
+                    + "<input id='transfer:iban' name='transfer:iban'/><input id='transfer:purpose' name='transfer:purpose'/>");
+            if (path == "/mfo/applications/transfer/transfer.xhtml")
+                return Jsf("<label for='transferconfirm:tan'>TAN:</label><input id='transferconfirm:tan' name='transferconfirm:tan'/>");
+            if (path == "/mfo/applications/transfer/transferconfirm.xhtml")
+            {
+                bool done = form["transferconfirm:tan"] == User("tan") && form["token"] == User("token");
+                if (done)
+                    Transfers.Add(Posts[Posts.Count - 2].Value);
+                return Jsf("<span class='at-transferState'>" + (done ? "1" : "0") + "</span>");
             }
             if (path == "/mfo/applications/saldo/Saldo.xhtml")
                 return Jsf(Balances());

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Scrapers.Banks.Tests
 {
-    /// <summary>The library's TAN dialog as the user answers it: the TAN is handed on in the contact.</summary>
+    /// <summary>The library's TAN dialog as the user answers it: the TAN is handed on in the contact or the asked field.</summary>
     internal class TanDialog : BACDialogDataProvider
     {
         public string Tan;
@@ -19,6 +19,12 @@ namespace Scrapers.Banks.Tests
         {
             Challenge = data;
             contact["TAN"] = Tan;
+            return BACDialogResults.OK;
+        }
+
+        public override BACDialogResults QuerySecurityQuestion(System.IntPtr parent, BACContact contact, List<BACSecurityField> fields)
+        {
+            fields[0].Value = new BACSecureString(Tan);
             return BACDialogResults.OK;
         }
     }

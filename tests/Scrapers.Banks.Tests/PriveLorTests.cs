@@ -40,5 +40,37 @@ namespace Scrapers.Banks.Tests
                 Assert.False(site.LoggedIn);
             }
         }
+    
+        [Fact]
+        public void S5_TransferToAStoredRecipientWithTan()
+        {
+            using (var site = new BankSites.PriveLor())
+            {
+                var scraper = new PriveLor();
+                BACContact contact = BankingHost.Contact("700123456", "50010517");
+                scraper.Connect(contact, BankingHost.Security("pin", "12345678"));
+                var upd = new BACSegment("HIUPD", 6);
+                upd[BACDataElements.AccountNumber, 1] = "DE12500105170648489890";
+                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BACBanking.DialogDataProvider = new TanDialog { Tan = "87654321" };
+                try
+                {
+                    var transfer = new BACSegment("HKUEB", 4);
+                    transfer["Rec.-Kto-IBAN", "Rec.-Acc-IBAN"] = "DE02120300000000202051";
+                    transfer["Name Empf\u00E4nger", "Rec.-Name"] = "Erika Muster";
+                    transfer["Kontobezeichnung", "Desc. of Acc."] = "Giro ";
+                    transfer["Product/Bezeichnung", "Product/Desig."] = "Rechnung 4711";
+                    transfer["Ausf\u00FChren", "Execute"] = "J";
+                    Assert.Contains(10, BankingHost.Codes(scraper.Execute(transfer).Transactions[0]));
+                    var sent = site.Transfers.Single();
+                    Assert.Equal(new[] { "R1", "Giro Erika Muster", "DE02120300000000202051", "now", "Rechnung 4711" },
+                        new[] { sent["transfer:recipient"], sent["transfer:name"], sent["transfer:iban"], sent["transfer:executiontype"], sent["transfer:purpose"] });
+                }
+                finally
+                {
+                    BACBanking.DialogDataProvider = new BACDialogDataProvider();
+                }
+            }
+        }
     }
 }

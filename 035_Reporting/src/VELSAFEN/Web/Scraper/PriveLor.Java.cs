@@ -181,7 +181,7 @@ namespace VELSAFEN.Web.Scraper
             ff.Add(new HtmlWebScraper.FormField("j_idt117", CryptTwo()));
             _currentSiteDocument = Post(ff, "https://www.rabo-direkt.de/mfo/offlineservices/changecurrentaccount.xhtml");
 
-            string destinationIBAN = ((decimal)transaction.OrderSegment["Rec.-Kto-IBAN", "Rec.-Acc-IBAN"]).ToString();
+            string destinationIBAN = Convert.ToString(transaction.OrderSegment["Rec.-Kto-IBAN", "Rec.-Acc-IBAN"]);
             var destinationName = (string)transaction.OrderSegment["Name Empf\u00E4nger", "Rec.-Name"];
             var destinationType = (string)transaction.OrderSegment["Kontobezeichnung", "Desc. of Acc."];
             var destinationProduct = (string)transaction.OrderSegment["Product/Bezeichnung", "Product/Desig."];
