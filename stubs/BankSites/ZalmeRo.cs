@@ -1,6 +1,7 @@
 // Stand-in for the Sparkasse online banking portal (banking.sparkasse.de/portal) read by the
 // ZalmeRo scraper: login, navigation, account overview with linked account details, turnover
-// filter and list with linked booking details; served from Data/ZalmeRo.xml.
+// filter and list with linked booking details, transfer form with TAN; served from Data/ZalmeRo.xml.
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text;
@@ -11,6 +12,10 @@ namespace BankSites
     public class ZalmeRo : BankSite
     {
         public ZalmeRo() : base("ZalmeRo.xml", "https://banking.sparkasse.de") { }
+
+        /// <summary>The transfer forms confirmed with the right TAN.</summary>
+        public List<NameValueCollection> Transfers = new List<NameValueCollection>();
+        private NameValueCollection pending;
 
         protected override string Page(string path, NameValueCollection form)
         {
@@ -31,6 +36,7 @@ namespace BankSites
             if (!LoggedIn)
                 return "<html><body class='newLogin'><div><div><p>Anmeldung</p><p>Bitte melden Sie sich an.</p></div></div></body></html>";
             XElement account = Accounts.FirstOrDefault(a => (string)a.Attribute("number") == form["kontoNummer"]);
+            const string field = "VELSAFEN_OnlineBanking_edit_";
             switch (path)
             {
                 case "/portal/konten.htm":
@@ -47,6 +53,25 @@ namespace BankSites
                     return Portal("<h1>Postfach</h1>");
                 case "/portal/umsatz/buchungen.htm":
                     return form["doFilter"] == null ? Portal(Filter(account)) : Portal(Turnovers(account));
+                case "/portal/":
+                    return Portal("<form id='j_new_request_form' name='execEmptySubmit' action='/portal/ueberweisung/pruefen' method='post'>"
+                        + "<select id='j_MultiUsageAccountId' name='konto'>" + string.Concat(Accounts.Select(a => "<option value='ACC-" + (string)a.Attribute("number") + "'>"
+                        + (string)a.Attribute("iban") + "</option>")) + "</select>" + string.Concat(new[] { "recipientname", "recipientiban", "recipientbic", "purposeline1",
+                        "purposeline2", "purposeline3", "purposeline4" }.Select(n => "<input id='" + field + n + "' name='" + n + "'/>"))
+                        + "<input id='amountToPayEC-euro' name='euro'/><input id='amountToPayEC-cent' name='cent'/>"
+                        + "<input type='radio' id='" + field + "registerExecutionDate__value:0' name='termin' value='" + field + "registerExecutionDate__value:0'/>"
+                        + "<input type='radio' id='" + field + "registerExecutionDate__value:1' name='termin' value='" + field + "registerExecutionDate__value:1'/>"
+                        + string.Concat(new[] { "day", "month", "year" }.Select(n => "<input id='" + field + "registerExecutionDate__value:1_" + n + "' name='" + n + "'/>")) + "</form>");
+                case "/portal/ueberweisung/pruefen":
+                    pending = form;
+                    return Portal("<span id='j_txtMessage'>Bitte bestätigen Sie den Auftrag mit einer TAN.</span><form name='VELSAFEN_OnlineBanking_cmd_hidden_sendRequest' "
+                        + "action='/portal/ueberweisung/senden' method='post'><input id='" + field + "submittedResponse_input' name='tan'/>"
+                        + "<input type='hidden' id='VELSAFEN_OnlineBanking_hidden_registerInputCheckerSecondCallValue' name='second'/></form>");
+                case "/portal/ueberweisung/senden":
+                    if (form["tan"] != User("tan"))
+                        return Portal("<div class='errorItem' id='j_InputErrors'><ul><li>1. TAN</li></ul></div><div>Die TAN ist ungültig.</div>");
+                    Transfers.Add(pending);
+                    return Portal("<h1>Ihr Auftrag wurde ausgeführt.</h1>");
                 case "/portal/umsatz/buchung.htm":
                     return Html("<div id='djv_account_details_purpose'><p>" + Enc((string)account.Elements("Turnover").ElementAt(int.Parse(form["nr"])).Attribute("purpose")) + "</p></div>");
             }

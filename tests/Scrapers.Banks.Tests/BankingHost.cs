@@ -18,7 +18,7 @@ namespace Scrapers.Banks.Tests
         public override BACDialogResults QueryTAN(System.IntPtr parent, BACContact contact, BACChallengeResponseData data, BACConcreteTwoStepProcedure procedure, BACSegment order)
         {
             Challenge = data;
-            contact["TAN"] = Tan;
+            contact["TAN"] = contact["TAN.response"] = Tan;
             return BACDialogResults.OK;
         }
 

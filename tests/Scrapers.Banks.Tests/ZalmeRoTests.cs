@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using VELSAFEN.Net;
 using VELSAFEN.Net.Swift;
@@ -44,6 +45,49 @@ namespace Scrapers.Banks.Tests
 
                 scraper.Disconnect();
                 Assert.False(site.LoggedIn);
+            }
+        }
+    
+        [Fact]
+        public void S9_TransferAndDatedTransferWithTan()
+        {
+            using (var site = new BankSites.ZalmeRo())
+            {
+                var scraper = new ZalmeRo();
+                BACContact contact = BankingHost.Contact("max.mustermann", "50010517");
+                scraper.Connect(contact, BankingHost.Security("Input.PIN", "12345"));
+                var upd = new BACSegment("HIUPD", 6);
+                upd[BACDataElements.AccountNumber, 1] = "1234567890";
+                contact.AddCustomAccount(new BACAccount(contact, upd));
+                var tanDialog = new TanDialog { Tan = "246810" };
+                BACBanking.DialogDataProvider = tanDialog;
+                try
+                {
+                    var transfer = new BACSegment("HKUEB", 4);
+                    transfer["SLTAB.multipublicbanking", 1] = "Erika Muster";
+                    transfer["SLTAB.otherDebtorAccountNumber.otherDebtorAccountInternational.iban", "1"] = "DE";
+                    transfer["SLTAB.otherDebtorAccountNumber.otherDebtorAccountInternational.iban", "2"] = "DE02120300000000202051";
+                    transfer["KTV.iban", "1"] = "BYLADEM1001";
+                    transfer["PaymentInstructionDetailsSepa.transactionDetails.amount.amount", "HKTUE"] = 12.50m;
+                    transfer["SLTAB.usage", "1"] = "Rechnung 4711";
+                    Assert.Contains(20, BankingHost.Codes(scraper.Execute(transfer).Transactions[0]));
+                    var sent = site.Transfers.Single();
+                    Assert.Equal(new[] { "ACC-1234567890", "Erika Muster", "DE02120300000000202051", "12", "50", "Rechnung 4711" },
+                        new[] { sent["konto"], sent["recipientname"], sent["recipientiban"], sent["euro"], sent["cent"], sent["purposeline1"] });
+
+                    // The dated transfer sends its execution date; a refused TAN is reported with the page's input error.
+                    var dated = new BACSegment("HKTUE", 2);
+                    foreach (var e in transfer.Elements)
+                        dated[e.Key[0], e.Key[1]] = e.Value;
+                    dated["SLT2", 1] = new DateTime(2026, 4, 1);
+                    tanDialog.Tan = "000000";
+                    Assert.Equal("9010: Falsche Eingabe", scraper.Execute(dated).Transactions[0].Acknowledgement["1", BACDataElementsTypes.ReturnCode]);
+                    Assert.Equal("1", site.Posts.Single(p => p.Key == "/portal/ueberweisung/pruefen" && p.Value["day"] != "").Value["day"]);
+                }
+                finally
+                {
+                    BACBanking.DialogDataProvider = new BACDialogDataProvider();
+                }
             }
         }
     }
