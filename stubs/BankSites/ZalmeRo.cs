@@ -69,7 +69,7 @@ namespace BankSites
                         + "<input type='hidden' id='VELSAFEN_OnlineBanking_hidden_registerInputCheckerSecondCallValue' name='second'/></form>");
                 case "/portal/ueberweisung/senden":
                     if (form["tan"] != User("tan"))
-                        return Portal("<div class='errorItem' id='j_InputErrors'><ul><li>1. TAN</li></ul></div><div>Die TAN ist ungültig.</div>");
+                        return Portal("<div class='errorItem' id='j_InputErrors'><span class='message_number'>DDB 2000</span><ul><li>1. TAN</li></ul></div><div>Die TAN ist ungültig.</div>");
                     Transfers.Add(pending);
                     return Portal("<h1>Ihr Auftrag wurde ausgeführt.</h1>");
                 case "/portal/umsatz/buchung.htm":

@@ -590,7 +590,8 @@ namespace VELSAFEN.Web.Scraper
 		}
 
 		/// <summary>
-		/// Compares each ancestor's tag name with the given string, walking up to the root.
+		/// Tests each ancestor against the given node test (a tag name with an optional predicate),
+		/// walking up to the root.
 		/// </summary>
 		private bool HasAncestor(HtmlAgilityPack.HtmlNode node, string name)
 		{
@@ -598,7 +599,7 @@ namespace VELSAFEN.Web.Scraper
 			{
 				node = node.ParentNode;
 
-				if (node != null && node.Name.Equals(name))
+				if (node != null && node.NodeType == HtmlAgilityPack.HtmlNodeType.Element && node.SelectSingleNode("self::" + name) != null)
 					return true;
 			}
 
