@@ -11,6 +11,7 @@ namespace Scrapers.Banks.Tests
         {
             // The bank codes and site addresses that choose the site variant are hidden strings: no code matches.
             var scraper = new DorbeZo();
+            Assert.Contains(scraper.Transactions, t => t.Type == "HIBUMS");
             BACContact contact = BankingHost.Contact("4711", "70020270");
             var ex = Record.Exception(() => scraper.Connect(contact, BankingHost.Security("PIN", "1234")));
             Assert.Equal("ErrorTableException", ex.GetType().Name);
