@@ -52,9 +52,24 @@ namespace Zalbenix.App.Tests
             return cfg;
         }
 
-        public void Start(string argument)
+        public void Start(string argument) => Run("zalbenix.exe", argument);
+
+        // zalbenix.exe's form driven by the page's script calls (see Zalbenix.PageDriver); returns
+        // the driver's output once the program has ended.
+        public string Drive(string request, params string[] calls)
         {
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zalbenix.exe") + "\" " + argument);
+            Run("Zalbenix.PageDriver.exe", request + " \"" + string.Join("\" \"", calls) + "\"", true);
+            string output = m_process.StandardOutput.ReadToEnd();
+            Assert(m_process.WaitForExit(120000), "driver did not end");
+            return output;
+        }
+
+        public int ExitCode => m_process.ExitCode;
+
+        void Run(string exe, string argument, bool redirect = false)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + argument);
+            psi.RedirectStandardOutput = redirect;
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["HOME"] = Home;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";

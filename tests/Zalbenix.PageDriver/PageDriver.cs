@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Forms;
+using Rendazo.Zalbenix;
+
+// Plays the script of the page zalbenix.exe shows (the browser stand-in runs none): starts the
+// main form with the request given as first argument, as Program.Main does, and once the page is
+// loaded makes each call "plugin|function|flag|param" into window.external, printing the results.
+public static class PageDriver
+{
+    [STAThread]
+    public static int Main(string[] args)
+    {
+        var form = new FormZalbenix();
+        int next = 0;
+        var timer = new Timer { Interval = 1500 };
+        timer.Tick += (s, e) =>
+        {
+            if (++next < args.Length)
+            {
+                string[] call = args[next].Split(new[] { '|' }, 4);
+                int result = form.InvokeExternalAction(call[0], call[1], int.Parse(call[2]), call.Length > 3 ? call[3] : string.Empty);
+                Console.WriteLine("call {0} => {1} ExitCode {2}", args[next], result, Environment.ExitCode);
+                Console.WriteLine("data " + form.GetExternalData());
+            }
+            else
+            {
+                timer.Stop();
+                // the calls are played; the program ends as its window would: with its exit code
+                Console.WriteLine("exit " + Environment.ExitCode);
+                Environment.Exit(Environment.ExitCode);
+            }
+        };
+        form.Shown += (s, e) => timer.Start();
+        Application.Run(form);
+        return Environment.ExitCode;
+    }
+}
