@@ -1,0 +1,47 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+using ZalbenixServers;
+
+namespace Zalbenix.App.Tests
+{
+    public class Z4Z5LicenceAndPortalTests
+    {
+        // Z4: the page's form (its hidden fields) goes to the portal when the page asks for
+        // "autoforward"; the portal stand-in on 127.0.0.1 receives the POST.
+        [Fact]
+        public void AutoforwardPostsThePageFormToThePortal()
+        {
+            using (var server = new ZalbenixServer(Path.GetTempPath(), Path.GetTempPath()))
+            using (var app = new ZalbenixProcess())
+            {
+                string page = "<html><body><form name=\"on4u3\" method=\"post\" action=\"" + server.Url + "test1/CMS/cms.aspx\">" +
+                    "<input type=\"hidden\" name=\"job\" value=\"unset\"><input type=\"hidden\" name=\"ProductlineID\" value=\"7\"></form></body></html>";
+                string output = app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", page)), "internal|autoforward|0|");
+
+                Assert.Contains("call internal|autoforward|0| => 1", output);
+                PortalRequest post = server.Received.Single(r => r.Method == "POST");
+                Assert.Equal("/test1/CMS/cms.aspx", post.Path);
+                Assert.Equal("unset", post["job"]);
+                Assert.Equal("7", post["ProductlineID"]);
+            }
+        }
+
+        // Z5: a licence action (start trial) runs through DrmHandler to the DRM library; its
+        // signature check refuses the unsigned stand-in, so no licence value reaches the page.
+        [Fact]
+        public void TrialActionEndsAtTheDrmRefusal()
+        {
+            using (var app = new ZalbenixProcess())
+            {
+                string page = "<html><body><form name=\"f\"><input type=\"hidden\" name=\"job\" value=\"\"><input type=\"hidden\" name=\"serial\" value=\"\"></form></body></html>";
+                string output = app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", page)), "internal|init|0|");
+
+                Assert.Contains("Error: DRM Handler Check signature: CN=\"\" Signature=\"False\"", app.Log);
+                Assert.Contains("Error: calling DrmHandler.PerformRequest(): GetUserDef, GetSerial, GetGUID", app.Log);
+                Assert.Contains("ExitCode -213", output); // SYSTEM_ERROR_DRM_CALL
+                Assert.Contains("Hidden field values found: [0]", app.Log);
+            }
+        }
+    }
+}
