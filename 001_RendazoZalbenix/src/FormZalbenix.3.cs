@@ -805,11 +805,16 @@ namespace Rendazo.Zalbenix
                     if (ConfigFileHandler.HasErrorPage)
                     {
                         string errorFileName = string.Empty;
-                        systemErr = WriteErrorPageFromZip(ConfigFileHandler.ErrorPage.Content, errorPageName, ref errorFileName, ref errorInfo);
-                        if (systemErr == SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING)
+                        // the error page's own result must not hide an error of the start page
+                        SystemErrorInfo.SystemErrorEnum errorPageErr = WriteErrorPageFromZip(ConfigFileHandler.ErrorPage.Content, errorPageName, ref errorFileName, ref errorInfo);
+                        if (errorPageErr == SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING)
                         {
                             WriteLog("Setting errorpage to: " + errorFileName);
                             SystemPagesInfo.UpdatePageData(SystemPagesInfo.SystemPageEnum.Error, Path.GetDirectoryName(errorFileName), errorPageName);
+                        }
+                        else if (systemErr == SystemErrorInfo.SystemErrorEnum.SYSTEM_ERROR_NOTHING)
+                        {
+                            systemErr = errorPageErr;
                         }
                     }
                 }

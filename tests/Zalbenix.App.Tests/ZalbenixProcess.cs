@@ -38,18 +38,25 @@ namespace Zalbenix.App.Tests
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><Request><Type>" + type + "</Type><ProductlineID>1</ProductlineID>" +
                 "<ProgKey>TEST</ProgKey><ConfigFile>" + configFile + "</ConfigFile>" + extra + "</Request>"));
 
-        // A config file whose start page for `action` is the html in a Base64 zip (default.htm).
-        public string Config(string action, string html, string productXml = "")
+        // A config file whose start page for `action` is the html in a Base64 zip (default.htm),
+        // with an error page (error.htm) when errorHtml is given.
+        public string Config(string action, string html, string productXml = "", string errorHtml = null)
         {
-            var zip = new MemoryStream();
-            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            using (var w = new StreamWriter(archive.CreateEntry("default.htm").Open()))
-                w.Write(html);
             string cfg = Path.Combine(Home, "test.cfg");
             File.WriteAllText(cfg, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Info><Product><Name>Test</Name><Serial>1111-2222</Serial>" + productXml +
                 "</Product><Pages><Page width=\"720\" height=\"540\"><PageName>" + action + ".htm</PageName><PageContent>" +
-                Convert.ToBase64String(zip.ToArray()) + "</PageContent></Page></Pages></Info>");
+                Zip("default.htm", html) + "</PageContent></Page></Pages>" +
+                (errorHtml == null ? "" : "<ErrorPage><Content>" + Zip("error.htm", errorHtml) + "</Content></ErrorPage>") + "</Info>");
             return cfg;
+        }
+
+        static string Zip(string name, string text)
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(archive.CreateEntry(name).Open()))
+                w.Write(text);
+            return Convert.ToBase64String(zip.ToArray());
         }
 
         public void Start(string argument) => Run("zalbenix.exe", argument);
@@ -58,7 +65,7 @@ namespace Zalbenix.App.Tests
         // the driver's output once the program has ended.
         public string Drive(string request, params string[] calls)
         {
-            Run("Zalbenix.PageDriver.exe", request + " \"" + string.Join("\" \"", calls) + "\"", true);
+            Run("Zalbenix.PageDriver.exe", request + (calls.Length == 0 ? "" : " \"" + string.Join("\" \"", calls) + "\""), true);
             string output = m_process.StandardOutput.ReadToEnd();
             Assert(m_process.WaitForExit(120000), "driver did not end");
             return output;

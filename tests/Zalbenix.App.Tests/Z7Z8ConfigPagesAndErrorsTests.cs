@@ -1,0 +1,43 @@
+using Xunit;
+
+namespace Zalbenix.App.Tests
+{
+    public class Z7Z8ConfigPagesAndErrorsTests
+    {
+        const string ErrorPage = "<html><body><h1 id=\"caption\"></h1><p id=\"main\"></p><p id=\"status\"></p>" +
+                                 "<input type=\"button\" name=\"RetryButton\" value=\"Wiederholen\"></body></html>";
+
+        // Z7: start and error page are unpacked from the config's Base64 zips; Z8: an error is
+        // shown on the config's error page with the system error code as exit code.
+        [Fact]
+        public void MissingStartPageIsShownOnTheConfigsErrorPage()
+        {
+            using (var app = new ZalbenixProcess())
+            {
+                // the config has a page for another action only
+                string cfg = app.Config("DoRegistration", "<html><body>Registrierung</body></html>", "", ErrorPage);
+                string output = app.Drive(ZalbenixProcess.Request("DoActivation", cfg), "internal|cancel|0|");
+
+                Assert.Contains("Setting errorpage to: ", app.Log);
+                Assert.Contains("Set ExitCode: -202 [ErrorInfoTypeSystem]", app.Log); // SYSTEM_ERROR_START_PAGE_MISSING
+                Assert.Contains("Zalbenix.Error.htm [PageTypeError, local]", app.Log);
+                // "cancel" on the error page closes without asking: 98
+                Assert.Contains("call internal|cancel|0| => 1 ExitCode 98", output);
+            }
+        }
+
+        [Fact]
+        public void StartPageOfTheActionIsUnpackedFromTheConfig()
+        {
+            using (var app = new ZalbenixProcess())
+            {
+                string cfg = app.Config("DoRegistration", "<html><body>Registrierung</body></html>", "", ErrorPage);
+                app.Drive(ZalbenixProcess.Request("DoRegistration", cfg));
+
+                Assert.Contains("Success copying file", app.Log);
+                Assert.Contains("DoRegistration.htm [PageTypeStart, local]", app.Log);
+                Assert.DoesNotContain("Set ExitCode: -2", app.Log);
+            }
+        }
+    }
+}
