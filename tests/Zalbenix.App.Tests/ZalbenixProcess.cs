@@ -39,12 +39,12 @@ namespace Zalbenix.App.Tests
                 "<ProgKey>TEST</ProgKey><ConfigFile>" + configFile + "</ConfigFile>" + extra + "</Request>"));
 
         // A config file whose start page for `action` is the html in a Base64 zip (default.htm),
-        // with an error page (error.htm) when errorHtml is given.
-        public string Config(string action, string html, string productXml = "", string errorHtml = null)
+        // with an error page (error.htm) when errorHtml is given and infoXml as further sections.
+        public string Config(string action, string html, string productXml = "", string errorHtml = null, string infoXml = "")
         {
             string cfg = Path.Combine(Home, "test.cfg");
             File.WriteAllText(cfg, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Info><Product><Name>Test</Name><Serial>1111-2222</Serial>" + productXml +
-                "</Product><Pages><Page width=\"720\" height=\"540\"><PageName>" + action + ".htm</PageName><PageContent>" +
+                "</Product>" + infoXml + "<Pages><Page width=\"720\" height=\"540\"><PageName>" + action + ".htm</PageName><PageContent>" +
                 Zip("default.htm", html) + "</PageContent></Page></Pages>" +
                 (errorHtml == null ? "" : "<ErrorPage><Content>" + Zip("error.htm", errorHtml) + "</Content></ErrorPage>") + "</Info>");
             return cfg;
