@@ -157,13 +157,20 @@ namespace Rendazo.Zalbenix
         }
 
         /// <summary>
-        /// reads the page's embedded xml (metasystem) and its required plugins, assigns the loaded
+        /// reads the page's embedded xml (metasystem, encrypted content decrypted) and its required plugins, assigns the loaded
         /// plugins and initialises them with the password; false when the page has none
         /// </summary>
         private bool ProcessEmbeddedXml(ref string errorInfo)
         {
             HTMLDocument doc = IMainDocument as HTMLDocument;
             if (doc == null || !EmbeddedXmlHandler.LoadFromDoc(doc, EMBEDDED_XML_ID))
+            {
+                errorInfo = EmbeddedXmlHandler.LastError;
+                return false;
+            }
+            // an encrypted content node is decrypted with the handler's password first
+            EmbeddedXmlHandler.CheckForEncryption("content");
+            if (!EmbeddedXmlHandler.Deserialize())
             {
                 errorInfo = EmbeddedXmlHandler.LastError;
                 return false;

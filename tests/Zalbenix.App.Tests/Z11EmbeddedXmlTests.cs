@@ -104,5 +104,24 @@ namespace Zalbenix.App.Tests
             Assert.Equal("1234-5678", doc.SelectSingleNode("/registration/serial").InnerText);
             Assert.Equal(0, doc.GetElementsByTagName("EncryptedData").Count);
         }
+
+        // The page's xml island: its required plug-in (FirstPlugin by GUID and version) is loaded
+        // from the plug-in folder in its own AppDomain and initialised when the page is complete.
+        [Fact]
+        public void XmlIslandOfThePageAssignsItsRequiredPlugin()
+        {
+            const string island = "<xml id=\"metasystem\"><metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
+                "<content><info><action>start</action><location>file:///tmp/x</location><buildtime>2026-01-01T00:00:00</buildtime></info>" +
+                "<pluginsrequired><plugin><p:name>FirstPlugin</p:name><p:version>1.0</p:version><p:guid>27f00970-09be-4b77-8a01-f0f5f9a9eee6</p:guid>" +
+                "<p:publickeytoken>00</p:publickeytoken><p:download><url>http://127.0.0.1:9/FirstPlugin.dll</url></p:download></plugin></pluginsrequired>" +
+                "</content></metasystem></xml>";
+            using (var app = new ZalbenixProcess())
+            {
+                app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", "<html><body>" + island + "</body></html>")));
+
+                Assert.Contains("- Plugin FirstPlugin version 1.0 or greater available.", app.Log);
+                Assert.Contains("Pluginhandler: Call Init of * [success]", app.Log);
+            }
+        }
     }
 }
