@@ -21,6 +21,9 @@ namespace Zalbenix.App.Tests
                 Assert.Contains("Setting errorpage to: ", app.Log);
                 Assert.Contains("Set ExitCode: -202 [ErrorInfoTypeSystem]", app.Log); // SYSTEM_ERROR_START_PAGE_MISSING
                 Assert.Contains("Zalbenix.Error.htm [PageTypeError, local]", app.Log);
+                // Z13: the texts are written into the error page's elements (BdmscDocHandler)
+                Assert.Contains("<h1 id=\"caption\">Client Fehler</h1>", output);
+                Assert.Contains("<p id=\"main\">Bei der Verarbeitung ist ein Fehler aufgetreten.", output);
                 // "cancel" on the error page closes without asking: 98
                 Assert.Contains("call internal|cancel|0| => 1 ExitCode 98", output);
             }

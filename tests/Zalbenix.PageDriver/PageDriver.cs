@@ -25,6 +25,10 @@ public static class PageDriver
             else
             {
                 timer.Stop();
+                // what the page shows now (the form's document)
+                var doc = typeof(FormZalbenix).GetField("IMainDocument", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form) as mshtml.IHTMLDocument2;
+                if (doc != null && doc.body != null)
+                    Console.WriteLine("page " + doc.location.href + " " + doc.body.outerHTML.Replace("\n", " "));
                 // the calls are played; the program ends as its window would: with its exit code
                 Console.WriteLine("exit " + Environment.ExitCode);
                 Environment.Exit(Environment.ExitCode);
