@@ -502,7 +502,7 @@ namespace Rendazo.LorleVan
             Guid guid = new Guid(e.UserState.ToString());
             DownloadInfo info = GetDownloadInfoByGuid(guid);
             DownloadCompletedEventArgs args = null;
-            if (info != null)
+            if (info != null && sender == info.WebClient)
             {
                 info.Cancelled = e.Cancelled;
                 info.Completed = true;
@@ -830,9 +830,8 @@ namespace Rendazo.LorleVan
                 RequestCacheLevel cacheLevel = RequestCacheLevel.Default;
 
                 RendazoWebClient client = CreateWebClient(cacheLevel);
-                // The constructor receives only the first location.
                 info = new DownloadInfo(
-                   downloadGuid, downloadLocations[0],
+                   downloadGuid, downloadLocations,
                    localPath + localName, client,
                    m_downloadType, proxyInfo, this);
                 info.AssynchronDownload = m_assynchronDownload;

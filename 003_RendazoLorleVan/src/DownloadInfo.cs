@@ -228,6 +228,7 @@ namespace Rendazo.LorleVan
                     // The new client uses the current CacheLevel. Code holding the old WebClient
                     // reference keeps the disposed instance.
                     m_rendazoClient = m_handler.CreateWebClient(m_cacheLevel);
+                    SetProxy();
                 }
             }
         }

@@ -192,10 +192,10 @@ namespace Rendazo.LorleVan
 				foreach( KeyValuePair<string, string> k in data )
 				{
 					// The birthday is reformatted to day.month.year, e.g. "1970-03-05" becomes
-					// "05.03.1970"; a value that cannot be parsed as a date throws and nothing is
-					// saved.
+					// "05.03.1970", and read in that same German form; a value that cannot be parsed
+					// as a date throws and nothing is saved.
 					if( k.Key.ToLower() == "geburtsdatum" )
-						mainData[i] = k.Key + "=" + Convert.ToDateTime( data[k.Key] ).ToString("dd.MM.yyyy");
+						mainData[i] = k.Key + "=" + Convert.ToDateTime( data[k.Key], new System.Globalization.CultureInfo("de-DE") ).ToString("dd.MM.yyyy");
 					else
 						mainData[i] = k.Key + "=" + data[k.Key];
 

@@ -120,8 +120,8 @@ namespace Rendazo.LorleVan {
 		public static List<string> GetRendazoProductInfoFromReg(string productKey) {
 			List<string> registrationList = GetRendazoRegistrationsFromReg();
 			if(registrationList == null || registrationList.Count == 0) return null;
-			// Matches the product key case-sensitively against the sub key names.
-			if(registrationList.IndexOf(productKey) > -1) {
+			// Registry key names are case-insensitive (Mono's registry hands them back in lower case).
+			if(registrationList.FindIndex(k => string.Equals(k, productKey, StringComparison.OrdinalIgnoreCase)) > -1) {
 				return GetStrValuesFromReg(DEFAULT_PRODUCT_REG_PATH + productKey);
 			}
 			return null;

@@ -99,9 +99,9 @@ namespace Rendazo.LorleVan
             moduleInfoList = new List<BdmscModuleInfo>();
             if (string.IsNullOrEmpty(on4uLocation))
             {
-                // Keeps the directory with its trailing backslash, e.g. "C:\App\zalbenix.exe"
+                // Keeps the directory with its trailing separator, e.g. "C:\App\zalbenix.exe"
                 // becomes "C:\App\".
-                on4uLocation = Assembly.GetEntryAssembly().Location.Remove(Assembly.GetEntryAssembly().Location.LastIndexOf('\\') + 1);
+                on4uLocation = Assembly.GetEntryAssembly().Location.Remove(Assembly.GetEntryAssembly().Location.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
             if (Directory.Exists(on4uLocation))

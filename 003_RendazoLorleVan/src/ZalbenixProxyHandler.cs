@@ -206,9 +206,9 @@ namespace Rendazo.LorleVan {
         /// </summary>
         public void SetProxyData(string server, string userDomain,
                                 string userName, string password) {
-            // Every call resets the address and assumes mode 2 until the server string says
-            // otherwise.
-            m_serverAddress = string.Empty;
+            // Every call assumes mode 2 until the server string says otherwise; "default" and
+            // "bypass" stay the address, so the setters below keep those modes.
+            m_serverAddress = (server ?? string.Empty).Trim().ToLower();
             m_userName = userName;
             m_userDomain = userDomain;
             m_password = password;
@@ -257,8 +257,6 @@ namespace Rendazo.LorleVan {
             // stored fields.
             set {
                 m_serverAddress = value;
-                // Setting "default" or "bypass" here changes the mode, but m_serverAddress is then
-                // reset to empty.
                 this.SetProxyData(m_serverAddress, m_userDomain, m_userName, this.m_password);
             }
         }
