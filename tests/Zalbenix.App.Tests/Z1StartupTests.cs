@@ -30,7 +30,7 @@ namespace Zalbenix.App.Tests
                 app.Start(ZalbenixProcess.Request("DoActivation", cfg));
                 Assert.True(app.WaitForLog("[PageTypeStart, local]"), app.Log);
                 Assert.Contains("Success parsing commandline.", app.Log);
-                Assert.Contains("Navigating to startpage: '" + Path.GetTempPath(), app.Log);
+                Assert.Contains("Navigating to startpage: '" + Path.Combine(app.Home, "tmp"), app.Log);
                 // the plug-ins were copied to the user's plug-in folder and loaded from there
                 Assert.True(File.Exists(Path.Combine(app.Home, ".config", "Rendazo Data Service", "on4u3", "plugins", "FirstPlugin.dll")));
                 Assert.DoesNotContain("Error loading plugins", app.Log);

@@ -65,7 +65,17 @@ namespace Zalbenix.App.Tests
         // the driver's output once the program has ended.
         public string Drive(string request, params string[] calls)
         {
+            StartDrive(request, calls);
+            return DriveOutput();
+        }
+
+        public void StartDrive(string request, params string[] calls)
+        {
             Run("Zalbenix.PageDriver.exe", request + (calls.Length == 0 ? "" : " \"" + string.Join("\" \"", calls) + "\""), true);
+        }
+
+        public string DriveOutput()
+        {
             string output = m_process.StandardOutput.ReadToEnd();
             Assert(m_process.WaitForExit(120000), "driver did not end");
             return output;
@@ -80,6 +90,8 @@ namespace Zalbenix.App.Tests
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["HOME"] = Home;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // its own temp folder: the program writes its pages there under fixed names
+            psi.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(Home, "tmp")).FullName;
             psi.WorkingDirectory = Home;
             m_process = Process.Start(psi);
         }
@@ -113,6 +125,18 @@ namespace Zalbenix.App.Tests
 
         public static int Status(int exitCode) => exitCode & 0xFF;
 
+        // Closes the first window titled `title` (a dialog of the program) once it is shown.
+        public bool CloseWindowWhenShown(string title, int seconds = 60)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end && !m_process.HasExited)
+            {
+                if (X11.CloseWindows(title) > 0) return true;
+                Thread.Sleep(300);
+            }
+            return false;
+        }
+
         static void Assert(bool ok, string msg) { if (!ok) throw new Exception(msg); }
 
         static string ReadShared(string file)
@@ -140,24 +164,26 @@ namespace Zalbenix.App.Tests
             [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr d, IntPtr w, bool propagate, IntPtr mask, byte[] ev);
             [DllImport("libX11.so.6")] static extern int XFlush(IntPtr d);
 
-            public static void CloseWindows(string title)
+            public static int CloseWindows(string title)
             {
                 IntPtr d = XOpenDisplay(IntPtr.Zero);
-                if (d == IntPtr.Zero) return;
-                try { Walk(d, XDefaultRootWindow(d), title); XFlush(d); }
+                if (d == IntPtr.Zero) return 0;
+                try { int closed = Walk(d, XDefaultRootWindow(d), title); XFlush(d); return closed; }
                 finally { XCloseDisplay(d); }
             }
 
-            static void Walk(IntPtr d, IntPtr w, string title)
+            static int Walk(IntPtr d, IntPtr w, string title)
             {
+                int closed = 0;
                 if (XFetchName(d, w, out IntPtr name) != 0 && name != IntPtr.Zero)
                 {
-                    if (Marshal.PtrToStringAnsi(name) == title) Close(d, w);
+                    if (Marshal.PtrToStringAnsi(name) == title) { Close(d, w); closed++; }
                     XFree(name);
                 }
-                if (XQueryTree(d, w, out _, out _, out IntPtr children, out int n) == 0 || children == IntPtr.Zero) return;
-                for (int i = 0; i < n; i++) Walk(d, Marshal.ReadIntPtr(children, i * IntPtr.Size), title);
+                if (XQueryTree(d, w, out _, out _, out IntPtr children, out int n) == 0 || children == IntPtr.Zero) return closed;
+                for (int i = 0; i < n; i++) closed += Walk(d, Marshal.ReadIntPtr(children, i * IntPtr.Size), title);
                 XFree(children);
+                return closed;
             }
 
             // ClientMessage WM_PROTOCOLS / WM_DELETE_WINDOW (XClientMessageEvent on 64 bit)
