@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Rendazo.LorleVan;
 using Xunit;
 using ZalbenixServers;
@@ -20,6 +20,7 @@ namespace Zalbenix.App.Tests
         readonly DownloadHandler m_handler = new DownloadHandler();
         readonly List<DownloadProgChangedEventArgs> m_progress = new List<DownloadProgChangedEventArgs>();
         readonly List<DownloadCompletedEventArgs> m_completed = new List<DownloadCompletedEventArgs>();
+        WaitLoop m_loop;
 
         public Z12DownloadTests()
         {
@@ -51,25 +52,13 @@ namespace Zalbenix.App.Tests
 
         string Target(string name) => Path.Combine(m_dir, "target", name);
 
-        // GetFile with autostart, then 001's wait: pump the form's messages until the download ends.
+        // GetFile with autostart, then 001's wait until the download ends.
         DownloadInfo Download(Guid guid, string name, params string[] urls)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            m_loop = WaitLoop.Install();
             m_handler.GetFile(guid, urls.Select(u => new Uri(u)).ToArray(), Path.Combine(m_dir, "target"), name,
                 new ZalbenixProxyHandler("bypass", "", ""), true);
-            DownloadInfo info = m_handler[guid.ToString()];
-            return Await(info);
-        }
-
-        static DownloadInfo Await(DownloadInfo info)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while ((info.Status == DownloadStatus.NotStarted || info.Status == DownloadStatus.Busy) && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return info;
+            return m_loop.Await(m_handler[guid.ToString()]);
         }
 
         [Fact]
@@ -111,7 +100,7 @@ namespace Zalbenix.App.Tests
             byte[] data = Serve("late.cab", 5000);
             info.Tag = 1;
             info.Reget();
-            Await(info);
+            m_loop.Await(info);
 
             Assert.Equal(DownloadStatus.Succeeded, info.Status);
             Assert.Equal(1, info.Tag);
@@ -149,6 +138,39 @@ namespace Zalbenix.App.Tests
             // only the first was queued, and without autostart it has not started
             Assert.Equal(1, m_handler.Count);
             Assert.Equal(DownloadStatus.NotStarted, m_handler.Status(guid.ToString()));
+        }
+    }
+
+    // The form's thread as the downloads see it: what the web clients post runs in order on the
+    // thread that waits, as in 001's wait loop (Application.DoEvents on the form's thread).
+    sealed class WaitLoop : SynchronizationContext
+    {
+        readonly BlockingCollection<KeyValuePair<SendOrPostCallback, object>> m_posted = new BlockingCollection<KeyValuePair<SendOrPostCallback, object>>();
+
+        public static WaitLoop Install()
+        {
+            var loop = new WaitLoop();
+            SetSynchronizationContext(loop);
+            return loop;
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => m_posted.Add(new KeyValuePair<SendOrPostCallback, object>(d, state));
+
+        public override SynchronizationContext CreateCopy() => this;
+
+        // runs what is posted until done() holds, 30 s at most
+        public void RunUntil(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!done() && DateTime.Now < end)
+                if (m_posted.TryTake(out KeyValuePair<SendOrPostCallback, object> call, 20))
+                    call.Key(call.Value);
+        }
+
+        public DownloadInfo Await(DownloadInfo info)
+        {
+            RunUntil(() => info.Status != DownloadStatus.NotStarted && info.Status != DownloadStatus.Busy);
+            return info;
         }
     }
 }

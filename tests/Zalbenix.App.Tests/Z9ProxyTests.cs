@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Windows.Forms;
 using Microsoft.Win32;
 using Rendazo.LansaLin;
 using Rendazo.LorleVan;
@@ -59,27 +58,16 @@ namespace Zalbenix.App.Tests
                 return (string)key.GetValue(name);
         }
 
-        // A download through the proxy as 001 sets it up; the target host exists only behind the proxy.
-        DownloadInfo StartDownload(DownloadHandler handler, ZalbenixProxyHandler proxy)
+        // A download through the proxy as 001 sets it up (see Z12DownloadTests); the target host
+        // exists only behind the proxy.
+        DownloadInfo StartDownload(DownloadHandler handler, ZalbenixProxyHandler proxy, WaitLoop loop, bool await = true)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             handler.TimeOut = 9900;
             handler.Preauthenticate = true;
             handler.AssynchronDownload = true;
             Guid guid = Guid.NewGuid();
             handler.GetFile(guid, new[] { new Uri("http://update.example/updates/z9.cab") }, m_dir, "z9.cab", proxy, true);
-            return Await(handler[guid.ToString()]);
-        }
-
-        static DownloadInfo Await(DownloadInfo info)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while ((info.Status == DownloadStatus.NotStarted || info.Status == DownloadStatus.Busy) && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return info;
+            return await ? loop.Await(handler[guid.ToString()]) : handler[guid.ToString()];
         }
 
         [Fact]
@@ -102,7 +90,7 @@ namespace Zalbenix.App.Tests
             {
                 SetRegistry("127.0.0.1:" + proxy.Port, @"office\bob", "s3cret");
 
-                DownloadInfo info = StartDownload(handler, new ZalbenixProxyHandler());
+                DownloadInfo info = StartDownload(handler, new ZalbenixProxyHandler(), WaitLoop.Install());
 
                 Assert.Equal(DownloadStatus.Succeeded, info.Status);
                 Assert.Equal("payload of http://update.example/updates/z9.cab", File.ReadAllText(Path.Combine(m_dir, "z9.cab")));
@@ -119,7 +107,8 @@ namespace Zalbenix.App.Tests
                 SetRegistry("127.0.0.1:" + proxy.Port, "", "");
                 var proxyInfo = new ZalbenixProxyHandler();
 
-                DownloadInfo info = StartDownload(handler, proxyInfo);
+                var loop = WaitLoop.Install();
+                DownloadInfo info = StartDownload(handler, proxyInfo, loop);
 
                 // what makes 001 open the logon dialog
                 Assert.Equal(DownloadStatus.Failed, info.Status);
@@ -132,7 +121,7 @@ namespace Zalbenix.App.Tests
                 proxyInfo.WriteProxyData();
                 info.SetProxy(proxyInfo);
                 info.Reget();
-                Await(info);
+                loop.Await(info);
 
                 Assert.Equal(DownloadStatus.Succeeded, info.Status);
                 Assert.Equal("127.0.0.1:" + proxy.Port, ReadRegistry("Proxy"));
@@ -168,18 +157,14 @@ namespace Zalbenix.App.Tests
             using (var handler = new DownloadHandler())
             {
                 SetRegistry("127.0.0.1:" + proxy.Port, @"office\bob", "s3cret");
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                handler.AssynchronDownload = true;
-                Guid guid = Guid.NewGuid();
-                handler.GetFile(guid, new[] { new Uri("http://update.example/updates/z9.cab") }, m_dir, "z9.cab", new ZalbenixProxyHandler(), true);
-                DownloadInfo info = handler[guid.ToString()];
-                DateTime end = DateTime.Now.AddSeconds(10);
-                while (proxy.RequestLines.Count == 0 && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+                var loop = WaitLoop.Install();
+                DownloadInfo info = StartDownload(handler, new ZalbenixProxyHandler(), loop, false);
+                loop.RunUntil(() => proxy.RequestLines.Count > 0);
                 Assert.Equal(DownloadStatus.Busy, info.Status);
 
                 // 001's answer to a download that receives nothing: Reget, on a new client
                 info.Reget();
-                Await(info);
+                loop.Await(info);
 
                 Assert.True(DownloadStatus.Succeeded == info.Status, info.ToString());
                 Assert.Equal("payload of http://update.example/updates/z9.cab", File.ReadAllText(Path.Combine(m_dir, "z9.cab")));
