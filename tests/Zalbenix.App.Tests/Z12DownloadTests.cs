@@ -125,6 +125,37 @@ namespace Zalbenix.App.Tests
         }
 
         [Fact]
+        public void CancelledDownloadFailsWithoutTryingTheNextMirror()
+        {
+            Serve("big.cab", 1000);
+            var stalling = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            stalling.Start(); // takes the connection, never answers
+            try
+            {
+                Guid guid = Guid.NewGuid();
+                m_loop = WaitLoop.Install();
+                m_handler.GetFile(guid, new[] { new Uri("http://127.0.0.1:" + ((System.Net.IPEndPoint)stalling.LocalEndpoint).Port + "/big.cab"),
+                    new Uri(m_server.UpdateUrl + "big.cab") }, Path.Combine(m_dir, "target"), "big.cab", new ZalbenixProxyHandler("bypass", "", ""), true);
+                DownloadInfo info = m_handler[guid.ToString()];
+                Assert.Equal(DownloadStatus.Busy, info.Status);
+
+                // the user's cancel in 001's wait loop
+                m_handler.CancelAll();
+                m_loop.Await(info);
+
+                Assert.Equal(DownloadStatus.Failed, info.Status);
+                Assert.True(info.Cancelled);
+                Assert.Equal(0, info.DownloadURIIndex);
+                Assert.True(Assert.Single(m_completed).Cancelled);
+                Assert.False(File.Exists(Target("big.cab")) && new FileInfo(Target("big.cab")).Length > 0);
+            }
+            finally
+            {
+                stalling.Stop();
+            }
+        }
+
+        [Fact]
         public void GetFileRefusesADuplicateGuidAMissingFolderAndNoAddress()
         {
             Guid guid = Guid.NewGuid();
