@@ -35,6 +35,7 @@ namespace LetsTrade.Core.Tests
             Assert.Equal("M]LLER GMBH" + Environment.NewLine, first.MyName);
             Assert.Equal("J\\RG GRO~", first.GetHisNameLine(0));
             Assert.Equal("KUNDE 7", first.GetPurposeLine(1));
+            Assert.Throws<ArgumentException>(() => first.GetPurposeLine(14));
             Assert.True(dta.CheckAllRecords());
             Assert.Equal(80030527L, dta.BankCodeCheckSum);
             Assert.Equal(3000L, dta.AccountNumberCheckSum);

@@ -49,7 +49,7 @@ namespace FixedWidthText
 
         public string GetLine(int lineNumber)
         {
-            if (lineNumber > this.GetLineCount())
+            if (lineNumber >= this.GetLineCount())
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("bABpAG4AZQBOAHUAbQBiAGUAcgAgAG8AdQB0ACAAbwBmACAAYgBvAHUAbgBkAHMA"));
             }
@@ -58,7 +58,7 @@ namespace FixedWidthText
 
         public string GetPaddedLine(int lineNumber, int width, Alignment alignment)
         {
-            if (lineNumber > this.GetLineCount())
+            if (lineNumber >= this.GetLineCount())
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("bABpAG4AZQBOAHUAbQBiAGUAcgAgAG8AdQB0ACAAbwBmACAAYgBvAHUAbgBkAHMA"));
             }
@@ -120,7 +120,7 @@ namespace FixedWidthText
         [SpecialName]
         public string GetItem(int lineNumber)
         {
-            if (lineNumber > this.GetLineCount())
+            if (lineNumber >= this.GetLineCount())
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("bABpAG4AZQBOAHUAbQBiAGUAcgAgAG8AdQB0ACAAbwBmACAAYgBvAHUAbgBkAHMA"));
             }
@@ -130,7 +130,7 @@ namespace FixedWidthText
         [SpecialName]
         public void SetItem(int lineNumber, string text)
         {
-            if (lineNumber > this.GetLineCount())
+            if (lineNumber >= this.GetLineCount())
             {
                 throw new ArgumentException(StringHelpers.DecodeBase64Unicode("bABpAG4AZQBOAHUAbQBiAGUAcgAgAG8AdQB0ACAAbwBmACAAYgBvAHUAbgBkAHMA"));
             }
