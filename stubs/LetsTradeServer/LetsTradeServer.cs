@@ -1,6 +1,7 @@
 // Stand-in for the LetsTrade server's web services: account setup step 1 (the access types of a
-// bank, from a data file), the business-transaction check and the error-report service (reports
-// are numbered and kept; a report sent again with the customer's data gets a tracking id). XML
+// bank, from a data file), the business-transaction check, the error-report service (reports are
+// numbered and kept; a report sent again with the customer's data gets a tracking id) and the rate
+// services (exchange rates and security prices from the data file's Rates/Prices attributes). XML
 // documents are posted to http://127.0.0.1:port/service/<operation>.
 using System;
 using System.Collections.Generic;
@@ -105,6 +106,27 @@ namespace LetsTradeServer
                         new XElement(ns + "ReportID", reportId),
                         new XElement(ns + "TrackingID", customer == null ? "" : "T-" + reportId),
                         new XElement(ns + "NeedLogFiles", string.IsNullOrEmpty((string)request.Element(ns + "LogFile")) ? "true" : "false"));
+                case "GetExchangeRate":
+                    var rates = ((string)_banks.Root.Attribute("Rates") ?? "").Split(';').Where(r => r.Contains("=")).ToDictionary(r => r.Split('=')[0], r => decimal.Parse(r.Split('=')[1], System.Globalization.CultureInfo.InvariantCulture));
+                    rates["EUR"] = 1m;
+                    int days = (int)request.Element(ns + "Days");
+                    var pairs = request.Element(ns + "Pairs").Elements().Select(p => new { From = (string)p.Element(ns + "From"), To = (string)p.Element(ns + "To") }).ToList();
+                    if (pairs.Any(p => !rates.ContainsKey(p.From) || !rates.ContainsKey(p.To)))
+                        return new XElement("GetExchangeRateResponse", new XElement("ErrorCode", "UNKNOWN_CURRENCY"), new XElement("Message", "Unbekannte Währung"));
+                    return new XElement("GetExchangeRateResponse", new XElement("ErrorCode", "OK"), new XElement("Message", ""),
+                        new XElement("ExchangeRates", pairs.SelectMany(p => Enumerable.Range(0, days).Select(d => new XElement("ExchangeRateItem",
+                            new XElement("CurrencyFrom", p.From), new XElement("CurrencyTo", p.To), new XElement("Date", DateTime.Today.AddDays(-d).ToString("s")),
+                            new XElement("Rate", (rates[p.To] / rates[p.From]).ToString(System.Globalization.CultureInfo.InvariantCulture)))))));
+                case "GetSecurityPrices":
+                    if (string.IsNullOrEmpty((string)request.Element(ns + "Username")) || string.IsNullOrEmpty((string)request.Element(ns + "Password")))
+                        return new XElement("GetSecurityPricesResponse", new XElement("ErrorCode", "AUTH"), new XElement("Message", "Anmeldung fehlgeschlagen"), new XElement("Items"));
+                    var prices = ((string)_banks.Root.Attribute("Prices") ?? "").Split(';').Where(r => r.Contains("=")).ToDictionary(r => r.Split('=')[0], r => r.Split('=')[1]);
+                    return new XElement("GetSecurityPricesResponse", new XElement("ErrorCode", "OK"), new XElement("Message", ""),
+                        new XElement("Items", request.Element(ns + "Items").Elements().Select(i => new XElement("SecurityPriceItem",
+                            new XElement("Currency", (string)i.Element(ns + "Currency")), new XElement("Error", prices.ContainsKey((string)i.Element(ns + "ISIN")) ? "" : "UNKNOWN"),
+                            new XElement("ISIN", (string)i.Element(ns + "ISIN")), new XElement("WKN", (string)i.Element(ns + "WKN")),
+                            new XElement("Rates", prices.ContainsKey((string)i.Element(ns + "ISIN")) ? new XElement("SecurityPriceRate", new XElement("RateDate", DateTime.Today.ToString("s")),
+                                new XElement("RateValue", prices[(string)i.Element(ns + "ISIN")])) : null)))));
                 default:
                     throw new InvalidOperationException("Unknown operation " + operation);
             }

@@ -66,9 +66,11 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
                 public override BACDialogResults QuerySecurityQuestion(IntPtr parent, BACContact contact, List<BACSecurityField> fields)
                 {
                     GetPinEventArgs e = Ask(OnGetPin, contact);
-                    if (e.Result != LTDialogResults.Success || String.IsNullOrEmpty(TransactionAccount.PIN))
+                    // The answer is the account's PIN, or the contact's when the caller put it there.
+                    string answer = !String.IsNullOrEmpty(TransactionAccount.PIN) ? TakePin() : (contact == null ? null : contact["PIN"]);
+                    if (e.Result != LTDialogResults.Success || String.IsNullOrEmpty(answer))
                         return BACDialogResults.Cancel;
-                    SecurityParameterEventArgs pin = new SecurityParameterEventArgs { Pin = TakePin() };
+                    SecurityParameterEventArgs pin = new SecurityParameterEventArgs { Pin = answer };
                     EventHandler<SecurityParameterEventArgs> transform = OnGetSecurityParameter;
                     if (transform != null)
                         transform(null, pin);

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProxyClient;
+using Rendazo.DalraNex.LetsTrade.Constanten;
+using Rendazo.DalraNex.LetsTrade.Constanten.ResponseTypes;
+using Rendazo.DalraNex.LetsTrade.Contracts;
+using Rendazo.LetsTrade;
+using Rendazo.LetsTrade.VELSAFENAdapter;
+using VELSAFEN.Net;
+using Xunit;
+using AccessType = Rendazo.DalraNex.LetsTrade.Constanten.AccessType;
+
+namespace LetsTrade.Proxy.Tests
+{
+    // A PIN/TAN contact at the simulated FinTS bank of the VELSAFEN.Net stand-in (FinTSBank.xml: user anna,
+    // PIN 12345, giro account 1234567, depot 7654321); the client answers the PIN question through the proxy.
+    [Collection("Proxy")]
+    public class FinTSContactTests : IDisposable
+    {
+        private const string BankCode = "99012300";
+        private const string Giro = "1234567";
+        private readonly IGlobalAdapter global = Proxy.Global;
+        private readonly PinSource pin;
+        private readonly string contactId;
+
+        public FinTSContactTests()
+        {
+            pin = new PinSource(global, "12345", BankCode);
+            global.RegisterEventHandler(pin.OnPinRequested);
+            contactId = StoredContact();
+        }
+
+        public void Dispose()
+        {
+            global.UnregisterEventHandler(pin.OnPinRequested);
+            global.Reset();
+        }
+
+        /// <summary>
+        /// The contact as the engine's new-contact logic creates it, kept in the contact store.
+        /// </summary>
+        private string StoredContact()
+        {
+            LTContact stored = LTContactStore.Instance.Contacts.FirstOrDefault(c => c.BankCode == BankCode);
+            if (stored != null)
+            {
+                return stored.ContactID;
+            }
+            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
+            var setup = new LTDDBACNewContact { NCUserID = "anna" };
+            Assert.True(setup.PopulateNewContact(BankCode));
+            string text;
+            LTContact contact = setup.AccountSetup2(LTAccessType.PTAN, Giro, "Girokonto", out text);
+            Assert.NotNull(contact);
+            LTContactStore.Instance.SaveContact(contact);
+            LTContactStore.Instance.LoadContacts();
+            return contact.ContactID;
+        }
+
+        [Fact]
+        public void TransferBetweenOwnAccounts()
+        {
+            BaseResponse response = Proxy.Connect<ISingRemitt>("SingRemitt").CreateReclasification(AccessType.PIN_TAN, Giro, contactId, "EUR", 12.50m,
+                "7654321", BankCode, "Anna Muster", string.Empty, "280", string.Empty, new List<string> { "Umbuchung" }, "51", "000", false, string.Empty,
+                string.Empty, BankCode);
+            Assert.False(response.ErrorOccured, response.Message);
+            BACSegment order = FinTSBank.Journal.Last();
+            Assert.Equal("HKUMB", order.Type);
+            Assert.Equal(12.50m, order["Betrag", 1]);
+        }
+
+        [Fact]
+        public void TanListIsRequested()
+        {
+            BaseResponse response = Proxy.Connect<ITanOperations>("TanOperations").Anfordern(AccessType.PIN_TAN, Giro, BankCode, contactId, false, string.Empty, string.Empty, "EUR");
+            Assert.False(response.ErrorOccured, response.Message);
+            Assert.Equal("HKTAZ", FinTSBank.Journal.Last().Type);
+        }
+
+        [Fact]
+        public void PayeeAccountsTheBankKnows()
+        {
+            var request = new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest
+            {
+                AccessType = AccessType.PIN_TAN, AccountNumber = Giro, BankCode = BankCode, ContactId = contactId, Waehrungskuerzel = "EUR"
+            };
+            ExistentPayeeAccountResponse payees = Proxy.Connect<ISingRemitt>("SingRemitt").GetExistentPayeeAccounts(request);
+            Assert.Equal("DE76122990000007654321", payees.ExistentPayeeAccounts.Single().IBAN);
+        }
+    }
+}
