@@ -104,9 +104,10 @@ namespace Rendazo.LorleVan {
         /// </returns>
         private IWebProxy GetProxyCfg() {
             IWebProxy proxy = null;
-            // Only mode 2 builds its own proxy; both 0 and 1 fall back to the system default proxy
-            // here.
+            // Mode 2 builds its own proxy, mode 1 (bypass) has none, mode 0 is the system default proxy.
             switch (Enabled) {
+                case 1:
+                    break;
                 case 2:
                     // With mode 2 but no valid server, null is returned.
                     if (m_server != null) {

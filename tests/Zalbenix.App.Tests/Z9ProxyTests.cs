@@ -136,6 +136,7 @@ namespace Zalbenix.App.Tests
 
             SetRegistry("bypass", "", "");
             Assert.Equal(1, new ZalbenixProxyHandler().Enabled);
+            Assert.Null(new ZalbenixProxyHandler().WebProxy); // a direct connection, not the system's proxy
 
             SetRegistry("Proxy.Example:3128", "bob", "pw");
             var proxy = new ZalbenixProxyHandler();
@@ -186,7 +187,6 @@ namespace Zalbenix.App.Tests
                 proxy.WriteProxyData();
 
                 Assert.Equal(enabled, proxy.Enabled);
-                Assert.NotNull(proxy.WebProxy);
                 Assert.Equal(mode, ReadRegistry("Proxy"));
                 var again = new ZalbenixProxyHandler();
                 Assert.Equal(enabled, again.Enabled);
