@@ -67,14 +67,6 @@ namespace VELSAFEN.Net
             result.ErrorText = FinTSBank.Login(this, security, out user);
             if (user == null)
                 return result;
-            BankData = new BACSegments();
-            foreach (XElement order in user.Parent.Element("Bpd").Elements("Order"))
-            {
-                BACSegment s = new BACSegment("HI" + ((string)order.Attribute("Code")).Substring(2) + "S", (int?)order.Attribute("Version") ?? 1);
-                foreach (XAttribute a in order.Attributes().Where(a => a.Name != "Code" && a.Name != "Version"))
-                    s[a.Name.LocalName, 1] = a.Value;
-                BankData.Add(s);
-            }
             Accounts.Clear();
             foreach (XElement a in user.Elements("Account"))
             {
@@ -181,6 +173,15 @@ namespace VELSAFEN.Net
             if (u == null || security == null || security.getParameter("PIN") != (string)u.Attribute("PIN"))
                 return "9931 Anmeldename oder PIN ist falsch.";
             user = u;
+            // Every dialog hands the bank parameters (BPD) to the client, which keeps them in the contact.
+            contact.BankData = new BACSegments();
+            foreach (XElement order in bank.Element("Bpd").Elements("Order"))
+            {
+                BACSegment s = new BACSegment("HI" + ((string)order.Attribute("Code")).Substring(2) + "S", (int?)order.Attribute("Version") ?? 1);
+                foreach (XAttribute a in order.Attributes().Where(a => a.Name != "Code" && a.Name != "Version"))
+                    s[a.Name.LocalName, 1] = a.Value;
+                contact.BankData.Add(s);
+            }
             return "";
         }
 
