@@ -42,7 +42,7 @@ namespace LetsTrade.Proxy.Tests
         /// </summary>
         private string StoredContact()
         {
-            LTContact stored = LTContactStore.Instance.Contacts.FirstOrDefault(c => c.BankCode == BankCode);
+            LTContact stored = LTContactStore.Instance.Contacts.OfType<LTDDBACContact>().FirstOrDefault(c => c.BankCode == BankCode && c.Benutzerkennung == "anna");
             if (stored != null)
             {
                 return stored.ContactID;
@@ -101,6 +101,34 @@ namespace LetsTrade.Proxy.Tests
             };
             ExistentPayeeAccountResponse payees = Proxy.Connect<ISingRemitt>("SingRemitt").GetExistentPayeeAccounts(request);
             Assert.Equal("DE76122990000007654321", payees.ExistentPayeeAccounts.Single().IBAN);
+        }
+    }
+
+    // A new FinTS contact set up by the client through the proxy (user ben of the simulated bank).
+    [Collection("Proxy")]
+    public class FinTSNewContactTests
+    {
+        [Fact]
+        public void CreateContactListsTheBanksAccounts()
+        {
+            IGlobalAdapter global = Proxy.Global;
+            var pin = new PinSource(global, "54321", "99012300");
+            global.RegisterEventHandler(pin.OnPinRequested);
+            try
+            {
+                NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
+                    .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
+                login.First().AccessType = AccessType.PIN_TAN;
+                NewAccountInfoSetResponse accounts = Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
+                NewAccountInfoResponse giro = Assert.Single(accounts);
+                Assert.Equal("2345678", giro.Number);
+                Assert.Equal("Ben Beispiel", giro.Owner);
+            }
+            finally
+            {
+                global.UnregisterEventHandler(pin.OnPinRequested);
+                global.Reset();
+            }
         }
     }
 }
