@@ -93,6 +93,21 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void ContactIsSynchronisedWithTheBank()
+        {
+            Assert.True(Proxy.Connect<ISyncronize>("Syncronize").DoSyncronize(BankCode, Giro, AccessType.PIN_TAN, contactId, string.Empty, "Girokonto", "Girokonto", "EUR", false));
+            Assert.False(Proxy.Connect<ISyncronize>("Syncronize").DoSyncronize(BankCode, "9999999", AccessType.PIN_TAN, "unbekannt", string.Empty, "", "", "EUR", false));
+        }
+
+        [Fact]
+        public void ActiveTanMethodIsKeptInTheContact()
+        {
+            Proxy.Connect<ITanMediaAndMethods>("TanMediaAndMethods").SetzeAktiveTanMethode(contactId, "942", AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR");
+            var contact = (LTDDBACContact)LTContactStore.Instance.GetContact(contactId);
+            Assert.Equal("942", contact.TransactionContact.Contact.SecurityMediaDetailID);
+        }
+
+        [Fact]
         public void PayeeAccountsTheBankKnows()
         {
             var request = new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest
