@@ -71,6 +71,15 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void EuStandardTransfer()
+        {
+            BaseResponse response = Proxy.Connect<ISingRemitt>("SingRemitt").CreateEuStandRemitt(AccessType.PIN_TAN, Giro, contactId, "EUR", 5m, "Anna Muster",
+                "DE02122990000001234567", "TESTATWWXXX", "Hotel", "AT611904300234573201", "Anzahlung", false, string.Empty, string.Empty, BankCode);
+            Assert.False(response.ErrorOccured, response.Message);
+            Assert.Equal("AT611904300234573201", FinTSBank.Journal.Last()["Empfaengerkonto", 1]);
+        }
+
+        [Fact]
         public void ScheduledTransferIsListed()
         {
             var postdated = Proxy.Connect<IPostdatedSingRemitt>("PostdatedSingRemitt");
