@@ -79,7 +79,7 @@ namespace Rendazo.LetsTrade
                 if (candidate.BankCode != key.BLZ && candidate.GetRealBankCode() != key.BLZ)
                     continue;
                 LTAccount match = candidate.Accounts.FirstOrDefault(a => a.Kontonummer == key.Kontonummer
-                    && (!isDepot || a.AccountType == LTAccountType.Wertpapierdepot || a.AccountType == LTAccountType.Depot || a.AccountType == LTAccountType.depot));
+                    && (!isDepot || a.AccountType == LTAccountType.Wertpapierdepot || a.AccountType == LTAccountType.Depot));
                 if (match == null && !onlyContact)
                     continue;
                 contact = candidate;

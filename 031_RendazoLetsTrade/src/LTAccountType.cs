@@ -23,7 +23,6 @@ namespace Rendazo.LetsTrade
 		CreditCard,
 		Default,
 		Deposit,
-		Depot,
 		EPayment,
 		Exchange,
 		FixedTermDeposit,
@@ -40,6 +39,7 @@ namespace Rendazo.LetsTrade
 		RevolvingCredit,
 		SavingsAccounts,
 		TermDepositAccount,
-		depot,
+		Depot = Portfolio,
+		depot = Portfolio,
 	}
 }
