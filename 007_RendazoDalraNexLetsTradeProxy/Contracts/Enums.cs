@@ -50,7 +50,6 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
         CreditCard,
         Default,
         Deposit,
-        Depot,
         EPayment,
         Exchange,
         FixedTermDeposit,
@@ -67,7 +66,8 @@ namespace Rendazo.DalraNex.LetsTrade.Constanten
         RevolvingCredit,
         SavingsAccounts,
         TermDepositAccount,
-        depot
+        Depot = Portfolio,
+        depot = Portfolio
     }
 
     /// <summary>
