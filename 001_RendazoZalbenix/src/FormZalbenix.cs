@@ -393,6 +393,7 @@ namespace Rendazo.Zalbenix
 
                                 tc = System.Environment.TickCount;
 
+                            waitForDownload:
                                 while (downloadInfo.Status == DownloadStatus.NotStarted || downloadInfo.Status == DownloadStatus.Busy)
                                 {
                                     Application.DoEvents();
@@ -475,7 +476,7 @@ namespace Rendazo.Zalbenix
                                                     downloadInfo.Reget();
                                                     downloadInfo.Tag++;
                                                     tc = System.Environment.TickCount;
-                                                    continue;
+                                                    goto waitForDownload;
                                                 }
                                             }
                                         }
