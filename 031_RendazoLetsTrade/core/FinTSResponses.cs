@@ -97,7 +97,8 @@ namespace Rendazo.LetsTrade.Types.Responses
         }
 
         /// <summary>
-        /// The securities statement: one entry a holding (quantity, price, value) and the total as final amount.
+        /// The securities statement: one entry a holding (quantity, price, value; no purchase price or accrued
+        /// interest given, so zero) and the total as final amount.
         /// </summary>
         public PortfListResponse(VELSAFEN.Net.FinTS.PortfList.Response response)
         {
@@ -109,6 +110,8 @@ namespace Rendazo.LetsTrade.Types.Responses
                     IdentificationOfSecurities = holding.Name,
                     SecuritiesQuantity = holding.Quantity.ToString(CultureInfo.InvariantCulture),
                     PricePerUnit = new Balance { Amount = new Amount(holding.Price, holding.Currency) },
+                    InitialPricePerUnit = new Balance { Amount = new Amount(0m, holding.Currency) },
+                    AccruedInterest = new Balance { Amount = new Amount(0m, holding.Currency) },
                     Value = new Balance { Amount = new Amount(holding.Quantity * holding.Price, holding.Currency) }
                 });
             PortfolioContent.FinalAmount = new Balance { Amount = new Amount(response.TotalValue, response.Currency), Date = DateTime.Now };
