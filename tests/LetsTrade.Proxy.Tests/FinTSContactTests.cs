@@ -16,7 +16,7 @@ namespace LetsTrade.Proxy.Tests
     // A PIN/TAN contact at the simulated FinTS bank of the VELSAFEN.Net stand-in (FinTSBank.xml: user anna,
     // PIN 12345, giro account 1234567, depot 7654321); the client answers the PIN question through the proxy.
     [Collection("Proxy")]
-    public class FinTSContactTests : IDisposable
+    public partial class FinTSContactTests : IDisposable
     {
         private const string BankCode = "99012300";
         private const string Giro = "1234567";
@@ -140,13 +140,17 @@ namespace LetsTrade.Proxy.Tests
             global.RegisterEventHandler(pin.OnPinRequested);
             try
             {
-                NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
-                    .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
-                login.First().AccessType = AccessType.PIN_TAN;
-                NewAccountInfoSetResponse accounts = Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
-                NewAccountInfoResponse giro = Assert.Single(accounts);
-                Assert.Equal("2345678", giro.Number);
-                Assert.Equal("Ben Beispiel", giro.Owner);
+                // The second setup finds ben's contact in the store and brings it up to date.
+                for (int run = 0; run < 2; run++)
+                {
+                    NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
+                        .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
+                    login.First().AccessType = AccessType.PIN_TAN;
+                    NewAccountInfoSetResponse accounts = Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
+                    NewAccountInfoResponse giro = Assert.Single(accounts);
+                    Assert.Equal("2345678", giro.Number);
+                    Assert.Equal("Ben Beispiel", giro.Owner);
+                }
             }
             finally
             {

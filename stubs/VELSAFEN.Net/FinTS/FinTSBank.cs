@@ -86,6 +86,13 @@ namespace VELSAFEN.Net
             result.Success = true;
             return result;
         }
+
+        /// <summary>Fetches the bank parameters (BPD) in an anonymous dialog, which needs no PIN.</summary>
+        public BACSyncResult UpdateBankData()
+        {
+            string error = FinTSBank.AnonymousLogin(this);
+            return new BACSyncResult { Success = error == "", ErrorText = error };
+        }
     }
 
     public partial class BACAccount
@@ -173,7 +180,16 @@ namespace VELSAFEN.Net
             if (u == null || security == null || security.getParameter("PIN") != (string)u.Attribute("PIN"))
                 return "9931 Anmeldename oder PIN ist falsch.";
             user = u;
-            // Every dialog hands the bank parameters (BPD) to the client, which keeps them in the contact.
+            return AnonymousLogin(contact);
+        }
+
+        /// <summary>A dialog without user and PIN, as FinTS allows for fetching the bank parameters. Every dialog
+        /// hands the bank parameters (BPD) to the client, which keeps them in the contact.</summary>
+        internal static string AnonymousLogin(BACContact contact)
+        {
+            XElement bank = Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == contact.BankCode);
+            if (bank == null)
+                return "9010 Kreditinstitut " + contact.BankCode + " nicht erreichbar.";
             contact.BankData = new BACSegments();
             foreach (XElement order in bank.Element("Bpd").Elements("Order"))
             {

@@ -30,7 +30,8 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         [XmlIgnore]
         public VELSAFENSecurityParameter SecurityParameter { get; set; }
 
-        public string Benutzerkennung { get; set; }
+        /// <summary>The user id at the bank: the contact's UserID, by which the store finds the contact again.</summary>
+        public string Benutzerkennung { get { return UserID; } set { UserID = value; } }
         public string KundenID { get; set; }
         public string CountryCode { get; set; }
 
@@ -39,6 +40,9 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
             transactionContact.Contact.BankCode = BankCode;
             transactionContact.Contact.UserID = Benutzerkennung;
             transactionContact.Contact.CustomerID = KundenID;
+            // The bank parameters are not stored with the contact: they come again from the bank.
+            if (transactionContact.Contact.BankData.Count == 0)
+                transactionContact.Contact.UpdateBankData();
             foreach (LTAccount acc in Accounts)
             {
                 acc.Contact = this;
@@ -103,6 +107,9 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
 
         public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
         {
+            // The engine's name of the securities portfolio; the bank offers it as its portfolio order.
+            if (tDef.Type == LTTransactionType.AccountPortfolioSet)
+                return new BusinessTransactions.VELSAFENPortfList().GetParameter(this) != null;
             return Account != null && Account.FindOptimalBPDSegment("HK" + tDef.Type) != null;
         }
     }
