@@ -38,7 +38,7 @@ namespace LetsTrade.Engine.Tests
             Assert.Equal("EUR", new EPAvailableBanks().GetAvailableBanks().Banks.Single().Waehrung);
             Assert.Equal("PayPal", new ExternalAPIAvailableBanks().GetAvailableBanks().Banks.Single(b => b.BankCode == "01005000").Name);
 
-            DTTresorEntryKey bonus = Rendazo.LetsTrade.BonusCardAdapter.DatenTresorAdapter.GetTresorEntryKey(new LTBonusCardAccount { Kontonummer = "308", BankCode = BonuscardInfo.BLZ_BC_BAHNBONUS });
+            DTTresorEntryKey bonus = Rendazo.LetsTrade.BonusCardAdapter.DatenTresorAdapter.GetTresorEntryKey(new LTBonusCardAccount { Kontonummer = "308", BankCode = BonuscardInfo.BLZ_BC_BONUSCARD });
             Assert.Equal(Zugriffart.BonusCard, bonus.AccessType);
             Assert.Equal("BonusCard", bonus.Merkmal);
             DTTresorEntryKey pay = Rendazo.LetsTrade.EPaymentAdapter.DatenTresorAdapter.GetTresorEntryKey(new LTEPaymentAccount { Kontonummer = "p1", BankCode = EPaymentInfo.BLZ_EP_PAYSERVICE, Currency = "EUR" });

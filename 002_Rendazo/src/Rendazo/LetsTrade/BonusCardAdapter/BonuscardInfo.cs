@@ -8,9 +8,9 @@ namespace Rendazo.LetsTrade.BonusCardAdapter
     /// </summary>
     public class BonuscardInfo
     {
-        public const String BLZ_BC_BAHNBONUS = "01003000";
+        public const String BLZ_BC_BONUSCARD = "01003000";
 
-        public const String TARGETNAME_BC_BAHNBONUS = "BahnBonus";
+        public const String TARGETNAME_BC_BONUSCARD = "BonusCard";
 
         Dictionary<String, LTBonuscard> _punkteKontenDictionary;
         public Dictionary<String, LTBonuscard> PunkteKontenDictionary
@@ -22,7 +22,7 @@ namespace Rendazo.LetsTrade.BonusCardAdapter
         public BonuscardInfo()
         {
             _punkteKontenDictionary = new Dictionary<String, LTBonuscard>();
-            _punkteKontenDictionary.Add(BLZ_BC_BAHNBONUS, new LTBonuscard(LTBonuscard.BonuscardProvider.BahnBonus, BLZ_BC_BAHNBONUS, TARGETNAME_BC_BAHNBONUS));
+            _punkteKontenDictionary.Add(BLZ_BC_BONUSCARD, new LTBonuscard(LTBonuscard.BonuscardProvider.BonusCard, BLZ_BC_BONUSCARD, TARGETNAME_BC_BONUSCARD));
         }
 
         public LTBonuscard FindByBLZ(String sBLZ)
@@ -37,7 +37,7 @@ namespace Rendazo.LetsTrade.BonusCardAdapter
     /// </summary>
     public class LTBonuscard
     {
-        public enum BonuscardProvider { BahnBonus }
+        public enum BonuscardProvider { BonusCard }
 
         private List<LTBankContactParam> _parameter = new List<LTBankContactParam>();
 
