@@ -48,7 +48,7 @@ namespace PostageServices
                     case "reqDownloadInternetMarkePricelist": result.Add(new XElement("pricelist", Internetmarke.Elements("product").Select(PricelistEntry))); break;
                     case "reqLoginInternetMarke": code = LoginWallet(account, request, result, ref message); break;
                     case "reqRetrieveInternetMarke": code = Retrieve(request, result, ref message); break;
-                    case "reqLogoutInternetMarke": _credentials.Remove(Field(request, "credentials")); break;
+                    case "reqLogoutInternetMarke": Logout(request); break;
                     default: code = 99; message = "Operation nicht angeboten: " + name; break;
                 }
             }
@@ -103,6 +103,13 @@ namespace PostageServices
             _userTokens[token] = Tuple.Create(Field(request, "credentials"), wallet);
             result.Add(new XElement("balance", (int)wallet.Attribute("balance")), new XElement("userToken", token));
             return 0;
+        }
+
+        /// <summary>Ends the wallet sessions of the portal credentials; the portal login stays valid.</summary>
+        private void Logout(XElement request)
+        {
+            foreach (string token in _userTokens.Where(t => t.Value.Item1 == Field(request, "credentials")).Select(t => t.Key).ToList())
+                _userTokens.Remove(token);
         }
 
         private int Retrieve(XElement request, XElement result, ref string message)

@@ -28,7 +28,7 @@ namespace Postage.Tests
                     "- INTERNATIONALER VERSAND -", "Standardbrief International", "Postkarte International" },
                     On(info, () => info.cbProduct.Items.Cast<object>().ToArray()));
 
-                info.BeginInvoke(new MethodInvoker(() => info.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Login").PerformClick()));
+                info.BeginInvoke(new MethodInvoker(() => Menu(info, "Login").PerformClick()));
                 Login login = Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault());
                 login.BeginInvoke(new MethodInvoker(() =>
                 {
@@ -58,6 +58,80 @@ namespace Postage.Tests
                 Assert.All(stamps.Elements("stamp"), s => Assert.Equal("Postkarte", (string)s.Element("name")));
                 Assert.Equal(2, postage.Stamps().Length);
             }
+        }
+
+        [Fact]
+        public void LogoutEndsTheWalletSessionOnlyAndTheWalletLogsInAgain()
+        {
+            using (PostageRun postage = new PostageRun())
+            {
+                // kunde1's stored wallet logs in by itself: one postcard, 58 cents of 1000.
+                Assert.Equal(1, Run(postage, info => Buy(info, "Postkarte", 1)));
+                XElement wallet = postage.Record("internetmarke", "wallet", "email", "porto@musterfirma.example");
+                Assert.Equal("942", (string)wallet.Attribute("balance"));
+
+                Assert.Equal(1, Run(postage, info =>
+                {
+                    info.BeginInvoke(new MethodInvoker(() => Menu(info, "Logout").PerformClick()));
+                    Wait(() => On(info, () => Menu(info, "Login").Enabled && !info.Controls["bCheckout"].Enabled));
+                    Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
+
+                    // A wrong wallet password is refused with the dialog's message box.
+                    LoginWallet(info, "falsch");
+                    Form refusal = Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Info) && !(f is Login)));
+                    refusal.BeginInvoke(new MethodInvoker(refusal.Close));
+                    Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault() == null);
+                    Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
+
+                    LoginWallet(info, "kasse1");
+                    Wait(() => On(info, () => info.Controls["bCheckout"].Enabled));
+                    Assert.Equal(" Guthaben: " + string.Format("{0:C}", 9.42d), On(info, () => info.Text));
+                    Buy(info, "Postkarte", 1);
+                }));
+                Assert.Equal("884", (string)wallet.Attribute("balance"));
+                Assert.Equal(2, postage.Stamps().Length);
+            }
+        }
+
+        private static int Run(PostageRun postage, Action<Info> drive)
+        {
+            int result = -1;
+            Thread dialog = new Thread(() => result = IMarke.start("kunde1", "geheim1", postage.Dir, "gui"));
+            dialog.SetApartmentState(ApartmentState.STA);
+            dialog.Start();
+            Info info = Wait(() => Application.OpenForms.OfType<Info>().FirstOrDefault());
+            Wait(() => On(info, () => info.Enabled && info.cbProduct.Items.Count > 1));
+            drive(info);
+            Assert.True(dialog.Join(30000));
+            return result;
+        }
+
+        private static void LoginWallet(Info info, string password)
+        {
+            info.BeginInvoke(new MethodInvoker(() => Menu(info, "Login").PerformClick()));
+            Login login = Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault());
+            login.BeginInvoke(new MethodInvoker(() =>
+            {
+                login.Controls["tbEmail"].Text = "porto@musterfirma.example";
+                login.Controls["tbPassword"].Text = password;
+                ((Button)login.Controls["bLogin"]).PerformClick();
+            }));
+        }
+
+        private static void Buy(Info info, string product, int amount)
+        {
+            Wait(() => On(info, () => info.Controls["bCheckout"].Enabled));
+            info.BeginInvoke(new MethodInvoker(() =>
+            {
+                info.cbProduct.SelectedItem = product;
+                ((NumericUpDown)info.Controls["amount"]).Value = amount;
+                ((Button)info.Controls["bCheckout"]).PerformClick();
+            }));
+        }
+
+        private static ToolStripItem Menu(Info info, string text)
+        {
+            return info.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
         }
 
         private static T On<T>(Control control, Func<T> read)
