@@ -233,6 +233,7 @@ namespace Scrapers.Framework.Tests
                 if (path == "/home") return "<html><body><p id='state'>no session</p></body></html>";
                 return "<html><body><form action='/login' method='post'><input name='user' value='4711'/>"
                     + "<select name='kind'><option value='a'>A</option><option value='b' selected>B</option></select>"
+                    + "<input type='radio' name='when' value='now'/><input type='radio' name='when' value='later' checked/><textarea name='note'>Gr&#252;&#223;e</textarea>"
                     + "<input type='submit' name='go' value='Los'/></form></body></html>";
             }))
             {
@@ -240,8 +241,8 @@ namespace Scrapers.Framework.Tests
                 HtmlAgilityPack.HtmlDocument login = web.Load(site.Url);
                 HtmlAgilityPack.HtmlDocument home = web.Post(login.DocumentNode.SelectSingleNode("//form"), "go");
 
-                Assert.StartsWith("user=4711&", posted);
-                Assert.Contains("&kind=b&go=Los", posted);
+                Assert.StartsWith("user=4711&when=later&", posted);
+                Assert.Contains("&kind=b&note=Gr%c3%bc%c3%9fe&go=Los", posted);
                 Assert.Equal("logged in", home.GetElementbyId("state").InnerText);
                 Assert.Equal(site.Url + "home", web.LastResponseUri.AbsoluteUri);
             }

@@ -371,9 +371,8 @@ namespace HtmlAgilityPackExtensions
                                 formFields.Add(new HtmlWebScraper.SecretFormField(fieldName, fieldValue));
                             }
                             else if ((!type.Equals("checkbox") && !type.Equals("radio")) ||
-                                (formInputNode.GetAttributeValue("checked", "").Equals("") ||
-                                formInputNode.GetAttributeValue("disabled", "").Equals("") ||
-                                formInputNode.GetAttributeValue("readonly", "").Equals(""))) {
+                                (!formInputNode.GetAttributeValue("checked", "false").Equals("false") &&
+                                formInputNode.GetAttributeValue("disabled", "false").Equals("false"))) {
                                 formFields.Add(fieldName, fieldValue);
                             }
                         }
@@ -401,8 +400,17 @@ namespace HtmlAgilityPackExtensions
             HtmlNodeCollection formSelectNodes = formNode.SelectNodes(".//select");
             if (formSelectNodes != null) {
                 foreach (HtmlNode listNode in formSelectNodes) {
-                    // A select is posted with the value of its selected option.
-                    formFields.Add(listNode.GetAttributeValue("name", ""), new HtmlSelectBox(listNode).GetSelectedOptionValue());
+                    // A select is posted with the value a scraper set in its option-value attribute,
+                    // else with the value of its selected option.
+                    formFields.Add(listNode.GetAttributeValue("name", ""), listNode.GetAttributeValue("ld_ffw:optionvalue", new HtmlSelectBox(listNode).GetSelectedOptionValue()));
+                }
+            }
+
+            //textarea fields
+            HtmlNodeCollection formTextAreaNodes = formNode.SelectNodes(".//textarea");
+            if (formTextAreaNodes != null) {
+                foreach (HtmlNode textAreaNode in formTextAreaNodes) {
+                    formFields.Add(textAreaNode.GetAttributeValue("name", ""), HttpUtility.HtmlDecode(textAreaNode.InnerText));
                 }
             }
 
