@@ -1,6 +1,6 @@
 // Stand-in for the VELSAFEN.Net members only the bank scrapers use (outside banking library, not
 // on NuGet): the HKUPD segment name, the library's short date (yyyyMMdd) and the standing order
-// cycles by FinTS time unit.
+// cycles by FinTS time unit (unit, interval and day).
 using System;
 using System.Globalization;
 
@@ -44,13 +44,18 @@ namespace VELSAFEN.Net
         public int MONTHSBETWEEN;
         public int EXECUTIONDAY;
 
+        /// <summary>The cycle of a time unit as the order gives it: the unit, then optionally the interval and
+        /// the execution day, separated by ':' (M:1:15 every month on the 15th, W:2:5 every other Friday);
+        /// interval and day left out are 1.</summary>
         public static PeriodicCycleParameters FindPeriodicByTimeUnit(string timeUnit)
         {
-            if (timeUnit == "M")
-                return new PeriodicCycleParameters { TIMEUNIT = "M", MONTHSBETWEEN = 1, EXECUTIONDAY = 1 };
-            if (timeUnit == "W")
-                return new PeriodicCycleParameters { TIMEUNIT = "W", MONTHSBETWEEN = 1, EXECUTIONDAY = 1 };
-            throw new BACException("Unknown time unit: " + timeUnit);
+            string[] parts = (timeUnit ?? "").Split(':');
+            int interval = 1, day = 1;
+            if ((parts[0] != "M" && parts[0] != "W") || parts.Length > 3
+                || (parts.Length > 1 && !int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out interval))
+                || (parts.Length > 2 && !int.TryParse(parts[2], NumberStyles.None, CultureInfo.InvariantCulture, out day)))
+                throw new BACException("Unknown time unit: " + timeUnit);
+            return new PeriodicCycleParameters { TIMEUNIT = parts[0], MONTHSBETWEEN = interval, EXECUTIONDAY = day };
         }
     }
 }
