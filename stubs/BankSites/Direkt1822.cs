@@ -62,14 +62,14 @@ namespace BankSites
                 return OrderForm("/ffw/dauerauftrag/anlegen", form["konto"], "");
             if (path == "/ffw/dauerauftrag/bearbeiten")
             {
-                pending = form;
+                pending = new NameValueCollection(form);
                 pending["auftrag"] = "/ffw/dauerauftrag/loeschen";
                 return OrderForm("/ffw/dauerauftrag/aendern", form["nr"], "<div id='gpinp'><input id='responseTANText' name='tan'/></div>"
                     + "<input type='button' id='authSubmitBtn' name='authSubmitBtn' value='Löschen mit TAN'/>");
             }
             if (path == "/ffw/veerueberweisungueberblick" || path == "/ffw/dauerauftrag/aendern" || path == "/ffw/dauerauftrag/anlegen" || path == "/ffw/nachricht_an_die_bank/senden")
             {
-                pending = form;
+                pending = new NameValueCollection(form);
                 pending["auftrag"] = path;
                 return Html("<form action='/ffw/headerloginTanVersuche' method='post'><div id='gpinp'><input id='responseTANText' name='tan'/></div>"
                     + "<input type='button' id='authSubmitBtn' name='authSubmitBtn' value='TAN senden'/></form>" + Logout);

@@ -64,7 +64,7 @@ namespace Scrapers.Banks.Tests
                     transfer["CredTrf+None+Nm", 1] = "Erika Muster";
                     transfer["CredTrf+None+Amt+InstdAmt+Amt", 1] = 12.5m;
                     transfer["CredTrf+RmtInf+Ustrd", 1] = "Rechnung 4711";
-                    scraper.Execute(transfer);
+                    Assert.Equal(new[] { 20 }, BankingHost.Codes(scraper.Execute(transfer).Transactions[0]));
                     var sent = site.Executed.Single();
                     Assert.Equal(new[] { "Erika Muster", "DE89370400440532013000", "COBADEFFXXX", "12", "50", "Rechnung 4711" },
                         new[] { sent["PayeePaymentAccountProductIdentifier"], sent["CPayeePrintData5"], sent["CPayeePrintData6"], sent["amountEuro"], sent["amountCent"], sent["purposeLine1"] });
@@ -110,15 +110,15 @@ namespace Scrapers.Banks.Tests
                     create["RecurringSinglePayment+None+CdtrAcct+Id+IBAN", 1] = "DE02120300000000202051";
                     create["RecurringSinglePayment+None+CdtrAgt+FinInstnId+BIC", 1] = "BYLADEM1001";
                     create["RecurringSinglePayment+None+CdtrAcct+Amount+Amt", 1] = 15m;
-                    create["RecurringSinglePayment+None+ExecFreq+TimeUnit", 1] = "M";
+                    create["RecurringSinglePayment+None+ExecFreq+TimeUnit", 1] = "M:1:15";
                     create["RecurringSinglePayment+None+CdtrAcct+Exec+EndDt", 1] = 20271231;
-                    create[BACDataElementsTypes.OBJWIDDate, 1] = "20260501";
-                    create[BACDataElementsTypes.OBJWIDint1, 1] = 1;
+                    create[BACDataElementsTypes.OBJWIDDate, 1] = "20260515";
+                    create[BACDataElementsTypes.OBJWIDint1, 1] = 15;
                     create[BACDataElementsTypes.OBJWIDtyp, 1] = "15";
-                    scraper.Execute(create);
+                    Assert.Equal(new[] { 20 }, BankingHost.Codes(scraper.Execute(create).Transactions[0]));
                     var created = site.Executed.Single();
-                    Assert.Equal(new[] { "/ffw/dauerauftrag/anlegen", "Sportverein", "DE02120300000000202051", "15", "00", "M", "20271231" },
-                        new[] { created["auftrag"], created["name"], created["iban"], created["amountEuro"], created["amountCent"], created["einheit"], created["ende"] });
+                    Assert.Equal(new[] { "/ffw/dauerauftrag/anlegen", "Sportverein", "DE02120300000000202051", "15", "00", "M", "1", "15", "20271231" },
+                        new[] { created["auftrag"], created["name"], created["iban"], created["amountEuro"], created["amountCent"], created["einheit"], created["monate"], created["tag"], created["ende"] });
 
                     // The change finds the order by its credit account and sends the changed form.
                     var change = new BACSegment("HKDAN", 1);
@@ -143,12 +143,15 @@ namespace Scrapers.Banks.Tests
                     Assert.Equal("9210@ch", scraper.Execute(delete).Transactions[0].Acknowledgement[BACDataElements.BankCode, BACBankCodes.BankCode]);
                     Assert.NotNull(tanDialog.Challenge);
 
-                    // The message to the bank: its TAN is refused, so the message is reported as not sent (3040).
+                    // The message to the bank: its TAN is refused, so the message is reported as not sent (3040); with the right TAN it is sent.
                     var message = new BACSegment("HKKDM", 2);
                     message[BACDataElements.AccountNumber, 1] = "1234567890";
-                    message[BACDataElements.MessageSubject, 1] = "Allgemein";
+                    message[BACDataElements.MessageSubject, 1] = "Konto";
                     message[BACDataElements.MessageContent, 1] = "Bitte senden Sie mir neue Kontoauszüge.";
                     Assert.Equal("3040", scraper.Execute(message).Transactions[0].Acknowledgement[BACDataElements.BankCode, BACBankCodes.BankCode]);
+                    tanDialog.Tan = "123456";
+                    Assert.Equal(new[] { 20 }, BankingHost.Codes(scraper.Execute(message).Transactions[0]));
+                    Assert.Equal(new[] { "Konto", "Bitte senden Sie mir neue Kontoauszüge." }, new[] { site.Executed[2]["betreff"], site.Executed[2]["text"] });
                 }
                 finally
                 {

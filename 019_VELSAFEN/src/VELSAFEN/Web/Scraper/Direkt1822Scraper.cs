@@ -762,8 +762,8 @@ namespace VELSAFEN.Web.Scraper
             // is read.
             String acknowledgement = HttpUtility.HtmlDecode(document.SafeSelectSingleNode("//div[@class='ld_error']").InnerText) ;
             acknowledgement = Regex.Replace(acknowledgement.Trim(), @"\t", "") ;
-            // This method returns only when both phrases are present. Every other page, including
-            // one with no text, ends in an exception.
+            // A page with both phrases is the bank's refusal, any other text its confirmation. A
+            // page with no text ends in an exception.
             if ( acknowledgement.Contains("Die Auftragserteilung konnte nicht durchgeführt werden") && acknowledgement.Contains("weitere Informationen finden Sie in der Nachricht der Bank") )
             {
                 var node = document.DocumentNode.SelectSingleNode("//pre") ;
@@ -779,10 +779,10 @@ namespace VELSAFEN.Web.Scraper
 
             if (string.IsNullOrEmpty(acknowledgement))
             {
-                acknowledgement = "Document can't be parsed!" ;
+                throw new PairTableException(ERROR_UNDEFINED_CODE, "Document can't be parsed!") ;
             }
 
-            throw new PairTableException(ERROR_UNDEFINED_CODE, acknowledgement) ;
+            return GetAcknowledgement(2, BACBankCodes.Ok, acknowledgement) ;
         }
 
         private BACSegment GetAcknowledgement(int segmentVersion, string code, string text)
@@ -1269,9 +1269,12 @@ namespace VELSAFEN.Web.Scraper
                 throw new PairTableException ( ERROR_CANNOT_RESPOND_TO_CHALLENGE_CODE , ERROR_CANNOT_RESPOND_TO_CHALLENGE_TEXT ) ;
             }
             transaction.Acknowledgement = DetermineAcknowledgement ( messageForm , orderSegment.Type ) ;
+            if ((string)transaction.Acknowledgement [ BACDataElements.BankCode , BACBankCodes.BankCode ] == BACBankCodes.Ok)
+            {
+                return ;
+            }
 
-            // Only a page that passes DetermineAcknowledgement gets here, since that method throws
-            // in every other case.
+            // The bank refused the order.
             var errorNode = messageForm.DocumentNode.SelectSingleNode("//div[@class=\'ld_info\']/p") ;
 
             if (errorNode != null && errorNode.InnerText.Trim().StartsWith("Ihre Nachricht an die Bank konnte nicht gesendet werden."))
