@@ -39,7 +39,7 @@ namespace BankSites
                 return Jsf("<h1>Konto wechseln</h1>");
             if (path == "/mfo/offlineservices/changecurrentaccount.xhtml")
                 return Jsf("<multibankingaccounts>" + string.Concat(Data.Elements("Recipient").Select(r => "<multibankingaccount value='" + (string)r.Attribute("id") + "'"
-                    + ((string)r.Attribute("id") == "R1" ? " checked='checked'" : "") + ">" + Enc((string)r.Attribute("name")) + "</multibankingaccount>")) + "</multibankingaccounts>"
+                    + ((bool?)r.Attribute("checked") == true ? " checked='checked'" : "") + ">" + Enc((string)r.Attribute("name")) + "</multibankingaccount>")) + "</multibankingaccounts>"
                     + "<select id='bankingapplication:subscriber:select' name='recipient'>" + string.Concat(Data.Elements("Recipient").Select(r => "<option value='"
                     + (string)r.Attribute("id") + "'>" + Enc((string)r.Attribute("name")) + "</option>")) + "</select>"
                     + "<input type='radio' name='transfer:recipient' value='newrecipient'/><div id='transfer:recipientdata'></div>"

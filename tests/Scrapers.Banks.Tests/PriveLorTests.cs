@@ -42,7 +42,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S5_TransferToAStoredRecipientWithTan()
+        public void S5_TransferToTheMatchingStoredRecipientWithTan()
         {
             using (var site = new BankSites.PriveLor())
             {
@@ -57,13 +57,13 @@ namespace Scrapers.Banks.Tests
                 {
                     var transfer = new BACSegment("HKUEB", 4);
                     transfer["Rec.-Kto-IBAN", "Rec.-Acc-IBAN"] = "DE02120300000000202051";
-                    transfer["Name Empf\u00E4nger", "Rec.-Name"] = "Erika Muster";
+                    transfer["Name Empf\u00E4nger", "Rec.-Name"] = "Stadtwerke";
                     transfer["Kontobezeichnung", "Desc. of Acc."] = "Giro ";
                     transfer["Product/Bezeichnung", "Product/Desig."] = "Rechnung 4711";
                     transfer["Ausf\u00FChren", "Execute"] = "J";
                     Assert.Contains(10, BankingHost.Codes(scraper.Execute(transfer).Transactions[0]));
                     var sent = site.Transfers.Single();
-                    Assert.Equal(new[] { "R1", "Giro Erika Muster", "DE02120300000000202051", "now", "Rechnung 4711" },
+                    Assert.Equal(new[] { "R2", "Giro Stadtwerke", "DE02120300000000202051", "now", "Rechnung 4711" },
                         new[] { sent["transfer:recipient"], sent["transfer:name"], sent["transfer:iban"], sent["transfer:executiontype"], sent["transfer:purpose"] });
                 }
                 finally

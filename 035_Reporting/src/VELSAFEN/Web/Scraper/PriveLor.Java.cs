@@ -197,6 +197,7 @@ namespace VELSAFEN.Web.Scraper
                 if (list.SelectOptionByText(destinationName))
                 {
                     comboboxSelection = listOption;
+                    comboxList.SelectRadioButton(list.GetSelectedOptionValue());
                     break;
                 }
             }
