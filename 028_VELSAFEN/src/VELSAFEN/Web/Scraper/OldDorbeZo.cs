@@ -252,7 +252,7 @@ namespace VELSAFEN.Web.Scraper
             // before the HIKAZ segment is added.
             if (currentDoc.DocumentNode.SelectSingleNode("//table[last()]/tr[1]") == null)
             {
-                transaction.Acknowledgement = Acknowledgement("9010", new [,] {{"", "Keine Buchungen vorhanden"}, {"0", "keine Buumlcher"}});
+                transaction.Acknowledgement = Acknowledgement("HIRMS", new [,] {{"9010", "Keine Buchungen vorhanden"}, {"0", "keine Buumlcher"}});
                 return;
             }
 

@@ -231,13 +231,13 @@ namespace VELSAFEN.Web.Scraper
 			// An empty statement is still returned, but acknowledged with 0020 and 2050 instead of
 			// 0010.
 			if (filteredSwift.StatementOfHoldingsEntries.Count == 0)
-				transaction.Acknowledgement = BACWebScraper.Acknowledgement("0020", new[,] {
-						{ "1", "2050"},
-						{ "2", "Leider wurden keine SWIFT-Datensätze gefunden." } });
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", new[,] {
+						{ "0020", "Auftrag ausgeführt."},
+						{ "2050", "Leider wurden keine SWIFT-Datensätze gefunden." } });
 
 			else
-				transaction.Acknowledgement = BACWebScraper.Acknowledgement("0010",
-					"pjAF+Be2bW2ByNxEpG0JpZRZHEs=",
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS",
+					"0010",
 					"Auftrag ausgeführt.");
 		}
 
