@@ -25,7 +25,7 @@ namespace Scrapers.Banks.Tests
             Assert.Equal("9931", RefusedLogin(new BankSites.PriveLor(), new PriveLor(), "700123456", "pin"));
             Assert.Equal("9931", RefusedLogin(new BankSites.SolleBex(), new SolleBex(), "K0815", "controlInfo"));
             Assert.Equal("9902", RefusedLogin(new BankSites.ZalmeRo(), new ZalmeRo(), "max.mustermann", "Input.PIN"));
-            Assert.Equal("Login failed", RefusedLogin(new BankSites.Commerzbank(), new CommerzbankScraper(), "1234567890", "BACUserPIN"));
+            Assert.Equal("9931", RefusedLogin(new BankSites.Commerzbank(), new CommerzbankScraper(), "1234567890", "BACUserPIN"));
             Assert.Equal("Es ist ein Fehler aufgetreten.", RefusedLogin(new BankSites.SBroker(), new sBrokerScraper(), "4711", "Passwort"));
         }
     }

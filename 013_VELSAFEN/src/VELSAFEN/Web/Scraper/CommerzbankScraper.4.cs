@@ -81,7 +81,7 @@ namespace VELSAFEN.Web.Scraper
             SafeSelectSingleNode(currentHtmlDocument, "//input[@name='pin']").SetAttributeValue("value", security.getParameter("BACUserPIN"));
             currentHtmlDocument = Post(collectFormFields(currentHtmlDocument.DocumentNode, null), ROOT_URL + "/banking/login");
             if (currentHtmlDocument.DocumentNode.SelectSingleNode("//a[@id='logout']") == null)
-                throw new ScraperException("Login failed", CheckPageText(currentHtmlDocument));
+                throw new ScraperException(BACErrorCode.BAC_CMD_LOGIN_FAILED, CheckPageText(currentHtmlDocument));
         }
 
         protected override void Logout(object scraper)
