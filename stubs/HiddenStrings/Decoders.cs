@@ -1,11 +1,12 @@
 // Stand-in for the obfuscator's missing string decoders that the scraper files call. The hidden
-// texts are not rebuilt: each call hands back the id it was given, as its digits (see README,
-// "Hidden strings"). Compiled as source into the projects whose files call them.
+// texts are not rebuilt: each call hands back the id it was given, behind the noncharacter U+FFFF,
+// which no real text holds: used as a pattern, separator or text to replace, it matches nothing
+// (see README, "Hidden strings"). Compiled as source into the projects whose files call them.
 namespace L2uoxdKnYV589Nn4tq
 {
     internal static class StringLookup
     {
-        internal static string MNvYRA6rfr(int id) { return id.ToString(); }
+        internal static string MNvYRA6rfr(int id) { return "\uFFFF" + id; }
     }
 }
 
@@ -13,7 +14,7 @@ namespace uLI5BuWCnjqS31JRxB
 {
     internal static class cIs7y12veGlSUyPbea
     {
-        internal static string ogagTxWBtq(int id) { return id.ToString(); }
+        internal static string ogagTxWBtq(int id) { return "\uFFFF" + id; }
     }
 }
 
@@ -21,7 +22,7 @@ namespace StringTable
 {
     internal static class StringTable
     {
-        internal static string a3RKl4qgJG(int id) { return id.ToString(); }
+        internal static string a3RKl4qgJG(int id) { return "\uFFFF" + id; }
     }
 }
 
@@ -29,13 +30,13 @@ namespace StringLookup
 {
     internal static class StringResolver
     {
-        internal static string xCnqVSnial(int id) { return id.ToString(); }
+        internal static string xCnqVSnial(int id) { return "\uFFFF" + id; }
     }
 
     internal static class StringLookup
     {
-        internal static string LXythNf4gK(int id) { return id.ToString(); }
-        internal static string GetString(int id) { return id.ToString(); }
+        internal static string LXythNf4gK(int id) { return "\uFFFF" + id; }
+        internal static string GetString(int id) { return "\uFFFF" + id; }
     }
 }
 
@@ -43,19 +44,19 @@ namespace ScraperResources
 {
     internal static class StringTable
     {
-        internal static string LXythNf4gK(int id) { return id.ToString(); }
-        internal static string GetString(int id) { return id.ToString(); }
-        internal static string Get(int id) { return id.ToString(); }
+        internal static string LXythNf4gK(int id) { return "\uFFFF" + id; }
+        internal static string GetString(int id) { return "\uFFFF" + id; }
+        internal static string Get(int id) { return "\uFFFF" + id; }
     }
 }
 
 internal static class ScraperStrings
 {
-    internal static string E9BDTaaGfN(int id) { return id.ToString(); }
+    internal static string E9BDTaaGfN(int id) { return "\uFFFF" + id; }
 }
 
 internal static class StringResolver
 {
-    internal static string Resolve(int id) { return id.ToString(); }
-    internal static string xCnqVSnial(int id) { return id.ToString(); }
+    internal static string Resolve(int id) { return "\uFFFF" + id; }
+    internal static string xCnqVSnial(int id) { return "\uFFFF" + id; }
 }

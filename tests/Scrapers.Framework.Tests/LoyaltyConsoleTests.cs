@@ -14,7 +14,7 @@ namespace Scrapers.Framework.Tests
         {
             if (path == "/login")
                 return body.Contains("user=4711") && body.Contains("pin=1234")
-                    ? "<html><body>Meilen: <span id='miles'>12345</span></body></html>"
+                    ? "<html><body>Meilen: <span id='miles'>40630</span></body></html>"
                     : "<html><body>Falsche PIN</body></html>";
             return "<html><body><form action='/login' method='post'><input name='user'/><input type='password' name='pin'/></form></body></html>";
         }
@@ -52,7 +52,7 @@ namespace Scrapers.Framework.Tests
             {
                 string stdout, stderr;
                 Assert.Equal(0, Run(site.Url, Request, out stdout, out stderr));
-                Assert.Equal("12345", stdout);
+                Assert.Equal("40630", stdout);
             }
         }
 
