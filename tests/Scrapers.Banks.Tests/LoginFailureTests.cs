@@ -26,7 +26,7 @@ namespace Scrapers.Banks.Tests
             Assert.Equal("9931", RefusedLogin(new BankSites.SolleBex(), new SolleBex(), "K0815", "controlInfo"));
             Assert.Equal("9902", RefusedLogin(new BankSites.ZalmeRo(), new ZalmeRo(), "max.mustermann", "Input.PIN"));
             Assert.Equal("9931", RefusedLogin(new BankSites.Commerzbank(), new CommerzbankScraper(), "1234567890", "BACUserPIN"));
-            Assert.Equal("Es ist ein Fehler aufgetreten.", RefusedLogin(new BankSites.SBroker(), new sBrokerScraper(), "4711", "Passwort"));
+            Assert.Equal("9931", RefusedLogin(new BankSites.SBroker(), new sBrokerScraper(), "4711", "Passwort"));
         }
     }
 }

@@ -110,7 +110,7 @@ namespace VELSAFEN.Web.Scraper
 			// If an editable password field is still present after posting, the login page came
 			// back, and this is reported as a wrong password.
 			if (currentDoc.DocumentNode.SelectSingleNode("//input[@type='password' and not(@readonly)]") != null)
-				throw new KeyValueTableException("Es ist ein Fehler aufgetreten.",
+				throw new KeyValueTableException(BACErrorCode.BAC_CMD_LOGIN_FAILED,
 					"Wahrscheinlich ist das Passwort nicht korrekt");
 
 			// 2. Kontoinformationen parsen.
