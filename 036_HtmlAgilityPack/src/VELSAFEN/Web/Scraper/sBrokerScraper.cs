@@ -110,7 +110,7 @@ namespace VELSAFEN.Web.Scraper
 			// If an editable password field is still present after posting, the login page came
 			// back, and this is reported as a wrong password.
 			if (currentDoc.DocumentNode.SelectSingleNode("//input[@type='password' and not(@readonly)]") != null)
-				throw new KeyValueTableException("Es ist ein Fehler aufgetreten.",
+				throw new KeyValueTableException(BACErrorCode.BAC_CMD_LOGIN_FAILED,
 					"Wahrscheinlich ist das Passwort nicht korrekt");
 
 			// 2. Kontoinformationen parsen.
@@ -231,13 +231,13 @@ namespace VELSAFEN.Web.Scraper
 			// An empty statement is still returned, but acknowledged with 0020 and 2050 instead of
 			// 0010.
 			if (filteredSwift.StatementOfHoldingsEntries.Count == 0)
-				transaction.Acknowledgement = BACWebScraper.Acknowledgement("0020", new[,] {
-						{ "1", "2050"},
-						{ "2", "Leider wurden keine SWIFT-Datensätze gefunden." } });
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS", new[,] {
+						{ "0020", "Auftrag ausgeführt."},
+						{ "2050", "Leider wurden keine SWIFT-Datensätze gefunden." } });
 
 			else
-				transaction.Acknowledgement = BACWebScraper.Acknowledgement("0010",
-					"pjAF+Be2bW2ByNxEpG0JpZRZHEs=",
+				transaction.Acknowledgement = BACWebScraper.Acknowledgement("HIRMS",
+					"0010",
 					"Auftrag ausgeführt.");
 		}
 
