@@ -3,7 +3,7 @@ namespace Rendazo.Zalbenix
     using Rendazo.LorleVan;
     using Rendazo.Zalbenix.DHtml;
     using Rendazo.LansaLin;
-using Rendazo.Plugin;
+    using Rendazo.Plugin;
     using Rendazo.Windows.Controls;
     using mshtml;
     using System;

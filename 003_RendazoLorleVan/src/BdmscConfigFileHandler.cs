@@ -754,10 +754,6 @@ namespace Rendazo.LorleVan
         }
 
         /// <summary>
-        /// Keyed by module name, so SortedList.Add throws ArgumentException on a duplicate name or
-        /// a null name.
-        /// </summary>
-        /// <summary>
         /// Start page list: each config page by its name without extension (the action or menu
         /// entry it starts) to its page name.
         /// </summary>
@@ -778,6 +774,10 @@ namespace Rendazo.LorleVan
             }
         }
 
+        /// <summary>
+        /// Keyed by module name, so SortedList.Add throws ArgumentException on a duplicate name or
+        /// a null name.
+        /// </summary>
         public SortedList<string, string> ModuleItems
         {
             get

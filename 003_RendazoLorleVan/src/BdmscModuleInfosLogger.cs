@@ -1,7 +1,7 @@
 namespace Rendazo.LorleVan
 {
   using Rendazo.LansaLin;
-using Rendazo.Plugin;
+  using Rendazo.Plugin;
 
   /// <summary>
   /// Helper class

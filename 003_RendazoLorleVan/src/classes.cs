@@ -528,14 +528,14 @@ namespace Rendazo.LorleVan
 		}
 
 		/// <summary>
-		/// Name of the content 
-		/// </summary>
-		/// <summary>
 		/// sub folder the page's files are written to
 		/// </summary>
 		[XmlElement("LocationDirectory")]
 		public string LocationDirectory;
 
+		/// <summary>
+		/// Name of the content 
+		/// </summary>
 		[XmlElement("ResourceName")]
 		public string ResourceName
 		{
