@@ -685,6 +685,8 @@ namespace Rendazo.Zalbenix
             this.rendazoRegistrationControl.Serial = (tmpSerial ?? string.Empty).ToUpper();
             this.rendazoRegistrationControl.Visible = true;
             this.rendazoRegistrationControl.Activate();
+            // no page completes under the wizard, so the window may close from here on
+            this.m_canClose = true;
             CloseWaitDlg(0);
         }
 

@@ -43,5 +43,26 @@ namespace Zalbenix.App.Tests
                 Assert.Contains("Hidden field values found: [0]", app.Log);
             }
         }
+
+        // Z5: the forced offline wizard (no page completes under it) closes like the start page:
+        // a window close records 99, its Abbrechen answered Ja records 98.
+        [Fact]
+        public void ForcedOfflineWizardClosesOnWindowCloseAndOnCancel()
+        {
+            const string force = "<ForcedOfflineType>Force</ForcedOfflineType>";
+            using (var app = new ZalbenixProcess { Title = "Z5 Wizard" })
+            {
+                app.Start(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", "<html><body></body></html>", "<CaptionText>Z5 Wizard</CaptionText>"), force));
+                Assert.True(app.WaitForLog("Invoking Offline Registration"), app.Log);
+                Assert.Equal(99, app.CloseAndWait());
+                Assert.Contains("ExitCode history: 99;", app.Log);
+            }
+            using (var app = new ZalbenixProcess())
+            {
+                app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", "<html><body></body></html>"), force), "click|&Abbrechen", "click|Yes");
+                Assert.Contains("ExitCode history: 98;", app.Log);
+                Assert.Equal(98, app.ExitCode);
+            }
+        }
     }
 }
