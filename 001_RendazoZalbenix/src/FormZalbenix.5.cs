@@ -169,7 +169,15 @@ namespace Rendazo.Zalbenix
                 return false;
             }
             // an encrypted content node is decrypted with the handler's password first
-            EmbeddedXmlHandler.CheckForEncryption("content");
+            try
+            {
+                EmbeddedXmlHandler.CheckForEncryption("content");
+            }
+            catch (Exception ex)
+            {
+                errorInfo = "decrypting content: " + ex.Message;
+                return false;
+            }
             if (!EmbeddedXmlHandler.Deserialize())
             {
                 errorInfo = EmbeddedXmlHandler.LastError;

@@ -9,9 +9,9 @@ namespace Rendazo.Utils
 {
     /// <summary>
     /// Decrypts password protected content (e.g. encrypted nodes of the embedded xml).
-    /// Format: Base64 of the 8 byte IV followed by the TripleDES (CBC, PKCS7) cipher text of the
-    /// UTF-8 content; the key is the UTF-8 password cut or zero padded to the key size, as
-    /// XmlDocumentEncryption builds it.
+    /// Format: Base64 of the 8 byte IV followed by the TripleDES (CBC, ISO 10126 padding) cipher text
+    /// of the UTF-8 content, as XmlDocumentEncryption writes an element's content; the key is the
+    /// UTF-8 password cut or repeated to the key size, as XmlDocumentEncryption builds it.
     /// </summary>
     public static class CryptoHelper
     {
@@ -21,12 +21,14 @@ namespace Rendazo.Utils
 
             using (TripleDES algorithm = TripleDES.Create())
             {
+                algorithm.Padding = PaddingMode.ISO10126;
                 byte[] key = new byte[algorithm.KeySize / 8];
                 IntPtr bstr = Marshal.SecureStringToBSTR(password);
                 try
                 {
                     byte[] pwd = Encoding.UTF8.GetBytes(Marshal.PtrToStringBSTR(bstr));
-                    Array.Copy(pwd, key, Math.Min(pwd.Length, key.Length));
+                    for (int i = 0; i < key.Length; i++)
+                        key[i] = pwd[i % pwd.Length];
                 }
                 finally
                 {

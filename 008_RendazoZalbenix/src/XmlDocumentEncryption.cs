@@ -85,10 +85,14 @@ namespace Rendazo.Zalbenix
 					throw new ArgumentNullException("Empty key information passed to TrippleDESDocumentEncryption()");
 				}
 				Byte[] KeyToPass = new Byte[ m_algorithm.KeySize / 8 ];
-				// copy key information in case it doesn't exceed the size of the key (m_Algorithm.KeySize/8)
+				// repeat key information in case it doesn't exceed the size of the key (m_Algorithm.KeySize/8):
+				// zeros after it would make a weak key, which Mono refuses
 				if ( key.Length <= KeyToPass.Length )
 				{
-					Array.Copy( key, KeyToPass, key.Length );
+					for ( int i = 0; i < KeyToPass.Length; i++ )
+					{
+						KeyToPass[i] = key[i % key.Length];
+					}
 				}
 				else
 				{
@@ -132,7 +136,7 @@ namespace Rendazo.Zalbenix
 			}
 
 			/// <SUMMARY>
-			/// This Method performs the encryption
+			/// This Method performs the encryption of the element's content
 			/// </SUMMARY>
 			public void Encrypt( string Element )
 			{
@@ -142,13 +146,13 @@ namespace Rendazo.Zalbenix
 					throw new Exception("The element was not found. Can't process Encrypt()");
 				}
 				EncryptedXml encryptedxml = new EncryptedXml( this.m_docValue );
-				Byte[] str = encryptedxml.EncryptData( xmlelement, this.m_algorithm, false );
+				Byte[] str = encryptedxml.EncryptData( xmlelement, this.m_algorithm, true );
 				EncryptedData encrypteddata = new EncryptedData();
-				encrypteddata.Type = EncryptedXml.XmlEncElementUrl;
+				encrypteddata.Type = EncryptedXml.XmlEncElementContentUrl;
 				encrypteddata.EncryptionMethod = new EncryptionMethod( EncryptedXml.XmlEncTripleDESUrl );
 				encrypteddata.CipherData = new CipherData();
 				encrypteddata.CipherData.CipherValue = str;
-				EncryptedXml.ReplaceElement( xmlelement, encrypteddata, false );
+				EncryptedXml.ReplaceElement( xmlelement, encrypteddata, true );
 			}
 			/// <SUMMARY>
 			/// This Method performs the decryption

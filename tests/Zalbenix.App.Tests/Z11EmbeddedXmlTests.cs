@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Security;
-using System.Security.Cryptography;
-using System.Text;
 using System.Xml;
 using Rendazo.Zalbenix.Xml;
 using Xunit;
@@ -12,7 +10,7 @@ namespace Zalbenix.App.Tests
     // Z11: encrypted nodes of the embedded xml, XSD validation, XML encryption.
     public class Z11EmbeddedXmlTests
     {
-        const string Password = "page-password-0815-xyz";
+        const string Password = "CHANGE_ME"; // the embedded xml handler's own password: under 17 bytes
         const string Ns = "urn:rendazo:test";
 
         static SecureString Secure(string text)
@@ -22,30 +20,21 @@ namespace Zalbenix.App.Tests
             return s;
         }
 
-        // The page's encrypted content as its publisher writes it: Base64(IV + TripleDES(content)).
-        static string EncryptForPage(string content, string password)
+        // The page's xml island as its publisher writes it: 008 encrypts the content node, marked
+        // type="encrypted" (a fixed IV keeps the wrong-password case deterministic).
+        static string EncryptContent(string metasystem, string password)
         {
-            using (var des = TripleDES.Create())
-            {
-                var key = new byte[24];
-                var pwd = Encoding.UTF8.GetBytes(password);
-                Array.Copy(pwd, key, Math.Min(24, pwd.Length));
-                des.IV = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }; // fixed: the wrong-password case stays deterministic
-                var plain = Encoding.UTF8.GetBytes(content);
-                var cipher = des.CreateEncryptor(key, des.IV).TransformFinalBlock(plain, 0, plain.Length);
-                var all = new byte[des.IV.Length + cipher.Length];
-                des.IV.CopyTo(all, 0);
-                cipher.CopyTo(all, des.IV.Length);
-                return Convert.ToBase64String(all);
-            }
+            var doc = new XmlDocument();
+            doc.LoadXml(metasystem);
+            new XmlDocumentEncryption(doc, Secure(password), new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }).Encrypt("content");
+            ((XmlElement)doc.GetElementsByTagName("content")[0]).SetAttribute("type", "encrypted");
+            return doc.OuterXml;
         }
 
         [Fact]
         public void EncryptedNodeIsDecryptedWithThePassword()
         {
-            string secret = "<product xmlns=\"" + Ns + "\">Offline</product>";
-            string xml = "<metasystem xmlns=\"" + Ns + "\"><content type=\"encrypted\">" +
-                         EncryptForPage(secret, Password) + "</content></metasystem>";
+            string xml = EncryptContent("<metasystem xmlns=\"" + Ns + "\"><content><product>Offline</product></content></metasystem>", Password);
             var handler = new XmlHandler();
             Assert.True(handler.Load(xml, "metasystem"), handler.LastError);
             handler.Password = Secure(Password);
@@ -106,15 +95,19 @@ namespace Zalbenix.App.Tests
         }
 
         // The page's xml island: its required plug-in (FirstPlugin by GUID and version) is loaded
-        // from the plug-in folder in its own AppDomain and initialised when the page is complete.
-        [Fact]
-        public void XmlIslandOfThePageAssignsItsRequiredPlugin()
+        // from the plug-in folder in its own AppDomain and initialised when the page is complete;
+        // an encrypted content node is decrypted with the handler's password first.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void XmlIslandOfThePageAssignsItsRequiredPlugin(bool encrypted)
         {
-            const string island = "<xml id=\"metasystem\"><metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
+            const string metasystem = "<metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
                 "<content><info><action>start</action><location>file:///tmp/x</location><buildtime>2026-01-01T00:00:00</buildtime></info>" +
                 "<pluginsrequired><plugin><p:name>FirstPlugin</p:name><p:version>1.0</p:version><p:guid>27f00970-09be-4b77-8a01-f0f5f9a9eee6</p:guid>" +
                 "<p:publickeytoken>00</p:publickeytoken><p:download><url>http://127.0.0.1:9/FirstPlugin.dll</url></p:download></plugin></pluginsrequired>" +
-                "</content></metasystem></xml>";
+                "</content></metasystem>";
+            string island = "<xml id=\"metasystem\">" + (encrypted ? EncryptContent(metasystem, Password) : metasystem) + "</xml>";
             using (var app = new ZalbenixProcess())
             {
                 app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", "<html><body>" + island + "</body></html>")));
