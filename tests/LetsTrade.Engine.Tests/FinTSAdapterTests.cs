@@ -25,8 +25,6 @@ namespace LetsTrade.Engine.Tests
         private static LTDDBACContact NewContact(string pin, out string text)
         {
             Engine.Pin = pin;
-            // Each setup starts like a new wizard run, without an account of an earlier transaction.
-            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
             LTDDBACNewContact setup = new LTDDBACNewContact { NCUserID = "anna" };
             // A bank outside VELSAFEN.Net's bank list: its known banks stop at hidden element names.
             Assert.True(setup.PopulateNewContact("99012300"));
@@ -37,14 +35,15 @@ namespace LetsTrade.Engine.Tests
         public void NewContactSynchronisesTheBanksAccounts()
         {
             string text;
+            Assert.Null(NewContact("99999", out text));
+            Assert.StartsWith("9931", text);
+
+            // The retry after the wrong PIN, in the same process.
             LTDDBACContact contact = NewContact("12345", out text);
             Assert.Equal("1234567,7654321", string.Join(",", contact.Accounts.Select(a => a.Kontonummer)));
             Assert.All(contact.Accounts, a => Assert.Equal(LTAccountType.Kontokorrent, a.AccountType));
             Assert.Equal("DE02122990000001234567", ((LTDDBACAccount)contact.Accounts[0]).Account.IBAN);
             Assert.Equal("anna", contact.Benutzerkennung);
-
-            Assert.Null(NewContact("99999", out text));
-            Assert.StartsWith("9931", text);
 
             LTDDBACNewContact unknown = new LTDDBACNewContact();
             Assert.True(unknown.PopulateNewContact("12345678"));

@@ -47,7 +47,6 @@ namespace LetsTrade.Proxy.Tests
             {
                 return stored.ContactID;
             }
-            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
             var setup = new LTDDBACNewContact { NCUserID = "anna" };
             Assert.True(setup.PopulateNewContact(BankCode));
             string text;
@@ -132,28 +131,38 @@ namespace LetsTrade.Proxy.Tests
     [Collection("Proxy")]
     public class FinTSNewContactTests
     {
+        private static NewAccountInfoSetResponse Create()
+        {
+            NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
+                .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
+            login.First().AccessType = AccessType.PIN_TAN;
+            return Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
+        }
+
         [Fact]
         public void CreateContactListsTheBanksAccounts()
         {
             IGlobalAdapter global = Proxy.Global;
+            var wrongPin = new PinSource(global, "00000", "99012300");
             var pin = new PinSource(global, "54321", "99012300");
-            global.RegisterEventHandler(pin.OnPinRequested);
             try
             {
+                // A wrong PIN first: the setup fails, and the retry in the same process succeeds.
+                global.RegisterEventHandler(wrongPin.OnPinRequested);
+                Assert.Throws<AccountSetup2Exception>(() => Create());
+                global.UnregisterEventHandler(wrongPin.OnPinRequested);
+                global.RegisterEventHandler(pin.OnPinRequested);
                 // The second setup finds ben's contact in the store and brings it up to date.
                 for (int run = 0; run < 2; run++)
                 {
-                    NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
-                        .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
-                    login.First().AccessType = AccessType.PIN_TAN;
-                    NewAccountInfoSetResponse accounts = Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
-                    NewAccountInfoResponse giro = Assert.Single(accounts);
+                    NewAccountInfoResponse giro = Assert.Single(Create());
                     Assert.Equal("2345678", giro.Number);
                     Assert.Equal("Ben Beispiel", giro.Owner);
                 }
             }
             finally
             {
+                global.UnregisterEventHandler(wrongPin.OnPinRequested);
                 global.UnregisterEventHandler(pin.OnPinRequested);
                 global.Reset();
             }

@@ -55,6 +55,8 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
 
             BankContactInformation = new List<LTBankContactInformation>();
             Contact = new VELSAFEN.Net.BACContact();
+            // A new setup runs without the account of an earlier transaction or setup.
+            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
         }
         #endregion
 
