@@ -7,18 +7,28 @@ namespace Rendazo.LetsTrade
 {
 	/// <summary>
 	/// The business transactions: each runs through the transaction class that the adapter of the
-	/// account's contact offers for it (LTBusinessTransactions.Find); without one the message says so.
+	/// account's contact offers for it (LTBusinessTransactions.Find); without one the engine refuses it.
 	/// </summary>
 	public partial class LetsTradeAdapter
 	{
+		/// <summary>
+		/// The transaction's response, or where none came the engine's refusal (RC_ERROR and its message).
+		/// </summary>
+		private static T Answer<T>(T response, out string Message) where T : TransactionResponse, new()
+		{
+			if (response == null)
+				response = new T { TransResult = "RC_ERROR", Message = LTBusinessTransactions.NotAvailable };
+			Message = response.Message;
+			return response;
+		}
+
 		public AccountBalanceResponse AccountBalance(LTAccount Account, out string Message)
 		{
 			AccountBalanceResponse response = null;
 			LTAccountBalance transaction = LTBusinessTransactions.Find<LTAccountBalance>(Account);
 			if (transaction != null)
 				transaction.ExecuteAccountBalance(Account.Contact, Account, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public AccountMovementsSpecifiedPeriodResponse AccountMovementsSpecifiedPeriod(LTAccount Account, AccountMovementsSpecifiedPeriodRequest Request, out string Message)
@@ -27,8 +37,7 @@ namespace Rendazo.LetsTrade
 			LTAccountMovementsSpecifiedPeriod transaction = LTBusinessTransactions.Find<LTAccountMovementsSpecifiedPeriod>(Account);
 			if (transaction != null)
 				transaction.ExecuteAccountMovementsSpecifiedPeriod(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public AcctDetailsResponse AcctDetails(LTAccount Account, out string Message)
@@ -37,8 +46,7 @@ namespace Rendazo.LetsTrade
 			LTAcctDetails transaction = LTBusinessTransactions.Find<LTAcctDetails>(Account);
 			if (transaction != null)
 				transaction.ExecuteAcctDetails(Account.Contact, Account, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public AcctStatementResponse AcctStatement(LTAccount Account, AcctStatementRequest Request, out string Message)
@@ -47,8 +55,7 @@ namespace Rendazo.LetsTrade
 			LTAcctStatement transaction = LTBusinessTransactions.Find<LTAcctStatement>(Account);
 			if (transaction != null)
 				transaction.ExecuteAcctStatement(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public AllSEPAStandingOrdersResponse AllSEPAStandingOrders(LTAccount Account, AllSEPAStandingOrdersRequest Request, out string Message)
@@ -57,8 +64,7 @@ namespace Rendazo.LetsTrade
 			LTAllSEPAStandingOrders transaction = LTBusinessTransactions.Find<LTAllSEPAStandingOrders>(Account);
 			if (transaction != null)
 				transaction.ExecuteAllSEPAStandingOrders(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public AllStandingOrdersResponse AllStandingOrders(LTAccount Account, AllStandingOrdersRequest Request, out string Message)
@@ -67,8 +73,7 @@ namespace Rendazo.LetsTrade
 			LTAllStandingOrders transaction = LTBusinessTransactions.Find<LTAllStandingOrders>(Account);
 			if (transaction != null)
 				transaction.ExecuteAllStandingOrders(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public BlockPINResponse BlockPIN(LTAccount Account, BlockPINRequest Request, out string Message)
@@ -77,8 +82,7 @@ namespace Rendazo.LetsTrade
 			LTBlockPIN transaction = LTBusinessTransactions.Find<LTBlockPIN>(Account);
 			if (transaction != null)
 				transaction.ExecuteBlockPIN(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public CancelPostdatedSEPASingRemittResponse CancelPostdatedSEPASingRemitt(LTAccount Account, CancelPostdatedSEPASingRemittRequest Request, out string Message)
@@ -87,8 +91,7 @@ namespace Rendazo.LetsTrade
 			LTCancelPostdatedSEPASingRemitt transaction = LTBusinessTransactions.Find<LTCancelPostdatedSEPASingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteCancelPostdatedSEPASingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public CancelPostdatedSingRemittResponse CancelPostdatedSingRemitt(LTAccount Account, CancelPostdatedSingRemittRequest Request, out string Message)
@@ -97,8 +100,7 @@ namespace Rendazo.LetsTrade
 			LTCancelPostdatedSingRemitt transaction = LTBusinessTransactions.Find<LTCancelPostdatedSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteCancelPostdatedSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public CancelSEPAStandingOrderResponse CancelSEPAStandingOrder(LTAccount Account, CancelSEPAStandingOrderRequest Request, out string Message)
@@ -107,8 +109,7 @@ namespace Rendazo.LetsTrade
 			LTCancelSEPAStandingOrder transaction = LTBusinessTransactions.Find<LTCancelSEPAStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteCancelSEPAStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public CancelStandingOrderResponse CancelStandingOrder(LTAccount Account, CancelStandingOrderRequest Request, out string Message)
@@ -117,8 +118,7 @@ namespace Rendazo.LetsTrade
 			LTCancelStandingOrder transaction = LTBusinessTransactions.Find<LTCancelStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteCancelStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ChangePINResponse ChangePIN(LTAccount Account, ChangePINRequest Request, out string Message)
@@ -127,8 +127,7 @@ namespace Rendazo.LetsTrade
 			LTChangePIN transaction = LTBusinessTransactions.Find<LTChangePIN>(Account);
 			if (transaction != null)
 				transaction.ExecuteChangePIN(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public CustMsgResponse CustMsg(LTAccount Account, CustMsgRequest Request, out string Message)
@@ -137,8 +136,7 @@ namespace Rendazo.LetsTrade
 			LTCustMsg transaction = LTBusinessTransactions.Find<LTCustMsg>(Account);
 			if (transaction != null)
 				transaction.ExecuteCustMsg(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public EuroSTPPaymtResponse EuroSTPPaymt(LTAccount Account, EuroSTPPaymtRequest Request, out string Message)
@@ -147,8 +145,7 @@ namespace Rendazo.LetsTrade
 			LTEuroSTPPaymt transaction = LTBusinessTransactions.Find<LTEuroSTPPaymt>(Account);
 			if (transaction != null)
 				transaction.ExecuteEuroSTPPaymt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public EUStandRemittResponse EUStandRemitt(LTAccount Account, EUStandRemittRequest Request, out string Message)
@@ -157,8 +154,7 @@ namespace Rendazo.LetsTrade
 			LTEUStandRemitt transaction = LTBusinessTransactions.Find<LTEUStandRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteEUStandRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ExistentPayeeAcctResponse ExistentPayeeAcct(LTAccount Account, ExistentPayeeAcctRequest Request, out string Message)
@@ -167,8 +163,7 @@ namespace Rendazo.LetsTrade
 			LTExistentPayeeAcct transaction = LTBusinessTransactions.Find<LTExistentPayeeAcct>(Account);
 			if (transaction != null)
 				transaction.ExecuteExistentPayeeAcct(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public InternationalRemittResponse InternationalRemitt(LTAccount Account, InternationalRemittRequest Request, out string Message)
@@ -177,8 +172,7 @@ namespace Rendazo.LetsTrade
 			LTInternationalRemitt transaction = LTBusinessTransactions.Find<LTInternationalRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteInternationalRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public InternationalRemittNonNotifyResponse InternationalRemittNonNotify(LTAccount Account, InternationalRemittNonNotifyRequest Request, out string Message)
@@ -187,8 +181,7 @@ namespace Rendazo.LetsTrade
 			LTInternationalRemittNonNotify transaction = LTBusinessTransactions.Find<LTInternationalRemittNonNotify>(Account);
 			if (transaction != null)
 				transaction.ExecuteInternationalRemittNonNotify(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ModifyPostdatedSEPASingRemittResponse ModifyPostdatedSEPASingRemitt(LTAccount Account, ModifyPostdatedSEPASingRemittRequest Request, out string Message)
@@ -197,8 +190,7 @@ namespace Rendazo.LetsTrade
 			LTModifyPostdatedSEPASingRemitt transaction = LTBusinessTransactions.Find<LTModifyPostdatedSEPASingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteModifyPostdatedSEPASingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ModifyPostdatedSingRemittResponse ModifyPostdatedSingRemitt(LTAccount Account, ModifyPostdatedSingRemittRequest Request, out string Message)
@@ -207,8 +199,7 @@ namespace Rendazo.LetsTrade
 			LTModifyPostdatedSingRemitt transaction = LTBusinessTransactions.Find<LTModifyPostdatedSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteModifyPostdatedSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ModifySEPAStandingOrderResponse ModifySEPAStandingOrder(LTAccount Account, ModifySEPAStandingOrderRequest Request, out string Message)
@@ -217,8 +208,7 @@ namespace Rendazo.LetsTrade
 			LTModifySEPAStandingOrder transaction = LTBusinessTransactions.Find<LTModifySEPAStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteModifySEPAStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ModifyStandingOrderResponse ModifyStandingOrder(LTAccount Account, ModifyStandingOrderRequest Request, out string Message)
@@ -227,8 +217,7 @@ namespace Rendazo.LetsTrade
 			LTModifyStandingOrder transaction = LTBusinessTransactions.Find<LTModifyStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteModifyStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public MultDirDebResponse MultDirDeb(LTAccount Account, MultDirDebRequest Request, out string Message)
@@ -237,8 +226,7 @@ namespace Rendazo.LetsTrade
 			LTMultDirDeb transaction = LTBusinessTransactions.Find<LTMultDirDeb>(Account);
 			if (transaction != null)
 				transaction.ExecuteMultDirDeb(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public MultRemittResponse MultRemitt(LTAccount Account, MultRemittRequest Request, out string Message)
@@ -247,8 +235,7 @@ namespace Rendazo.LetsTrade
 			LTMultRemitt transaction = LTBusinessTransactions.Find<LTMultRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteMultRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public OutstandingPostdatedSingRemittResponse OutstandingPostdatedSingRemitt(LTAccount Account, OutstandingPostdatedSingRemittRequest Request, out string Message)
@@ -257,8 +244,7 @@ namespace Rendazo.LetsTrade
 			LTOutstandingPostdatedSingRemitt transaction = LTBusinessTransactions.Find<LTOutstandingPostdatedSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteOutstandingPostdatedSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public PortfListResponse PortfList(LTAccount Account, PortfListRequest Request, out string Message)
@@ -267,8 +253,7 @@ namespace Rendazo.LetsTrade
 			LTPortfList transaction = LTBusinessTransactions.Find<LTPortfList>(Account);
 			if (transaction != null)
 				transaction.ExecutePortfList(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public LoadPrepaidCellPhoneResponse PrepaidLoad(LTAccount Account, LoadPrepaidCellPhoneRequest Request, out string Message)
@@ -277,8 +262,7 @@ namespace Rendazo.LetsTrade
 			LTLoadPrepaidCellPhone transaction = LTBusinessTransactions.Find<LTLoadPrepaidCellPhone>(Account);
 			if (transaction != null)
 				transaction.ExecuteLoadPrepaidCellPhone(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public ReclassificationResponse Reclassification(LTAccount Account, ReclassificationRequest Request, out string Message)
@@ -287,8 +271,7 @@ namespace Rendazo.LetsTrade
 			LTReclassification transaction = LTBusinessTransactions.Find<LTReclassification>(Account);
 			if (transaction != null)
 				transaction.ExecuteReclassification(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SEPAMultRemittResponse SEPAMultRemitt(LTAccount Account, SEPAMultRemittRequest Request, out string Message)
@@ -297,8 +280,7 @@ namespace Rendazo.LetsTrade
 			LTSEPAMultRemitt transaction = LTBusinessTransactions.Find<LTSEPAMultRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteSEPAMultRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public OutstandingPostdatedSEPASingRemittResponse SepaOutstandingPostdatedSingRemitt(LTAccount Account, OutstandingPostdatedSEPASingRemittRequest Request, out string Message)
@@ -307,8 +289,7 @@ namespace Rendazo.LetsTrade
 			LTOutstandingPostdatedSEPASingRemitt transaction = LTBusinessTransactions.Find<LTOutstandingPostdatedSEPASingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteOutstandingPostdatedSEPASingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SepaPostdatedSingleRemittResponse SepaPostdatedSingleRemitt(LTAccount Account, SepaPostdatedSingleRemittRequest Request, out string Message)
@@ -317,8 +298,7 @@ namespace Rendazo.LetsTrade
 			LTSepaPostdatedSingleRemitt transaction = LTBusinessTransactions.Find<LTSepaPostdatedSingleRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteSepaPostdatedSingleRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SepaSingRemittResponse SepaSingRemitt(LTAccount Account, SepaSingRemittRequest Request, out string Message)
@@ -327,8 +307,7 @@ namespace Rendazo.LetsTrade
 			LTSepaSingRemitt transaction = LTBusinessTransactions.Find<LTSepaSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteSepaSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SEPASingRemittPayeeAcctResponse SEPASingRemittPayeeAcct(LTAccount Account, SEPASingRemittPayeeAcctRequest Request, out string Message)
@@ -337,8 +316,7 @@ namespace Rendazo.LetsTrade
 			LTSEPASingRemittPayeeAcct transaction = LTBusinessTransactions.Find<LTSEPASingRemittPayeeAcct>(Account);
 			if (transaction != null)
 				transaction.ExecuteSepaSingRemittPayeeAcct(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SetupSEPAStandingOrderResponse SetupSEPAStandingOrder(LTAccount Account, SetupSEPAStandingOrderRequest Request, out string Message)
@@ -347,8 +325,7 @@ namespace Rendazo.LetsTrade
 			LTSetupSEPAStandingOrder transaction = LTBusinessTransactions.Find<LTSetupSEPAStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteSetupSEPAStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SetupStandingOrderResponse SetupStandingOrder(LTAccount Account, SetupStandingOrderRequest Request, out string Message)
@@ -357,8 +334,7 @@ namespace Rendazo.LetsTrade
 			LTSetupStandingOrder transaction = LTBusinessTransactions.Find<LTSetupStandingOrder>(Account);
 			if (transaction != null)
 				transaction.ExecuteSetupStandingOrder(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SingDirDebResponse SingDirDeb(LTAccount Account, SingDirDebRequest Request, out string Message)
@@ -367,8 +343,7 @@ namespace Rendazo.LetsTrade
 			LTSingDirDeb transaction = LTBusinessTransactions.Find<LTSingDirDeb>(Account);
 			if (transaction != null)
 				transaction.ExecuteSingDirDeb(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SingRemittResponse SingRemitt(LTAccount Account, SingRemittRequest Request, out string Message)
@@ -377,8 +352,7 @@ namespace Rendazo.LetsTrade
 			LTSingRemitt transaction = LTBusinessTransactions.Find<LTSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public SubmitPostdatedSingRemittResponse SubmitPostdatedSingRemitt(LTAccount Account, SubmitPostdatedSingRemittRequest Request, out string Message)
@@ -387,8 +361,7 @@ namespace Rendazo.LetsTrade
 			LTSubmitPostdatedSingRemitt transaction = LTBusinessTransactions.Find<LTSubmitPostdatedSingRemitt>(Account);
 			if (transaction != null)
 				transaction.ExecuteSubmitPostdatedSingRemitt(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public TANListResponse TANList(LTAccount Account, TANListRequest Request, out string Message)
@@ -397,26 +370,22 @@ namespace Rendazo.LetsTrade
 			LTTANList transaction = LTBusinessTransactions.Find<LTTANList>(Account);
 			if (transaction != null)
 				transaction.ExecuteTANList(Account.Contact, Account, Request, out response);
-			Message = response == null ? LTBusinessTransactions.NotAvailable : response.Message;
-			return response;
+			return Answer(response, out Message);
 		}
 
 		public TANListBlockResponse TANListBlock(LTAccount Account, TANListBlockRequest Request, out string Message)
 		{
-			Message = LTBusinessTransactions.NotAvailable;
-			return null;
+			return Answer<TANListBlockResponse>(null, out Message);
 		}
 
 		public TANListDisplayResponse TANListDisplay(LTAccount Account, TANListDisplayRequest Request, out string Message)
 		{
-			Message = LTBusinessTransactions.NotAvailable;
-			return null;
+			return Answer<TANListDisplayResponse>(null, out Message);
 		}
 
 		public TANListEnableResponse TANListEnable(LTAccount Account, TANListEnableRequest Request, out string Message)
 		{
-			Message = LTBusinessTransactions.NotAvailable;
-			return null;
+			return Answer<TANListEnableResponse>(null, out Message);
 		}
 	}
 }
