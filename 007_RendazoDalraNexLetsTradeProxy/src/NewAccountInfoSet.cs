@@ -123,7 +123,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
 
                 // Bei DDV und FinTS oder bei PIN/Tan wird die Banknachricht generiert
-                if (accessType == LTAccessType.DDV || accessType == LTAccessType.FinTS || accessType == LTAccessType.ChipTan)
+                if (accessType == LTAccessType.DDV || accessType == LTAccessType.FinTS || accessType == LTAccessType.ChipTan || accessType == LTAccessType.ExternalAPI)
                 {
                     // message and errorReport are both out values. Only this branch converts
                     // errorReport into a report the user can see.
@@ -546,9 +546,9 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             String hbciSicherheitsverfahren,
             String kontonummer)
         {
-            // Replaces any earlier contact data so that Kontonummer is set. The PIN/TAN path in
-            // Create keeps an existing NewContact and only overwrites SecurityMediaDetailID, so
-            // this number survives into the setup.
+            // Replaces any earlier contact data so that Kontonummer is set. Create's path for the
+            // payment service's API (ExternalAPI) keeps this NewContact, so the number survives
+            // into the setup; the API user name and signature are the access type's fields.
             GlobalAdapter.Instance.LtAdapter.AccountSetupData.NewContact = new  LTAccountSetupData.Contact { Kontonummer = kontonummer };
             return Create(loginInfoSet, userId, customId, hbciSicherheitsverfahren);
         

@@ -56,7 +56,21 @@ namespace Rendazo.LetsTrade
         private List<LTAccountSetupParameter> accountSetupParameters = new List<LTAccountSetupParameter>();
 
         public string Bezeichnung { get; set; }
-        public LTAccessType Schnittstelle { get; set; }
+        private LTAccessType schnittstelle;
+
+        /// <summary>
+        /// The interface; ExternalAPI (a payment service's own API) is an access of the kind ExternalAPIAccess.
+        /// </summary>
+        public LTAccessType Schnittstelle
+        {
+            get { return schnittstelle; }
+            set
+            {
+                schnittstelle = value;
+                if (value == LTAccessType.ExternalAPI)
+                    AccessType = AccessType.ExternalAPIAccess;
+            }
+        }
         private string schnittstelleName;
 
         /// <summary>
@@ -178,7 +192,7 @@ namespace Rendazo.LetsTrade
             }
             NewContact.AccessType = accessType;
             NewContact.HBCIVersion = chosen.Schnittstellenversion;
-            switch (chosen.Schnittstelle == LTAccessType.ExternalAPI ? Rendazo.LetsTrade.AccessType.ExternalAPIAccess : chosen.AccessType)
+            switch (chosen.AccessType)
             {
                 case Rendazo.LetsTrade.AccessType.BonusCardAccess:
                     NewContact.ContactType = LTContactType.BonusCard;

@@ -178,6 +178,35 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void ContactSetUpByTheClientHasItsBalance()
+        {
+            IGlobalAdapter global = Proxy.Global;
+            var login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet");
+            NewBankLoginInfoSetResponse info = login.GetBankLoginInfos(AccountType.Zahlungsservice, ContactType.ExternalAPI, PayPalBankCode);
+            info.First().AccessType = AccessType.ExternalAPI;
+            // The client enters the API user name and signature into the access type's fields; the API password is the PIN.
+            string user, customer;
+            login.GetUserIdAndCustomId("ExternalAPI", AccountType.Zahlungsservice, PayPalBankCode,
+                new Dictionary<string, string> { { "Username", "shop_api1.example.org" }, { "Signature", "SIG-shop-1" } }, out user, out customer);
+            NewAccountInfoResponse account = Assert.Single(Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").CreateForPayPal(info, user, customer, "", Account));
+            Assert.Equal(Account, account.Number);
+
+            var source = new PinSource(global, "APIPWD123", PayPalBankCode);
+            global.RegisterEventHandler(source.OnPinRequested);
+            try
+            {
+                var balance = Proxy.Connect<INewAccountBalance>("NewAccountBalance")
+                    .GetNewAccountBalance(AccessType.letsTradeExternalAPI, Account, PayPalBankCode, account.ContactID, false, "EUR", "", "EUR");
+                Assert.Equal(1234.56m, balance.CurrentValutaBalance.Amount.Value);
+            }
+            finally
+            {
+                global.UnregisterEventHandler(source.OnPinRequested);
+                global.Reset();
+            }
+        }
+
+        [Fact]
         public void CapabilitiesOfTheAccount()
         {
             string contactId = Import(Proxy.Global);
