@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Numerics;
 using System.Xml;
+using System.Xml.Serialization;
 using Rendazo.LetsTrade.BusinessTransactions;
 using Rendazo.LetsTrade.Datentresor;
 using Rendazo.LetsTrade.ExternalAPIAdapter;
@@ -220,10 +221,19 @@ namespace Rendazo.LetsTrade
 			return false;
 		}
 
+		/// <summary>
+		/// Step 2 as text, for the bank of step 1: the new contact's data (LTAccountSetupData.NewContactData as XML)
+		/// go in; out comes the contact created, as the store keeps it, or else the message why none was.
+		/// </summary>
 		public bool LTAccountSetup2(string sXMLIn, out string sXMLOut)
 		{
-			sXMLOut = "";
-			return false;
+			using (StringReader reader = new StringReader(sXMLIn))
+				AccountSetupData.NewContact = (LTAccountSetupData.NewContactData)new XmlSerializer(typeof(LTAccountSetupData.NewContactData)).Deserialize(reader);
+			string message;
+			LTErrorReport_Reply reply;
+			LTContact contact = LTAccountSetup2(AccountSetupData.NewContact.AccessType, true, out message, out reply);
+			sXMLOut = contact == null ? message : contact.GetXML().OuterXml;
+			return contact != null;
 		}
 		#endregion
 
@@ -264,18 +274,45 @@ namespace Rendazo.LetsTrade
 			return doc;
 		}
 
+		/// <summary>
+		/// The booking hashes a blob (Base64) holds, from its cut-off day on.
+		/// </summary>
 		public XmlDocument GetHashInformation(string hash)
 		{
+			BookingHashBlob b = BookingHashSerializer.Deserialize(hash);
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml("<Hashinformation/>");
-			doc.DocumentElement.InnerText = hash;
+			doc.DocumentElement.SetAttribute("Grenztag", b.Grenztag.ToString("yyyy-MM-dd"));
+			foreach (string h in b.Hashes)
+				doc.DocumentElement.AppendChild(doc.CreateElement("Hash")).InnerText = h;
 			return doc;
 		}
 
+		/// <summary>
+		/// Reconciles the bookings of a download (Hash, with the booking day in Datum) with the blob of the last one
+		/// (Blob, Base64): each hash comes back marked new (sa_Insert) or delivered (sa_Ignore), with the blob for the next download.
+		/// </summary>
 		public XmlDocument DoAbgleich(XmlNode AbgleichNode)
 		{
+			XmlNode blobNode = AbgleichNode.SelectSingleNode("Blob");
+			BookingHashBlob blob = blobNode == null ? null : BookingHashSerializer.Deserialize(blobNode.InnerText);
+			AccountMovementsSpecifiedPeriodResponse bookings = new AccountMovementsSpecifiedPeriodResponse();
+			foreach (XmlElement hash in AbgleichNode.SelectNodes("Hash"))
+				bookings.BookedTransactions.StatementLines.Add(new SwiftStatementLine { MatchingHash = new BookingHash(hash.InnerText),
+					EntryDate = hash.HasAttribute("Datum") ? DateTime.Parse(hash.GetAttribute("Datum"), System.Globalization.CultureInfo.InvariantCulture) : DateTime.Today });
+			Buchungsabgleich abgleich = new Buchungsabgleich();
+			abgleich.Comparision(ref bookings, blob);
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml("<Abgleich/>");
+			foreach (SwiftStatementLine line in bookings.BookedTransactions.StatementLines)
+			{
+				XmlElement hash = doc.CreateElement("Hash");
+				hash.InnerText = line.MatchingHash.GetHash();
+				hash.SetAttribute("Action", line.Action.ToString());
+				doc.DocumentElement.AppendChild(hash);
+			}
+			BookingHashBlob next = abgleich.CreateNewBlob(bookings, null, abgleich.CreateNewFromDate(bookings, null));
+			doc.DocumentElement.AppendChild(doc.CreateElement("Blob")).InnerText = BookingHashSerializer.Serialize(next);
 			return doc;
 		}
 		#endregion
@@ -457,7 +494,18 @@ namespace Rendazo.LetsTrade
 
 		public string GetAvailableTanMethods(LTContact aContact) { return GetActiveTanMethode(aContact); }
 
-		public TANMediumList GetAvailableTANMedia(LTContact _Contact) { return new TANMediumList(); }
+		/// <summary>
+		/// The TAN medium the contact holds (its security media), with the TAN method it belongs to.
+		/// </summary>
+		public TANMediumList GetAvailableTANMedia(LTContact _Contact)
+		{
+			TANMediumList media = new TANMediumList();
+			LTDDBACContact ddbac = _Contact as LTDDBACContact;
+			if (ddbac != null && !String.IsNullOrEmpty(ddbac.TransactionContact.Contact.SecurityMediaID))
+				media.TANMedia.Add(new TANMedium { Description = ddbac.TransactionContact.Contact.SecurityMediaID,
+					SecurityFunction = ddbac.TransactionContact.Contact.SecurityMediaDetailID, Active = true });
+			return media;
+		}
 
 		public bool SetTanMediaAndSecurityFunction(LTContact contact, string TANMediaDescription, string SecurityFunction)
 		{
@@ -469,9 +517,29 @@ namespace Rendazo.LetsTrade
 			return true;
 		}
 
+		private static readonly Dictionary<string, string> TextKeyNames = new Dictionary<string, string> { { "04", "Lastschrift (Abbuchungsverfahren)" },
+			{ "05", "Lastschrift" }, { "51", "Überweisung" }, { "53", "Lohn, Gehalt, Rente" }, { "54", "Vermögenswirksame Leistung" }, { "56", "Überweisung öffentlicher Kassen" } };
+
+		/// <summary>
+		/// The text keys of the DTAUS records an order file of the business transaction takes: credits for a
+		/// transfer (UEB), debits for a direct debit (LAS), either for another.
+		/// </summary>
 		public Dictionary<string, string> GetTextschluessel(string sGV)
 		{
-			return new Dictionary<string, string> { { "51", "Überweisung" }, { "53", "Lohn, Gehalt, Rente" }, { "54", "Vermögenswirksame Leistung" }, { "05", "Lastschrift" } };
+			LetsTradeDTAUS.DTAManager manager = new LetsTradeDTAUS.DTAManager();
+			DTAUS.DTA dta = manager.CreateDTA();
+			dta.Type = sGV == "UEB" ? DTAUS.DTAType.Gutschrift : sGV == "LAS" ? DTAUS.DTAType.Lastschrift : DTAUS.DTAType.Undefiniert;
+			DTAUS.DTARecord record = dta.AddRecord();
+			record.VLFuerJahr = DateTime.Today.Year.ToString();
+			Dictionary<string, string> keys = new Dictionary<string, string>();
+			foreach (DTAUS.DTARecordType type in Enum.GetValues(typeof(DTAUS.DTARecordType)))
+			{
+				record.Type = type;
+				string key = record.GetTypeAsTextKeyString();
+				if (key.Length >= 2 && TextKeyNames.ContainsKey(key.Substring(0, 2)) && manager.CanRecordBeAddedToDTA(dta, record))
+					keys[key.Substring(0, 2)] = TextKeyNames[key.Substring(0, 2)];
+			}
+			return keys;
 		}
 
 		public Dictionary<string, string> GetKomponentenversionen()

@@ -140,6 +140,7 @@ namespace Rendazo.LetsTrade
             public string IP { get; set; }
             public string SecurityMediaID { get; set; }
             public string SecurityMediaDetailID { get; set; }
+            [System.Xml.Serialization.XmlIgnore]
             public VELSAFEN.Net.BACContact aBACContact { get; set; }
         }
 

@@ -52,15 +52,15 @@ namespace LetsTrade.Engine.Tests
             Assert.True(engine.LTAccountSetup1(ExternalAPIInfo.BLZ_EP_PAYPAL));
             Assert.Equal("PayPal", engine.AccountSetupData.AccountSetup1AccessTypes.Single().Schnittstellenversion);
 
-            engine.AccountSetupData.NewContact.UserID = "shop_api1.example.org";
-            engine.AccountSetupData.NewContact.Kontonummer = "shop@example.org";
-            string message;
-            LTErrorReport_Reply reply;
-            LTContact contact = engine.LTAccountSetup2(LTAccessType.ExternalAPI, true, out message, out reply);
+            // Step 2 as text: the new contact's data as XML in, the stored contact's XML out.
+            string xml;
+            Assert.True(engine.LTAccountSetup2("<NewContactData><AccessType>ExternalAPI</AccessType><UserID>shop_api1.example.org</UserID>"
+                + "<Kontonummer>shop@example.org</Kontonummer></NewContactData>", out xml));
 
+            LTContact contact = LTContactStore.Instance.GetContact("letsTradeExternalAPI_01005000_shop_api1.example.org");
             Assert.IsType<LTExternalAPIContact>(contact);
             Assert.Equal("shop@example.org", contact.Accounts.Single().Kontonummer);
-            Assert.NotNull(LTContactStore.Instance.GetContact(contact.ContactID));
+            Assert.Equal(contact.GetXML().OuterXml, xml);
             Assert.Single(server.Checks);
         }
 

@@ -131,6 +131,16 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void TanMediumTheContactHolds()
+        {
+            var tan = Proxy.Connect<ITanMediaAndMethods>("TanMediaAndMethods");
+            tan.SetzeAktivesTanMediumUndMethode(contactId, "Handy Anna", "942", AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR");
+            TanMediumResponse medium = Assert.Single(tan.GetTanMedien(contactId, AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR"));
+            Assert.Equal("Handy Anna", medium.Description);
+            Assert.Equal("942", medium.SecurityFunction);
+        }
+
+        [Fact]
         public void PayeeAccountsTheBankKnows()
         {
             var request = new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest

@@ -283,8 +283,24 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void TextKeysOfABusinessTransaction()
         {
-            TextSchluesselResponse keys = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("UEB");
-            Assert.Equal("Überweisung", keys.TextSchluesselCollection["51"]);
+            // A transfer takes the keys of DTAUS credits, a direct debit those of debits.
+            TextSchluesselResponse transfer = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("UEB");
+            TextSchluesselResponse debit = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("LAS");
+            Assert.Equal("51,53,54,56", string.Join(",", transfer.TextSchluesselCollection.Keys.OrderBy(k => k)));
+            Assert.Equal("Überweisung", transfer.TextSchluesselCollection["51"]);
+            Assert.Equal("04,05", string.Join(",", debit.TextSchluesselCollection.Keys.OrderBy(k => k)));
+        }
+
+        [Fact]
+        public void ReconciliationMarksTheBookingsDeliveredBefore()
+        {
+            IGlobalAdapter global = Proxy.Global;
+            string blob = global.CreateBlobFromBookings(new List<string> { "A1" }, new DateTime(2026, 11, 1), Rendazo.DalraNex.LetsTrade.Constanten.Abgleichmethode.MitAdjustment);
+            Assert.Contains("<Hash>A1</Hash>", global.GetHashInformation(blob));
+
+            var result = System.Xml.Linq.XElement.Parse(global.DoAbgleich("<Abgleich><Blob>" + blob + "</Blob><Hash Datum=\"2026-11-02\">A1</Hash><Hash Datum=\"2026-11-03\">B2</Hash></Abgleich>"));
+            Assert.Equal("sa_Ignore,sa_Insert", string.Join(",", result.Elements("Hash").Select(h => (string)h.Attribute("Action"))));
+            Assert.Contains("<Hash>B2</Hash>", global.GetHashInformation((string)result.Element("Blob")));
         }
     }
 
