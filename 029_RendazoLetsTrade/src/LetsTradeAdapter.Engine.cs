@@ -196,17 +196,21 @@ namespace Rendazo.LetsTrade
 			return bacContact.Synchronize(security).Success;
 		}
 
+		/// <summary>
+		/// The bank's address, HBCI version and TAN method of the account's FinTS contact; true (an error, as the
+		/// proxy reads it) when no FinTS contact holds the account.
+		/// </summary>
 		public bool GetAccountDataForInfocenter(string BLZ, string Kontonummer, LTAccessType Zugangsart, string Unterkontomerkmal, string KontaktID, string Kontoname, out string sURL, out string sHBCIVersion, out string sSecurityFunction)
 		{
 			sURL = sHBCIVersion = sSecurityFunction = "";
 			LTContact contact = LTContactStore.Instance.Contacts.Find(c => (String.IsNullOrEmpty(KontaktID) || c.ContactID == KontaktID) && c.Accounts.Exists(a => a.Kontonummer == Kontonummer && a.BankCode == BLZ));
 			LTDDBACContact ddbac = contact as LTDDBACContact;
 			if (ddbac == null)
-				return false;
+				return true;
 			sURL = ddbac.TransactionContact.Contact.CommunicationsAddress ?? "";
 			sHBCIVersion = ddbac.TransactionContact.Contact.HBCIVersion.ToString();
 			sSecurityFunction = ddbac.TransactionContact.Contact.SecurityMediaDetailID ?? "";
-			return true;
+			return false;
 		}
 
 		public string GetVRKennung(string BLZ, string Kontonummer)
@@ -488,8 +492,10 @@ namespace Rendazo.LetsTrade
 		public void SetActiveTanMethode(LTContact aContact, string sTanMethode)
 		{
 			LTDDBACContact ddbac = aContact as LTDDBACContact;
-			if (ddbac != null)
-				ddbac.TransactionContact.Contact.SecurityMediaDetailID = sTanMethode;
+			if (ddbac == null)
+				return;
+			ddbac.TransactionContact.Contact.SecurityMediaDetailID = sTanMethode;
+			LTContactStore.Instance.SaveContact(ddbac);
 		}
 
 		public string GetAvailableTanMethods(LTContact aContact) { return GetActiveTanMethode(aContact); }
@@ -514,6 +520,7 @@ namespace Rendazo.LetsTrade
 				return false;
 			ddbac.TransactionContact.Contact.SecurityMediaID = TANMediaDescription;
 			ddbac.TransactionContact.Contact.SecurityMediaDetailID = SecurityFunction;
+			LTContactStore.Instance.SaveContact(ddbac);
 			return true;
 		}
 

@@ -156,6 +156,12 @@ namespace Rendazo.LetsTrade
             Country = Land;
             Language = Sprache;
             AccountType = accountType;
+            // The bank's name, BIC and FinTS versions from VELSAFEN.Net's bank list (none for a bank outside it).
+            VELSAFEN.Net.BlzInfo blzInfo = new VELSAFEN.Net.BlzInfo();
+            string bank = blzInfo.FindByBLZ(BLZ);
+            Bankname = blzInfo.GetValue(bank, "//BANK/NAME");
+            BIC = blzInfo.GetValue(bank, "//BANK/BIC");
+            ALLVER = blzInfo.GetValue(bank, "//BANK/ALLVER");
         }
 
         public string BankCode { get; set; }

@@ -111,6 +111,7 @@ namespace LetsTrade.Proxy.Tests
         public void ActiveTanMethodIsKeptInTheContact()
         {
             Proxy.Connect<ITanMediaAndMethods>("TanMediaAndMethods").SetzeAktiveTanMethode(contactId, "942", AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR");
+            LTContactStore.Instance.LoadContacts();
             var contact = (LTDDBACContact)LTContactStore.Instance.GetContact(contactId);
             Assert.Equal("942", contact.TransactionContact.Contact.SecurityMediaDetailID);
         }
@@ -183,6 +184,10 @@ namespace LetsTrade.Proxy.Tests
                     NewAccountInfoResponse giro = Assert.Single(Create());
                     Assert.Equal("2345678", giro.Number);
                     Assert.Equal("Ben Beispiel", giro.Owner);
+                    // The Infocenter data of the contact as the store reloaded it.
+                    Assert.Equal("https://fints.testbank-direkt.example/fints", giro.Url);
+                    Assert.Equal("300", giro.HbciVersion);
+                    Assert.False(global.GetAccountDataForInfocenter("99012300", "2345678", "", giro.ContactID, "Girokonto", AccessType.PIN_TAN, "", "EUR").ErrorOccured);
                 }
             }
             finally

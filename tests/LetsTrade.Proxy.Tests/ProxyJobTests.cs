@@ -105,6 +105,8 @@ namespace LetsTrade.Proxy.Tests
                 .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "12299000");
             var bank = Assert.Single(infos);
             Assert.Equal("12299000", bank.BankCode);
+            Assert.Equal("Testbank Direkt", bank.Bankname);
+            Assert.Equal("TESTDEDDXXX", bank.BIC);
             var access = Assert.Single(bank.NewBankLoginParameterInfoList);
             Assert.Equal("FinTS PIN/TAN", access.Bezeichnung);
             Assert.Equal(new[] { "UserID", "CustomerID" }, access.AccountSetupFields.Select(f => f.ID));

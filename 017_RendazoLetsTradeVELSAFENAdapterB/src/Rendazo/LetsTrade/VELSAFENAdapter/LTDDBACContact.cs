@@ -35,6 +35,13 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         public string KundenID { get; set; }
         public string CountryCode { get; set; }
 
+        /// <summary>The bank's address, the HBCI version and the security media (TAN medium and method) of the
+        /// library's contact, kept with the contact for the next load.</summary>
+        public string URL { get { return transactionContact.Contact.CommunicationsAddress; } set { transactionContact.Contact.CommunicationsAddress = value; } }
+        public int HBCIVersion { get { return transactionContact.Contact.HBCIVersion; } set { transactionContact.Contact.HBCIVersion = value; } }
+        public string SecurityMediaID { get { return transactionContact.Contact.SecurityMediaID; } set { transactionContact.Contact.SecurityMediaID = value; } }
+        public string SecurityMediaDetailID { get { return transactionContact.Contact.SecurityMediaDetailID; } set { transactionContact.Contact.SecurityMediaDetailID = value; } }
+
         public override void OnLoad()
         {
             transactionContact.Contact.BankCode = BankCode;
