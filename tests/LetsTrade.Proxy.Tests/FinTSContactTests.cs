@@ -142,6 +142,15 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void CapabilitiesAreTheOrdersTheEngineRuns()
+        {
+            // The bank also offers balance (HKSAL), turnovers (HKKAZ) and SEPA debits, which the engine refuses.
+            AccountBusinessTransactionResponse capabilities = Proxy.Connect<IAccountBusinessTransactions>("AccountBusinessTransactions")
+                .GetAvailableAccountBusinessTransactions(AccessType.PIN_TAN, Giro, BankCode, contactId, "", "", "EUR");
+            Assert.Equal("TUE,STP,PAE,TAZ,WPD,UMB,CUB,CSB,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
+        }
+
+        [Fact]
         public void PayeeAccountsTheBankKnows()
         {
             var request = new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest

@@ -112,12 +112,19 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         public string CountryCode { get; set; }
         public string Accountname { get; set; }
 
+        /// <summary>
+        /// The bank's orders that the engine runs through this adapter's transactions (PIN change, message to the
+        /// bank, EU and Euro STP transfer, payee accounts, scheduled transfers and their lists, portfolio,
+        /// reclassification, TAN list); the engine refuses the others, such as balance and turnovers.
+        /// </summary>
+        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ" };
+
         public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
         {
             // The engine's name of the securities portfolio; the bank offers it as its portfolio order.
             if (tDef.Type == LTTransactionType.AccountPortfolioSet)
                 return new BusinessTransactions.VELSAFENPortfList().GetParameter(this) != null;
-            return Account != null && Account.FindOptimalBPDSegment("HK" + tDef.Type) != null;
+            return Account != null && Array.IndexOf(EngineOrders, "HK" + tDef.Type) >= 0 && Account.FindOptimalBPDSegment("HK" + tDef.Type) != null;
         }
     }
 
