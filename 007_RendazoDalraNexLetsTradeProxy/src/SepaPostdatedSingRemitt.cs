@@ -112,9 +112,9 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
             if (ltResponse != null)
             {
-                response.Message = response.Message;
-                response.SecurityID = response.SecurityID;
-                response.TransResult = response.TransResult;
+                response.Message = ltResponse.Message;
+                response.SecurityID = ltResponse.SecurityID;
+                response.TransResult = ltResponse.TransResult;
             }
             else
             {

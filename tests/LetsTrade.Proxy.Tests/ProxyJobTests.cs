@@ -231,6 +231,12 @@ namespace LetsTrade.Proxy.Tests
                 "7654321", "99012300", "Anna Muster", "", "280", new List<string> { "Beitrag" }, "05", "000", false, "EUR", "");
             Assert.True(debit.ErrorOccured);
             Assert.Equal(LTBusinessTransactions.NotAvailable, debit.Message);
+
+            BaseResponse scheduled = Proxy.Connect<ISepaPostdatedSingRemitt>("SepaPostdatedSingRemitt").GetAllOuststandingPostdatedSingRemitt(
+                new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.AllSEPAPostdatedSingRemittRequest { AccessType = AccessType.letsTradeExternalAPI,
+                    AccountNumber = Account, BankCode = PayPalBankCode, ContactId = contactId, Waehrungskuerzel = "EUR" });
+            Assert.True(scheduled.ErrorOccured);
+            Assert.Equal(LTBusinessTransactions.NotAvailable, scheduled.Message);
         }
 
         [Fact]
