@@ -56,7 +56,21 @@ namespace Rendazo.LetsTrade
         private List<LTAccountSetupParameter> accountSetupParameters = new List<LTAccountSetupParameter>();
 
         public string Bezeichnung { get; set; }
-        public LTAccessType Schnittstelle { get; set; }
+        private LTAccessType schnittstelle;
+
+        /// <summary>
+        /// The interface; ExternalAPI (a payment service's own API) is an access of the kind ExternalAPIAccess.
+        /// </summary>
+        public LTAccessType Schnittstelle
+        {
+            get { return schnittstelle; }
+            set
+            {
+                schnittstelle = value;
+                if (value == LTAccessType.ExternalAPI)
+                    AccessType = AccessType.ExternalAPIAccess;
+            }
+        }
         private string schnittstelleName;
 
         /// <summary>
@@ -126,6 +140,7 @@ namespace Rendazo.LetsTrade
             public string IP { get; set; }
             public string SecurityMediaID { get; set; }
             public string SecurityMediaDetailID { get; set; }
+            [System.Xml.Serialization.XmlIgnore]
             public VELSAFEN.Net.BACContact aBACContact { get; set; }
         }
 
@@ -141,6 +156,12 @@ namespace Rendazo.LetsTrade
             Country = Land;
             Language = Sprache;
             AccountType = accountType;
+            // The bank's name, BIC and FinTS versions from VELSAFEN.Net's bank list (none for a bank outside it).
+            VELSAFEN.Net.BlzInfo blzInfo = new VELSAFEN.Net.BlzInfo();
+            string bank = blzInfo.FindByBLZ(BLZ);
+            Bankname = blzInfo.GetValue(bank, "//BANK/NAME");
+            BIC = blzInfo.GetValue(bank, "//BANK/BIC");
+            ALLVER = blzInfo.GetValue(bank, "//BANK/ALLVER");
         }
 
         public string BankCode { get; set; }
@@ -178,7 +199,7 @@ namespace Rendazo.LetsTrade
             }
             NewContact.AccessType = accessType;
             NewContact.HBCIVersion = chosen.Schnittstellenversion;
-            switch (chosen.Schnittstelle == LTAccessType.ExternalAPI ? Rendazo.LetsTrade.AccessType.ExternalAPIAccess : chosen.AccessType)
+            switch (chosen.AccessType)
             {
                 case Rendazo.LetsTrade.AccessType.BonusCardAccess:
                     NewContact.ContactType = LTContactType.BonusCard;

@@ -47,7 +47,6 @@ namespace LetsTrade.Proxy.Tests
             {
                 return stored.ContactID;
             }
-            VELSAFENAdapter.BACDialogProvider.TransactionAccount = null;
             var setup = new LTDDBACNewContact { NCUserID = "anna" };
             Assert.True(setup.PopulateNewContact(BankCode));
             string text;
@@ -112,8 +111,43 @@ namespace LetsTrade.Proxy.Tests
         public void ActiveTanMethodIsKeptInTheContact()
         {
             Proxy.Connect<ITanMediaAndMethods>("TanMediaAndMethods").SetzeAktiveTanMethode(contactId, "942", AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR");
+            LTContactStore.Instance.LoadContacts();
             var contact = (LTDDBACContact)LTContactStore.Instance.GetContact(contactId);
             Assert.Equal("942", contact.TransactionContact.Contact.SecurityMediaDetailID);
+        }
+
+        [Fact]
+        public void OrdersNoAdapterOffersEndAtTheEnginesRefusal()
+        {
+            // The FinTS adapter has no standing order, single or SEPA transfer and no turnovers.
+            BaseResponse standing = Proxy.Connect<IStandingOrder>("StandingOrder").CreateStandingOrder(AccessType.PIN_TAN, Giro, BankCode, contactId, "EUR", 50m,
+                "7654321", BankCode, "Vermieter", "", "280", new List<string> { "Miete" }, "20300101", "", 1, "monthly", 1, "51", "000", "", "");
+            BaseResponse single = Proxy.Connect<ISingRemitt>("SingRemitt").CreateSingRemitt(AccessType.PIN_TAN, Giro, contactId, "EUR", 5m, "7654321", BankCode,
+                "Anna Muster", "", "280", "", new List<string> { "Test" }, "51", "000", false, "", "", BankCode);
+            BaseResponse sepa = Proxy.Connect<ISingRemitt>("SingRemitt").CreateSepaRemitt(AccessType.PIN_TAN, Giro, contactId, "EUR", 5m, "Anna Muster",
+                "DE02122990000001234567", "TESTATWWXXX", "Hotel", "AT611904300234573201", "Anzahlung", "", "", false, "", "", BankCode);
+            BaseResponse movements = Proxy.Connect<INewAccountTransactionSet>("NewAccountTransactionSet").GetAccountTransactions(AccessType.PIN_TAN, Giro, BankCode,
+                contactId, string.Empty, false, "", "", "EUR", 101, null);
+            Assert.All(new[] { standing, single, sepa, movements }, r => Assert.Equal(LTBusinessTransactions.NotAvailable, r.ErrorOccured ? r.Message : null));
+        }
+
+        [Fact]
+        public void TanMediumTheContactHolds()
+        {
+            var tan = Proxy.Connect<ITanMediaAndMethods>("TanMediaAndMethods");
+            tan.SetzeAktivesTanMediumUndMethode(contactId, "Handy Anna", "942", AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR");
+            TanMediumResponse medium = Assert.Single(tan.GetTanMedien(contactId, AccessType.PIN_TAN, BankCode, Giro, false, string.Empty, string.Empty, "EUR"));
+            Assert.Equal("Handy Anna", medium.Description);
+            Assert.Equal("942", medium.SecurityFunction);
+        }
+
+        [Fact]
+        public void CapabilitiesAreTheOrdersTheEngineRuns()
+        {
+            // The bank also offers balance (HKSAL), turnovers (HKKAZ) and SEPA debits, which the engine refuses.
+            AccountBusinessTransactionResponse capabilities = Proxy.Connect<IAccountBusinessTransactions>("AccountBusinessTransactions")
+                .GetAvailableAccountBusinessTransactions(AccessType.PIN_TAN, Giro, BankCode, contactId, "", "", "EUR");
+            Assert.Equal("TUE,STP,PAE,TAZ,WPD,UMB,CUB,CSB,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
         }
 
         [Fact]
@@ -132,28 +166,42 @@ namespace LetsTrade.Proxy.Tests
     [Collection("Proxy")]
     public class FinTSNewContactTests
     {
+        private static NewAccountInfoSetResponse Create()
+        {
+            NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
+                .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
+            login.First().AccessType = AccessType.PIN_TAN;
+            return Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
+        }
+
         [Fact]
         public void CreateContactListsTheBanksAccounts()
         {
             IGlobalAdapter global = Proxy.Global;
+            var wrongPin = new PinSource(global, "00000", "99012300");
             var pin = new PinSource(global, "54321", "99012300");
-            global.RegisterEventHandler(pin.OnPinRequested);
             try
             {
+                // A wrong PIN first: the setup fails, and the retry in the same process succeeds.
+                global.RegisterEventHandler(wrongPin.OnPinRequested);
+                Assert.Throws<AccountSetup2Exception>(() => Create());
+                global.UnregisterEventHandler(wrongPin.OnPinRequested);
+                global.RegisterEventHandler(pin.OnPinRequested);
                 // The second setup finds ben's contact in the store and brings it up to date.
                 for (int run = 0; run < 2; run++)
                 {
-                    NewBankLoginInfoSetResponse login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet")
-                        .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "99012300");
-                    login.First().AccessType = AccessType.PIN_TAN;
-                    NewAccountInfoSetResponse accounts = Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").Create(login, "ben", "ben", string.Empty);
-                    NewAccountInfoResponse giro = Assert.Single(accounts);
+                    NewAccountInfoResponse giro = Assert.Single(Create());
                     Assert.Equal("2345678", giro.Number);
                     Assert.Equal("Ben Beispiel", giro.Owner);
+                    // The Infocenter data of the contact as the store reloaded it.
+                    Assert.Equal("https://fints.testbank-direkt.example/fints", giro.Url);
+                    Assert.Equal("300", giro.HbciVersion);
+                    Assert.False(global.GetAccountDataForInfocenter("99012300", "2345678", "", giro.ContactID, "Girokonto", AccessType.PIN_TAN, "", "EUR").ErrorOccured);
                 }
             }
             finally
             {
+                global.UnregisterEventHandler(wrongPin.OnPinRequested);
                 global.UnregisterEventHandler(pin.OnPinRequested);
                 global.Reset();
             }

@@ -105,6 +105,8 @@ namespace LetsTrade.Proxy.Tests
                 .GetBankLoginInfos(AccountType.Girokonto, ContactType.VELSAFEN, "12299000");
             var bank = Assert.Single(infos);
             Assert.Equal("12299000", bank.BankCode);
+            Assert.Equal("Testbank Direkt", bank.Bankname);
+            Assert.Equal("TESTDEDDXXX", bank.BIC);
             var access = Assert.Single(bank.NewBankLoginParameterInfoList);
             Assert.Equal("FinTS PIN/TAN", access.Bezeichnung);
             Assert.Equal(new[] { "UserID", "CustomerID" }, access.AccountSetupFields.Select(f => f.ID));
@@ -178,6 +180,35 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
+        public void ContactSetUpByTheClientHasItsBalance()
+        {
+            IGlobalAdapter global = Proxy.Global;
+            var login = Proxy.Connect<INewBankLoginInfoSet>("NewBankLoginInfoSet");
+            NewBankLoginInfoSetResponse info = login.GetBankLoginInfos(AccountType.Zahlungsservice, ContactType.ExternalAPI, PayPalBankCode);
+            info.First().AccessType = AccessType.ExternalAPI;
+            // The client enters the API user name and signature into the access type's fields; the API password is the PIN.
+            string user, customer;
+            login.GetUserIdAndCustomId("ExternalAPI", AccountType.Zahlungsservice, PayPalBankCode,
+                new Dictionary<string, string> { { "Username", "shop_api1.example.org" }, { "Signature", "SIG-shop-1" } }, out user, out customer);
+            NewAccountInfoResponse account = Assert.Single(Proxy.Connect<INewAccountInfoSet>("NewAccountInfoSet").CreateForPayPal(info, user, customer, "", Account));
+            Assert.Equal(Account, account.Number);
+
+            var source = new PinSource(global, "APIPWD123", PayPalBankCode);
+            global.RegisterEventHandler(source.OnPinRequested);
+            try
+            {
+                var balance = Proxy.Connect<INewAccountBalance>("NewAccountBalance")
+                    .GetNewAccountBalance(AccessType.letsTradeExternalAPI, Account, PayPalBankCode, account.ContactID, false, "EUR", "", "EUR");
+                Assert.Equal(1234.56m, balance.CurrentValutaBalance.Amount.Value);
+            }
+            finally
+            {
+                global.UnregisterEventHandler(source.OnPinRequested);
+                global.Reset();
+            }
+        }
+
+        [Fact]
         public void CapabilitiesOfTheAccount()
         {
             string contactId = Import(Proxy.Global);
@@ -200,6 +231,12 @@ namespace LetsTrade.Proxy.Tests
                 "7654321", "99012300", "Anna Muster", "", "280", new List<string> { "Beitrag" }, "05", "000", false, "EUR", "");
             Assert.True(debit.ErrorOccured);
             Assert.Equal(LTBusinessTransactions.NotAvailable, debit.Message);
+
+            BaseResponse scheduled = Proxy.Connect<ISepaPostdatedSingRemitt>("SepaPostdatedSingRemitt").GetAllOuststandingPostdatedSingRemitt(
+                new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.AllSEPAPostdatedSingRemittRequest { AccessType = AccessType.letsTradeExternalAPI,
+                    AccountNumber = Account, BankCode = PayPalBankCode, ContactId = contactId, Waehrungskuerzel = "EUR" });
+            Assert.True(scheduled.ErrorOccured);
+            Assert.Equal(LTBusinessTransactions.NotAvailable, scheduled.Message);
         }
 
         [Fact]
@@ -254,8 +291,24 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void TextKeysOfABusinessTransaction()
         {
-            TextSchluesselResponse keys = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("UEB");
-            Assert.Equal("Überweisung", keys.TextSchluesselCollection["51"]);
+            // A transfer takes the keys of DTAUS credits, a direct debit those of debits.
+            TextSchluesselResponse transfer = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("UEB");
+            TextSchluesselResponse debit = Proxy.Connect<ITextSchluessel>("TextSchluessel").GetKey("LAS");
+            Assert.Equal("51,53,54,56", string.Join(",", transfer.TextSchluesselCollection.Keys.OrderBy(k => k)));
+            Assert.Equal("Überweisung", transfer.TextSchluesselCollection["51"]);
+            Assert.Equal("04,05", string.Join(",", debit.TextSchluesselCollection.Keys.OrderBy(k => k)));
+        }
+
+        [Fact]
+        public void ReconciliationMarksTheBookingsDeliveredBefore()
+        {
+            IGlobalAdapter global = Proxy.Global;
+            string blob = global.CreateBlobFromBookings(new List<string> { "A1" }, new DateTime(2026, 11, 1), Rendazo.DalraNex.LetsTrade.Constanten.Abgleichmethode.MitAdjustment);
+            Assert.Contains("<Hash>A1</Hash>", global.GetHashInformation(blob));
+
+            var result = System.Xml.Linq.XElement.Parse(global.DoAbgleich("<Abgleich><Blob>" + blob + "</Blob><Hash Datum=\"2026-11-02\">A1</Hash><Hash Datum=\"2026-11-03\">B2</Hash></Abgleich>"));
+            Assert.Equal("sa_Ignore,sa_Insert", string.Join(",", result.Elements("Hash").Select(h => (string)h.Attribute("Action"))));
+            Assert.Contains("<Hash>B2</Hash>", global.GetHashInformation((string)result.Element("Blob")));
         }
     }
 
