@@ -16,40 +16,19 @@ namespace Postage.Tests
             using (PostageRun postage = new PostageRun())
             {
                 // kunde2 has no stored wallet: the automatic wallet login fails, the Login form is used.
-                int result = -1;
-                Thread dialog = new Thread(() => result = IMarke.start("kunde2", "geheim2", postage.Dir, "gui"));
-                dialog.SetApartmentState(ApartmentState.STA);
-                dialog.Start();
-
-                Info info = Wait(() => Application.OpenForms.OfType<Info>().FirstOrDefault());
-                Wait(() => On(info, () => info.Enabled && info.cbProduct.Items.Count > 1));
-                Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
-                Assert.Equal(new object[] { "Standardbrief", "Kompaktbrief", "Großbrief", "Maxibrief", "Postkarte",
-                    "- INTERNATIONALER VERSAND -", "Standardbrief International", "Postkarte International" },
-                    On(info, () => info.cbProduct.Items.Cast<object>().ToArray()));
-
-                info.BeginInvoke(new MethodInvoker(() => Menu(info, "Login").PerformClick()));
-                Login login = Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault());
-                login.BeginInvoke(new MethodInvoker(() =>
+                Assert.Equal(1, Run(postage, "kunde2", "geheim2", info =>
                 {
-                    login.Controls["tbEmail"].Text = "porto@beispiel.example";
-                    login.Controls["tbPassword"].Text = "kasse2";
-                    ((CheckBox)login.Controls["cbStore"]).Checked = true;
-                    ((Button)login.Controls["bLogin"]).PerformClick();
+                    Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
+                    Assert.Equal(new object[] { "Standardbrief", "Kompaktbrief", "Großbrief", "Maxibrief", "Postkarte",
+                        "- INTERNATIONALER VERSAND -", "Standardbrief International", "Postkarte International" },
+                        On(info, () => info.cbProduct.Items.Cast<object>().ToArray()));
+                    LoginWallet(info, "porto@beispiel.example", "kasse2", true);
+                    Wait(() => On(info, () => info.Controls["bCheckout"].Enabled));
+                    Assert.Equal(" Guthaben: " + string.Format("{0:C}", 5d), On(info, () => info.Text));
+                    // Two postcards at 0.58: 116 cents.
+                    Buy(info, "Postkarte", 2);
                 }));
-                Wait(() => On(info, () => info.Controls["bCheckout"].Enabled));
-                Assert.Equal(" Guthaben: " + string.Format("{0:C}", 5d), On(info, () => info.Text));
 
-                // Two postcards at 0.58: 116 cents.
-                info.BeginInvoke(new MethodInvoker(() =>
-                {
-                    info.cbProduct.SelectedItem = "Postkarte";
-                    ((NumericUpDown)info.Controls["amount"]).Value = 2;
-                    ((Button)info.Controls["bCheckout"]).PerformClick();
-                }));
-                Assert.True(dialog.Join(30000));
-
-                Assert.Equal(1, result);
                 XElement wallet = postage.Record("internetmarke", "wallet", "email", "porto@beispiel.example");
                 Assert.Equal("384", (string)wallet.Attribute("balance"));
                 Assert.Equal("kunde2", (string)wallet.Attribute("account"));
@@ -66,24 +45,24 @@ namespace Postage.Tests
             using (PostageRun postage = new PostageRun())
             {
                 // kunde1's stored wallet logs in by itself: one postcard, 58 cents of 1000.
-                Assert.Equal(1, Run(postage, info => Buy(info, "Postkarte", 1)));
+                Assert.Equal(1, Run(postage, "kunde1", "geheim1", info => Buy(info, "Postkarte", 1)));
                 XElement wallet = postage.Record("internetmarke", "wallet", "email", "porto@musterfirma.example");
                 Assert.Equal("942", (string)wallet.Attribute("balance"));
 
-                Assert.Equal(1, Run(postage, info =>
+                Assert.Equal(1, Run(postage, "kunde1", "geheim1", info =>
                 {
                     info.BeginInvoke(new MethodInvoker(() => Menu(info, "Logout").PerformClick()));
                     Wait(() => On(info, () => Menu(info, "Login").Enabled && !info.Controls["bCheckout"].Enabled));
                     Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
 
                     // A wrong wallet password is refused with the dialog's message box.
-                    LoginWallet(info, "falsch");
+                    LoginWallet(info, "porto@musterfirma.example", "falsch", false);
                     Form refusal = Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Info) && !(f is Login)));
                     refusal.BeginInvoke(new MethodInvoker(refusal.Close));
                     Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault() == null);
                     Assert.Equal(" Guthaben: Nicht angemeldet", On(info, () => info.Text));
 
-                    LoginWallet(info, "kasse1");
+                    LoginWallet(info, "porto@musterfirma.example", "kasse1", false);
                     Wait(() => On(info, () => info.Controls["bCheckout"].Enabled));
                     Assert.Equal(" Guthaben: " + string.Format("{0:C}", 9.42d), On(info, () => info.Text));
                     Buy(info, "Postkarte", 1);
@@ -93,10 +72,10 @@ namespace Postage.Tests
             }
         }
 
-        private static int Run(PostageRun postage, Action<Info> drive)
+        private static int Run(PostageRun postage, string account, string password, Action<Info> drive)
         {
             int result = -1;
-            Thread dialog = new Thread(() => result = IMarke.start("kunde1", "geheim1", postage.Dir, "gui"));
+            Thread dialog = new Thread(() => result = IMarke.start(account, password, postage.Dir, "gui"));
             dialog.SetApartmentState(ApartmentState.STA);
             dialog.Start();
             Info info = Wait(() => Application.OpenForms.OfType<Info>().FirstOrDefault());
@@ -106,14 +85,15 @@ namespace Postage.Tests
             return result;
         }
 
-        private static void LoginWallet(Info info, string password)
+        private static void LoginWallet(Info info, string email, string password, bool store)
         {
             info.BeginInvoke(new MethodInvoker(() => Menu(info, "Login").PerformClick()));
             Login login = Wait(() => Application.OpenForms.OfType<Login>().FirstOrDefault());
             login.BeginInvoke(new MethodInvoker(() =>
             {
-                login.Controls["tbEmail"].Text = "porto@musterfirma.example";
+                login.Controls["tbEmail"].Text = email;
                 login.Controls["tbPassword"].Text = password;
+                ((CheckBox)login.Controls["cbStore"]).Checked = store;
                 ((Button)login.Controls["bLogin"]).PerformClick();
             }));
         }
