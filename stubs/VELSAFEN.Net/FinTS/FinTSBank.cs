@@ -127,6 +127,10 @@ namespace VELSAFEN.Net
         /// <summary>Reads the bank's answer to this order.</summary>
         protected virtual void Read(BACTransaction reply) { }
 
+        /// <summary>The bank's check of the filled order against its data: "" when it takes it, else its
+        /// return code and message ("9xxx text").</summary>
+        protected virtual string Check(BACSegment order) { return ""; }
+
         public bool Execute(IBACSecurity security)
         {
             BACSegment order = new BACSegment(HBCICode, 1);
@@ -135,7 +139,7 @@ namespace VELSAFEN.Net
             Fill(order);
             LastMessage = new BACMessage();
             BACTransaction reply = LastMessage.AddTransaction(order);
-            FinTSBank.Execute(Account, security, reply);
+            FinTSBank.Execute(Account, security, reply, Check);
             LastMessage.RenumberSegments();
             bool ok = LastMessage.Evaluate().GetStatusCode() < 9000;
             if (ok)
@@ -208,13 +212,15 @@ namespace VELSAFEN.Net
             return bank == null ? null : bank.Descendants("Account").FirstOrDefault(a => BACAccount.AreEqualAccountNumbers((string)a.Attribute("Number"), account.AccountNumber));
         }
 
-        internal static void Execute(BACAccount account, IBACSecurity security, BACTransaction reply)
+        internal static void Execute(BACAccount account, IBACSecurity security, BACTransaction reply, Func<BACSegment, string> check)
         {
             XElement user;
             string error = account.Contact == null ? "9010 Kein Kontakt." : Login(account.Contact, security, out user);
             if (error == "" && !Data.Root.Elements("Bank").Where(b => (string)b.Attribute("BLZ") == account.Contact.BankCode)
                     .SelectMany(b => b.Element("Bpd").Elements("Order")).Any(o => (string)o.Attribute("Code") == reply.OrderSegment.Type))
                 error = "9400 Geschäftsvorfall " + reply.OrderSegment.Type + " wird nicht unterstützt.";
+            if (error == "")
+                error = check(reply.OrderSegment);
             BACSegment ack = new BACSegment("HIRMS", 2);
             ack["Rueckmeldung", BACDataElementsTypes.ReturnCode] = error == "" ? "0020" : error.Substring(0, 4);
             ack["Rueckmeldung", BACDataElementsTypes.ReturnTextKeyOptional] = error == "" ? "Auftrag ausgeführt." : error.Substring(5);
