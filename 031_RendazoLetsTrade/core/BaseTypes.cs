@@ -274,9 +274,11 @@ namespace Rendazo.LetsTrade.Types.BaseTypes
             OrderingCustAcct = remitt.OrderingCustAcct;
             PayeeAcct = remitt.PayeeAcct;
             PayeeName = remitt.PayeeName;
+            PayeeName_1 = remitt.PayeeName_1;
             Amount = remitt.Amount;
             TextKey = remitt.TextKey;
             PurposeLines = remitt.PurposeLines;
+            PaymentPurpose = remitt.PaymentPurpose;
         }
     }
 }

@@ -16,15 +16,22 @@ namespace Rendazo.LetsTrade.Types.Responses
         /// </summary>
         internal static PostdatedSingRemitt ToPostdatedSingRemitt(BACSegment order)
         {
-            PostdatedSingRemitt remitt = new PostdatedSingRemitt();
+            return Fill(new PostdatedSingRemitt(), order);
+        }
+
+        /// <summary>
+        /// Puts a held transfer into a pending transfer, under the names the orders and the proxy read.
+        /// </summary>
+        internal static T Fill<T>(T remitt, BACSegment order) where T : PostdatedSingRemitt
+        {
             remitt.OrderId = order["Auftragsidentifikation", 1] as string;
             remitt.ExecutionDate = order["Datum", 1] as DateTime?;
-            remitt.PayeeAcct = new Account { AccountNumber = order["Empfaengerkonto", 1] as string, BankCode = order["Empfaengerbank", 1] as string };
-            remitt.PayeeName = order["Empfaengername", 1] as string;
+            remitt.PayeeAcct = new Account { AcctNo = order["Empfaengerkonto", 1] as string, BankID = new Bank { BankCode = order["Empfaengerbank", 1] as string } };
+            remitt.PayeeName_1 = order["Empfaengername", 1] as string;
             remitt.Amount = new Amount(Convert.ToDecimal(order["Betrag", 1] ?? 0m, CultureInfo.InvariantCulture), order["Waehrung", 1] as string);
             string purpose = order["Verwendungszweck", 1] as string;
             if (!string.IsNullOrEmpty(purpose))
-                remitt.PurposeLines.Add(purpose);
+                remitt.PaymentPurpose.Add(purpose);
             return remitt;
         }
 
@@ -72,7 +79,17 @@ namespace Rendazo.LetsTrade.Types.Responses
         public OutstandingPostdatedSEPASingRemittResponse(VELSAFEN.Net.FinTS.SEPA.OutstandingPostdatedSEPASingRemitt order)
         {
             foreach (BACSegment segment in order.Results)
-                PostdatedSingRemitts.Add(new SEPAPostdatedSingRemitt(FinTSConversions.ToPostdatedSingRemitt(segment)));
+            {
+                // A SEPA transfer names its payee by IBAN and BIC and keeps its pain format, which a change or
+                // cancellation hands back.
+                SEPAPostdatedSingRemitt remitt = FinTSConversions.Fill(new SEPAPostdatedSingRemitt(), segment);
+                remitt.PayeeAcct.IBAN = remitt.PayeeAcct.AcctNo;
+                remitt.PayeeAcct.BIC = remitt.PayeeAcct.BankID.BankCode;
+                remitt.SEPAPurpose = segment["Verwendungszweck", 1] as string;
+                remitt.Descriptor = segment["SEPADescriptor", 1] as string;
+                remitt.SepaPainInformation = new SEPAPainInformation { Descriptor = remitt.Descriptor };
+                PostdatedSingRemitts.Add(remitt);
+            }
         }
     }
 
