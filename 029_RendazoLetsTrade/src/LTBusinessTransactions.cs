@@ -30,7 +30,11 @@ namespace Rendazo.LetsTrade
 				typeof(VELSAFENOutstandingPostdatedSingRemitt), typeof(VELSAFENOutstandingPostdatedSEPASingRemitt),
 				typeof(VELSAFENPortfList), typeof(VELSAFENReclassification), typeof(VELSAFENReferenzkontoUeberweisung),
 				typeof(VELSAFENSubmitPostdatedSEPAMultDirDeb), typeof(VELSAFENSubmitPostdatedSingRemitt),
-				typeof(VELSAFENSubmitSEPADirDebReject), typeof(DDBACTANList) } },
+				typeof(VELSAFENSubmitSEPADirDebReject), typeof(DDBACTANList),
+				typeof(VELSAFENAllStandingOrders), typeof(VELSAFENSetupStandingOrder), typeof(VELSAFENModifyStandingOrder), typeof(VELSAFENCancelStandingOrder),
+				typeof(VELSAFENAllSEPAStandingOrders), typeof(VELSAFENSetupSEPAStandingOrder), typeof(VELSAFENModifySEPAStandingOrder), typeof(VELSAFENCancelSEPAStandingOrder),
+				typeof(VELSAFENModifyPostdatedSingRemitt), typeof(VELSAFENCancelPostdatedSingRemitt), typeof(VELSAFENSepaPostdatedSingleRemitt),
+				typeof(VELSAFENModifyPostdatedSEPASingRemitt), typeof(VELSAFENCancelPostdatedSEPASingRemitt) } },
 			{ LTContactType.ExternalAPI, new Type[] { typeof(ExternalAPIAccountBalance), typeof(ExternalAPIAccountMovementsSpecifiedPeriod) } },
 		};
 

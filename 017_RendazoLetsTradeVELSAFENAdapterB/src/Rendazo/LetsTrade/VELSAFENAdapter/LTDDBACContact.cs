@@ -115,9 +115,11 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         /// <summary>
         /// The bank's orders that the engine runs through this adapter's transactions (PIN change, message to the
         /// bank, EU and Euro STP transfer, payee accounts, scheduled transfers and their lists, portfolio,
-        /// reclassification, TAN list); the engine refuses the others, such as balance and turnovers.
+        /// reclassification, TAN list, standing orders with their lists, changes and deletions, changes and
+        /// deletions of scheduled transfers); the engine refuses the others, such as balance and turnovers.
         /// </summary>
-        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ" };
+        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ",
+            "HKDAE", "HKDAB", "HKDAN", "HKDAL", "HKCDE", "HKCDB", "HKCDN", "HKCDL", "HKTUA", "HKTUL", "HKCSE", "HKCSA", "HKCSL" };
 
         public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
         {

@@ -1,0 +1,129 @@
+using System;
+using Rendazo.LetsTrade.BusinessTransactions;
+
+namespace Rendazo.LetsTrade.VELSAFENAdapter.BusinessTransactions
+{
+    /// <summary>
+    /// Adapts changing a standing order the bank keeps to VELSAFEN: the order id and the whole order
+    /// with its new values, as for setting it up, and records the TAN used.
+    /// </summary>
+    public class VELSAFENModifyStandingOrder : LTModifyStandingOrder
+    {
+        private string usedTan = null;
+
+        #region Constructor
+        public VELSAFENModifyStandingOrder()
+        {
+        }
+        #endregion
+
+        #region PublicMethods
+
+        /// <summary>
+        /// Null when the account is not a VELSAFEN account, the segment is missing, or building it
+        /// throws.
+        /// </summary>
+        public override Types.Parameter.ModifyStandingOrderParameter GetParameter(LTAccount Account)
+        {
+            LTDDBACAccount DAccount = Account as LTDDBACAccount;
+            if (null != DAccount)
+            {
+                try
+                {
+                    if (null != DAccount.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.ModifyStandingOrder.Parameter.HBCICode))
+                    {
+                        return new Types.Parameter.ModifyStandingOrderParameter(new VELSAFEN.Net.FinTS.ModifyStandingOrder.Parameter(DAccount.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.ModifyStandingOrder.Parameter.HBCICode)));
+                    }
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+
+            return null;
+        }
+
+        public override bool ExecuteModifyStandingOrder(LTContact contact, LTAccount account, Types.Requests.ModifyStandingOrderRequest req, out Types.Responses.ModifyStandingOrderResponse Response)
+        {
+            bool NoError = false;
+
+            Response = null;
+            LTDDBACContact DContact = (LTDDBACContact)contact;
+            LTDDBACAccount DAccount = (LTDDBACAccount)account;
+
+            usedTan = null;
+
+            if (null == DAccount.Account)
+                throw new Exception(b.i("SwBvAG4AdABvACAAdwB1AHIAZABlACAAbgBpAGMAaAB0ACAAZwBlAGYAdQBuAGQAZQBuAC4AIABCAGkAdAB0AGUAIABzAHkAbgBjAGgAcgBvAG4AaQBzAGkAZQByAGUAbgAgAHMAaQBlACAAZABlAG4AIABLAG8AbgB0AGEAawB0ACAAbgBlAHUALgA="));
+            if (null == DContact.TransactionContact.Security)
+                DContact.TransactionContact.Security = DContact.TransactionContact.Contact.AuthenticateUI();
+
+            VELSAFEN.Net.FinTS.ModifyStandingOrder _transaction = new VELSAFEN.Net.FinTS.ModifyStandingOrder(DAccount.Account);
+            _transaction.OrderID = req.OrderID;
+            _transaction.Amount.Currency = req.Amount.Currency;
+            _transaction.Amount.Value = req.Amount.Value;
+            _transaction.PayeeAcct.AcctNo = req.PayeeAcct.AcctNo;
+            _transaction.PayeeAcct.BankCode = req.PayeeAcct.BankID.BankCode;
+            _transaction.PayeeAcct.CountryCode = req.PayeeAcct.BankID.CountryCode;
+            _transaction.PayeeName_1 = req.PayeeName_1;
+            _transaction.PayeeName_2 = req.PayeeName_2;
+            foreach (string _str in req.PaymentPurpose)
+            {
+                _transaction.PaymtPurpose.New.PaymtPurposeLine = _str;
+            }
+            _transaction.TextKey = req.TextKey;
+            _transaction.TextKeyExt = req.TextKeyExt;
+            _transaction.FirstScheduledDate = req.StandingOrder_Details.Execute_FirstTimeOn.Date;
+            _transaction.LastScheduledDate = req.StandingOrder_Details.LastScheduledDate.Date;
+            // The engine names a weekly cycle in several spellings (weekly, Weekly, Week); every other unit is monthly.
+            _transaction.Cycle.TIMEUNIT = req.StandingOrder_Details.TimeUnit.ToString().StartsWith("W", StringComparison.OrdinalIgnoreCase) ? "W" : "M";
+            _transaction.Cycle.MONTHSBETWEEN = req.StandingOrder_Details.PeriodLen ?? 0;
+            _transaction.Cycle.EXECUTIONDAY = req.StandingOrder_Details.ExecDay ?? 0;
+
+            bool executed = false;
+            if (null != DContact.TransactionContact.Security)
+            {
+                VELSAFENAdapter.BACDialogProvider.TanProvided += new EventHandler<TanProvidedEventArgs>(OnTanProvided);
+                executed = _transaction.Execute(DContact.TransactionContact.Security);
+            }
+            else
+            {
+                Response = new Types.Responses.ModifyStandingOrderResponse();
+                Response.Message = b.i("UABJAE4AIABBAGIAZgByAGEAZwBlACAAYQBiAGcAZQBiAHIAbwBjAGgAZQBuAA==");
+                Response.TransResult = b.i("UgBDAF8AVQBTAEUAUgBfAEMAQQBOAEMARQBMAEwARQBEAA==");
+                return false;
+            }
+
+            if (executed)
+            {
+                Response = new Types.Responses.ModifyStandingOrderResponse(_transaction);
+                NoError = true;
+            }
+            else
+            {
+                Response = new Types.Responses.ModifyStandingOrderResponse();
+                // Forces a fresh login on the next transaction after a failed execution.
+                DContact.TransactionContact.Security = null;
+            }
+
+            // Called on both outcomes, before the captured TAN is copied into the response.
+            VELSAFENAdapter.BACDialogProvider.RemoveTanProvidedEvent(Response, _transaction, executed);
+
+            if (null != usedTan)
+            {
+                Response.UsedTAN = usedTan;
+            }
+
+            return NoError;
+        }
+
+        private void OnTanProvided(object sender, TanProvidedEventArgs e)
+        {
+            usedTan = e.Tan;
+        }
+
+        #endregion //PublicMethods
+
+    }
+}
