@@ -1,5 +1,5 @@
 // Stand-in for VELSAFEN.Net's bank list (outside banking library, not on NuGet): bank records and
-// PIN rules from the data file Data/BlzInfo.xml (embedded), IBAN built with the ISO 7064 check.
+// PIN rules from the data file Data/BlzInfo.xml (embedded), IBAN built and checked with the ISO 7064 check.
 using System;
 using System.Globalization;
 using System.IO;
@@ -72,11 +72,27 @@ namespace VELSAFEN.Net
         {
             string cc = country == "276" || country == "280" ? "DE" : country;
             string bban = blz + (accountNumber ?? "").PadLeft(10, '0');
-            string digits = "";
-            foreach (char c in bban + cc + "00")
-                digits += char.IsLetter(c) ? (c - 'A' + 10).ToString(CultureInfo.InvariantCulture) : c.ToString();
-            int check = 98 - (int)(BigInteger.Parse(digits) % 97);
+            int check = 98 - Mod97(bban + cc + "00");
             return cc + check.ToString("00") + bban;
+        }
+
+        /// <summary>True when the check digits of an IBAN are right (ISO 7064 MOD 97-10).</summary>
+        public static bool CheckIBAN(string iban)
+        {
+            iban = (iban ?? "").Replace(" ", "").ToUpperInvariant();
+            foreach (char c in iban)
+                if (!char.IsLetterOrDigit(c))
+                    return false;
+            return iban.Length >= 15 && Mod97(iban.Substring(4) + iban.Substring(0, 4)) == 1;
+        }
+
+        /// <summary>The remainder mod 97 of a text whose letters count as 10 (A) to 35 (Z).</summary>
+        private static int Mod97(string text)
+        {
+            string digits = "";
+            foreach (char c in text)
+                digits += char.IsLetter(c) ? (c - 'A' + 10).ToString(CultureInfo.InvariantCulture) : c.ToString();
+            return (int)(BigInteger.Parse(digits) % 97);
         }
 
         /// <summary>The BIC of the bank of a German IBAN; found tells whether the bank is listed.</summary>

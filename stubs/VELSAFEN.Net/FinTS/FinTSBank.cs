@@ -200,6 +200,10 @@ namespace VELSAFEN.Net
                 BACSegment s = new BACSegment("HI" + ((string)order.Attribute("Code")).Substring(2) + "S", (int?)order.Attribute("Version") ?? 1);
                 foreach (XAttribute a in order.Attributes().Where(a => a.Name != "Code" && a.Name != "Version"))
                     s[a.Name.LocalName, 1] = a.Value;
+                // The entries of a list parameter (child elements, e.g. the providers of a top-up) go to groups 1, 2, ...
+                foreach (var entry in order.Elements().Select((e, i) => new { e, i }))
+                    foreach (XAttribute a in entry.e.Attributes())
+                        s[a.Name.LocalName, entry.i + 1] = a.Value;
                 contact.BankData.Add(s);
             }
             return "";

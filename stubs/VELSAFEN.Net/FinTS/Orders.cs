@@ -103,9 +103,9 @@ namespace VELSAFEN.Net.FinTS
         public DirDebList(BACAccount account) : base(account, Parameter.HBCICode) { }
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
-        /// <summary>The debits the bank holds for the account in the period.</summary>
+        /// <summary>The debits the bank holds for the account in the period, single ones and those of batches.</summary>
         public List<BACSegment> Results { get; private set; } = new List<BACSegment>();
-        protected override void Read(BACTransaction reply) { Results = FinTSBank.Orders(Account, "HKLAS", StartDate, EndDate); }
+        protected override void Read(BACTransaction reply) { Results = FinTSBank.Orders(Account, "HKLAS", StartDate, EndDate).Concat(FinTSBank.Orders(Account, "HKSLA", StartDate, EndDate).SelectMany(FinTSBank.Records)).ToList(); }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKLWB"; public Parameter(BACSegment s) : base(s) { } }
     }
 
