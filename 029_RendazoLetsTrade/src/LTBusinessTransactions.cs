@@ -30,7 +30,12 @@ namespace Rendazo.LetsTrade
 				typeof(VELSAFENOutstandingPostdatedSingRemitt), typeof(VELSAFENOutstandingPostdatedSEPASingRemitt),
 				typeof(VELSAFENPortfList), typeof(VELSAFENReclassification), typeof(VELSAFENReferenzkontoUeberweisung),
 				typeof(VELSAFENSubmitPostdatedSEPAMultDirDeb), typeof(VELSAFENSubmitPostdatedSingRemitt),
-				typeof(VELSAFENSubmitSEPADirDebReject), typeof(DDBACTANList) } },
+				typeof(VELSAFENSubmitSEPADirDebReject), typeof(DDBACTANList),
+				typeof(VELSAFENAccountBalance), typeof(VELSAFENAccountMovementsSpecifiedPeriod), typeof(VELSAFENAcctStatement),
+				typeof(VELSAFENSingRemitt), typeof(VELSAFENSepaSingRemitt), typeof(VELSAFENSEPAMultRemitt), typeof(VELSAFENMultRemitt),
+				typeof(VELSAFENInternationalRemitt), typeof(VELSAFENInternationalRemittNonNotify), typeof(VELSAFENSEPASingRemittPayeeAcct),
+				typeof(VELSAFENSingDirDeb), typeof(VELSAFENMultDirDeb), typeof(VELSAFENLoadPrepaidCellPhone),
+				typeof(DDBACTANListEnable), typeof(DDBACTANListBlock), typeof(DDBACTANListDisplay) } },
 			{ LTContactType.ExternalAPI, new Type[] { typeof(ExternalAPIAccountBalance), typeof(ExternalAPIAccountMovementsSpecifiedPeriod) } },
 		};
 

@@ -375,17 +375,29 @@ namespace Rendazo.LetsTrade
 
 		public TANListBlockResponse TANListBlock(LTAccount Account, TANListBlockRequest Request, out string Message)
 		{
-			return Answer<TANListBlockResponse>(null, out Message);
+			TANListBlockResponse response = null;
+			LTTANListBlock transaction = LTBusinessTransactions.Find<LTTANListBlock>(Account);
+			if (transaction != null)
+				transaction.ExecuteTANListBlock(Account.Contact, Account, Request, out response);
+			return Answer(response, out Message);
 		}
 
 		public TANListDisplayResponse TANListDisplay(LTAccount Account, TANListDisplayRequest Request, out string Message)
 		{
-			return Answer<TANListDisplayResponse>(null, out Message);
+			TANListDisplayResponse response = null;
+			LTTANListDisplay transaction = LTBusinessTransactions.Find<LTTANListDisplay>(Account);
+			if (transaction != null)
+				transaction.ExecuteTANListDisplay(Account.Contact, Account, Request, out response);
+			return Answer(response, out Message);
 		}
 
 		public TANListEnableResponse TANListEnable(LTAccount Account, TANListEnableRequest Request, out string Message)
 		{
-			return Answer<TANListEnableResponse>(null, out Message);
+			TANListEnableResponse response = null;
+			LTTANListEnable transaction = LTBusinessTransactions.Find<LTTANListEnable>(Account);
+			if (transaction != null)
+				transaction.ExecuteTANListEnable(Account.Contact, Account, Request, out response);
+			return Answer(response, out Message);
 		}
 	}
 }

@@ -119,16 +119,10 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void OrdersNoAdapterOffersEndAtTheEnginesRefusal()
         {
-            // The FinTS adapter has no standing order, single or SEPA transfer and no turnovers.
+            // The FinTS adapter has no standing order.
             BaseResponse standing = Proxy.Connect<IStandingOrder>("StandingOrder").CreateStandingOrder(AccessType.PIN_TAN, Giro, BankCode, contactId, "EUR", 50m,
                 "7654321", BankCode, "Vermieter", "", "280", new List<string> { "Miete" }, "20300101", "", 1, "monthly", 1, "51", "000", "", "");
-            BaseResponse single = Proxy.Connect<ISingRemitt>("SingRemitt").CreateSingRemitt(AccessType.PIN_TAN, Giro, contactId, "EUR", 5m, "7654321", BankCode,
-                "Anna Muster", "", "280", "", new List<string> { "Test" }, "51", "000", false, "", "", BankCode);
-            BaseResponse sepa = Proxy.Connect<ISingRemitt>("SingRemitt").CreateSepaRemitt(AccessType.PIN_TAN, Giro, contactId, "EUR", 5m, "Anna Muster",
-                "DE02122990000001234567", "TESTATWWXXX", "Hotel", "AT611904300234573201", "Anzahlung", "", "", false, "", "", BankCode);
-            BaseResponse movements = Proxy.Connect<INewAccountTransactionSet>("NewAccountTransactionSet").GetAccountTransactions(AccessType.PIN_TAN, Giro, BankCode,
-                contactId, string.Empty, false, "", "", "EUR", 101, null);
-            Assert.All(new[] { standing, single, sepa, movements }, r => Assert.Equal(LTBusinessTransactions.NotAvailable, r.ErrorOccured ? r.Message : null));
+            Assert.All(new[] { standing }, r => Assert.Equal(LTBusinessTransactions.NotAvailable, r.ErrorOccured ? r.Message : null));
         }
 
         [Fact]
@@ -144,10 +138,10 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void CapabilitiesAreTheOrdersTheEngineRuns()
         {
-            // The bank also offers balance (HKSAL), turnovers (HKKAZ) and SEPA debits, which the engine refuses.
+            // The bank also offers SEPA debits, which the engine refuses.
             AccountBusinessTransactionResponse capabilities = Proxy.Connect<IAccountBusinessTransactions>("AccountBusinessTransactions")
                 .GetAvailableAccountBusinessTransactions(AccessType.PIN_TAN, Giro, BankCode, contactId, "", "", "EUR");
-            Assert.Equal("TUE,STP,PAE,TAZ,WPD,UMB,CUB,CSB,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
+            Assert.Equal("SAL,KAZ,EKA,UEB,LAS,SUB,SLA,TUE,AOM,AUB,STP,PAE,TLF,TSP,TAZ,TLA,WPD,UMB,PPD,CCS,CCM,CUM,CUB,CSB,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
         }
 
         [Fact]

@@ -115,9 +115,11 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         /// <summary>
         /// The bank's orders that the engine runs through this adapter's transactions (PIN change, message to the
         /// bank, EU and Euro STP transfer, payee accounts, scheduled transfers and their lists, portfolio,
-        /// reclassification, TAN list); the engine refuses the others, such as balance and turnovers.
+        /// reclassification, TAN list; balance, turnovers, statement, national, SEPA, batch and foreign transfers,
+        /// debits, top-up, TAN list enable, block and display); the engine refuses the others.
         /// </summary>
-        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ" };
+        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ",
+            "HKSAL", "HKKAZ", "HKEKA", "HKUEB", "HKCCS", "HKCCM", "HKSUB", "HKAUB", "HKAOM", "HKCUM", "HKLAS", "HKSLA", "HKPPD", "HKTLF", "HKTSP", "HKTLA" };
 
         public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
         {
