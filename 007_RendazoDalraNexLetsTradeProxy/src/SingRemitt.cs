@@ -1830,10 +1830,11 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
                 var ltReq = new SEPASingRemittPayeeAcctRequest();
 
-                // Only BIC, IBAN, purpose, the first name line and the schema flag are copied from
-                // the request. No amount is set by this method.
+                // BIC, IBAN, amount, purpose, the first name line and the schema flag are copied from
+                // the request.
                 ltReq.PayeeAccount.BIC = request.BIC;
                 ltReq.PayeeAccount.IBAN = request.IBAN;
+                ltReq.Amount = new Amount(request.Amount.Value, request.Amount.Currency);
                 ltReq.SEPAPurpose = request.SEPAPurpose;
                 ltReq.PayeeAccount.Name = request.PayeeName1;
                 ltReq.VerifySchema = request.VerifySchema;
