@@ -12,7 +12,7 @@ namespace LetsTrade.Engine.Tests
     // L7: the FinTS adapter's new-contact logic and its transactions, run by the engine against the
     // simulated bank of the VELSAFEN.Net stand-in.
     [Collection("Engine")]
-    public class FinTSAdapterTests
+    public partial class FinTSAdapterTests
     {
         private readonly LetsTradeAdapter engine;
 
