@@ -34,7 +34,12 @@ namespace Rendazo.LetsTrade
 				typeof(VELSAFENAllStandingOrders), typeof(VELSAFENSetupStandingOrder), typeof(VELSAFENModifyStandingOrder), typeof(VELSAFENCancelStandingOrder),
 				typeof(VELSAFENAllSEPAStandingOrders), typeof(VELSAFENSetupSEPAStandingOrder), typeof(VELSAFENModifySEPAStandingOrder), typeof(VELSAFENCancelSEPAStandingOrder),
 				typeof(VELSAFENModifyPostdatedSingRemitt), typeof(VELSAFENCancelPostdatedSingRemitt), typeof(VELSAFENSepaPostdatedSingleRemitt),
-				typeof(VELSAFENModifyPostdatedSEPASingRemitt), typeof(VELSAFENCancelPostdatedSEPASingRemitt) } },
+				typeof(VELSAFENModifyPostdatedSEPASingRemitt), typeof(VELSAFENCancelPostdatedSEPASingRemitt),
+				typeof(VELSAFENAccountBalance), typeof(VELSAFENAccountMovementsSpecifiedPeriod), typeof(VELSAFENAcctStatement),
+				typeof(VELSAFENSingRemitt), typeof(VELSAFENSepaSingRemitt), typeof(VELSAFENSEPAMultRemitt), typeof(VELSAFENMultRemitt),
+				typeof(VELSAFENInternationalRemitt), typeof(VELSAFENInternationalRemittNonNotify), typeof(VELSAFENSEPASingRemittPayeeAcct),
+				typeof(VELSAFENSingDirDeb), typeof(VELSAFENMultDirDeb), typeof(VELSAFENLoadPrepaidCellPhone),
+				typeof(DDBACTANListEnable), typeof(DDBACTANListBlock), typeof(DDBACTANListDisplay) } },
 			{ LTContactType.ExternalAPI, new Type[] { typeof(ExternalAPIAccountBalance), typeof(ExternalAPIAccountMovementsSpecifiedPeriod) } },
 		};
 

@@ -116,10 +116,12 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         /// The bank's orders that the engine runs through this adapter's transactions (PIN change, message to the
         /// bank, EU and Euro STP transfer, payee accounts, scheduled transfers and their lists, portfolio,
         /// reclassification, TAN list, standing orders with their lists, changes and deletions, changes and
-        /// deletions of scheduled transfers); the engine refuses the others, such as balance and turnovers.
+        /// deletions of scheduled transfers; balance, turnovers, statement, national, SEPA, batch and foreign
+        /// transfers, debits, top-up, TAN list enable, block and display); the engine refuses the others.
         /// </summary>
         private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ",
-            "HKDAE", "HKDAB", "HKDAN", "HKDAL", "HKCDE", "HKCDB", "HKCDN", "HKCDL", "HKTUA", "HKTUL", "HKCSE", "HKCSA", "HKCSL" };
+            "HKDAE", "HKDAB", "HKDAN", "HKDAL", "HKCDE", "HKCDB", "HKCDN", "HKCDL", "HKTUA", "HKTUL", "HKCSE", "HKCSA", "HKCSL",
+            "HKSAL", "HKKAZ", "HKEKA", "HKUEB", "HKCCS", "HKCCM", "HKSUB", "HKAUB", "HKAOM", "HKCUM", "HKLAS", "HKSLA", "HKPPD", "HKTLF", "HKTSP", "HKTLA" };
 
         public override bool IsTransactionAvailable(LTTransactionDefinition tDef)
         {
