@@ -108,12 +108,7 @@ namespace VELSAFEN.Net
         {
             if (orderType == null || orderType.Length < 3)
                 return null;
-            string bpdType = "HI" + orderType.Substring(2) + "S";
-            BACSegment best = null;
-            foreach (BACSegment s in Contact.BankData)
-                if (s.Type == bpdType && (best == null || s.Version > best.Version))
-                    best = s;
-            return best;
+            return Contact.BankData.FindBest("HI" + orderType.Substring(2) + "S");
         }
 
         /// <summary>Account numbers are equal when they are equal without leading zeros.</summary>

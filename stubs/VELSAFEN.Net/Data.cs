@@ -1,4 +1,4 @@
-// Stand-in for VELSAFEN.Net's namespaces VELSAFEN.Data, VELSAFEN.Net.DTA and VELSAFEN.Net.DTAUS, which
+// Stand-in for VELSAFEN.Net's namespaces VELSAFEN.Data and VELSAFEN.Net.DTA, which
 // scraper files name in using directives; nothing of them is called.
 namespace VELSAFEN.Data
 {
@@ -6,11 +6,6 @@ namespace VELSAFEN.Data
 }
 
 namespace VELSAFEN.Net.DTA
-{
-    internal static class NamespaceMarker { }
-}
-
-namespace VELSAFEN.Net.DTAUS
 {
     internal static class NamespaceMarker { }
 }

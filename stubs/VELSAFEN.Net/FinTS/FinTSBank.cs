@@ -177,7 +177,7 @@ namespace VELSAFEN.Net
         internal static string Login(BACContact contact, IBACSecurity security, out XElement user)
         {
             user = null;
-            XElement bank = Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == contact.BankCode);
+            XElement bank = BankOf(contact.BankCode);
             if (bank == null)
                 return "9010 Kreditinstitut " + contact.BankCode + " nicht erreichbar.";
             XElement u = bank.Elements("User").FirstOrDefault(x => (string)x.Attribute("ID") == contact.UserID);
@@ -191,7 +191,7 @@ namespace VELSAFEN.Net
         /// hands the bank parameters (BPD) to the client, which keeps them in the contact.</summary>
         internal static string AnonymousLogin(BACContact contact)
         {
-            XElement bank = Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == contact.BankCode);
+            XElement bank = BankOf(contact.BankCode);
             if (bank == null)
                 return "9010 Kreditinstitut " + contact.BankCode + " nicht erreichbar.";
             contact.BankData = new BACSegments();
@@ -212,7 +212,7 @@ namespace VELSAFEN.Net
         /// <summary>The data-file entry of an account the contact holds at its bank.</summary>
         internal static XElement AccountOf(BACAccount account)
         {
-            XElement bank = Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == account.BankCode);
+            XElement bank = BankOf(account.BankCode);
             return bank == null ? null : bank.Descendants("Account").FirstOrDefault(a => BACAccount.AreEqualAccountNumbers((string)a.Attribute("Number"), account.AccountNumber));
         }
 
@@ -220,8 +220,7 @@ namespace VELSAFEN.Net
         {
             XElement user;
             string error = account.Contact == null ? "9010 Kein Kontakt." : Login(account.Contact, security, out user);
-            if (error == "" && !Data.Root.Elements("Bank").Where(b => (string)b.Attribute("BLZ") == account.Contact.BankCode)
-                    .SelectMany(b => b.Element("Bpd").Elements("Order")).Any(o => (string)o.Attribute("Code") == reply.OrderSegment.Type))
+            if (error == "" && account.FindOptimalBPDSegment(reply.OrderSegment.Type) == null)
                 error = "9400 Geschäftsvorfall " + reply.OrderSegment.Type + " wird nicht unterstützt.";
             if (error == "")
                 error = check(reply.OrderSegment);
@@ -257,20 +256,35 @@ namespace VELSAFEN.Net
         /// <summary>Writes the common fields of a payment order into its segment.</summary>
         internal static void Put(BACSegment order, BACAmount amount, string payeeAccount, string payeeBank, string payeeName, string purpose, DateTime date)
         {
-            order["Betrag", 1] = amount.Value;
-            order["Waehrung", 1] = amount.Currency;
-            order["Empfaengerkonto", 1] = payeeAccount;
-            order["Empfaengerbank", 1] = payeeBank;
-            order["Empfaengername", 1] = payeeName;
-            order["Verwendungszweck", 1] = purpose;
-            order["Datum", 1] = date;
+            Put(order, 1, amount.Value, amount.Currency, payeeAccount, payeeBank, payeeName, purpose, date);
+        }
+
+        /// <summary>Writes one payment (group 1, 2, ...) of an order into its segment, dated when a date is given.</summary>
+        internal static void Put(BACSegment order, int group, decimal amount, string currency, string payeeAccount, string payeeBank, string payeeName, string purpose, DateTime? date)
+        {
+            order["Betrag", group] = amount;
+            order["Waehrung", group] = currency;
+            order["Empfaengerkonto", group] = payeeAccount;
+            order["Empfaengerbank", group] = payeeBank;
+            order["Empfaengername", group] = payeeName;
+            order["Verwendungszweck", group] = purpose;
+            if (date.HasValue)
+                order["Datum", group] = date.Value;
+        }
+
+        /// <summary>Gives an order the bank takes its id (a prefix and the journal's count) and returns it.</summary>
+        internal static string NewOrderID(BACTransaction reply, string prefix)
+        {
+            string id = prefix + Journal.Count.ToString("D6");
+            reply.OrderSegment["Auftragsidentifikation", 1] = id;
+            return id;
         }
 
         /// <summary>Orders of one type that the bank holds for an account: the journal's, then the data file's
         /// (Order elements of the account), dated within the period.</summary>
         internal static List<BACSegment> Orders(BACAccount account, string type, DateTime from, DateTime to)
         {
-            List<BACSegment> list = journal.Where(s => s.Type == type && BACAccount.AreEqualAccountNumbers(Convert.ToString(s[BACDataElements.AccountNumber, 1]), account.AccountNumber)).ToList();
+            List<BACSegment> list = JournalOf(account).Where(s => s.Type == type).ToList();
             XElement acct = AccountOf(account);
             if (acct != null)
                 foreach (XElement o in acct.Elements("Order").Where(o => (string)o.Attribute("Type") == type))
@@ -283,10 +297,15 @@ namespace VELSAFEN.Net
             return list.Where(s => !(s["Datum", 1] is DateTime) || ((DateTime)s["Datum", 1] >= from.Date && (DateTime)s["Datum", 1] <= to)).ToList();
         }
 
+        /// <summary>The orders the bank accepted for an account, oldest first.</summary>
+        private static IEnumerable<BACSegment> JournalOf(BACAccount account)
+        {
+            return journal.Where(s => BACAccount.AreEqualAccountNumbers(Convert.ToString(s[BACDataElements.AccountNumber, 1]), account.AccountNumber));
+        }
+
         internal static void ChangePIN(BACAccount account, string pin)
         {
-            XElement user = Data.Root.Elements("Bank").Where(b => (string)b.Attribute("BLZ") == account.Contact.BankCode)
-                .SelectMany(b => b.Elements("User")).FirstOrDefault(u => (string)u.Attribute("ID") == account.Contact.UserID);
+            XElement user = UserOf(account);
             if (user != null && !string.IsNullOrEmpty(pin))
                 user.SetAttributeValue("PIN", pin);
         }

@@ -237,7 +237,7 @@ namespace VELSAFEN.Net.FinTS
         public string TextKeyExt { get; set; }
         public Response getResponse { get; private set; }
         protected override void Fill(BACSegment order) { FinTSBank.Put(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString(), ScheduledDate); }
-        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = "T" + FinTSBank.Journal.Count.ToString("D6") }; reply.OrderSegment["Auftragsidentifikation", 1] = getResponse.OrderID; }
+        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = FinTSBank.NewOrderID(reply, "T") }; }
         public partial class Response { public string OrderID; }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKTUE"; public Parameter(BACSegment s) : base(s) { } }
     }

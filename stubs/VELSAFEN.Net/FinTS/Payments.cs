@@ -33,9 +33,14 @@ namespace VELSAFEN.Net
             { "HKPPD", -1 }, { "HKUMB", -1 }, { "HKEUE", -1 }, { "DKURK", -1 }, { "HKLAS", 1 }, { "HKSLA", 1 }
         };
 
+        internal static XElement BankOf(string blz)
+        {
+            return Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == blz);
+        }
+
         internal static XElement BankOf(BACAccount account)
         {
-            return Data.Root.Elements("Bank").FirstOrDefault(b => (string)b.Attribute("BLZ") == account.BankCode);
+            return BankOf(account.BankCode);
         }
 
         /// <summary>The data-file entry of the user whose contact the account belongs to.</summary>
@@ -50,18 +55,6 @@ namespace VELSAFEN.Net
         {
             XElement bank = BankOf(account);
             return bank == null ? null : bank.Element("Bpd").Elements("Order").FirstOrDefault(o => (string)o.Attribute("Code") == code);
-        }
-
-        /// <summary>Writes one payment (group 1, 2, ...) of an order into its segment, executed today.</summary>
-        internal static void Put(BACSegment order, int group, decimal amount, string currency, string payeeAccount, string payeeBank, string payeeName, string purpose)
-        {
-            order["Betrag", group] = amount;
-            order["Waehrung", group] = currency;
-            order["Empfaengerkonto", group] = payeeAccount;
-            order["Empfaengerbank", group] = payeeBank;
-            order["Empfaengername", group] = payeeName;
-            order["Verwendungszweck", group] = purpose;
-            order["Datum", group] = DateTime.Today;
         }
 
         /// <summary>The payments an order holds, one segment each: the fields of its group over those of group 1.</summary>
@@ -114,7 +107,7 @@ namespace VELSAFEN.Net
         /// <summary>The payments of the orders the bank executed for an account.</summary>
         private static IEnumerable<Turnover> Executed(BACAccount account)
         {
-            foreach (BACSegment order in journal.Where(s => Booked.ContainsKey(s.Type) && BACAccount.AreEqualAccountNumbers(Convert.ToString(s[BACDataElements.AccountNumber, 1]), account.AccountNumber)))
+            foreach (BACSegment order in JournalOf(account).Where(s => Booked.ContainsKey(s.Type)))
                 foreach (BACSegment r in Records(order))
                     yield return new Turnover { Date = (r["Datum", 1] as DateTime?) ?? DateTime.Today, Amount = Booked[order.Type] * Convert.ToDecimal(r["Betrag", 1], CultureInfo.InvariantCulture),
                         Currency = r["Waehrung", 1] as string ?? "EUR", Name = r["Empfaengername", 1] as string, Account = r["Empfaengerkonto", 1] as string,
@@ -244,7 +237,7 @@ namespace VELSAFEN.Net.FinTS
         public string TextKeyExt { get; set; }
         protected override void Fill(BACSegment order)
         {
-            FinTSBank.Put(order, 1, Amount.Value, Amount.Currency, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString());
+            FinTSBank.Put(order, 1, Amount.Value, Amount.Currency, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString(), DateTime.Today);
             order["Textschluessel", 1] = TextKey;
         }
         protected override string Check(BACSegment order) { return FinTSBank.CheckPayee(Account, PayeeAcct.AcctNo, PayeeAcct.BankCode); }
@@ -273,7 +266,7 @@ namespace VELSAFEN.Net.FinTS
         {
             int i = 0;
             foreach (DTAUS.BACDTAUSRecord r in DTAUS_DataRec ?? new DTAUS.BACDTAUSFile())
-                FinTSBank.Put(order, ++i, r.Amount, "EUR", r.HisAccountNumber, r.HisBankCode, r.HisName, r.Purpose);
+                FinTSBank.Put(order, ++i, r.Amount, "EUR", r.HisAccountNumber, r.HisBankCode, r.HisName, r.Purpose, DateTime.Today);
         }
         protected override string Check(BACSegment order)
         {
@@ -304,7 +297,7 @@ namespace VELSAFEN.Net.FinTS
         {
             int i = 0;
             foreach (DTAZV.BACDTAZVRecord r in DTAZV_DataRec ?? new DTAZV.BACDTAZVFile())
-                FinTSBank.Put(order, ++i, r.Amount, r.Currency, r.HisAccountNumber, r.HisBankCode, r.HisAddress, r.Purpose);
+                FinTSBank.Put(order, ++i, r.Amount, r.Currency, r.HisAccountNumber, r.HisBankCode, r.HisAddress, r.Purpose, DateTime.Today);
         }
         protected override string Check(BACSegment order)
         {
@@ -328,7 +321,7 @@ namespace VELSAFEN.Net.FinTS
         public string PaymtPurpose_AZV { get; set; }
         protected override void Fill(BACSegment order)
         {
-            FinTSBank.Put(order, 1, Amount.Value, Amount.Currency, Payee_IBAN, Payee_BIC, PayeeName_AZV, PaymtPurpose_AZV);
+            FinTSBank.Put(order, 1, Amount.Value, Amount.Currency, Payee_IBAN, Payee_BIC, PayeeName_AZV, PaymtPurpose_AZV, DateTime.Today);
             order["Entgeltregelung", 1] = CostBearer;
         }
         protected override string Check(BACSegment order) { return FinTSBank.CheckPayee(Account, Payee_IBAN, Payee_BIC); }
@@ -351,7 +344,7 @@ namespace VELSAFEN.Net.FinTS
         {
             XElement provider = ProviderData();
             FinTSBank.Put(order, 1, Amount.Value, Amount.Currency, PhoneNumber, Provider.ToString(CultureInfo.InvariantCulture),
-                provider == null ? null : (string)provider.Attribute("ProviderName"), "Aufladung " + PhoneNumber);
+                provider == null ? null : (string)provider.Attribute("ProviderName"), "Aufladung " + PhoneNumber, DateTime.Today);
         }
         protected override string Check(BACSegment order)
         {
@@ -449,7 +442,7 @@ namespace VELSAFEN.Net.FinTS.SEPA
         {
             int i = 0;
             foreach (BACSepaOrder o in SEPAPainMessage.Orders)
-                FinTSBank.Put(order, ++i, o.Amount, o.CurrencyCode, o.ToAccount.IBAN, o.ToAccount.BIC, o.ToAccount.NameEins, o.Purpose);
+                FinTSBank.Put(order, ++i, o.Amount, o.CurrencyCode, o.ToAccount.IBAN, o.ToAccount.BIC, o.ToAccount.NameEins, o.Purpose, DateTime.Today);
         }
         protected override string Check(BACSegment order)
         {

@@ -17,12 +17,7 @@ namespace VELSAFEN.Net
         /// first and last execution (yyyyMMdd) and the cycle.</summary>
         internal static void PutStandingOrder(BACSegment order, BACAmount amount, string payeeAccount, string payeeBank, string payeeName, string purpose, string first, string last, PeriodicCycleParameters cycle)
         {
-            order["Betrag", 1] = amount.Value;
-            order["Waehrung", 1] = amount.Currency;
-            order["Empfaengerkonto", 1] = payeeAccount;
-            order["Empfaengerbank", 1] = payeeBank;
-            order["Empfaengername", 1] = payeeName;
-            order["Verwendungszweck", 1] = purpose;
+            Put(order, 1, amount.Value, amount.Currency, payeeAccount, payeeBank, payeeName, purpose, null);
             order["ErsteAusfuehrung", 1] = first;
             order["LetzteAusfuehrung", 1] = last;
             order["Zeiteinheit", 1] = cycle.TIMEUNIT;
@@ -108,7 +103,7 @@ namespace VELSAFEN.Net.FinTS
             FinTSBank.PutStandingOrder(order, Amount, PayeeAcct.AcctNo, PayeeAcct.BankCode, PayeeName_1, PaymtPurpose.ToString(), FirstScheduledDate, LastScheduledDate, Cycle);
             order["Textschluessel", 1] = TextKey;
         }
-        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = "D" + FinTSBank.Journal.Count.ToString("D6") }; reply.OrderSegment["Auftragsidentifikation", 1] = getResponse.OrderID; }
+        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = FinTSBank.NewOrderID(reply, "D") }; }
         public partial class Response { public string OrderID; }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKDAE"; public Parameter(BACSegment s) : base(s) { } }
     }
@@ -181,7 +176,7 @@ namespace VELSAFEN.Net.FinTS.SEPA
             FinTSBank.PutStandingOrder(order, Amount, PayeeAcct.IBAN, PayeeAcct.BIC, PayeeName, PaymtPurposeSEPA, FirstScheduledDate, LastScheduledDate, Cycle);
             order["SEPADescriptor", 1] = FinTSBank.SepaDescriptor(Account, SEPADescriptor);
         }
-        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = "S" + FinTSBank.Journal.Count.ToString("D6") }; reply.OrderSegment["Auftragsidentifikation", 1] = getResponse.OrderID; }
+        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = FinTSBank.NewOrderID(reply, "S") }; }
         public partial class Response { public string OrderID; }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKCDE"; public Parameter(BACSegment s) : base(s) { } }
     }
@@ -227,7 +222,7 @@ namespace VELSAFEN.Net.FinTS.SEPA
             FinTSBank.Put(order, Amount, PayeeAcct.IBAN, PayeeAcct.BIC, PayeeName, PaymtPurposeSEPA, ExecutionDate);
             order["SEPADescriptor", 1] = FinTSBank.SepaDescriptor(Account, SEPADescriptor);
         }
-        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = "C" + FinTSBank.Journal.Count.ToString("D6") }; reply.OrderSegment["Auftragsidentifikation", 1] = getResponse.OrderID; }
+        protected override void Read(BACTransaction reply) { getResponse = new Response { OrderID = FinTSBank.NewOrderID(reply, "C") }; }
         public partial class Response { public string OrderID; }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKCSE"; public Parameter(BACSegment s) : base(s) { } }
     }
