@@ -110,7 +110,6 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         public string Waehrung { get; set; }
         public string Unterkontomerkmal { get; set; }
         public string CountryCode { get; set; }
-        public string Accountname { get; set; }
 
         /// <summary>
         /// The bank's orders that the engine runs through this adapter's transactions (PIN change, message to the
