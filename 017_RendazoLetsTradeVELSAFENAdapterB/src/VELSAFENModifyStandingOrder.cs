@@ -76,10 +76,7 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter.BusinessTransactions
             _transaction.TextKeyExt = req.TextKeyExt;
             _transaction.FirstScheduledDate = req.StandingOrder_Details.Execute_FirstTimeOn.Date;
             _transaction.LastScheduledDate = req.StandingOrder_Details.LastScheduledDate.Date;
-            // The engine names a weekly cycle in several spellings (weekly, Weekly, Week); every other unit is monthly.
-            _transaction.Cycle.TIMEUNIT = req.StandingOrder_Details.TimeUnit.ToString().StartsWith("W", StringComparison.OrdinalIgnoreCase) ? "W" : "M";
-            _transaction.Cycle.MONTHSBETWEEN = req.StandingOrder_Details.PeriodLen ?? 0;
-            _transaction.Cycle.EXECUTIONDAY = req.StandingOrder_Details.ExecDay ?? 0;
+            LTDDBACCommon.Methods.FillCycle(_transaction.Cycle, req.StandingOrder_Details);
 
             bool executed = false;
             if (null != DContact.TransactionContact.Security)

@@ -68,10 +68,7 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter.BusinessTransactions
             _transaction.PaymtPurposeSEPA = req.SEPAPurpose;
             _transaction.FirstScheduledDate = req.SEPAStandingOrder_Details.Execute_FirstTimeOn.Date;
             _transaction.LastScheduledDate = req.SEPAStandingOrder_Details.LastScheduledDate.Date;
-            // The engine names a weekly cycle in several spellings (weekly, Weekly, Week); every other unit is monthly.
-            _transaction.Cycle.TIMEUNIT = req.SEPAStandingOrder_Details.TimeUnit.ToString().StartsWith("W", StringComparison.OrdinalIgnoreCase) ? "W" : "M";
-            _transaction.Cycle.MONTHSBETWEEN = req.SEPAStandingOrder_Details.PeriodLen ?? 0;
-            _transaction.Cycle.EXECUTIONDAY = req.SEPAStandingOrder_Details.ExecDay ?? 0;
+            LTDDBACCommon.Methods.FillCycle(_transaction.Cycle, req.SEPAStandingOrder_Details);
 
             bool executed = false;
             if (null != DContact.TransactionContact.Security)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rendazo.LetsTrade.Types;
+using Rendazo.LetsTrade.Types.BaseTypes;
 using Rendazo.LetsTrade.Types.Events;
 using Rendazo.LetsTrade.Types.Responses;
 using VELSAFEN.Net;
@@ -110,6 +111,17 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
                 if (String.IsNullOrEmpty(response.Message) && transaction != null && transaction.LastMessage != null)
                     response.Message = String.Join(" ", transaction.LastMessage.Transactions.Where(t => t.Acknowledgement != null)
                         .Select(t => Convert.ToString(t.Acknowledgement["Rueckmeldung", BACDataElementsTypes.ReturnTextKeyOptional])));
+            }
+
+            /// <summary>
+            /// Puts a standing order's cycle into the order: the engine names a weekly cycle in several spellings
+            /// (weekly, Weekly, Week); every other unit is monthly.
+            /// </summary>
+            public static void FillCycle(PeriodicCycleParameters cycle, StandingOrder_Details details)
+            {
+                cycle.TIMEUNIT = details.TimeUnit.ToString().StartsWith("W", StringComparison.OrdinalIgnoreCase) ? "W" : "M";
+                cycle.MONTHSBETWEEN = details.PeriodLen ?? 0;
+                cycle.EXECUTIONDAY = details.ExecDay ?? 0;
             }
         }
     }
