@@ -9,7 +9,7 @@ namespace Rendazo.LetsTrade.Types.Responses
     /// <summary>
     /// Answers of the FinTS orders (VELSAFEN.Net) turned into the engine's responses.
     /// </summary>
-    internal static class FinTSConversions
+    internal static partial class FinTSConversions
     {
         /// <summary>
         /// A transfer the bank holds (its order segment) as a pending transfer.
@@ -28,11 +28,26 @@ namespace Rendazo.LetsTrade.Types.Responses
             remitt.ExecutionDate = order["Datum", 1] as DateTime?;
             remitt.PayeeAcct = new Account { AcctNo = order["Empfaengerkonto", 1] as string, BankID = new Bank { BankCode = order["Empfaengerbank", 1] as string } };
             remitt.PayeeName_1 = order["Empfaengername", 1] as string;
-            remitt.Amount = new Amount(Convert.ToDecimal(order["Betrag", 1] ?? 0m, CultureInfo.InvariantCulture), order["Waehrung", 1] as string);
-            string purpose = order["Verwendungszweck", 1] as string;
-            if (!string.IsNullOrEmpty(purpose))
-                remitt.PaymentPurpose.Add(purpose);
+            remitt.Amount = AmountOf(order);
+            remitt.PaymentPurpose.AddRange(PurposeLines(order));
             return remitt;
+        }
+
+        /// <summary>
+        /// The amount of an order segment.
+        /// </summary>
+        internal static Amount AmountOf(BACSegment order)
+        {
+            return new Amount(Convert.ToDecimal(order["Betrag", 1] ?? 0m, CultureInfo.InvariantCulture), order["Waehrung", 1] as string);
+        }
+
+        /// <summary>
+        /// The purpose lines of an order segment, which the bank keeps joined by line breaks.
+        /// </summary>
+        internal static string[] PurposeLines(BACSegment order)
+        {
+            string purpose = order["Verwendungszweck", 1] as string;
+            return string.IsNullOrEmpty(purpose) ? new string[0] : purpose.Split('\n');
         }
 
         internal static List<PostdatedSingRemitt> ToPostdatedSingRemitts(List<BACSegment> orders)

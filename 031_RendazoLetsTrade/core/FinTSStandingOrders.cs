@@ -68,10 +68,7 @@ namespace Rendazo.LetsTrade.Types.Parameter
 
 namespace Rendazo.LetsTrade.Types.Responses
 {
-    /// <summary>
-    /// Standing orders the bank keeps (VELSAFEN.Net's order segments) as the engine's standing orders.
-    /// </summary>
-    internal static class FinTSStandingOrders
+    internal static partial class FinTSConversions
     {
         /// <summary>
         /// A kept standing order. A national one names the payee by account number and bank code, its cycle
@@ -82,9 +79,8 @@ namespace Rendazo.LetsTrade.Types.Responses
         {
             StandingOrder standing = new StandingOrder();
             string currency = order["Waehrung", 1] as string;
-            string purpose = order["Verwendungszweck", 1] as string;
             standing.OrderID = Convert.ToString(order["Auftragsidentifikation", 1], CultureInfo.InvariantCulture);
-            standing.Amount = new Amount(Convert.ToDecimal(order["Betrag", 1] ?? 0m, CultureInfo.InvariantCulture), currency);
+            standing.Amount = AmountOf(order);
             standing.OrderingCustAcct.AcctNo = order[BACDataElements.AccountNumber, 1] as string;
             standing.OrderingCustAcct.BankID.BankCode = order[BACDataElements.BankCode, 1] as string;
             standing.PayeeName_1 = order["Empfaengername", 1] as string;
@@ -109,7 +105,7 @@ namespace Rendazo.LetsTrade.Types.Responses
             {
                 standing.PayeeAcct.IBAN = order["Empfaengerkonto", 1] as string;
                 standing.PayeeAcct.BIC = order["Empfaengerbank", 1] as string;
-                standing.SEPAPurpose = purpose;
+                standing.SEPAPurpose = order["Verwendungszweck", 1] as string;
                 standing.Descriptor = order["SEPADescriptor", 1] as string;
                 standing.SepaPainInformation = new SEPAPainInformation { Descriptor = standing.Descriptor };
                 standing.SEPAStandingOrder_Details = details;
@@ -118,8 +114,7 @@ namespace Rendazo.LetsTrade.Types.Responses
             {
                 standing.PayeeAcct.AcctNo = order["Empfaengerkonto", 1] as string;
                 standing.PayeeAcct.BankID.BankCode = order["Empfaengerbank", 1] as string;
-                if (!string.IsNullOrEmpty(purpose))
-                    standing.PaymentPurpose.AddRange(purpose.Split('\n'));
+                standing.PaymentPurpose.AddRange(PurposeLines(order));
             }
             return standing;
         }
@@ -147,7 +142,7 @@ namespace Rendazo.LetsTrade.Types.Responses
             bool changeable = order.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.ModifyStandingOrder.Parameter.HBCICode) != null;
             bool deleteable = order.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.CancelStandingOrder.Parameter.HBCICode) != null;
             foreach (BACSegment segment in order.Results)
-                StandingOrders.Add(FinTSStandingOrders.ToStandingOrder(segment, false, changeable, deleteable));
+                StandingOrders.Add(FinTSConversions.ToStandingOrder(segment, false, changeable, deleteable));
         }
     }
 
@@ -162,7 +157,7 @@ namespace Rendazo.LetsTrade.Types.Responses
             bool changeable = order.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.SEPA.ModifySEPAStandingOrder.Parameter.HBCICode) != null;
             bool deleteable = order.Account.FindOptimalBPDSegment(VELSAFEN.Net.FinTS.SEPA.CancelSEPAStandingOrder.Parameter.HBCICode) != null;
             foreach (BACSegment segment in order.Results)
-                StandingOrders.Add(FinTSStandingOrders.ToStandingOrder(segment, true, changeable, deleteable));
+                StandingOrders.Add(FinTSConversions.ToStandingOrder(segment, true, changeable, deleteable));
         }
     }
 
