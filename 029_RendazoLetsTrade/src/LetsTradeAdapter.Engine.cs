@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Numerics;
 using System.Xml;
 using System.Xml.Serialization;
 using Rendazo.LetsTrade.BusinessTransactions;
@@ -403,8 +402,7 @@ namespace Rendazo.LetsTrade
 			string iban = (IBAN ?? "").Replace(" ", "").ToUpperInvariant();
 			if (iban.Length < 15 || iban.Length > 34 || !iban.All(Char.IsLetterOrDigit))
 				return 1;
-			string digits = String.Concat((iban.Substring(4) + iban.Substring(0, 4)).Select(c => Char.IsLetter(c) ? (c - 'A' + 10).ToString() : c.ToString()));
-			return BigInteger.Parse(digits) % 97 == 1 ? 0 : 2;
+			return VELSAFEN.Net.BlzInfo.CheckIBAN(iban) ? 0 : 2;
 		}
 
 		public int CheckBIC(string BIC)
@@ -433,11 +431,9 @@ namespace Rendazo.LetsTrade
 		public RetrieveIbanAndBicResponse RetrieveIbanAndBic(string sBankCode, string sAccountNumber, string sCheckSumMethod = "\0\0")
 		{
 			RetrieveIbanAndBicResponse response = new RetrieveIbanAndBicResponse();
-			string kto = (sAccountNumber ?? "").PadLeft(10, '0');
-			string bban = sBankCode + kto;
-			int check = 98 - (int)(BigInteger.Parse(bban + "131400") % 97);
-			response.IBAN = "DE" + check.ToString("00") + bban;
-			response.BIC = new VELSAFEN.Net.BlzInfo().GetValue(new VELSAFEN.Net.BlzInfo().FindByBLZ(sBankCode) ?? "<BANK/>", "//BANK/BIC");
+			VELSAFEN.Net.BlzInfo blzInfo = new VELSAFEN.Net.BlzInfo();
+			response.IBAN = blzInfo.GenerateIBAN("280", sBankCode, sAccountNumber, null, null);
+			response.BIC = blzInfo.GetValue(blzInfo.FindByBLZ(sBankCode), "//BANK/BIC");
 			return response;
 		}
 
