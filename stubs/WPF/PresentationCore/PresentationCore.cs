@@ -39,13 +39,11 @@ namespace System.Windows
 
     public class UIElement : Media.Visual
     {
-        private readonly Dictionary<DependencyProperty, Media.Animation.AnimationTimeline> _animations = new Dictionary<DependencyProperty, Media.Animation.AnimationTimeline>();
-
         public Visibility Visibility { get; set; }
 
+        /// <summary>Nothing is drawn, so an animation is not run.</summary>
         public void BeginAnimation(DependencyProperty dp, Media.Animation.AnimationTimeline animation)
         {
-            _animations[dp] = animation;
         }
     }
 }
