@@ -1,14 +1,12 @@
 // Stand-in for the servers the forms application (001) talks to: the portal that receives the
 // hidden-field post (cms.aspx on the code's fixed portal hosts), the update server that serves the
 // files named by the DRM's update list, and the plug-in download server. One HttpListener on
-// 127.0.0.1 on a free port, started and stopped by the test or run that needs it; Redirect() points
-// the code's fixed portal hosts at it with WebRequest.RegisterPrefix. The portal records what it
+// 127.0.0.1 on a free port, started and stopped by the test or run that needs it. The portal records what it
 // receives and answers a page; it grants no licence: every licence job (activation, registration,
 // unlock, upgrade, update registration) is answered as refused.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -31,11 +29,6 @@ namespace ZalbenixServers
 
     public sealed class ZalbenixServer : IDisposable
     {
-        /// <summary>The portal hosts the code names (post target, start page, default form target).</summary>
-        public static readonly string[] PortalHosts = { "https://portal.example/", "https://service.example/" };
-
-        private static ZalbenixServer current;
-
         private readonly HttpListener listener = new HttpListener();
         private readonly List<PortalRequest> received = new List<PortalRequest>();
 
@@ -60,48 +53,10 @@ namespace ZalbenixServers
         public string UpdateFolder { get; private set; }
         public string PluginFolder { get; private set; }
 
-        /// <summary>The page the portal answers to a GET (a start page on the portal); null: the portal's own page.</summary>
-        public string PortalPage { get; set; }
-
         /// <summary>What the portal received, oldest first.</summary>
         public PortalRequest[] Received
         {
             get { lock (received) return received.ToArray(); }
-        }
-
-        /// <summary>
-        /// Sends every request for the portal hosts in this process to this server. The prefixes are
-        /// registered once per process; the server redirected last receives the requests.
-        /// </summary>
-        public void Redirect()
-        {
-            current = this;
-            foreach (string host in PortalHosts)
-                WebRequest.RegisterPrefix(host, new Forward());
-        }
-
-        private class Forward : IWebRequestCreate
-        {
-            public WebRequest Create(Uri uri)
-            {
-                return WebRequest.CreateDefault(new Uri(current.Url + uri.PathAndQuery.TrimStart('/')));
-            }
-        }
-
-        /// <summary>Builds a cabinet file of the given files (without their paths) with Debian's gcab.</summary>
-        public static void MakeCab(string cabFile, params string[] files)
-        {
-            StringBuilder args = new StringBuilder("-c -n \"" + cabFile + "\"");
-            foreach (string file in files)
-                args.Append(" \"" + file + "\"");
-            ProcessStartInfo start = new ProcessStartInfo("gcab", args.ToString()) { UseShellExecute = false, RedirectStandardError = true };
-            using (Process gcab = Process.Start(start))
-            {
-                string error = gcab.StandardError.ReadToEnd();
-                gcab.WaitForExit();
-                if (gcab.ExitCode != 0)
-                    throw new IOException("gcab: " + error);
-            }
         }
 
         public void Dispose()
@@ -167,8 +122,6 @@ namespace ZalbenixServers
                 received.Add(got);
 
             response.ContentType = "text/html; charset=utf-8";
-            if (got.Method != "POST" && PortalPage != null)
-                return Encoding.UTF8.GetBytes(PortalPage);
 
             string job = got.Fields["job"] ?? string.Empty;
             bool licenceJob = job.Length > 0 && job != "unset";
