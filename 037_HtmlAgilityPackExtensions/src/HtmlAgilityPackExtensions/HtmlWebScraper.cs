@@ -410,7 +410,7 @@ namespace HtmlAgilityPackExtensions
             HtmlNodeCollection formTextAreaNodes = formNode.SelectNodes(".//textarea");
             if (formTextAreaNodes != null) {
                 foreach (HtmlNode textAreaNode in formTextAreaNodes) {
-                    formFields.Add(textAreaNode.GetAttributeValue("name", ""), HttpUtility.HtmlDecode(textAreaNode.InnerText));
+                    formFields.Add(textAreaNode.GetAttributeValue("name", ""), textAreaNode.InnerText);
                 }
             }
 
