@@ -1625,9 +1625,10 @@ namespace Rendazo.Plugin
                             }
                             else // overwrite if source has version but target not
                             {
-                                // Source with a version against target without one copies. Target
-                                // with a version against source without one never copies.
-                                doCopy = !string.IsNullOrEmpty(fvi1.FileVersion);
+                                // Source with a version against target without one copies, unless the
+                                // criteria never overwrite. Target with a version against source without
+                                // one never copies.
+                                doCopy = !string.IsNullOrEmpty(fvi1.FileVersion) && criteria != FileCopyEnum.FILE_COPY_NEVER;
                             }
                         }
                     }
