@@ -133,8 +133,9 @@ namespace VELSAFEN.Web.Scraper
         private HtmlDocument Submit(HtmlDocument document, ref string uri, string buttonPath)
         {
             HtmlNode button = buttonPath == null ? null : SafeSelectSingleNode(document, buttonPath);
-            uri = SafeSelectSingleNode(document, "//form").GetAttributeValue("action", "");
-            HtmlDocument answer = Post(collectFormFields(document.DocumentNode, button), new Uri(LastResponseUri, uri).AbsoluteUri);
+            HtmlNode form = SafeSelectSingleNode(document, "//form");
+            uri = form.GetAttributeValue("action", "");
+            HtmlDocument answer = Post(collectFormFields(document.DocumentNode, button), extractFormAction(form).AbsoluteUri);
             return CheckPageText(answer).Length == 0 ? answer : null;
         }
 
