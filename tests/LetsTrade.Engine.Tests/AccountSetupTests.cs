@@ -85,13 +85,9 @@ namespace LetsTrade.Engine.Tests
         public void CreditCardTurnoversComeFromTheAccountsMovements()
         {
             LetsTradeAdapter engine = Engine.Start();
-            LTExternalAPINewContact setup = new LTExternalAPINewContact { NCUserID = "shop_api1.example.org", Kontonummer = "shop@example.org" };
-            setup.PopulateNewContact(ExternalAPIInfo.BLZ_EP_PAYPAL);
-            setup.BankContactInformation[0].Parameter.Single(p => p.Name == "Username").Value = "shop_api1.example.org";
-            setup.BankContactInformation[0].Parameter.Single(p => p.Name == "Signature").Value = "SIG-shop-1";
-            string text;
-            LTAccount account = setup.AccountSetup2(LTAccessType.letsTradeExternalAPI, "", "", out text).Accounts[0];
+            LTAccount account = PaymentAdapterTests.NewPayPalContact().Accounts[0];
             Engine.Pin = "APIPWD123";
+            string text;
 
             var response = engine.AccountMovementsSpecifiedPeriod_DKKKU(account, new AccountMovementsSpecifiedPeriodRequest { StartDate = new DateTime(2026, 11, 15) }, out text);
             Assert.Equal(-15.00m, response.BookedTransactions.StatementLines.Single().Amount.Value);

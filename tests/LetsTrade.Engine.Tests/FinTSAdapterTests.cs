@@ -31,6 +31,16 @@ namespace LetsTrade.Engine.Tests
             return (LTDDBACContact)setup.AccountSetup2(LTAccessType.PTAN, "1234567", "Girokonto", out text);
         }
 
+        /// <summary>A new contact as the engine keeps it: saved and loaded again from the contact store.</summary>
+        private static LTDDBACContact StoredContact()
+        {
+            string text;
+            LTDDBACContact contact = NewContact("12345", out text);
+            LTContactStore.Instance.SaveContact(contact);
+            LTContactStore.Instance.LoadContacts();
+            return (LTDDBACContact)LTContactStore.Instance.GetContact(contact.ContactID);
+        }
+
         [Fact]
         public void NewContactSynchronisesTheBanksAccounts()
         {
@@ -53,11 +63,8 @@ namespace LetsTrade.Engine.Tests
         [Fact]
         public void TransactionsReachTheBank()
         {
-            string text, message;
-            LTDDBACContact contact = NewContact("12345", out text);
-            LTContactStore.Instance.SaveContact(contact);
-            LTContactStore.Instance.LoadContacts();
-            contact = (LTDDBACContact)LTContactStore.Instance.GetContact(contact.ContactID);
+            string message;
+            LTDDBACContact contact = StoredContact();
             LTAccount giro = contact.Accounts[0];
 
             Assert.Equal("RC_OK", engine.Reclassification(giro, new ReclassificationRequest

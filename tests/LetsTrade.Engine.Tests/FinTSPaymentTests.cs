@@ -14,11 +14,8 @@ namespace LetsTrade.Engine.Tests
         [Fact]
         public void ForeignTransferWithoutNotification()
         {
-            string text, message;
-            LTDDBACContact contact = NewContact("12345", out text);
-            LTContactStore.Instance.SaveContact(contact);
-            LTContactStore.Instance.LoadContacts();
-            LTAccount giro = LTContactStore.Instance.GetContact(contact.ContactID).Accounts[0];
+            string message;
+            LTAccount giro = StoredContact().Accounts[0];
 
             var response = engine.InternationalRemittNonNotify(giro, new InternationalRemittNonNotifyRequest { Amount = new Amount(80m, "EUR"), PayeeIBAN = "NL91ABNA0417164300",
                 PayeeBIC = "ABNANL2AXXX", PayeeName_AZV = "Hotel", PaymtPurpose_AZV = "Zimmer" }, out message);

@@ -49,7 +49,7 @@ namespace LetsTrade.Engine.Tests
         [Fact]
         public void PayPalContactSurvivesItsXml()
         {
-            LTContact contact = NewPayPalContact("APIPWD123");
+            LTContact contact = NewPayPalContact();
             LTContact loaded = LTExternalAPIContact.LoadXML(contact.GetXML(), false);
             loaded.OnLoad();
             LTExternalAPIContact paypal = Assert.IsType<LTExternalAPIContact>(loaded);
@@ -63,7 +63,7 @@ namespace LetsTrade.Engine.Tests
         public void PayPalBalanceThroughTheEngine()
         {
             LetsTradeAdapter engine = Engine.Start();
-            LTAccount account = NewPayPalContact("").Accounts[0];
+            LTAccount account = NewPayPalContact().Accounts[0];
             string message;
 
             Engine.Pin = "APIPWD123";
@@ -85,7 +85,7 @@ namespace LetsTrade.Engine.Tests
         public void PayPalMovementsThroughTheEngine()
         {
             LetsTradeAdapter engine = Engine.Start();
-            LTAccount account = NewPayPalContact("").Accounts[0];
+            LTAccount account = NewPayPalContact().Accounts[0];
             Engine.Pin = "APIPWD123";
             LTOptions.RequestPayPalAPIDetails = true;
             string message;
@@ -108,7 +108,7 @@ namespace LetsTrade.Engine.Tests
         public void PayPalMovementsAreMatchedWithTheLastDownload()
         {
             LetsTradeAdapter engine = Engine.Start();
-            LTAccount account = NewPayPalContact("").Accounts[0];
+            LTAccount account = NewPayPalContact().Accounts[0];
             Engine.Pin = "APIPWD123";
             string message;
 
@@ -124,7 +124,7 @@ namespace LetsTrade.Engine.Tests
             Assert.All(second.BookedTransactions.StatementLines, l => Assert.Equal(StatementAction.sa_Ignore, l.Action));
         }
 
-        private static LTContact NewPayPalContact(string password)
+        internal static LTContact NewPayPalContact()
         {
             LTExternalAPINewContact setup = new LTExternalAPINewContact { NCUserID = "shop_api1.example.org", Kontonummer = "shop@example.org" };
             setup.PopulateNewContact(ExternalAPIInfo.BLZ_EP_PAYPAL);

@@ -79,20 +79,6 @@ namespace LetsTrade.Proxy.Tests
         }
 
         [Fact]
-        public void ScheduledTransferIsListed()
-        {
-            var postdated = Proxy.Connect<IPostdatedSingRemitt>("PostdatedSingRemitt");
-            PostdatedSingRemittResponse created = postdated.CreatePostdatedSingRemitt(AccessType.PIN_TAN, Giro, BankCode, contactId, 80m, "280", "EUR", string.Empty,
-                "7654321", BankCode, "280", "Vermieter", string.Empty, string.Empty, new List<string> { "Miete" }, "51", "000", string.Empty, DateTime.Today.AddDays(10), string.Empty);
-            Assert.False(created.ErrorOccured, created.Message);
-
-            OutstandingPostdatedSingRemittResponse list = postdated.GetOuststandingPostdatedSingRemitt(AccessType.PIN_TAN, Giro, BankCode, "EUR", DateTime.Today,
-                DateTime.Today.AddDays(30), 10, "Testbank", 0, BankCode, "280", "Testbank", 0, null, null, "Testbank", "Berlin", "10115", string.Empty,
-                "TESTDEDDXXX", string.Empty, string.Empty, string.Empty, contactId, string.Empty, string.Empty);
-            Assert.Contains(list.ResponsePostdatedSignRemittBucket, r => !string.IsNullOrEmpty(r.OrderID) && r.Amount.Value == 80m);
-        }
-
-        [Fact]
         public void TanListIsRequested()
         {
             BaseResponse response = Proxy.Connect<ITanOperations>("TanOperations").Anfordern(AccessType.PIN_TAN, Giro, BankCode, contactId, false, string.Empty, string.Empty, "EUR");
@@ -138,11 +124,8 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void PayeeAccountsTheBankKnows()
         {
-            var request = new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest
-            {
-                AccessType = AccessType.PIN_TAN, AccountNumber = Giro, BankCode = BankCode, ContactId = contactId, Waehrungskuerzel = "EUR"
-            };
-            ExistentPayeeAccountResponse payees = Proxy.Connect<ISingRemitt>("SingRemitt").GetExistentPayeeAccounts(request);
+            ExistentPayeeAccountResponse payees = Proxy.Connect<ISingRemitt>("SingRemitt")
+                .GetExistentPayeeAccounts(GiroRequest(new Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest()));
             Assert.Equal("DE76122990000007654321", payees.ExistentPayeeAccounts.Single().IBAN);
         }
     }

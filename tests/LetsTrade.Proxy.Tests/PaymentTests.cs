@@ -65,12 +65,11 @@ namespace LetsTrade.Proxy.Tests
         [Fact]
         public void BatchTransfersPayEachTransfer()
         {
-            var sepa = new SEPAMultRemittRequest { AccessType = AccessType.PIN_TAN, AccountNumber = Giro, BankCode = BankCode, ContactId = contactId, Waehrungskuerzel = "EUR",
-                SepaSingRemittRequests = new List<SEPASingRemittRequest>
+            var sepa = GiroRequest(new SEPAMultRemittRequest { SepaSingRemittRequests = new List<SEPASingRemittRequest>
                 {
                     new SEPASingRemittRequest { Amount = new Amount(10m, "EUR"), PayeeAccount = new Account { IBAN = "DE89370400440532013000", BIC = "COBADEFFXXX" }, PayeeName1 = "Verein" },
                     new SEPASingRemittRequest { Amount = new Amount(20m, "EUR"), PayeeAccount = new Account { IBAN = "AT611904300234573201", BIC = "TESTATWWXXX" }, PayeeName1 = "Hotel" }
-                } };
+                } });
             BaseResponse batch = Remitt.CreateSepaMultRemitt(sepa);
             Assert.False(batch.ErrorOccured, batch.Message);
             Assert.Equal("AT611904300234573201", FinTSBank.Journal.Last()["Empfaengerkonto", 2]);
@@ -88,8 +87,8 @@ namespace LetsTrade.Proxy.Tests
             Assert.False(foreign.ErrorOccured, foreign.Message);
             Assert.Equal("GB29NWBK60161331926819", FinTSBank.Journal.Last()["Empfaengerkonto", 1]);
 
-            BaseResponse crossEntry = Remitt.CreateBanksidedCrossEntry(new SEPASingRemittRequest { AccessType = AccessType.PIN_TAN, AccountNumber = Giro, BankCode = BankCode,
-                ContactId = contactId, Waehrungskuerzel = "EUR", IBAN = "DE76122990000007654321", BIC = "TESTDEDDXXX", PayeeName1 = "Anna Muster", Amount = new Amount(60m, "EUR"), SEPAPurpose = "Sparen" });
+            BaseResponse crossEntry = Remitt.CreateBanksidedCrossEntry(GiroRequest(new SEPASingRemittRequest { IBAN = "DE76122990000007654321", BIC = "TESTDEDDXXX",
+                PayeeName1 = "Anna Muster", Amount = new Amount(60m, "EUR"), SEPAPurpose = "Sparen" }));
             Assert.False(crossEntry.ErrorOccured, crossEntry.Message);
             Assert.Equal(new object[] { "HKCUM", 60m }, new[] { FinTSBank.Journal.Last().Type, FinTSBank.Journal.Last()["Betrag", 1] });
         }

@@ -24,7 +24,8 @@ namespace LetsTrade.Proxy.Tests
             return list.ResponseAllStandingOrdersBucket.SingleOrDefault(o => o.OrderID == orderId);
         }
 
-        private T SepaRequest<T>(T request) where T : Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest
+        /// <summary>A request of the client for the giro account of the stored contact.</summary>
+        private T GiroRequest<T>(T request) where T : Rendazo.DalraNex.LetsTrade.Constanten.RequestTypes.Base.BaseRequest
         {
             request.AccessType = AccessType.PIN_TAN;
             request.AccountNumber = Giro;
@@ -36,7 +37,7 @@ namespace LetsTrade.Proxy.Tests
 
         private TransactionResponseAllStandingOrders SepaStandingOrder(string orderId)
         {
-            AllStandingOrdersResponse list = Proxy.Connect<ISepaStandingOrder>("SepaStandingOrder").GetAllSepaStandingOrders(SepaRequest(new AllSEPAStandingOrdersRequest()));
+            AllStandingOrdersResponse list = Proxy.Connect<ISepaStandingOrder>("SepaStandingOrder").GetAllSepaStandingOrders(GiroRequest(new AllSEPAStandingOrdersRequest()));
             Assert.False(list.ErrorOccured, list.Message);
             return list.ResponseAllStandingOrdersBucket.SingleOrDefault(o => o.OrderID == orderId);
         }
@@ -44,7 +45,7 @@ namespace LetsTrade.Proxy.Tests
         private TransactionResponsePostdatedSingRemitt SepaScheduledTransfer(string orderId)
         {
             OutstandingPostdatedSingRemittResponse list = Proxy.Connect<ISepaPostdatedSingRemitt>("SepaPostdatedSingRemitt")
-                .GetAllOuststandingPostdatedSingRemitt(SepaRequest(new AllSEPAPostdatedSingRemittRequest()));
+                .GetAllOuststandingPostdatedSingRemitt(GiroRequest(new AllSEPAPostdatedSingRemittRequest()));
             Assert.False(list.ErrorOccured, list.Message);
             return list.ResponsePostdatedSignRemittBucket.SingleOrDefault(o => o.OrderID == orderId);
         }
@@ -89,7 +90,7 @@ namespace LetsTrade.Proxy.Tests
             // Weekly from Friday, 7 February 2031: the proxy takes the execution day from that date.
             var details = new StandingOrderDetails { ExecuteFirstTimeOn = "20310207", LastScheduledDate = "", PeriodLength = 2, TimeUnit = TimeUnits.Weekly };
             var payee = new Account { IBAN = "AT611904300234573201", BIC = "TESTATWWXXX", BankID = new BankItem() };
-            StandingOrderResponse created = service.CreateSepaStandingOrder(SepaRequest(new SetupSEPAStandingOrderRequest
+            StandingOrderResponse created = service.CreateSepaStandingOrder(GiroRequest(new SetupSEPAStandingOrderRequest
             {
                 Amount = new Amount(20m, "EUR"), PayeeAccount = payee, PayeeName1 = "Sportverein", SEPAPurpose = "Beitrag", SEPAStandingOrderDetails = details
             }));
@@ -101,7 +102,7 @@ namespace LetsTrade.Proxy.Tests
                     order.Details.PeriodLength, order.Details.ExecutingDay, order.Details.ExecuteFirstTimeOn });
 
             details.ExecutingDay = order.Details.ExecutingDay;
-            StandingOrderResponse changed = service.ModifyStandingOrder(SepaRequest(new ModifySEPAStandingOrderRequest
+            StandingOrderResponse changed = service.ModifyStandingOrder(GiroRequest(new ModifySEPAStandingOrderRequest
             {
                 Amount = new Amount(25m, "EUR"), PayeeAccount = payee, PayeeName1 = "Sportverein", SEPAPurpose = "Beitrag", SEPAStandingOrderDetails = details,
                 OrderId = created.OrderID, PainMessage = order.PainMessage
@@ -109,7 +110,7 @@ namespace LetsTrade.Proxy.Tests
             Assert.False(changed.ErrorOccured, changed.Message);
             Assert.Equal(25m, SepaStandingOrder(created.OrderID).Amount.Value);
 
-            StandingOrderResponse cancelled = service.CancelStandingOrder(SepaRequest(new CancelSEPAStandingOrderRequest
+            StandingOrderResponse cancelled = service.CancelStandingOrder(GiroRequest(new CancelSEPAStandingOrderRequest
             {
                 SEPAStandingOrderDetails = details, OrderId = created.OrderID, PainMessage = order.PainMessage
             }));
@@ -122,7 +123,7 @@ namespace LetsTrade.Proxy.Tests
         {
             var service = Proxy.Connect<ISepaPostdatedSingRemitt>("SepaPostdatedSingRemitt");
             var payee = new Account { IBAN = "AT611904300234573201", BIC = "TESTATWWXXX", BankID = new BankItem() };
-            PostdatedSingRemittResponse created = service.CreatePostdatedSingRemitt(SepaRequest(new SetupSEPAPostdatedSingRemittRequest
+            PostdatedSingRemittResponse created = service.CreatePostdatedSingRemitt(GiroRequest(new SetupSEPAPostdatedSingRemittRequest
             {
                 Amount = new Amount(70m, "EUR"), PayeeAccount = payee, PayeeName1 = "Hotel", SEPAPurpose = "Anzahlung", ExecutingDate = DateTime.Today.AddDays(20)
             }));
@@ -132,7 +133,7 @@ namespace LetsTrade.Proxy.Tests
             Assert.Equal(new object[] { true, 70m, "Hotel", "AT611904300234573201", "Anzahlung", DateTime.Today.AddDays(20) },
                 new object[] { transfer.IsSepa, transfer.Amount.Value, transfer.PayeeName1, transfer.PayeeAccount.IBAN, transfer.SepaPurpose, transfer.ScheduledDate });
 
-            PostdatedSingRemittResponse changed = service.ModifyPostdatedSingRemitt(SepaRequest(new ModifySEPAPostdatedSingRemittRequest
+            PostdatedSingRemittResponse changed = service.ModifyPostdatedSingRemitt(GiroRequest(new ModifySEPAPostdatedSingRemittRequest
             {
                 Amount = new Amount(70m, "EUR"), PayeeAccount = payee, PayeeName1 = "Hotel", SEPAPurpose = "Anzahlung", ExecutingDate = DateTime.Today.AddDays(25),
                 OrderId = created.OrderID, PainMessage = transfer.PainMessage
@@ -140,7 +141,7 @@ namespace LetsTrade.Proxy.Tests
             Assert.False(changed.ErrorOccured, changed.Message);
             Assert.Equal(DateTime.Today.AddDays(25), SepaScheduledTransfer(created.OrderID).ScheduledDate);
 
-            PostdatedSingRemittResponse cancelled = service.CancelPostdatedSingRemitt(SepaRequest(new CancelSEPAPostdatedSingRemittRequest
+            PostdatedSingRemittResponse cancelled = service.CancelPostdatedSingRemitt(GiroRequest(new CancelSEPAPostdatedSingRemittRequest
             {
                 OrderId = created.OrderID, PainMessage = transfer.PainMessage
             }));
