@@ -39,6 +39,14 @@ namespace Scrapers.Banks.Tests
             return security;
         }
 
+        /// <summary>The library keeps an account of the contact, as its account data (HIUPD) names it.</summary>
+        public static void KeepAccount(BACContact contact, string accountNumber)
+        {
+            var upd = new BACSegment("HIUPD", 6);
+            upd[BACDataElements.AccountNumber, 1] = accountNumber;
+            contact.AddCustomAccount(new BACAccount(contact, upd));
+        }
+
         /// <summary>The German banking program runs in de-DE, which the sites' amounts are written in.</summary>
         public static BACContact Contact(string userId, string bankCode)
         {

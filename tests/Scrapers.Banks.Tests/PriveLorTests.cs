@@ -24,9 +24,7 @@ namespace Scrapers.Banks.Tests
                     BankingHost.Responses(connect).Where(s => s.Type == "HVKKB").Select(s => s["Rek.-IBAN", "Rec.-IBAN"]));
 
                 // The library keeps the account; balances stop at Utilities.ParseDecimal's hidden amount pattern.
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "DE12500105170648489890";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "DE12500105170648489890");
                 var balances = new BACSegment("HKSAL", 5);
                 balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
                 Assert.Equal("ParseException", Assert.Throws<BACException>(() => scraper.Execute(balances)).InnerException.GetType().Name);
@@ -49,9 +47,7 @@ namespace Scrapers.Banks.Tests
                 var scraper = new PriveLor();
                 BACContact contact = BankingHost.Contact("700123456", "50010517");
                 scraper.Connect(contact, BankingHost.Security("pin", "12345678"));
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "DE12500105170648489890";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "DE12500105170648489890");
                 BACBanking.DialogDataProvider = new TanDialog { Tan = "87654321" };
                 try
                 {

@@ -26,9 +26,7 @@ namespace Scrapers.Banks.Tests
                 Assert.Equal("12.345,67+", depot["KIK.Saldo.3.3", 1]);
 
                 // The library keeps the depot as an account; the holdings stop at the hidden date pattern of Utilities.ParseDate.
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "1234567";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "1234567");
                 var order = new BACSegment("HKWPD", 6);
                 order[BACDataElements.AccountNumber, 1] = "1234567";
                 Assert.Throws<InvalidOperationException>(() => scraper.Execute(order));

@@ -21,9 +21,7 @@ namespace Scrapers.Banks.Tests
                 Assert.Equal(new[] { "12345678", "87654321" }, BankingHost.Responses(connect).Where(s => s.Type == BACSegment.HKUPD).Select(s => s[0, 1]));
 
                 // The library keeps the depot; its holdings stop at Utilities.ParseDecimal's hidden amount pattern.
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "12345678";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "12345678");
                 var holdings = new BACSegment("HKWPD", 5);
                 Assert.Equal("ParseException", Assert.Throws<BACException>(() => scraper.Execute(holdings)).InnerException.GetType().Name);
 

@@ -23,9 +23,7 @@ namespace Scrapers.Banks.Tests
                 Assert.Equal("1234567890", account["KTV.number", "KTV.bankCode"]);
                 Assert.Equal("50010517", account["KTV.number", "KTV.bankCode.suffix"]);
 
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "1234567890";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "1234567890");
                 var balances = new BACSegment("HKSAL", 5);
                 balances[BACDataElementsTypes.BISisAllAccounts, 1] = false;
                 BACMessage balance = scraper.Execute(balances);
@@ -56,9 +54,7 @@ namespace Scrapers.Banks.Tests
                 var scraper = new ZalmeRo();
                 BACContact contact = BankingHost.Contact("max.mustermann", "50010517");
                 scraper.Connect(contact, BankingHost.Security("Input.PIN", "12345"));
-                var upd = new BACSegment("HIUPD", 6);
-                upd[BACDataElements.AccountNumber, 1] = "1234567890";
-                contact.AddCustomAccount(new BACAccount(contact, upd));
+                BankingHost.KeepAccount(contact, "1234567890");
                 var tanDialog = new TanDialog { Tan = "246810" };
                 BACBanking.DialogDataProvider = tanDialog;
                 try
