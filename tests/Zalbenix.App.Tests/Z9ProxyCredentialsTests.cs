@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Threading;
 using Xunit;
 
 namespace Zalbenix.App.Tests
@@ -12,28 +10,11 @@ namespace Zalbenix.App.Tests
         [Fact]
         public void Http407AsksForCredentials()
         {
-            var listener = new HttpListener();
-            int port = new Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            var answer = new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var ctx = listener.GetContext();
-                        ctx.Response.StatusCode = 407;
-                        ctx.Response.AddHeader("Proxy-Authenticate", "Basic realm=\"proxy\"");
-                        ctx.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            }) { IsBackground = true };
-            answer.Start();
-
+            // a server that answers 407 to a request without proxy credentials
+            using (var server = new Z9ProxyTests.LoopbackProxy("x:y"))
             using (var app = new ZalbenixProcess("ForcePluginDownload", "1"))
             {
+                int port = server.Port;
                 string island = "<xml id=\"metasystem\"><metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
                     "<content><info><action>start</action><location>file:///tmp/x</location><buildtime>2026-01-01T00:00:00</buildtime></info>" +
                     "<pluginsrequired><plugin><p:name>FirstPlugin</p:name><p:version>2.0</p:version><p:guid>27f00970-09be-4b77-8a01-f0f5f9a9eee6</p:guid>" +
@@ -46,7 +27,6 @@ namespace Zalbenix.App.Tests
                 Assert.Contains("(407)", app.Log);
                 Assert.Contains("Error downloading plugins", app.Log);
             }
-            listener.Stop();
         }
     }
 }

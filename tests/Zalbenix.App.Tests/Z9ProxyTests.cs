@@ -197,7 +197,7 @@ namespace Zalbenix.App.Tests
         // A proxy on 127.0.0.1: answers 407 (Basic) until the request carries the expected
         // credentials, then a small payload naming the requested address; StallFirst: the first
         // request gets no answer.
-        sealed class LoopbackProxy : IDisposable
+        internal sealed class LoopbackProxy : IDisposable
         {
             readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
             readonly string m_credentials;
