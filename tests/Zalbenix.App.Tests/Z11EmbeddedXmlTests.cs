@@ -102,11 +102,7 @@ namespace Zalbenix.App.Tests
         [InlineData(true)]
         public void XmlIslandOfThePageAssignsItsRequiredPlugin(bool encrypted)
         {
-            const string metasystem = "<metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
-                "<content><info><action>start</action><location>file:///tmp/x</location><buildtime>2026-01-01T00:00:00</buildtime></info>" +
-                "<pluginsrequired><plugin><p:name>FirstPlugin</p:name><p:version>1.0</p:version><p:guid>27f00970-09be-4b77-8a01-f0f5f9a9eee6</p:guid>" +
-                "<p:publickeytoken>00</p:publickeytoken><p:download><url>http://127.0.0.1:9/FirstPlugin.dll</url></p:download></plugin></pluginsrequired>" +
-                "</content></metasystem>";
+            string metasystem = ZalbenixProcess.PluginMetasystem("1.0", "http://127.0.0.1:9/FirstPlugin.dll");
             string island = "<xml id=\"metasystem\">" + (encrypted ? EncryptContent(metasystem, Password) : metasystem) + "</xml>";
             using (var app = new ZalbenixProcess())
             {

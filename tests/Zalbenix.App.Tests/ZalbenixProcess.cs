@@ -38,6 +38,14 @@ namespace Zalbenix.App.Tests
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><Request><Type>" + type + "</Type><ProductlineID>1</ProductlineID>" +
                 "<ProgKey>TEST</ProgKey><ConfigFile>" + configFile + "</ConfigFile>" + extra + "</Request>"));
 
+        // The page's xml island data (metasystem) requiring FirstPlugin of a version, downloaded from url.
+        public static string PluginMetasystem(string version, string url) =>
+            "<metasystem xmlns=\"http://schema-host.example/schema/bdmsc\" xmlns:p=\"http://www.vendor.example/schema/plugins\">" +
+            "<content><info><action>start</action><location>file:///tmp/x</location><buildtime>2026-01-01T00:00:00</buildtime></info>" +
+            "<pluginsrequired><plugin><p:name>FirstPlugin</p:name><p:version>" + version + "</p:version><p:guid>27f00970-09be-4b77-8a01-f0f5f9a9eee6</p:guid>" +
+            "<p:publickeytoken>00</p:publickeytoken><p:download><url>" + url + "</url></p:download></plugin></pluginsrequired>" +
+            "</content></metasystem>";
+
         // A config file whose start page for `action` is the html in a Base64 zip (default.htm),
         // with an error page (error.htm) when errorHtml is given and infoXml as further sections.
         public string Config(string action, string html, string productXml = "", string errorHtml = null, string infoXml = "")
