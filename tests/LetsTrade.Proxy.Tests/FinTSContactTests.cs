@@ -118,7 +118,7 @@ namespace LetsTrade.Proxy.Tests
             // The bank also offers SEPA debits, which the engine refuses.
             AccountBusinessTransactionResponse capabilities = Proxy.Connect<IAccountBusinessTransactions>("AccountBusinessTransactions")
                 .GetAvailableAccountBusinessTransactions(AccessType.PIN_TAN, Giro, BankCode, contactId, "", "", "EUR");
-            Assert.Equal("SAL,KAZ,EKA,UEB,LAS,SUB,SLA,TUE,TUL,TUA,DAE,DAN,DAL,DAB,AOM,AUB,STP,PAE,TLF,TSP,TAZ,TLA,WPD,UMB,PPD,CCS,CSE,CDL,CDN,CCM,CUM,CUB,CSB,CDB,CDE,CSL,CSA,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
+            Assert.Equal("SAL,KAZ,EKA,UEB,LAS,SUB,SLA,TUE,TUL,TUA,TUB,DAE,DAN,DAL,DAB,ESU,AOM,AUB,STP,PAE,TLF,TSP,TAZ,TLA,KDM,WPD,UMB,PPD,CCS,CSE,CDL,CDN,CCM,CUM,CUB,CSB,CDB,CDE,CSL,CSA,AccountPortfolioSet", string.Join(",", capabilities.Transactions.Select(t => t.TransactionDefinition.Type)));
         }
 
         [Fact]

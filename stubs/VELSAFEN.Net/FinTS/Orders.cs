@@ -95,7 +95,7 @@ namespace VELSAFEN.Net.FinTS
         public CustMsg(BACAccount account) : base(account, Parameter.HBCICode) { }
         public string PlainTextMsg { get; set; }
         protected override void Fill(BACSegment order) { order["Freitext", 1] = PlainTextMsg; }
-        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKKOM"; public Parameter(BACSegment s) : base(s) { } }
+        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKKDM"; public Parameter(BACSegment s) : base(s) { } }
     }
 
     public partial class DirDebList : BACTransactionBase
@@ -123,7 +123,7 @@ namespace VELSAFEN.Net.FinTS
         {
             FinTSBank.Put(order, Amount, Payee_IBAN, BIC_BankPayee, PayeeName_AZV_short, PaymtPurpose_AZV_short, DateTime.Today);
         }
-        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKEUE"; public Parameter(BACSegment s) : base(s) { } }
+        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKESU"; public Parameter(BACSegment s) : base(s) { } }
     }
 
     public partial class EuroSTPPaymt : BACTransactionBase
@@ -161,7 +161,7 @@ namespace VELSAFEN.Net.FinTS
         /// <summary>The scheduled transfers the bank holds for the account.</summary>
         public List<BACSegment> Results { get; private set; } = new List<BACSegment>();
         protected override void Read(BACTransaction reply) { Results = FinTSBank.Orders(Account, SubmitPostdatedSingRemitt.Parameter.HBCICode, DateTime.Today, DateTime.MaxValue); }
-        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKTSB"; public Parameter(BACSegment s) : base(s) { } }
+        public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKTUB"; public Parameter(BACSegment s) : base(s) { } }
     }
 
     public partial class PortfList : BACTransactionBase

@@ -30,7 +30,7 @@ namespace VELSAFEN.Net
         private static readonly Dictionary<string, int> Booked = new Dictionary<string, int>
         {
             { "HKUEB", -1 }, { "HKCCS", -1 }, { "HKCCM", -1 }, { "HKSUB", -1 }, { "HKAUB", -1 }, { "HKAOM", -1 }, { "HKCUM", -1 },
-            { "HKPPD", -1 }, { "HKUMB", -1 }, { "HKEUE", -1 }, { "DKURK", -1 }, { "HKLAS", 1 }, { "HKSLA", 1 }
+            { "HKPPD", -1 }, { "HKUMB", -1 }, { "HKESU", -1 }, { "DKURK", -1 }, { "HKLAS", 1 }, { "HKSLA", 1 }
         };
 
         internal static XElement BankOf(string blz)

@@ -118,7 +118,7 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
         /// deletions of scheduled transfers; balance, turnovers, statement, national, SEPA, batch and foreign
         /// transfers, debits, top-up, TAN list enable, block and display); the engine refuses the others.
         /// </summary>
-        private static readonly string[] EngineOrders = { "HKPAE", "HKKOM", "HKEUE", "HKSTP", "HKCUB", "HKTSB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ",
+        private static readonly string[] EngineOrders = { "HKPAE", "HKKDM", "HKESU", "HKSTP", "HKCUB", "HKTUB", "HKCSB", "HKWPD", "HKUMB", "HKTUE", "HKTAZ",
             "HKDAE", "HKDAB", "HKDAN", "HKDAL", "HKCDE", "HKCDB", "HKCDN", "HKCDL", "HKTUA", "HKTUL", "HKCSE", "HKCSA", "HKCSL",
             "HKSAL", "HKKAZ", "HKEKA", "HKUEB", "HKCCS", "HKCCM", "HKSUB", "HKAUB", "HKAOM", "HKCUM", "HKLAS", "HKSLA", "HKPPD", "HKTLF", "HKTSP", "HKTLA" };
 
