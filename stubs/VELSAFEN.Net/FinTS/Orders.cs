@@ -123,6 +123,7 @@ namespace VELSAFEN.Net.FinTS
         {
             FinTSBank.Put(order, Amount, Payee_IBAN, BIC_BankPayee, PayeeName_AZV_short, PaymtPurpose_AZV_short, DateTime.Today);
         }
+        protected override string Check(BACSegment order) { return FinTSBank.CheckPayee(Account, Payee_IBAN, BIC_BankPayee); }
         public partial class Parameter : BACOrderParameter { public const string HBCICode = "HKESU"; public Parameter(BACSegment s) : base(s) { } }
     }
 
