@@ -665,7 +665,6 @@ namespace Rendazo.Zalbenix
                         currFileCnt = 0;
                         if (mui.Files != null && mui.CanUpdate.ToLower() != "false")
                         {
-                            fileCnt += mui.Files.Length;
                             try
                             {
                                 currFileCnt = System.Convert.ToInt32(mui.PatchSize);
@@ -681,6 +680,7 @@ namespace Rendazo.Zalbenix
                         else
                         {
                             patchSize += currFileCnt;
+                            fileCnt += mui.Files.Length;
                             modCnt++;
                         }
                     }
@@ -774,13 +774,16 @@ namespace Rendazo.Zalbenix
                     DocHandler.SetStatusText(String.Format("{0}", updModCnt), "ID_Update_Module_Count");
                     // Product and version fields are taken from the first module whose name was
                     // found in the config file.
-                    DocHandler.SetStatusText(String.Format("{0}", retVal[0].productName), "ID_Update_Product");                    
-                    DocHandler.SetStatusText(retVal[0].localVersion, "ID_Current_Version");                  
-                    DocHandler.SetStatusText(retVal[0].serverVersion, "ID_Update_Version");
-                    if (!string.IsNullOrEmpty(retVal[0].infoHtml)) 
-                        DocHandler.SetLinkTarget(retVal[0].infoHtml, "ID_UpdateInfo_Url");
-                    else
-                        DocHandler.HideElement("ID_UpdateInfo_Url");
+                    if (retVal.Count > 0)
+                    {
+                        DocHandler.SetStatusText(String.Format("{0}", retVal[0].productName), "ID_Update_Product");                    
+                        DocHandler.SetStatusText(retVal[0].localVersion, "ID_Current_Version");                  
+                        DocHandler.SetStatusText(retVal[0].serverVersion, "ID_Update_Version");
+                        if (!string.IsNullOrEmpty(retVal[0].infoHtml)) 
+                            DocHandler.SetLinkTarget(retVal[0].infoHtml, "ID_UpdateInfo_Url");
+                        else
+                            DocHandler.HideElement("ID_UpdateInfo_Url");
+                    }
 
                     // Estimated minutes at 52 kbit/s: bytes × 8 / 1024 gives kilobits, divided by
                     // the line rate gives seconds, and divided by 60 gives minutes. For 10 MiB
