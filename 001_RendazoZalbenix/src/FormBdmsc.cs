@@ -232,7 +232,7 @@ namespace Rendazo.Zalbenix
 							if (modulesUpToDate)
 							{
 								SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 100);
-								if (tmpFunction == "update" || tmpFunction == "upgrade")
+								if (tmpFunction == "update" || tmpFunction == "upgrade" || upgradeNow)
 								{
 									success = ExecuteUpdate(updateModuleInfo, moduleCount, ref skipStandardHandling);
 									if (success)
