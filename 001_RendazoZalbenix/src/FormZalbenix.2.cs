@@ -597,7 +597,7 @@ namespace Rendazo.Zalbenix
                 }
                 // DocHandler writes the text directly unless the script call was requested and
                 // succeeded. When DocHandler is null and the script fails, nothing is written.
-                if (!byScriptCall || flag)
+                if ((!byScriptCall && this.DocHandler != null) || flag)
                 {
                     this.DocHandler.SetStatusHtml(aMessage, elementId);
                 }
@@ -657,7 +657,7 @@ namespace Rendazo.Zalbenix
                 errorType = ConfigFileHandler.ErrorMessages.Type;
             }
 
-            SortedList<string, string> errorList = ConfigFileHandler.ErrorList;
+            SortedList<string, string> errorList = ConfigFileHandler != null ? ConfigFileHandler.ErrorList : null;
             if (errorList != null && errorList.ContainsKey(errorKey))
             {
                 // Reads the value through its index in the sorted list, which gives the same
