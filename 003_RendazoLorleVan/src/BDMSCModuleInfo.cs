@@ -59,7 +59,7 @@ namespace Rendazo.LorleVan
           return 1;
         }
 
-        return -1;
+        return ((int)ModuleType).CompareTo((int)other.ModuleType);
       }
       // Any other object, including null, counts as smaller than this module.
       return 1;
