@@ -141,11 +141,11 @@ namespace Rendazo.LorleVan
       try
       {
         Encoding encoding = XmlEncoding;
-        // Re-encoding with the document encoding keeps the bytes consistent with the declared
-        // encoding the serializer reads.
+        // The fragment carries no declaration, so it is encoded as UTF-8, which is what the
+        // serializer assumes when reading it.
         string xml = containerNode.OuterXml.Trim();
         XmlSerializer mysSerializer = new XmlSerializer(typeof(Content));
-        byte[] xmlArray = encoding.GetBytes(xml);
+        byte[] xmlArray = Encoding.UTF8.GetBytes(xml);
         MemoryStream ms= new MemoryStream(xmlArray);
 
         ms.Seek(0, System.IO.SeekOrigin.Begin);
