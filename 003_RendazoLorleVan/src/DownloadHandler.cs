@@ -398,8 +398,8 @@ namespace Rendazo.LorleVan
             {
                 // Rounding up means any progress shows at least 1%. For example, 1 byte of 1000
                 // gives 0.1, which rounds up to 1. The result is capped at 100.
-                byte percentage = Convert.ToByte(Math.Ceiling((bytesReceived * 100) / totalBytesToReceive));
-                return percentage <= 100 ? percentage : (byte)100;
+                double percentage = Math.Ceiling((bytesReceived * 100) / totalBytesToReceive);
+                return percentage <= 100 ? Convert.ToByte(percentage) : (byte)100;
             }
             // With no busy download, or no known total size, the result is 0.
             return 0;
