@@ -33,15 +33,15 @@ namespace Rendazo.LorleVan
 
                 // extract serialized data
                 memStream = (MemoryStream)xmlWriter.BaseStream;
-                // The writer emits UTF-8 with a byte order mark, and ASCII decoding turns the mark
-                // and every non-ASCII byte into '?', so callers get lossy text.
-                retVal = ASCIIEncoding.ASCII.GetString(memStream.ToArray());
+                // The writer emits UTF-8 with a byte order mark; the reader decodes UTF-8 and
+                // drops the mark, so callers get the full text.
+                retVal = new StreamReader(new MemoryStream(memStream.ToArray()), Encoding.UTF8).ReadToEnd();
             }
             catch (Exception)
             {
             }
 
-            // Trim removes surrounding whitespace only, not the '?' left from the mark; any
+            // Trim removes surrounding whitespace only; any
             // serializer failure yields null instead of an exception.
             return retVal != null ? retVal.Trim() : null;
         }
