@@ -412,15 +412,15 @@ namespace Rendazo.LansaLin
 				
 				// The weight is used to ensure that we can compare 
 				// individual version parts thesee a can be any interger number from 0->infinity
-				int sourceVersionWeigth = (sourceVersionInfo.FileMajorPart * 1000) +
-					(sourceVersionInfo.FileMinorPart * 100) +
-					(sourceVersionInfo.FileBuildPart * 10) +
-					(sourceVersionInfo.FilePrivatePart);
+				Version sourceVersionWeigth = new Version(sourceVersionInfo.FileMajorPart,
+					sourceVersionInfo.FileMinorPart,
+					sourceVersionInfo.FileBuildPart,
+					sourceVersionInfo.FilePrivatePart);
 
-				int destVersionWeigth = (destVersionInfo.FileMajorPart * 1000) +
-					(destVersionInfo.FileMinorPart * 100) +
-					(destVersionInfo.FileBuildPart * 10) +
-					(destVersionInfo.FilePrivatePart);
+				Version destVersionWeigth = new Version(destVersionInfo.FileMajorPart,
+					destVersionInfo.FileMinorPart,
+					destVersionInfo.FileBuildPart,
+					destVersionInfo.FilePrivatePart);
 
                 // hvis source version er højere end destination version er det selvsagt
                 // at vi kopierer
@@ -488,6 +488,7 @@ namespace Rendazo.LansaLin
                 }
 
 				// weather or not we need to copy.
+				info.Error = false;
 				toBeCopied = (!File.Exists(info.Destination)) ||
 					(File.Exists(info.Destination) && (info.ForceOverride || CheckFileTimeAndVersion(info)));
 
@@ -546,7 +547,7 @@ namespace Rendazo.LansaLin
 					DoEvent(info);
 					DoLog(info);
 				} 
-				else 
+				else if (!info.Error)
 				{
 					// always raise event an log.
 					unzipFileList.Add(info.Destination);
