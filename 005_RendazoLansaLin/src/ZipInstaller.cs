@@ -269,7 +269,7 @@ namespace Rendazo.LansaLin
             }
 
             //copy files
-            base.Add(file, installFile, false,zipInfo.ForceDirectory);
+            base.Add(file, installFile, zipInfo.ForceOverride,zipInfo.ForceDirectory);
           }
         }
         catch (Exception exp)
