@@ -44,8 +44,8 @@ namespace Rendazo.Zalbenix.DHtml
                     if ((form = element as IHTMLFormElement) != null)
                     {
                         // An empty or null form name matches the first form found. Names compare
-                        // case-insensitively; a form with no name attribute can throw on ToLower.
-                        if ((string.IsNullOrEmpty(formName) || form.name.ToLower() == formName.ToLower()) == true)
+                        // case-insensitively; a form with no name attribute matches only an empty name.
+                        if ((string.IsNullOrEmpty(formName) || (form.name != null && form.name.ToLower() == formName.ToLower())) == true)
                         {
                             try
                             {
@@ -752,9 +752,8 @@ namespace Rendazo.Zalbenix.DHtml
                     }
                     else
                     {
-                        // Option text is lowered before lookup, so selectValues must already be
-                        // lower case to match.
-                        isSelected = (selectValues.IndexOf(option.text.ToLower()) >= 0);
+                        // Option text is compared with the list entries without case.
+                        isSelected = (selectValues.FindIndex(v => String.Equals(v, option.text, StringComparison.OrdinalIgnoreCase)) >= 0);
                     }
 
                     // Non-matching options are deselected as they are passed, so earlier
@@ -1058,7 +1057,7 @@ namespace Rendazo.Zalbenix.DHtml
                         {
                             // A null formName does not count as "any form" here, unlike Submit;
                             // ToLower on null throws.
-                            if ((formName == string.Empty || form.name.ToLower() == formName.ToLower()) == true)
+                            if ((formName == string.Empty || (form.name != null && form.name.ToLower() == formName.ToLower())) == true)
                             {
                                 // Every matching form is updated, not only the first; the return
                                 // value says whether any was.
@@ -1099,8 +1098,8 @@ namespace Rendazo.Zalbenix.DHtml
                 inputField = formElement.item(i, null) as IHTMLInputElement;
                 if (inputField != null)
                 {
-                    // A field without a name attribute can make ToLower throw.
-                    bFound = (inputField.name.ToLower() == elementName.ToLower());
+                    // A field without a name attribute never matches.
+                    bFound = (inputField.name != null && inputField.name.ToLower() == elementName.ToLower());
                     if (bFound == true)
                     {
                         return inputField;
