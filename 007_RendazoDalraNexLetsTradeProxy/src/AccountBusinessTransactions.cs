@@ -44,8 +44,13 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 return response;
             }
             
-            // Unlike the newer overload there is no null check on the result here.
+            // As in the newer overload, no account info gives an empty response.
             LTAccountInfo accountInfo = GlobalAdapter.Instance.LtAdapter.AvailableTransactions(account);
+
+            if (accountInfo == null)
+            {
+                return response;
+            }
 
             response.AccountName = accountInfo.AccountName;
 
