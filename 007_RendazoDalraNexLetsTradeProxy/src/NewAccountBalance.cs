@@ -191,7 +191,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 }
                 // The error flag is written last so that it reflects both the null check and the
                 // result code.
-                baseResponse.ErrorOccured = error;
+                baseResponse.ErrorOccured = error || account == null;
                 return baseResponse;
             }
             throw new InvalidOperationException("You cannot get balance for accounts which do not exist in store");
@@ -365,9 +365,9 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                         }
                     }
                 }
-                // The same flag is also set when no account was found, and in that case it stays
-                // false with an empty response.
-                baseResponse.ErrorOccured = error;
+                // The same flag is also set when no account was found, and in that case it is
+                // true with an empty response.
+                baseResponse.ErrorOccured = error || account == null;
                 return baseResponse;
             }
             throw new InvalidOperationException("You cannot get balance for accounts which do not exist in store");
