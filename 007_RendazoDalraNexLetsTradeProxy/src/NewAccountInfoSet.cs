@@ -125,63 +125,14 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 // Bei DDV und FinTS oder bei PIN/Tan wird die Banknachricht generiert
                 if (accessType == LTAccessType.DDV || accessType == LTAccessType.FinTS || accessType == LTAccessType.ChipTan || accessType == LTAccessType.ExternalAPI)
                 {
-                    // message and errorReport are both out values. Only this branch converts
-                    // errorReport into a report the user can see.
+                    // message and errorReport are both out values. As in the ordinary PIN/TAN
+                    // branch, errorReport is converted into a report the user can see.
                     contact = GlobalAdapter.Instance.LtAdapter.LTAccountSetup2(accessType, true, out message, out errorReport);
 
                     // Falls ein Fehler kam, wird der reportReply konvertiert         
                     if (errorReport != null)
                     {
-                   
-                        Person person = new Person()
-                        {
-                            City = errorReport.ContactInformation.City,
-                            CustomerNumber = errorReport.ContactInformation.CustomerNumber,
-                            EMailAdress = errorReport.ContactInformation.EMailAdress,
-                            Fax = errorReport.ContactInformation.Fax,
-                            Name = errorReport.ContactInformation.Name,
-                            PostCode = errorReport.ContactInformation.PostCode,
-                            Street = errorReport.ContactInformation.Street,
-                            Telephone = errorReport.ContactInformation.Telephone,
-                            URL = errorReport.ContactInformation.URL
-                        };
-
-                        var instructionList = new List<Instruction>();
-                        var i = 1;
-                        foreach (var instruction in errorReport.Instructions)
-                        {
-                            var item = new Instruction();
-                            item.Activity = instruction.Activity;
-                            item.Command = instruction.Command;
-                            var longText = instruction.LongText;
-                            if (!string.IsNullOrEmpty(longText))
-                            {
-                                // Mark "->" first so the angle-bracket replacement below cannot
-                                // turn it into "-]", then restore it. Other "<" and ">" become "["
-                                // and "]", the same bracket markup the fixed help texts use. The
-                                // number prefix comes from i, which counts every instruction,
-                                // including ones without long text. Example: instructions 1 and 3
-                                // have text, so they read "1. ..." and "3. ...".
-                                longText = string.Format("{0}. ", i) + instruction.LongText.Replace(@"->", @"PfeilNachRechts").Replace("<", "[").Replace(">", "]").Replace(@"PfeilNachRechts", @"->");
-                            }
-                            item.LongText = longText;
-                            item.PossibleReason = instruction.PossibleReason;
-                            item.ShortText = instruction.ShortText;
-                            instructionList.Add(item);
-                            i++;
-                        }
-
-                        reportReply = new LTErrorReportReply()
-                        {
-                            BucketID = errorReport.BucketID ,
-                            ContactInformation = person,
-                            ErrorMessage = errorReport.ErrorMessage,
-                            Instructions = instructionList,
-                            Message = errorReport.ErrorMessage,
-                            NeedLogFiles = errorReport.NeedLogFiles,
-                            ReportID = errorReport.ReportID,
-                            TrackingID = errorReport.TrackingID
-                        };
+                        reportReply = ConvertErrorReport(errorReport);
                     }
                 }
                 else if(accessType == LTAccessType.PIN_TAN)
@@ -252,6 +203,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                         }
 
                         contact = GlobalAdapter.Instance.LtAdapter.LTAccountSetup2(accessType, true, out message, out errorReport);
+                        if (errorReport != null)
+                        {
+                            reportReply = ConvertErrorReport(errorReport);
+                        }
                     }
                 }
 
@@ -448,8 +403,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 			---- Message " + message );
 
                 // Reached only when no contact was obtained. reportReply is filled only when the
-                // DDV/FinTS/ChipTan path returned an error report; otherwise it is still null
-                // here.
+                // DDV/FinTS/ChipTan or ordinary PIN/TAN path returned an error report; otherwise
+                // it is still null here.
                 throw new AccountSetupException(reportReply);
             }
             finally
@@ -458,6 +413,62 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 // always asked to close.
                 HideBusyWindow();
             }
+        }
+
+        /// <summary>
+        /// Converts the engine's error report into the report the user sees. A report without
+        /// contact information or instructions gives none.
+        /// </summary>
+        private static LTErrorReportReply ConvertErrorReport(LTErrorReport_Reply errorReport)
+        {
+            Person person = errorReport.ContactInformation == null ? null : new Person()
+            {
+                City = errorReport.ContactInformation.City,
+                CustomerNumber = errorReport.ContactInformation.CustomerNumber,
+                EMailAdress = errorReport.ContactInformation.EMailAdress,
+                Fax = errorReport.ContactInformation.Fax,
+                Name = errorReport.ContactInformation.Name,
+                PostCode = errorReport.ContactInformation.PostCode,
+                Street = errorReport.ContactInformation.Street,
+                Telephone = errorReport.ContactInformation.Telephone,
+                URL = errorReport.ContactInformation.URL
+            };
+
+            var instructionList = new List<Instruction>();
+            var i = 1;
+            foreach (var instruction in errorReport.Instructions ?? new Rendazo.LetsTrade.Types.LTErrorReportWebService.Instruction[0])
+            {
+                var item = new Instruction();
+                item.Activity = instruction.Activity;
+                item.Command = instruction.Command;
+                var longText = instruction.LongText;
+                if (!string.IsNullOrEmpty(longText))
+                {
+                    // Mark "->" first so the angle-bracket replacement below cannot turn it into
+                    // "-]", then restore it. Other "<" and ">" become "[" and "]", the same bracket
+                    // markup the fixed help texts use. The number prefix comes from i, which counts
+                    // every instruction, including ones without long text. Example: instructions 1
+                    // and 3 have text, so they read "1. ..." and "3. ...".
+                    longText = string.Format("{0}. ", i) + instruction.LongText.Replace(@"->", @"PfeilNachRechts").Replace("<", "[").Replace(">", "]").Replace(@"PfeilNachRechts", @"->");
+                }
+                item.LongText = longText;
+                item.PossibleReason = instruction.PossibleReason;
+                item.ShortText = instruction.ShortText;
+                instructionList.Add(item);
+                i++;
+            }
+
+            return new LTErrorReportReply()
+            {
+                BucketID = errorReport.BucketID,
+                ContactInformation = person,
+                ErrorMessage = errorReport.ErrorMessage,
+                Instructions = instructionList,
+                Message = errorReport.ErrorMessage,
+                NeedLogFiles = errorReport.NeedLogFiles,
+                ReportID = errorReport.ReportID,
+                TrackingID = errorReport.TrackingID
+            };
         }
 
         /// <summary>
