@@ -30,6 +30,16 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
         private static Thread WindowThread { get; set; }
 
         /// <summary>
+        /// Guards the check and creation of the busy window against a concurrent hide.
+        /// </summary>
+        private static readonly object WindowLock = new object();
+
+        /// <summary>
+        /// Gets or sets the busy window opened by this instance.
+        /// </summary>
+        private Window OwnBusyWindow { get; set; }
+
+        /// <summary>
         /// Gets or sets a value indicating whether this instance is window visible.
         /// </summary>
         /// <value><c>true</c> if this instance is window visible; otherwise, <c>false</c>.</value>
@@ -60,13 +70,19 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             // caller blocks on the banking call.
             WindowThread = new Thread(new ThreadStart(() =>
             {
-               // Checked on the new thread, so a hide request made between Start and this point
-               // suppresses the window.
-               if (!DoNotShowBusyWindowAnymore)
+               // Checked on the new thread under the lock, so a hide request made between Start
+               // and this point suppresses the window, and one made during the check waits until
+               // the window is assigned.
+               lock (WindowLock)
                {
+                    if (DoNotShowBusyWindowAnymore)
+                    {
+                         return;
+                    }
                     // The window and thread are static, so all proxy instances share one; a window
                     // opened by one instance can be closed by another.
                     LetsTradeWindow = new LetsTradeDialog();
+                    this.OwnBusyWindow = LetsTradeWindow;
                     LetsTradeWindow.Show();
                     LetsTradeWindow.Activate();
                     // Set only once the window exists; until then a second ShowBusyWindow call can
@@ -79,10 +95,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                         // The DispatcherObject "LetsTradeWindow" calls ShutDown().
                         LetsTradeWindow.Dispatcher.InvokeShutdown();
                     };
-                    // Blocks this thread in a message loop until InvokeShutdown is called from
-                    // Closed or HideBusyWindow.
-                    Dispatcher.Run();
                }
+               // Blocks this thread in a message loop until InvokeShutdown is called from Closed or
+               // HideBusyWindow.
+               Dispatcher.Run();
             }));
             // WPF windows require a single-threaded apartment; without this the window constructor
             // throws.
@@ -108,17 +124,26 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
         /// </summary>
         protected void HideBusyWindow()
         {
-            // Set first so a window thread that has not yet reached its check will not open the
-            // window.
-            DoNotShowBusyWindowAnymore = true;
-            // Null when no window was ever created; the last created window stays referenced after
-            // shutdown, so a later call shuts down an already stopped dispatcher.
-            if (LetsTradeWindow != null)
+            lock (WindowLock)
             {
-                // Reset so the next ShowBusyWindow call starts a new window thread.
-                IsWindowVisible = false;
-                // The DispatcherObject "LetsTradeWindow" calls ShutDown().
-                LetsTradeWindow.Dispatcher.InvokeShutdown();
+                // Set first so a window thread that has not yet reached its check will not open
+                // the window.
+                DoNotShowBusyWindowAnymore = true;
+                // Null when no window was ever created; the last created window stays referenced
+                // after shutdown, so a later call shuts down an already stopped dispatcher.
+                if (LetsTradeWindow != null)
+                {
+                    // Reset so the next ShowBusyWindow call starts a new window thread.
+                    IsWindowVisible = false;
+                    // The DispatcherObject "LetsTradeWindow" calls ShutDown().
+                    LetsTradeWindow.Dispatcher.InvokeShutdown();
+                }
+                // This instance's own window, when another instance's window has replaced it in
+                // LetsTradeWindow.
+                if (this.OwnBusyWindow != null && this.OwnBusyWindow != LetsTradeWindow)
+                {
+                    this.OwnBusyWindow.Dispatcher.InvokeShutdown();
+                }
             }
         }
 
