@@ -101,18 +101,18 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             GlobalAdapter.Instance.LoggingService.Log((Rendazo.ApplicationModel.Contracts.Category)LogCategories.LtProxy,
                 "---------------------------" + DateTime.Now + "-------------------------------\n-Class: SepaStandingOrder \n \t-- Method: CreateSepaStandingOrder " + "\n\t\t--- Parameter: " +
                 "\n\t\t\t---- Access " + request.AccessType +
-                "\n\t\t\t---- accNr " + request.PayeeAccount.AccountNumber +
+                "\n\t\t\t---- accNr " + request.PayeeAccount?.AccountNumber +
                 "\n\t\t\t---- contactID: " + request.ContactId +
-                "\n\t\t\t---- currency " + request.Amount.Currency +
-                "\n\t\t\t---- amount " + request.Amount.Value +
+                "\n\t\t\t---- currency " + request.Amount?.Currency +
+                "\n\t\t\t---- amount " + request.Amount?.Value +
                 "\n\t\t\t---- payeeName1: " + request.PayeeName1 +
-                "\n\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount.BankID.CountryCode +
+                "\n\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount?.BankID?.CountryCode +
                 "\n\t\t\t---- paymentPurpose " + request.SEPAPurpose +
-                "\n\t\t\t---- firstExecuteDate: " + request.SEPAStandingOrderDetails.ExecuteFirstTimeOn +
-                "\n\t\t\t---- lastScheduledDate: " + request.SEPAStandingOrderDetails.LastScheduledDate +
-                "\n\t\t\t---- executingDay " + request.SEPAStandingOrderDetails.ExecutingDay +
-                "\n\t\t\t---- timeUnit " + request.SEPAStandingOrderDetails.TimeUnit +
-                "\n\t\t\t---- turnus " + request.SEPAStandingOrderDetails.PeriodLength);
+                "\n\t\t\t---- firstExecuteDate: " + request.SEPAStandingOrderDetails?.ExecuteFirstTimeOn +
+                "\n\t\t\t---- lastScheduledDate: " + request.SEPAStandingOrderDetails?.LastScheduledDate +
+                "\n\t\t\t---- executingDay " + request.SEPAStandingOrderDetails?.ExecutingDay +
+                "\n\t\t\t---- timeUnit " + request.SEPAStandingOrderDetails?.TimeUnit +
+                "\n\t\t\t---- turnus " + request.SEPAStandingOrderDetails?.PeriodLength);
 
             if (AllDataAvailable(request))
             {
@@ -169,7 +169,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 // The helper decides ErrorOccured and the message from the bank response and the
                 // out message. The reset below relies on that flag.
                 response = ResponseHelper.FillResponseProperties(ltResponse, message, response);
-                response.OrderID = ltResponse.OrderID;
+                if (ltResponse != null)
+                    response.OrderID = ltResponse.OrderID;
 
                 if (response.ErrorOccured)
                 {
@@ -177,7 +178,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 }
                 GlobalAdapter.Instance.LoggingService.Log((Rendazo.ApplicationModel.Contracts.Category)LogCategories.LtProxy,
                 "---------------------------" + DateTime.Now + "-------------------------------\n-Class: SepaStandingOrder \n \t-- Method: CreateSetupStandingOrder Ende Konto gefunden " + "\n\t\t--- Parameter: " +
-                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse.TransResult);
+                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse?.TransResult);
 
                 return response;
             }
@@ -196,18 +197,18 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             GlobalAdapter.Instance.LoggingService.Log((Rendazo.ApplicationModel.Contracts.Category)LogCategories.LtProxy,
                 "---------------------------" + DateTime.Now + "-------------------------------\n-Class: SepaStandingOrder \n \t-- Method: ModifyStandingOrder " + "\n\t\t--- Parameter: " +
                 "\n\t\t\t---- Access " + request.AccessType +
-                "\n\t\t\t---- accNr " + request.PayeeAccount.AccountNumber +
+                "\n\t\t\t---- accNr " + request.PayeeAccount?.AccountNumber +
                 "\n\t\t\t---- contactID: " + request.ContactId +
-                "\n\t\t\t---- currency " + request.Amount.Currency +
-                "\n\t\t\t---- amount " + request.Amount.Value +
+                "\n\t\t\t---- currency " + request.Amount?.Currency +
+                "\n\t\t\t---- amount " + request.Amount?.Value +
                 "\n\t\t\t---- payeeName1: " + request.PayeeName1 +
-                "\n\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount.BankID.CountryCode +
+                "\n\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount?.BankID?.CountryCode +
                 "\n\t\t\t---- paymentPurpose " + request.SEPAPurpose +
-                "\n\t\t\t---- firstExecuteDate: " + request.SEPAStandingOrderDetails.ExecuteFirstTimeOn +
-                "\n\t\t\t---- lastScheduledDate: " + request.SEPAStandingOrderDetails.LastScheduledDate +
-                "\n\t\t\t---- executingDay " + request.SEPAStandingOrderDetails.ExecutingDay +
-                "\n\t\t\t---- timeUnit " + request.SEPAStandingOrderDetails.TimeUnit +
-                "\n\t\t\t---- turnus " + request.SEPAStandingOrderDetails.PeriodLength +
+                "\n\t\t\t---- firstExecuteDate: " + request.SEPAStandingOrderDetails?.ExecuteFirstTimeOn +
+                "\n\t\t\t---- lastScheduledDate: " + request.SEPAStandingOrderDetails?.LastScheduledDate +
+                "\n\t\t\t---- executingDay " + request.SEPAStandingOrderDetails?.ExecutingDay +
+                "\n\t\t\t---- timeUnit " + request.SEPAStandingOrderDetails?.TimeUnit +
+                "\n\t\t\t---- turnus " + request.SEPAStandingOrderDetails?.PeriodLength +
                 "\n\t\t\t---- OrderId " + request.OrderId +
                 "\n\t\t\t---- PainMessage " + request.PainMessage);
 
@@ -266,7 +267,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 }
                 GlobalAdapter.Instance.LoggingService.Log((Rendazo.ApplicationModel.Contracts.Category)LogCategories.LtProxy,
                 "---------------------------" + DateTime.Now + "-------------------------------\n-Class: SepaPostdatedSingRemitt \n \t-- Method: ModifyPostdatedSingRemitt Ende" + "\n\t\t--- Parameter: " +
-                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse.TransResult);
+                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse?.TransResult);
                 return response;
             }
             else
@@ -331,7 +332,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 }
                 GlobalAdapter.Instance.LoggingService.Log((Rendazo.ApplicationModel.Contracts.Category)LogCategories.LtProxy,
                 "---------------------------" + DateTime.Now + "-------------------------------\n-Class: SepaPostdatedSingRemitt \n \t-- Method: CancelStandingOrder Ende" + "\n\t\t--- Parameter: " +
-                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse.TransResult);
+                "\n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + ltResponse?.TransResult);
                 return response;
             }
             else
