@@ -95,9 +95,14 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 var ltAccesType = (LTAccessType)System.Enum.Parse(typeof(LTAccessType), accessType.ToString());
                 var contacts = GlobalAdapter.Instance.LtAdapter.ContactManager.Contacts;
                 // Takes the first contact that has an account matching the first entry; with no
-                // match First throws InvalidOperationException rather than returning an error
-                // response.
-                var account = contacts.Select(c => c.Accounts.FirstOrDefault(a => a.Kontonummer == remittDataList[0].AccountNumber && a.BankCode == remittDataList[0].BankCode)).OfType<LTAccount>().First();
+                // match an error response is returned.
+                var account = contacts.Select(c => c.Accounts.FirstOrDefault(a => a.Kontonummer == remittDataList[0].AccountNumber && a.BankCode == remittDataList[0].BankCode)).OfType<LTAccount>().FirstOrDefault();
+                if (account == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 MultDirDebRequest request = new MultDirDebRequest();
                 request.DTA_DataRec = new Rendazo.LetsTrade.Types.BaseTypes.DTA();
