@@ -242,8 +242,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
                 string responseMessage = string.Empty;
 
-                // GetContactAndAccount fills both out values. Only account is used here. This
-                // overload does not test it for null before setting the TAN fields below.
+                // GetContactAndAccount fills both out values. Only account is used here. It is
+                // tested for null before the TAN fields are set below.
                 LTAccount account;
                 LTContact contact;
                 GetContactAndAccount(contactID, accessType, bankCode, accountNumber, LTTransactionType.CreateRemittance,
@@ -261,6 +261,13 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 ltReq.PaymentPurpose = paymentPurpose;
                 ltReq.TextKey = textKey;
                 ltReq.TextKeyExt = textKeyExtension;
+
+                if (account == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 // The TAN settings are written onto the account object right before submission, so
                 // they apply to this call. With the shorter overloads both are string.Empty.
@@ -508,6 +515,13 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 ltReq.PaymentPurpose = paymentPurpose;
                 ltReq.TextKey = textKey;
                 ltReq.TextKeyExt = textKeyExtension;
+
+                if (account == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 // The TAN medium and security function go onto the account before the engine call.
                 // The delegating overload passes empty strings for both.
@@ -1119,12 +1133,16 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 				LTContacts contacts = GlobalAdapter.Instance.LtAdapter.ContactManager.Contacts;
 
 				// Each contact yields its first account whose Kontonummer and BankCode both match,
-				// or null. OfType<LTAccount> drops those nulls. First() throws
-				// InvalidOperationException when no contact holds a matching account, so an
-				// unknown account surfaces as an exception rather than as a null return or an
-				// error response. When several contacts hold the same account, the first contact
-				// in the collection wins.
-				LTAccount account = contacts.Select(x => (LTAccount)x.Accounts.FirstOrDefault(y => ((LTAccount)y).Kontonummer == accountNumber && ((LTAccount)y).BankCode == bankCode)).OfType<LTAccount>().First();
+				// or null. OfType<LTAccount> drops those nulls. FirstOrDefault() yields null when no
+				// contact holds a matching account, and an error response is returned. When several
+				// contacts hold the same account, the first contact in the collection wins.
+				LTAccount account = contacts.Select(x => (LTAccount)x.Accounts.FirstOrDefault(y => ((LTAccount)y).Kontonummer == accountNumber && ((LTAccount)y).BankCode == bankCode)).OfType<LTAccount>().FirstOrDefault();
+				if (account == null)
+				{
+					response.ErrorOccured = true;
+					response.Message = "LTAccount nicht vorhanden";
+					return response;
+				}
 
 				var ltReq = new InternationalRemittRequest
 				{
