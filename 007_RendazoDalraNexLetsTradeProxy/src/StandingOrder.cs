@@ -397,6 +397,13 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
                 string message;
                 SetupStandingOrderResponse bResp = GlobalAdapter.Instance.LtAdapter.SetupStandingOrder(account, req, out message);
+                if (bResp == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = message;
+                    GlobalAdapter.Instance.Reset();
+                    return response;
+                }
 
 
                 // OrderID is copied before FillResponseProperties, which returns the response
@@ -574,6 +581,13 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 account.TanVerfahren = sicherheitsfunktion;
 
                 ModifyStandingOrderResponse bResp = GlobalAdapter.Instance.LtAdapter.ModifyStandingOrder(account, req, out message);
+                if (bResp == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = message;
+                    GlobalAdapter.Instance.Reset();
+                    return response;
+                }
 
                 // A change can give the order a new id. Both the new id and the previous id are
                 // returned so the caller can update its stored reference.
