@@ -306,10 +306,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             if (contact == null)
                 return response;
 
-            // Only the item list is checked for null, not the media set itself, unlike the method
+            // Both the media set and its item list are checked for null, as in the method
             // lookups.
             var tanMediaSet = GlobalAdapter.Instance.LtAdapter.GetAvailableTANMedia(contact);
-            if (null == tanMediaSet.TANMediumItems())
+            if (null == tanMediaSet || null == tanMediaSet.TANMediumItems())
                 return response;
 
             foreach (var ltRes in tanMediaSet.TANMediumItems())
@@ -349,10 +349,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             if (contact == null)
                 return response;
 
-            // As with the contact-only overload, a null media set is not caught before
+            // As with the contact-only overload, a null media set is caught before
             // TANMediumItems is called.
             var securityFunctionSet = GlobalAdapter.Instance.LtAdapter.GetAvailableTANMedia(contact);
-            if (null == securityFunctionSet.TANMediumItems())
+            if (null == securityFunctionSet || null == securityFunctionSet.TANMediumItems())
                 return response;
 
             foreach (var ltRes in securityFunctionSet.TANMediumItems())
@@ -424,9 +424,11 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
             if (null == ltContact)
                 return response;
 
-            // Unlike the other overloads, the result here is not checked for null before it is
+            // As in the other overloads, the result here is checked for null before it is
             // enumerated.
             var securityFunctionSet = GlobalAdapter.Instance.LtAdapter.GetAvailableTANMedia(ltContact);
+            if (null == securityFunctionSet)
+                return response;
             
             foreach (var ltRes in securityFunctionSet.SecurityFunctionItems())
             {
