@@ -333,6 +333,7 @@ namespace Rendazo.Zalbenix
             /// <returns></returns>
             public bool Validate(XmlDocument docXml, string inputSchema, string targetNs, string nsPrefix)
             {
+                string innerXml = null;
                 try
                 {
                     if (docXml == null)
@@ -356,6 +357,8 @@ namespace Rendazo.Zalbenix
 
                         docXml.DocumentElement.Attributes.Append(xmlAtt);
                     }
+
+                    innerXml = docXml.InnerXml;
                 }
                 catch(Exception ex)
                 {
@@ -363,7 +366,7 @@ namespace Rendazo.Zalbenix
                     return false;
                 }
                 
-                return Validate(docXml.InnerXml, inputSchema, targetNs, Encoding.UTF8);
+                return Validate(innerXml, inputSchema, targetNs, Encoding.UTF8);
             }
 
             /// <summary>
@@ -377,6 +380,7 @@ namespace Rendazo.Zalbenix
             /// <returns></returns>
             public bool Validate(XmlDocument docXml, Uri inputSchema, string targetNs, string nsPrefix)
             {
+                string innerXml = null;
                 try
                 {
                     if (docXml == null)
@@ -400,6 +404,8 @@ namespace Rendazo.Zalbenix
 
                         docXml.DocumentElement.Attributes.Append(xmlAtt);
                     }
+
+                    innerXml = docXml.InnerXml;
                 }
                 catch (Exception ex)
                 {
@@ -407,7 +413,7 @@ namespace Rendazo.Zalbenix
                     return false;
                 }
 
-                return Validate(docXml.InnerXml, inputSchema, targetNs, Encoding.UTF8);
+                return Validate(innerXml, inputSchema, targetNs, Encoding.UTF8);
             }
             //-------------------------------
             //-- End of class XMLValidator
