@@ -97,7 +97,8 @@ namespace Rendazo.Zalbenix
 			{
 				m_namespacePrefix = string.Empty;
 				XmlNode rootNode = m_xmlDocument.DocumentElement;
-				m_namespaceUri = rootNode.FirstChild.NamespaceURI;
+				XmlNode firstElement = rootNode.SelectSingleNode("*");
+				m_namespaceUri = (firstElement != null) ? firstElement.NamespaceURI : rootNode.NamespaceURI;
 				
 				if (m_namespaceUri != string.Empty)
 				{
@@ -454,8 +455,13 @@ namespace Rendazo.Zalbenix
 
 				// Ok, go..!
 				XMLValidator validator = new XMLValidator();
+				Uri schemaUri;
+				if (!Uri.TryCreate(schemaLocation, UriKind.Absolute, out schemaUri))
+				{
+					schemaUri = new Uri(System.IO.Path.GetFullPath(schemaLocation));
+				}
 				m_xmlValidated = validator.Validate(m_xmlDocument,
-					new Uri(schemaLocation),
+					schemaUri,
 					m_namespaceUri,
 					m_namespacePrefix);
 
