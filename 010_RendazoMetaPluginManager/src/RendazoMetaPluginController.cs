@@ -185,6 +185,7 @@ namespace Rendazo.MetaPluginManager
             // runs copies from the cache folder.
             ads.ShadowCopyFiles = "true";
             ads.ShadowCopyDirectories = Path.Combine(temppath, "cache");
+            DoUnload();
             tempDomain = AppDomain.CreateDomain("LoaderClass", null, ads);
             // The domain is already created when these lines run, so these assignments go to a
             // copy returned by SetupInformation and have no effect on shadow copying or probing;
@@ -534,9 +535,17 @@ namespace Rendazo.MetaPluginManager
 
                 // LoadFrom runs in this sandbox domain, so the assembly is released when the
                 // domain is unloaded.
-                Asm = Assembly.LoadFrom(FileName);
+                Type[] asmTypes;
+                try
+                {
+                    Asm = Assembly.LoadFrom(FileName);
 
-                Type[] asmTypes = Asm.GetExportedTypes();
+                    asmTypes = Asm.GetExportedTypes();
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
 
                 bool foundFirstType = false;
 
