@@ -103,7 +103,7 @@ namespace Rendazo.Windows.Controls
 
 			if (e.Control is TabPage)
 			{
-				if (TabPages.Count > 1)
+				if (TabPages.Count > 0)
 				{
 					if (m_navigationPath == null || m_navigationPath.Length != TabPages.Count)
 					{
