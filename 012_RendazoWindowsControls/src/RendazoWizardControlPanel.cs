@@ -151,8 +151,8 @@ namespace Rendazo.Windows.Controls
         /// </summary>
         private Color m_buttonColor = Color.Transparent;
         /// <summary>
-        /// Mirrors the cancel button's Visible flag only through ButtonCancelVisible;
-        /// SetButtonStatus changes the button directly and leaves this field stale.
+        /// Mirrors the cancel button's Visible flag as set through ButtonCancelVisible or
+        /// SetButtonStatus.
         /// </summary>
         private bool m_buttonCancelVisible = true;
 
@@ -216,6 +216,21 @@ namespace Rendazo.Windows.Controls
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged (e);
+		}
+
+		/// <summary>
+		/// Raises the VisibleChanged event.
+		/// </summary>
+		/// <param name="e"></param>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+
+			// arrange buttons new once the panel is shown
+			if (this.Visible)
+			{
+				ArrangeButtons();
+			}
 		}
 
 		/// <summary>
@@ -616,6 +631,7 @@ namespace Rendazo.Windows.Controls
                 // closes up or opens for the change.
                 this.Buttons[(uint)RendazoWizardControlPanel.ControlButtonType.Cancel].Visible = visible;
                 this.Buttons[(uint)RendazoWizardControlPanel.ControlButtonType.Cancel].Enabled = enable;
+                m_buttonCancelVisible = visible;
             }
 
             if ((buttonsToSet & RendazoWizardControlPanel.ControlButtons.Next) ==
