@@ -176,10 +176,9 @@ namespace HtmlAgilityPackExtensions
                 int end = message.IndexOf('&', pos + 1);
                 if (end == -1)
                     end = message.Length;
-                // Skips the ten characters of "<UID>" plus the five that follow it, so a tag
-                // sitting within ten characters of the end makes the length negative and Substring
-                // throws.
-                string value = message.Substring(pos + 10, end - pos - 10);
+                // Skips the ten characters of "<UID>" plus the five that follow it; a tag
+                // sitting within ten characters of the end leaves nothing to replace.
+                string value = end - pos > 10 ? message.Substring(pos + 10, end - pos - 10) : "";
                 if (value.Length > 0)
                     message = message.Replace(value, "VELSAFEN_UID");
             }
@@ -189,19 +188,19 @@ namespace HtmlAgilityPackExtensions
         public static void WriteLine(string message)
         {
             if (IsScraperTraceOn)
-                Trace.WriteLine(Anonymize(Utils(message)));
+                Trace.WriteLine(Utils(Anonymize(message)));
         }
 
         public static void WriteLine(object value)
         {
             if (IsScraperTraceOn)
-                Trace.WriteLine(Anonymize(Utils(value.ToString())));
+                Trace.WriteLine(Utils(Anonymize(value.ToString())));
         }
 
         public static void WriteLine(string message, string category)
         {
             if (IsScraperTraceOn)
-                Trace.WriteLine(Anonymize(Utils(message)), category);
+                Trace.WriteLine(Utils(Anonymize(message)), category);
         }
 
         public static void WriteHeader(string header)
