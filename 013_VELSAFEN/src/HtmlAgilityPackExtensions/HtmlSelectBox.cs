@@ -38,13 +38,15 @@ namespace HtmlAgilityPackExtensions
 
         public HtmlNode GetSelectedOption()
         {
-            // Only the first option with a selected attribute is seen, whatever its value.
-            return selectElement.SelectSingleNode("option[@selected]");
+            // Only the first option with a selected attribute is seen, whatever its value;
+            // options nested in optgroup elements are included.
+            return selectElement.SelectSingleNode(".//option[@selected]");
         }
 
         public IEnumerable<HtmlNode> GetOptions()
         {
-            foreach (HtmlNode node in selectElement.ChildNodes)
+            // Options nested in optgroup elements are included.
+            foreach (HtmlNode node in selectElement.Descendants())
             {
                 if (node.NodeType == HtmlNodeType.Element
                     && node.Name == "option")
@@ -90,6 +92,12 @@ namespace HtmlAgilityPackExtensions
 
         public bool SelectOptionByText(string text)
         {
+            // An option whose decoded text matches exactly is preferred over any substring match.
+            foreach (HtmlNode node in GetOptions())
+            {
+                if (HttpUtility.HtmlDecode(node.InnerText).Equals(text))
+                    return SelectOption(node);
+            }
             foreach (HtmlNode node in GetOptions())
             {
                 // Matches on the exact decoded text, or on a substring of the whole decoded
