@@ -288,7 +288,7 @@ namespace VELSAFEN.Web.Scraper
             {
                 //This screen has only one account
                 //Sample value : 1234.56 EUR
-                string account = Utilities.HtmlDecode(node.InnerHtml).Trim();
+                string account = Utilities.HtmlDecode(node.GetAttributeValue("value", "")).Trim();
 
                 // Only the text before the first space is kept. Example: "1234.56 EUR" becomes
                 // "1234.56".
