@@ -91,7 +91,7 @@ namespace VELSAFEN.Web.Scraper
                 {
                   string orderDescription1 = (string)orderTemporarySegment["KTOBEZ", "KTOBEZ"];
                   {
-                    string orderDescription2 = (string)orderTemporarySegment["KTOBEZ", "KTOBEZ"];
+                    string orderDescription2 = (string)orderTemporarySegment["KTOBEZ", 1];
                     // The parse result is discarded, so this line only acts as a check: an account
                     // type that TransferKey cannot parse stops the order before the form is
                     // filled.
