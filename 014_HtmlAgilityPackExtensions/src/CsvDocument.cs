@@ -112,14 +112,14 @@ namespace HtmlAgilityPackExtensions
         /// <value>Number of columns. 0 if there are no columns.</value>
         public int CountColumns
         {
-            // Taken from the header width. When OptionColumnsInFirstLine is false, Header is
-            // empty, so this is 0.
+            // Taken from the width of the first stored row, which is the header when
+            // OptionColumnsInFirstLine is set.
             get 
             {
                 int columnsResult = 0;
                 if (rows != null && rows.Count > 0)
                 {
-                    columnsResult = this.Header.Count;
+                    columnsResult = ((ArrayList)rows[0]).Count;
                 }
                 return columnsResult;
             }
