@@ -135,9 +135,8 @@ namespace HtmlAgilityPackExtensions
         {
             foreach (HtmlNode element in column)
             {
-                // Sets "false" rather than removing the attribute. GetSelectedNode counts that as
-                // unchecked, but the attribute itself still stays on the node.
-                element.SetAttributeValue("checked", "false");
+                // Removes the attribute, so neither GetSelectedNode nor HTML counts it as checked.
+                element.Attributes.Remove("checked");
             }
         }
 
