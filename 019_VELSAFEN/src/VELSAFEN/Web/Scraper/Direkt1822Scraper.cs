@@ -1077,9 +1077,9 @@ namespace VELSAFEN.Web.Scraper
 
                         if (currentCreditAccount.Equals(creditAccountNumber))
                         {
-                            // The XPath starts with "//", so it is evaluated from the document
-                            // root, not from the row.
-                            doc = Load ( row.SafeSelectSingleNode ( "//a[1]" ) ) ;
+                            // The XPath starts with ".//", so it is evaluated from the row, not
+                            // from the document root.
+                            doc = Load ( row.SafeSelectSingleNode ( ".//a[1]" ) ) ;
                             VerifyStateAfterControllerAction ( doc , orderSegment.Type ) ;
                             orderFound = true ;
                             break ;
@@ -1205,7 +1205,7 @@ namespace VELSAFEN.Web.Scraper
 
                     if (currentCreditAccount.Equals(referenceAccountNumber))
                     {
-                        standingOrderAccountOverview = Load ( row.SafeSelectSingleNode ( "//a[1]" ) ) ;
+                        standingOrderAccountOverview = Load ( row.SafeSelectSingleNode ( ".//a[1]" ) ) ;
                         VerifyStateAfterControllerAction ( standingOrderAccountOverview , orderSegment.Type ) ;
                         orderFound = true ;
                         break ;
@@ -1364,9 +1364,9 @@ namespace VELSAFEN.Web.Scraper
 
                 if (node != null)
                 {
-                    // The challenge data is read from the input named challngData and placed
-                    // between the two fixed text lines.
-                    challengeResponseData.Challenge = HIPINS_INDIZIERTE_TAN_LINE1 + tanNode.SelectSingleNode("//div[@id='challengeinput']//input[@name='challngData']").InnerText + HIPINS_INDIZIERTE_TAN_LINE2 ;
+                    // The challenge data is read from the value of the input named challngData
+                    // and placed between the two fixed text lines.
+                    challengeResponseData.Challenge = HIPINS_INDIZIERTE_TAN_LINE1 + tanNode.SelectSingleNode("//div[@id='challengeinput']//input[@name='challngData']").GetAttributeValue("value", "") + HIPINS_INDIZIERTE_TAN_LINE2 ;
                 }
                 else
                 {
