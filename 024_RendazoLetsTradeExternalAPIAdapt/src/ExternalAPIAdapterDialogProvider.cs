@@ -170,16 +170,15 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
                                 "");
                         }
 
-                        // Contact is dereferenced here even though it was null-checked above, so a
-                        // null Contact throws.
-                        Boolean bRemoteControlled = !String.IsNullOrEmpty(LTCallback.DoEventCallback(LTCallbackType.GetBankContactRemoteControlled, Contact.ContactID));
+                        // Without a Contact the remote check is skipped and the vault is tried.
+                        Boolean bRemoteControlled = Contact != null && !String.IsNullOrEmpty(LTCallback.DoEventCallback(LTCallbackType.GetBankContactRemoteControlled, Contact.ContactID));
 
-                        ltLog.Info("Contact.Name: " + Contact.ContactID);
+                        if (Contact != null) ltLog.Info("Contact.Name: " + Contact.ContactID);
 
                         //
                         // RemotePin von LetsTrade abfragen (liefert alleine String zurück)
                         //
-                        String strRemotePin = LTCallback.DoEventCallback(LTCallbackType.GetBankContactRemotePIN, Contact.ContactID);
+                        String strRemotePin = Contact != null ? LTCallback.DoEventCallback(LTCallbackType.GetBankContactRemotePIN, Contact.ContactID) : null;
                         if (!String.IsNullOrEmpty(strRemotePin))
                         {
                             pinTanResult = new DTPinTanResult();
