@@ -19,6 +19,15 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
 
         private List<LTBankContactParam> _params = new List<LTBankContactParam>();
 
+        private static XmlSerializer _contactSerializer;
+
+        private static XmlSerializer GetContactSerializer()
+        {
+            if (_contactSerializer == null)
+                _contactSerializer = new XmlSerializer(typeof(LTContact), new Type[] { typeof(LTBankContactParam), typeof(LTExternalAPIContact), typeof(LTExternalAPIAccount) });
+            return _contactSerializer;
+        }
+
         /// <summary>
         /// Konstruktor der Klasse LTExternalAPIContact.
         /// </summary>
@@ -110,7 +119,7 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
         {
             // The serializer is typed on the base LTContact with these extra types, so the XML
             // root is the base type. LoadXML must use the same type set to read it back.
-            XmlSerializer s = new XmlSerializer(typeof(LTContact), new Type[] { typeof(LTBankContactParam), typeof(LTExternalAPIContact), typeof(LTExternalAPIAccount) });
+            XmlSerializer s = GetContactSerializer();
 
             StringWriter sw = new StringWriter();
             s.Serialize(sw, this);
@@ -137,7 +146,7 @@ namespace Rendazo.LetsTrade.ExternalAPIAdapter
         public static LTContact LoadXML(XmlNode LTContacts, bool SaveContact)
         {
             LTContact ret_val = null;
-            XmlSerializer oSerializer = new XmlSerializer(typeof(LTContact), new Type[] { typeof(LTBankContactParam), typeof(LTExternalAPIContact), typeof(LTExternalAPIAccount) });
+            XmlSerializer oSerializer = GetContactSerializer();
 
             if (LTContacts != null)
             {
