@@ -43,8 +43,8 @@ namespace Rendazo.Plugin {
                 }
 
                 // A null or empty formName submits the first form found in document order; a form
-                // without a name attribute throws on ToLower when a name is given.
-                if (String.IsNullOrEmpty(formName) || formElement.name.ToLower() == formName.ToLower()) {
+                // without a name attribute matches only an empty name.
+                if (String.IsNullOrEmpty(formName) || (formElement.name != null && formElement.name.ToLower() == formName.ToLower())) {
                     try {
                         formElement.submit();
                         return true;
@@ -734,16 +734,15 @@ namespace Rendazo.Plugin {
                 bool repeat;
                 for (int i = 0; i < select.length; i++) {
                     option = (IHTMLOptionElement)select.item(i, null);
-                    // The comparison lowercases the option text but not the list entries, so
-                    // selectValues must already hold lowercase strings to match; a null or empty
-                    // list restores each option's defaultSelected state instead.
+                    // The option text is compared with the list entries without case; a null or
+                    // empty list restores each option's defaultSelected state instead.
                     repeat = ((selectValues == null || selectValues.Count == 0) ? option.defaultSelected :
-                        ((selectValues.IndexOf(option.text.ToLower()) >= 0)));
+                        ((selectValues.FindIndex(v => String.Equals(v, option.text, StringComparison.OrdinalIgnoreCase)) >= 0)));
 
                     option.selected = repeat;
-                    // On a single-choice select only the first option is visited before the loop
-                    // stops, so options after index 0 keep their state.
-                    if (!select.multiple) {
+                    // On a single-choice select the loop stops at the first option that is
+                    // selected, so options after it keep their state.
+                    if (repeat && !select.multiple) {
                         break;
                     }
                 }
