@@ -274,7 +274,10 @@ namespace Rendazo.Plugin
                         // An empty start is only possible in the first row, where pos < colCount;
                         // the entry after the skipped empties is then used as the cell content.
                         if (htmlElementStr == string.Empty && pos < colCount)
+						{
 							htmlElementStr = (tableItemList[pos]);
+							pos++;
+						}
 						
 						//Nur ein Leerzeichen vorhanden?//
 						if (htmlElementStr == string.Empty)
@@ -285,6 +288,12 @@ namespace Rendazo.Plugin
 							rowStr += string.Format("<td colspan=\"{1}\">{0}</td>",htmlElementStr, (emptyCounter + 1));
 						else
 							rowStr += string.Format("<td>{0}</td>",htmlElementStr);
+					}
+					else
+					{
+						if (htmlElementStr != string.Empty)
+							rowStr += string.Format("<td>{0}</td>",htmlElementStr);
+						pos = currColCount * colCount;
 					}
 				}
                 
