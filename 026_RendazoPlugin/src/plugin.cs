@@ -262,7 +262,7 @@ namespace Rendazo.Plugin
                     m_guid.Equals(p.m_guid)
                     &&
                     // publickeytoken
-                    m_publiKeyToken.Equals(p.m_publiKeyToken)
+                    TokensEqual(m_publiKeyToken, p.m_publiKeyToken)
                     );
             }
         }
@@ -283,8 +283,23 @@ namespace Rendazo.Plugin
                 // guid
                 m_guid.Equals(pluginToCompare.m_guid) &&
                 // publickeytoken
-                m_publiKeyToken.Equals(pluginToCompare.m_publiKeyToken)
+                TokensEqual(m_publiKeyToken, pluginToCompare.m_publiKeyToken)
                 );
+        }
+
+        /// <summary>
+        /// compares two tokens byte by byte
+        /// </summary>
+        private static bool TokensEqual(byte[] a, byte[] b)
+        {
+            if (a == null || b == null)
+                return a == b;
+            if (a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+                if (a[i] != b[i])
+                    return false;
+            return true;
         }
 
         /// <summary>
@@ -293,7 +308,12 @@ namespace Rendazo.Plugin
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = m_guid.GetHashCode();
+            if (m_name != null)
+                hash ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(m_name);
+            if (m_version != null)
+                hash ^= m_version.GetHashCode();
+            return hash;
         }
         #endregion
 
