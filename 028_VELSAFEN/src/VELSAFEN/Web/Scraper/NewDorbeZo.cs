@@ -89,7 +89,7 @@ public class NewDorbeZo : BACWebScraper
             bankMessage.Verify();
             transHKVVB.ResponseSegments.Add(bankMessage);
             HtmlNode node = HtmlWebScraper.SafeSelectSingleNode(this.currentDoc, "//h3");
-            string blz = this._endSurroundingTagRegex.Match(node.InnerText.Trim()).Groups["Value"].Value;
+            string blz = this._accountBlzRegex.Match(node.InnerText.Trim()).Groups["Value"].Value;
 
             // Each table row of the second div yields one KUMESPO segment; an empty row set yields
             // none.
@@ -97,7 +97,7 @@ public class NewDorbeZo : BACWebScraper
             foreach (HtmlNode transactionGroup in transactionGroups)
             {
                 var seg = new BACSegment("KUMESPO", 3);
-                var parsedDate = this.ParseTransferText(HtmlWebScraper.SafeSelectSingleNode(transactionGroup, "//td[1]").InnerText);
+                var parsedDate = this.ParseTransferText(HtmlWebScraper.SafeSelectSingleNode(transactionGroup, "td[1]").InnerText);
                 seg["BUCH", "1"] = parsedDate;
                 seg["INFO", "1"] = "U";
                 seg["KON", 1] = this.contact.UserID;
@@ -125,7 +125,7 @@ public class NewDorbeZo : BACWebScraper
     /// </summary>
     private static string GetUniqueKw(HtmlNode c)
     {
-        string result = HtmlWebScraper.SafeSelectSingleNode(c, "//td[4]").InnerText.Trim() + " " + HtmlWebScraper.SafeSelectSingleNode(c, "//td[5]").InnerText.Trim();
+        string result = HtmlWebScraper.SafeSelectSingleNode(c, "td[4]").InnerText.Trim() + " " + HtmlWebScraper.SafeSelectSingleNode(c, "td[5]").InnerText.Trim();
         // The cut happens on the still-encoded text, so the limit counts entity characters such as
         // "&amp;" in full.
         if (result.Length > 30)
@@ -223,8 +223,8 @@ public class NewDorbeZo : BACWebScraper
             resultSegment["BA", "1"] = Math.Abs(balance.Value);
             // Zero is written as "D" because only strictly positive values count as credit.
             resultSegment["SBAA", "1"] = (balance.Value > 0 ? "C" : "D");
-            resultSegment["DATE", "1"] = startBalance;
             HtmlNode dateNode = HtmlWebScraper.SafeSelectSingleNode(this.currentDoc, "//*[@title = 'date']");
+            resultSegment["DATE", "1"] = Utilities.ParseDate(dateNode.InnerText);
             resultSegment["DATER", "1"] = Utilities.ParseDate(dateNode.InnerText);
         }
         // Rows with a navigation font or right-aligned cells are skipped, as are rows with two or
@@ -308,7 +308,7 @@ public class NewDorbeZo : BACWebScraper
     {
         // The first element with a class attribute gives the status colour; GREEN, YELLOW and RED
         // map to H, M and R, and anything else throws.
-        string color = Utilities.HtmlDecode(HtmlWebScraper.SafeSelectSingleNode(resultNode, "//*[@class]").InnerText.Trim()).ToUpper();
+        string color = Utilities.HtmlDecode(HtmlWebScraper.SafeSelectSingleNode(resultNode, ".//*[@class]").InnerText.Trim()).ToUpper();
         if (color.Contains("GREEN"))
         {
             color = "H";
@@ -329,7 +329,7 @@ public class NewDorbeZo : BACWebScraper
         string stringResult = this.ParseTransferText(HtmlWebScraper.SafeSelectSingleNode(resultNode, "td[1]").InnerText);
         result["DATR" + resultNumber, "1"] = stringResult;
         HtmlNode dateNode = HtmlWebScraper.SafeSelectSingleNode(this.currentDoc, "//*[@title = 'date']");
-        result["DAT" + resultNumber, "1"] = _endSurroundingTagRegex.Match(dateNode.InnerText).Groups["Value"].Value;
+        result["DAT" + resultNumber, "1"] = Utilities.ParseDate(dateNode.InnerText);
         string valuta = Utilities.HtmlDecode(HtmlWebScraper.SafeSelectSingleNode(resultNode, "td[3]").InnerText.Trim());
         // The value text is cut to 20 characters.
         if (valuta.Length > 20)
@@ -346,11 +346,11 @@ public class NewDorbeZo : BACWebScraper
         string saldoAmountString = "";
         decimal? saldoDecimal = null;
         saldoAmountString = Utilities.HtmlDecode(HtmlWebScraper.SafeSelectSingleNode(resultNode, "td[8]").InnerText.Trim());
-        // A "-" balance cell leaves saldoDecimal null, so no ABU is written and SCBD falls to "C"
+        // A "-" balance cell leaves saldoDecimal null, so ABU is written as zero and SCBD falls to "C"
         // because a null comparison is false.
         if (saldoAmountString == "-")
         {
-            result["BA" + resultNumber, "1"] = 0;
+            result["ABU" + resultNumber, "1"] = 0;
         }
         else
         {
