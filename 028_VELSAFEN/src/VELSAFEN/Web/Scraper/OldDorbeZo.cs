@@ -107,7 +107,7 @@ namespace VELSAFEN.Web.Scraper
 
 					// Accounts ending in "BR" get PN104 only; all others get balance and
 					// transaction queries.
-					if(strAccountNumber.EndsWith("BR"))
+					if(Utilities.HtmlDecode(account.SafeSelectSingleNode("td[last()-9]").InnerText).Trim().EndsWith("BR"))
 					{						
 						Utilities.AppendTransactionsToUpd(seg, new string[] {"AccountType", "PN104"});
 					}
@@ -225,12 +225,12 @@ namespace VELSAFEN.Web.Scraper
             string balance = "0.00";
 			HtmlNode elBalance;
 			decimal? balanceDec;
-			// Two balance layouts are handled. The span variant has its minus sign stripped and
-			// the table variant its plus sign, before parsing.
+			// Two balance layouts are handled. The table variant has its plus sign stripped
+			// before parsing.
 			elBalance = currentDoc.DocumentNode.SelectSingleNode("//td[3]/span[1]");
 			if (elBalance != null)
 			{
-				balanceDec = Utilities.ParseDecimal(HttpUtility.HtmlDecode(elBalance.InnerText).Trim().Replace("-", ""), ref balance);
+				balanceDec = Utilities.ParseDecimal(HttpUtility.HtmlDecode(elBalance.InnerText).Trim(), ref balance);
 			}
 			else
 			{
@@ -243,7 +243,7 @@ namespace VELSAFEN.Web.Scraper
 				container["Saldo", 2] = Math.Abs((decimal)balanceDec);
 				// A balance of exactly zero is marked "D".
 				container["Soll_Haben_Kennzeichen", 1] = (balanceDec > 0 ? "H" : "D");
-				container["Datum_letzter_Auszug", 1] = balance;
+				container["Datum_letzter_Auszug", 1] = Utilities.ParseDate(currentDoc.SafeSelectSingleNode("//table[last()]/tr[4]/td").InnerText);
 				var elDate = currentDoc.SafeSelectSingleNode("//table[last()]/tr[4]/td");
 
 				container["Datum", 1] = Utilities.ParseDate(elDate.InnerText);
@@ -416,7 +416,7 @@ namespace VELSAFEN.Web.Scraper
 
 			//  Last sync date.
 			container["Datum_letzter_Auszug_" + index, 1] = Utilities.ParseDate(row.SafeSelectSingleNode("td[last()-4]").InnerText);
-			container["Datum_" + index, 1] = strCurCurrency;
+			container["Datum_" + index, 1] = Utilities.ParseDate(row.SafeSelectSingleNode("td[last()-4]").InnerText);
 			// Zero or null available amount gives "C"; only a negative one gives "D".
 			container["Soll_Haben_Kennzeichen_" + index, 1] = (intAvailAmount < 0 ? "D" : "C");
 
