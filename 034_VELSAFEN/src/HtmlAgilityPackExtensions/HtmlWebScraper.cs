@@ -426,7 +426,7 @@ namespace HtmlAgilityPackExtensions
     public HtmlDocument Load(HtmlNode formNode, HtmlNode buttonNode)
     {
       // prepare destination url
-      Uri destinationUrl = GetActionBaseUrl(formNode);
+      Uri destinationUrl = new Uri(GetActionBaseUrl(formNode), HttpUtility.HtmlDecode(formNode.GetAttributeValue("action", "")));
      
       // collect and convert form values
       string postData;
@@ -454,7 +454,7 @@ namespace HtmlAgilityPackExtensions
     /// <returns>new document</returns>
     public HtmlDocument Post(HtmlNode formNode, HtmlNode buttonNode)
     {
-      Uri destinationUrl = GetActionBaseUrl(formNode);
+      Uri destinationUrl = new Uri(GetActionBaseUrl(formNode), HttpUtility.HtmlDecode(formNode.GetAttributeValue("action", "")));
       return Post(CreateFormValueCollection(formNode, buttonNode), destinationUrl.AbsoluteUri);
     }
 
@@ -725,15 +725,19 @@ namespace HtmlAgilityPackExtensions
 
     public HtmlDocument Refresh(HtmlDocument doc)
     {
-      // Only the first meta element is looked at; if it has no url= part, the match is empty and
-      // an empty address is loaded.
-      HtmlNode metaNode = doc.DocumentNode.SelectSingleNode("//meta");
+      // Only the first meta refresh element is looked at; if it has no url= part, the match is
+      // empty and nothing is loaded.
+      HtmlNode metaNode = doc.DocumentNode.SelectSingleNode("//meta[translate(@http-equiv,'REFSH','refsh')='refresh']");
       if (metaNode != null)
       {
         // The lookbehind takes the text after "url=" up to a semicolon or whitespace; "5;
         // URL=next.html" yields "next.html". Load refreshes again when AutomaticRefresh is set, so
         // a page refreshing to itself keeps loading.
-        doc = Load(Regex.Match(metaNode.GetAttributeValue("content", ""), @"(?<=url=)[^;\s]*", RegexOptions.IgnoreCase).Groups[0].Value);
+        string refreshUrl = Regex.Match(metaNode.GetAttributeValue("content", ""), @"(?<=url=)[^;\s]*", RegexOptions.IgnoreCase).Groups[0].Value;
+        if (refreshUrl.Length > 0)
+        {
+          doc = Load(new Uri(lastResponseUri, refreshUrl).AbsoluteUri);
+        }
       }
       return doc;
     }
