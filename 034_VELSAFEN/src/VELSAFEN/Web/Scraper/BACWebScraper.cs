@@ -90,15 +90,15 @@ namespace VELSAFEN.Web.Scraper {
 			get {
 				List<ParameterInfo> aParameters = new List<ParameterInfo>();
 
-				// The bank ID is the type name without the namespace prefix of 18 characters,
+				// The bank ID is the type name without the namespace prefix of 21 characters,
 				// "VELSAFEN.Web.Scraper.".
 				string cBankID = ToString();
 				if (cBankID.StartsWith("VELSAFEN.Web.Scraper.")) {
-					cBankID = cBankID.Substring(18);
+					cBankID = cBankID.Substring(21);
 				}
 
 				BlzInfo aBlzInfos = new BlzInfo();
-				string cBank = aBlzInfos.FindByXPath("/BlzInfo/Bank[@ID='" + cBankID);
+				string cBank = aBlzInfos.FindByXPath("/BlzInfo/Bank[@ID='" + cBankID + "']");
 				if (cBank.Length == 0) {
 					return aParameters;
 				}
@@ -308,7 +308,7 @@ namespace VELSAFEN.Web.Scraper {
 			
 			foreach(HtmlNode css1 in css) {
 				BACSegment response = new BACSegment(
-					"HISAL" + transaction.OrderSegment.Type.Substring(2),
+					"HI" + transaction.OrderSegment.Type.Substring(2),
 					transaction.OrderSegment.Version
 				);
 				
@@ -688,7 +688,7 @@ namespace VELSAFEN.Web.Scraper {
 							response = detailResponse; 
 							ExecuteHKWPD(bpdSegment, executingAccount, transaction);
 						} break;
-					case "HKBUe": {
+					case "HKUEB": {
 						ExecuteHKUEB(bpdSegment, executingAccount, transaction);
 					} break;
 					case "HKTUE": {
