@@ -187,10 +187,10 @@ namespace VELSAFEN.Web.Scraper
 
                 string[] wrappedlines = Utilities.WrapText(customerName, 27);
                 account["Kundenreferenzidentifikator", 1] = wrappedlines[0];
-                // When the name wraps to more than one line, the second line overwrites the first
-                // in the same field.
+                // When the name wraps to more than one line, the second line goes into the
+                // second field.
                 if (wrappedlines.Length > 1)
-                    account["Kundenreferenzidentifikator", 1] = wrappedlines[1];
+                    account["Kundenreferenzidentifikator", 2] = wrappedlines[1];
 
                 account["Kontobezeichnung", 1] = productName;
                 account["NumeredNutzeridentifikator", 1] = accountNumber;
@@ -308,9 +308,9 @@ namespace VELSAFEN.Web.Scraper
             // empty collection when nothing matches.
             foreach (HtmlNode accountNode in accountNodes)
 			{
-                // An XPath starting with "//" searches the whole document, not just this row, so
-                // each iteration finds the same first match.
-                HtmlNode rightnode = accountNode.SelectSingleNode("//label[@aria-label='Kontonummer']");
+                // An XPath starting with ".//" searches only within this row, so each iteration
+                // finds its own match.
+                HtmlNode rightnode = accountNode.SelectSingleNode(".//label[@aria-label='Kontonummer']");
                 if (isAlternateLayout)
                 {
                     rightnode = accountNode.SelectSingleNode("//div[@class='box arl-arx legacylayout']/div/form/div/div/div/div/fieldset/div/div/div/div/div[1]/div/div/div[2]/div[1]");
@@ -321,7 +321,7 @@ namespace VELSAFEN.Web.Scraper
 					throw new PairedDataException("//a[starts-with(normalize-space(text()), 'Bankverbindung')]", "1.9.027.12.3", "logging off");
 				}
 
-				HtmlNode leftnode = accountNode.SelectSingleNode("//label[@class='accountNumberLabel']");
+				HtmlNode leftnode = accountNode.SelectSingleNode(".//label[@class='accountNumberLabel']");
                 if (isAlternateLayout)
                 {
                      leftnode = accountNode.SelectSingleNode("//div[@class='box arl-arx legacylayout']/form/div/div/div/div/fieldset/div/div/div/div/div[1]/div/div/div[2]/div[1]/span[2]");
