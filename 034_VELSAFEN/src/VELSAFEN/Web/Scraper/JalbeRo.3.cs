@@ -59,9 +59,9 @@ public partial class JalbeRo : BACWebScraper
 
     // The option is found by its value containing the account number; in the alternate layout only
     // the last two digits are matched, so the first option containing them is taken.
-    HtmlNode nodeAccountNumberOption = nodeAccountNumberSelect.SelectSingleNode("option[contains(value,'" + accountNumber + "')]"); // Select Account
+    HtmlNode nodeAccountNumberOption = nodeAccountNumberSelect.SelectSingleNode("option[contains(@value,'" + accountNumber + "')]"); // Select Account
     if (isAlternateLayout)
-      nodeAccountNumberOption = nodeAccountNumberSelect.SelectSingleNode("option[contains(value,'" + accountNumber.Substring(accountNumber.Length - 2, 2) + "')]"); // Select Account
+      nodeAccountNumberOption = nodeAccountNumberSelect.SelectSingleNode("option[contains(@value,'" + accountNumber.Substring(accountNumber.Length - 2, 2) + "')]"); // Select Account
     if (nodeAccountNumberOption == null)
     {
       throw new ScraperErrors.PairedDataException(strSName, strTName, ScraperResources.StringTable.GetString(38482));
@@ -169,7 +169,7 @@ public partial class JalbeRo : BACWebScraper
       HtmlNode nodeToDay = currentDocument.DocumentNode.SelectSingleNode("//input[contains(@id,'toDay')]");
       if (isAlternateLayout)
       {
-        nodeToDay = currentDocument.GetElementbyId("bankingcore_account_main_input_date_transactionFromDate");
+        nodeToDay = currentDocument.GetElementbyId("bankingcore_account_main_input_date_transactionToDate");
       }
       if (nodeToDay == null)
       {
@@ -406,6 +406,10 @@ public partial class JalbeRo : BACWebScraper
       if (nodeStatement.NodeType != HtmlNodeType.Element)
       {
         nodeStatement = nodeStatement.NextSibling;
+      }
+      if (nodeStatement == null)
+      {
+        break;
       }
       // A following row that carries a date span ends the loop, so only the first block of rows
       // after the table header is read.
