@@ -154,7 +154,7 @@ namespace VELSAFEN.Web.Scraper {
                     SelectRequiredElementById(ScraperResources.StringTable.Get(74742), innerTextAttributeName, innerHTMLPropertyName, ScraperResources.StringTable.Get(74756)).InnerHtml = GetPurposeConcatenated(requestedOrder.Transfer.Lines, ScraperResources.StringTable.Get(74798));
                 }
             }
-            else if (!ReferenceEquals(oldTransaction.Transfer.Lines, requestedOrder.Transfer.Lines)) {
+            else if (GetPurposeConcatenated(oldTransaction.Transfer.Lines, ScraperResources.StringTable.Get(74798)) != GetPurposeConcatenated(requestedOrder.Transfer.Lines, ScraperResources.StringTable.Get(74798))) {
                 throw new PairedDataException(ScraperResources.StringTable.Get(74804), ScraperResources.StringTable.Get(74816));
             }
 
