@@ -29,7 +29,7 @@ namespace HtmlAgilityPackExtensions
 
 		public void SelectRadioButton(int index)
 			{
-			// Every button is first set to checked="false", so at most one carries "checked"
+			// Every button first loses its checked attribute, so at most one carries "checked"
 			// afterwards.
 			UnselectAll();
 
@@ -91,10 +91,9 @@ namespace HtmlAgilityPackExtensions
 			String attrSel = null;
 			foreach (HtmlNode n in _radioButtons)
 				{
-				attrSel = n.GetAttributeValue("checked","");
-				// The empty string counts as selected, and GetAttributeValue also returns it when
-				// the attribute is missing, so a button with no checked attribute reads as
-				// selected and a second such button throws.
+				attrSel = n.GetAttributeValue("checked", null);
+				// The empty string counts as selected; a missing attribute yields null and
+				// does not.
 				if (attrSel == "" || attrSel == "true" ||  attrSel == "checked")
 					{
 					if (sel != null)
@@ -125,9 +124,8 @@ namespace HtmlAgilityPackExtensions
 			{
 			foreach (HtmlNode n in _radioButtons)
 				{
-				// "false" is still an attribute present in the HTML, and browsers treat any
-				// checked attribute as on.
-				n.SetAttributeValue("checked", "false");
+				// Removes the attribute, since browsers treat any checked attribute as on.
+				n.Attributes.Remove("checked");
 				}
 			}
 		}
