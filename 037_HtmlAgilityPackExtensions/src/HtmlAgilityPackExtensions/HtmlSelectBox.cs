@@ -58,9 +58,8 @@ namespace HtmlAgilityPackExtensions
 
 		public HtmlNode GetSelectedOption()
 			{
-			// The leading "//" searches the whole document, not just this select box, so an option
-			// on another select box can be found.
-			return _node.SelectSingleNode("//option[@selected='selected']");
+			// Searches only the options inside this select box.
+			return _node.SelectSingleNode(".//option[@selected='selected']");
 			}
 
 		/// <summary>
@@ -70,9 +69,9 @@ namespace HtmlAgilityPackExtensions
 
 		public IEnumerable<HtmlNode> GetOptions()
 			{
-			foreach (HtmlNode n in _node.ChildNodes)
+			foreach (HtmlNode n in _node.Descendants())
 				{
-				// Only direct children count; options nested in optgroup are skipped.
+				// Options nested in optgroup elements are included.
 				if (n.NodeType == HtmlNodeType.Element && n.Name == "option")
 					yield return n;
 				}
@@ -85,8 +84,8 @@ namespace HtmlAgilityPackExtensions
 
 		public int OptionsCount()
 			{
-			// Also document-wide, so options of other select boxes are counted too.
-			HtmlNodeCollection nc = _node.SelectNodes("//option");
+			// Counts only the options inside this select box.
+			HtmlNodeCollection nc = _node.SelectNodes(".//option");
 			if (nc == null)
 				return 0;
 			else
@@ -110,9 +109,13 @@ namespace HtmlAgilityPackExtensions
 		/// <param name="value"></param>
 		public bool SelectOption(string value)
 			{
-			// The value is placed straight into the XPath literal, so a value holding a single
-			// quote breaks the query.
-			return SelectOption(_node.SelectSingleNode("//option[@value='" + value + "']"));
+			// Compares the value attribute of the options inside this select box.
+			foreach (HtmlNode n in _node.Descendants("option"))
+				{
+				if (n.Attributes["value"] != null && n.Attributes["value"].Value == (value ?? ""))
+					return SelectOption(n);
+				}
+			return false;
 			}
 
 		/// <summary>
@@ -124,9 +127,8 @@ namespace HtmlAgilityPackExtensions
 			{
 			foreach (HtmlNode n in GetOptions())
 				{
-				// The second test matches any option whose decoded markup contains the text, for
-				// example as part of its value attribute.
-				if (System.Web.HttpUtility.HtmlDecode(n.InnerText).Equals(text) || System.Web.HttpUtility.HtmlDecode(n.OuterHtml).Contains(text))
+				// The second test allows surrounding whitespace in the option text.
+				if (System.Web.HttpUtility.HtmlDecode(n.InnerText).Equals(text) || System.Web.HttpUtility.HtmlDecode(n.InnerText).Trim().Equals(text))
 					return SelectOption(n);
 				}
 			return false;
@@ -138,9 +140,8 @@ namespace HtmlAgilityPackExtensions
 		/// <param name="index">position of the option in the XPath query</param>
 		public bool SelectOption(int index)
 			{
-			// XPath positions start at 1, and the "//" makes the index apply per parent across the
-			// document, so several options can match; only the first is used.
-			return SelectOption(_node.SelectSingleNode("//option[" + index + "]"));
+			// XPath positions start at 1; the index counts the options inside this select box.
+			return SelectOption(_node.SelectSingleNode("(.//option)[" + index + "]"));
 			}
 
 		/// <summary>
