@@ -219,7 +219,7 @@ namespace VELSAFEN.Web.Scraper
 					transHKVVB.Acknowledgement = Acknowledgement(TypeDescription.HIRMS, response0110);
 				}
 				
-				response.Acknowledgement = Acknowledgement(TypeDescription.HIRMG, "9120", "False Nachrichtenstruktur");
+				response.Acknowledgement = Acknowledgement(TypeDescription.HIRMG, "0010", "Nachricht entgegengenommen");
 				// Renumbering must happen after all transactions are in place and before the loop
 				// below reads them.
 				response.RenumberSegments();
@@ -754,9 +754,9 @@ namespace VELSAFEN.Web.Scraper
 							int dTimeLimitTo1 = (int)transaction.OrderSegment["Gueltig abholbar bis Tag", "1"];
 							string dTimeLimitType = (string)transaction.OrderSegment["Zeitbegrenzungsart", "1"];
 
-							// A valid calendar date is rejected here. Only an invalid one
+							// An invalid calendar date is rejected here. Only a valid one
 							// continues on to the deadline and weekday checks.
-							if (codeDate.IsValid())
+							if (!codeDate.IsValid())
 							{
 								throw new HbciErrors.HbciException("0199", "Das Datum fuer die Frist kann nicht angegeben werden.");
 							}
