@@ -20,9 +20,11 @@ namespace VELSAFEN.Web.Scraper {
         {
             // The image is copied into a new Bitmap first so that Clone works even when the source
             // is not a Bitmap. The crop area must lie inside the image, otherwise Clone throws.
-            Bitmap bitmap = new Bitmap(img);
-            Bitmap bitmap2 = bitmap.Clone(cropArea, bitmap.PixelFormat);
-            return bitmap2;
+            using (Bitmap bitmap = new Bitmap(img))
+            {
+                Bitmap bitmap2 = bitmap.Clone(cropArea, bitmap.PixelFormat);
+                return bitmap2;
+            }
         }
 
         #endregion
