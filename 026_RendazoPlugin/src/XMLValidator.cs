@@ -354,6 +354,7 @@ namespace Rendazo.Plugin
 		{
 			// Unlike the other overloads, count and message are not reset here, but the string
 			// overload called at the end resets them.
+			string innerXml = null;
 			try
 			{
 				if (docXml == null)
@@ -374,6 +375,8 @@ namespace Rendazo.Plugin
 					// returns false.
 					docXml.DocumentElement.Attributes.Append(attNs);
 				}
+
+				innerXml = docXml.InnerXml;
 			}
 			catch(Exception e)
 			{
@@ -383,7 +386,7 @@ namespace Rendazo.Plugin
 
 			// InnerXml holds no BOM, and UTF8 matches how the string is turned into bytes for the
 			// reader.
-			return Validate(docXml.InnerXml, inputSchema, targetNs, System.Text.Encoding.UTF8);
+			return Validate(innerXml, inputSchema, targetNs, System.Text.Encoding.UTF8);
 		}
 
 		/// <summary>
@@ -396,6 +399,7 @@ namespace Rendazo.Plugin
 		/// <returns></returns>
 		public bool Validate(System.Xml.XmlDocument docXml,System.Uri inputSchema, string targetNs, string nsPrefix)
 		{
+			string innerXml = null;
 			try
 			{
 				if (docXml == null)
@@ -413,6 +417,8 @@ namespace Rendazo.Plugin
 					attNs.Value = targetNs;
 					docXml.DocumentElement.Attributes.Append(attNs);
 				}
+
+				innerXml = docXml.InnerXml;
 			}
 			catch(Exception e)
 			{
@@ -422,7 +428,7 @@ namespace Rendazo.Plugin
 
 			// Any error recorded in the try block above is discarded by the reset inside this
 			// call, but that path has already returned false.
-			return Validate(docXml.InnerXml,inputSchema,targetNs, System.Text.Encoding.UTF8);
+			return Validate(innerXml,inputSchema,targetNs, System.Text.Encoding.UTF8);
 		}
 
 		#endregion
