@@ -50,5 +50,30 @@ namespace Zalbenix.Controls.Tests
                 Directory.Delete(plugins, true);
             }
         }
+
+        [Fact]
+        public void ANativeLibraryInThePluginsFolderLeavesFirstPluginLoadable()
+        {
+            string plugins = Path.Combine(Path.GetTempPath(), "zc-plugins-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(plugins);
+            foreach (string file in new[] { "FirstPlugin.dll", "IMetaClass.dll" })
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(plugins, file));
+            }
+            // a native library that the mask matches as well
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libuser32.dll.so"), Path.Combine(plugins, "user32.dll"));
+            CalvaLor manager = new CalvaLor();
+            try
+            {
+                string error = string.Empty;
+                Assert.True(manager.DoLoadPlugin(plugins, "*.dll", ref error), error);
+                Assert.Equal(0, manager.GetPluginByGuidAndVersion(FirstPluginGuid, "1.0"));
+            }
+            finally
+            {
+                manager.DoUnload();
+                Directory.Delete(plugins, true);
+            }
+        }
     }
 }
