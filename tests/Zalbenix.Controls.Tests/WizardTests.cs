@@ -79,5 +79,21 @@ namespace Zalbenix.Controls.Tests
                 Assert.Equal(new[] { "ExternActionDrmPreActivate:AB-123;K-9", "ExternActionStartPage:" }, requests);
             }
         }
+
+        [Fact]
+        public void WizardWithASinglePageShowsItAsFirstAndLastPage()
+        {
+            using (Form form = new Form())
+            {
+                RendazoWizardControl wizard = new RendazoWizardControl();
+                wizard.TabPages.Add(new TabPage("Start"));
+                form.Controls.Add(wizard);
+                form.Show();
+
+                Assert.True(wizard.IsFirstPage);
+                Assert.True(wizard.IsLastPage);
+                Assert.False(wizard.ControlPanel[RendazoWizardControlPanel.ControlButtonType.Next].Enabled);
+            }
+        }
     }
 }
