@@ -91,9 +91,8 @@ namespace HtmlAgilityPackExtensions
         {
             foreach (HtmlNode node in radioButtons)
             {
-                // Buttons are deselected by setting the value "unchecked", not by removing the
-                // attribute; GetSelectedNode relies on that value.
-                node.SetAttributeValue("checked", "unchecked");
+                // Removes the attribute, so neither GetSelectedNode nor HTML counts it as checked.
+                node.Attributes.Remove("checked");
             }
         }
     }
