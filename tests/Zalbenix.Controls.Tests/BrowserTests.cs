@@ -85,6 +85,29 @@ namespace Zalbenix.Controls.Tests
         }
 
         [Fact]
+        public void UnnamedFormsAndFieldsDoNotStopTheNamedForm()
+        {
+            string missing = Path.Combine(Path.GetTempPath(), "zc-missing-" + Guid.NewGuid().ToString("N") + ".html");
+            using (Form form = new Form())
+            using (CyleVel browser = new CyleVel())
+            {
+                string navigated = null;
+                browser.BeforeNavigate += (s, e) => navigated = e.Url.LocalPath;
+                form.Controls.Add(browser);
+                form.Show();
+                browser.Navigate("about:blank");
+                PumpUntil(() => navigated != null);
+                Assert.True(browser.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("<html><body><form><input type='text'/></form>" +
+                    "<form name='main' method='post' action='" + new Uri(missing).AbsoluteUri + "'><input type='button' value='Drucken'/></form></body></html>"))));
+                HTMLDocument doc = (HTMLDocument)browser.Webbrowser.Document;
+
+                Assert.True(DHtmlUtils.AddHiddenElement(doc, "main", "job", "job", "Activation"));
+                Assert.True(DHtmlUtils.Submit(doc, "main"));
+                PumpUntil(() => navigated == missing);
+            }
+        }
+
+        [Fact]
         public void HtmlFromStreamReplacesThePageAndCompletes()
         {
             using (Form form = new Form())
