@@ -37,6 +37,16 @@ namespace Scrapers.Framework.Tests
         }
 
         [Fact]
+        public void SelectBoxByTextTakesTheOptionOfExactlyThatText()
+        {
+            HtmlDocument doc = Page("<select id='a'><option value='k1'>123456789</option><option value='k2'>12345678</option></select>");
+            HtmlSelectBox box = new HtmlSelectBox(doc.GetElementbyId("a"));
+
+            Assert.True(box.SelectOptionByText("12345678"));
+            Assert.Equal("k2", box.GetSelectedOptionValue());
+        }
+
+        [Fact]
         public void RadioGroupChecksOneButtonAndRefusesTwo()
         {
             HtmlDocument doc = Page("<input type='radio' name='r' value='a' checked='checked'/><input type='radio' name='r' value='b'/>");
