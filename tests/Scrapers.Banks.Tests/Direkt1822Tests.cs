@@ -152,6 +152,11 @@ namespace Scrapers.Banks.Tests
                     tanDialog.Tan = "123456";
                     Assert.Equal(new[] { 20 }, BankingHost.Codes(scraper.Execute(message).Transactions[0]));
                     Assert.Equal(new[] { "Konto", "Bitte senden Sie mir neue Kontoauszüge." }, new[] { site.Executed[2]["betreff"], site.Executed[2]["text"] });
+
+                    // With two orders on the account, the change opens the order of its own credit account, not the first one.
+                    change["RecurringSinglePayment+None+CdtrAcct+Id+IBAN", 1] = "DE44500105175407324931";
+                    scraper.Execute(change);
+                    Assert.Equal("1", site.Executed[3]["key"]);
                 }
                 finally
                 {
