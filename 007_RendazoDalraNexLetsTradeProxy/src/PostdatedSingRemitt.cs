@@ -259,9 +259,15 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 Rendazo.LetsTrade.LTContacts contacts = GlobalAdapter.Instance.LtAdapter.ContactManager.Contacts;
                 // Takes the first contact that holds an account matching both number and bank
                 // code. OfType drops the nulls that FirstOrDefault yields for contacts without a
-                // match. First throws if no contact holds the account, so there is no null check
-                // afterwards.
-                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == accountNumber && account.BankCode == bankCode)).OfType<Rendazo.LetsTrade.LTAccount>().First();
+                // match. If no contact holds the account, an error response is returned.
+                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == accountNumber && account.BankCode == bankCode)).OfType<Rendazo.LetsTrade.LTAccount>().FirstOrDefault();
+
+                if (selectedAccount == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 var request = new SubmitPostdatedSingRemittRequest();
 
@@ -431,9 +437,16 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 var accessType2 = (Rendazo.LetsTrade.LTAccessType)Enum.Parse(typeof(Rendazo.LetsTrade.LTAccessType), accessType.ToString());
 
                 Rendazo.LetsTrade.LTContacts contacts = GlobalAdapter.Instance.LtAdapter.ContactManager.Contacts;
-                // First throws when no contact has a matching account. OfType drops the null
-                // entries from contacts without one.
-                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == accountNumber && account.BankCode == bankCode)).OfType<Rendazo.LetsTrade.LTAccount>().First();
+                // An error response is returned when no contact has a matching account. OfType
+                // drops the null entries from contacts without one.
+                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == accountNumber && account.BankCode == bankCode)).OfType<Rendazo.LetsTrade.LTAccount>().FirstOrDefault();
+
+                if (selectedAccount == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 var request = new Rendazo.LetsTrade.Types.Requests.ModifyPostdatedSingRemittRequest();                
 
@@ -568,7 +581,14 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 var accessType2 = (Rendazo.LetsTrade.LTAccessType)Enum.Parse(typeof(Rendazo.LetsTrade.LTAccessType), accessType.ToString());
 
                 Rendazo.LetsTrade.LTContacts contacts = GlobalAdapter.Instance.LtAdapter.ContactManager.Contacts;
-                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == selectedOutstandingSingRemitt.OrderingAccount.AccountNumber && account.BankCode == selectedOutstandingSingRemitt.OrderingAccount.BankID.BankCode)).OfType<Rendazo.LetsTrade.LTAccount>().First();
+                selectedAccount = contacts.Select(dynamic => dynamic.Accounts.FirstOrDefault(account => account.Kontonummer == selectedOutstandingSingRemitt.OrderingAccount.AccountNumber && account.BankCode == selectedOutstandingSingRemitt.OrderingAccount.BankID.BankCode)).OfType<Rendazo.LetsTrade.LTAccount>().FirstOrDefault();
+
+                if (selectedAccount == null)
+                {
+                    response.ErrorOccured = true;
+                    response.Message = "LTAccount nicht vorhanden";
+                    return response;
+                }
 
                 var request = new CancelPostdatedSingRemittRequest();
 
