@@ -165,5 +165,19 @@ namespace LetsTrade.Proxy.Tests
             Assert.Contains("9999999 ist bei der Bank nicht bekannt", unknown.ErrorOccured ? unknown.Message : "");
             Assert.Equal(journaled, FinTSBank.Journal.Count);
         }
+
+        [Fact]
+        public void OrdersOfAnAccountNoContactHoldsEndWithAnError()
+        {
+            RemittData record = Record("2345678", 5m);
+            record.AccountNumber = "9999999";
+            BaseResponse single = Remitt.CreateSingRemitt(AccessType.PIN_TAN, "9999999", contactId, "EUR", 5m, "2345678", BankCode, "Ben Beispiel", "", "280", "",
+                new List<string> { "Test" }, "51", "000", false, "", "", BankCode);
+            BaseResponse batch = Proxy.Connect<ISingDirDeb>("SingDirDeb").CreateMultDirDeb(AccessType.PIN_TAN, new List<RemittData> { record });
+            NewAccountBalanceResponse balance = Proxy.Connect<INewAccountBalance>("NewAccountBalance").GetNewAccountBalance(AccessType.PIN_TAN, "9999999", BankCode,
+                contactId, false, "", "", "EUR", "");
+            Assert.Equal(new[] { "LTAccount nicht vorhanden", "LTAccount nicht vorhanden" }, new[] { single.Message, batch.Message });
+            Assert.Equal(new[] { true, true, true }, new[] { single.ErrorOccured, batch.ErrorOccured, balance.ErrorOccured });
+        }
     }
 }
