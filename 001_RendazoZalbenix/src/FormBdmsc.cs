@@ -79,11 +79,11 @@ namespace Rendazo.Zalbenix
 						// 98, and "close" or "askforcancel" give 99.
 						if (tmpFunction == "cancel")
 						{
-							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 98);
+							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_USER_CANCEL);
 						}
 						else
 						{
-							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 99);
+							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_USER_CLOSE);
 						}
 						Close();
 					}
@@ -214,7 +214,7 @@ namespace Rendazo.Zalbenix
 						// value decides the branches below, with true leading to the update steps.
 						if (!modulesUpToDate)
 						{
-							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 103);
+							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_NOT_NEEDED);
 						}
 
 						if (tmpFunction == "updateavailable")
@@ -224,14 +224,14 @@ namespace Rendazo.Zalbenix
 							 success = modulesUpToDate;
 							 if (modulesUpToDate)
 							 {
-								 SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 100);
+								 SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_AVAILABLE);
 							 }
 						}
 						else
 						{
 							if (modulesUpToDate)
 							{
-								SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 100);
+								SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_AVAILABLE);
 								if (tmpFunction == "update" || tmpFunction == "upgrade" || upgradeNow)
 								{
 									success = ExecuteUpdate(updateModuleInfo, moduleCount, ref skipStandardHandling);
@@ -244,11 +244,11 @@ namespace Rendazo.Zalbenix
 										{
 											if (executeExit)
 											{
-												SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 102);
+												SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_PATCHED);
 											}
 											else
 											{
-												SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 101);
+												SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_DOWNLOAD);
 											}
 											DocHandler.SetStatusText("Das Update wurde erfolgreich auf Ihren Rechner übertragen.", "status");
 
@@ -779,7 +779,7 @@ namespace Rendazo.Zalbenix
 					InternalAction("cancel", 0, string.Empty);
 					break;
 				case RendazoRegistrationControl.ExternActionType.ExternActionClose:
-					SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeEmpty, 96);
+					SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeEmpty, ExitCodeInfo.EXIT_CODE_OFFLINE_ACTION);
 					InternalAction("close", 0, string.Empty);
 					break;
 				case RendazoRegistrationControl.ExternActionType.ExternActionStartPage:

@@ -291,7 +291,7 @@ namespace Rendazo.Zalbenix
                 case Win32Messages.WM_SYSCOMMAND:
                     if ((int)m.WParam == Win32Messages.SC_CLOSE)
                     {
-                        SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, 99);
+                        SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_USER_CLOSE);
                     }
                     // Restoring from minimized puts the configured caption back, because update
                     // progress may have replaced it while the window was minimized.

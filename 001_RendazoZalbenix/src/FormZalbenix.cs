@@ -435,8 +435,8 @@ namespace Rendazo.Zalbenix
 
                                     m_downloadSpeed = DownloadHandler.DownloadSpeed;
 
-                                    if (((System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.NotStarted)) ||
-                                        ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Busy) && downloadInfo.BytesReceived == 0) ||
+                                    if (((System.Environment.TickCount - tc > ZalbenixConsts.TIMEOUT_DOWNLOAD_STARTING) && (downloadInfo.Status == DownloadStatus.NotStarted)) ||
+                                        ((System.Environment.TickCount - tc > ZalbenixConsts.TIMEOUT_DOWNLOAD_BUSY) && (downloadInfo.Status == DownloadStatus.Busy) && downloadInfo.BytesReceived == 0) ||
                                         (downloadInfo.Tag >= 2))
                                     {
                                         if (downloadInfo.Tag >= 2)
@@ -728,8 +728,8 @@ namespace Rendazo.Zalbenix
 
                                             if (downloadInfo.Status == DownloadStatus.Succeeded
                                                 || downloadInfo.Status == DownloadStatus.Failed
-                                                || (System.Environment.TickCount - tc > 10000) && (downloadInfo.Status == DownloadStatus.NotStarted)
-                                                || ((System.Environment.TickCount - tc > 60000) && (downloadInfo.Status == DownloadStatus.Busy) && (downloadInfo.BytesReceived == 0)))
+                                                || (System.Environment.TickCount - tc > ZalbenixConsts.TIMEOUT_DOWNLOAD_STARTING) && (downloadInfo.Status == DownloadStatus.NotStarted)
+                                                || ((System.Environment.TickCount - tc > ZalbenixConsts.TIMEOUT_DOWNLOAD_BUSY) && (downloadInfo.Status == DownloadStatus.Busy) && (downloadInfo.BytesReceived == 0)))
                                             {
                                                 bool doResume = false;
 
