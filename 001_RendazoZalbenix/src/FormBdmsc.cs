@@ -200,19 +200,19 @@ namespace Rendazo.Zalbenix
 					// "updateclose" follows the same path as "update" but closes the window after
 					// a successful patch.
 					bool upgradeNow = tmpFunction.Equals("updateclose");
-					bool modulesUpToDate = false;
+					bool canUpdate = false;
 					skipCloseWaitDlg = true;
 					List<ModuleUpdateInfo> updateModuleInfo;
 					int moduleCount = 0;
 					ResetLogTimer(false);
 
-					if (CheckForUpdate(out updateModuleInfo, ref moduleCount, ref modulesUpToDate, ref skipStandardHandling))
+					if (CheckForUpdate(out updateModuleInfo, ref moduleCount, ref canUpdate, ref skipStandardHandling))
 					{
 						WriteLogTimer(false, "CheckForUpdate",true);
 
-						// Exit code 103 is recorded whenever modulesUpToDate is false. The flag's
+						// Exit code 103 is recorded whenever canUpdate is false. The flag's
 						// value decides the branches below, with true leading to the update steps.
-						if (!modulesUpToDate)
+						if (!canUpdate)
 						{
 							SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_NOT_NEEDED);
 						}
@@ -220,16 +220,16 @@ namespace Rendazo.Zalbenix
 						if (tmpFunction == "updateavailable")
 						{
 							 // For "updateavailable" only a check is made: the result is
-							 // modulesUpToDate, and nothing is installed.
-							 success = modulesUpToDate;
-							 if (modulesUpToDate)
+							 // canUpdate, and nothing is installed.
+							 success = canUpdate;
+							 if (canUpdate)
 							 {
 								 SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_AVAILABLE);
 							 }
 						}
 						else
 						{
-							if (modulesUpToDate)
+							if (canUpdate)
 							{
 								SetExitCode(ErrorInfoTypeEnum.ErrorInfoTypeSuccess, ExitCodeInfo.EXIT_CODE_UPDATE_AVAILABLE);
 								if (tmpFunction == "update" || tmpFunction == "upgrade" || upgradeNow)
