@@ -27,14 +27,14 @@ namespace Rendazo.Zalbenix
                 this.SetDocCursor(true, true);
                 try
                 {
-                    bool flag = false;
-                    bool flag2 = false;
+                    bool initialized = false;
+                    bool downloaded = false;
                     try
                     {
                         // Loaded plugins are unloaded before the download, since the download may
                         // replace their files.
                         this.UnloadPlugins();
-                        flag2 = this.DownloadPlugins(downloadPlugins);
+                        downloaded = this.DownloadPlugins(downloadPlugins);
                     }
                     catch (Exception exception)
                     {
@@ -42,12 +42,12 @@ namespace Rendazo.Zalbenix
                         this.WriteLog(exception);
                     }
                     // InitPlugins runs only after a download that reported success. Any exception
-                    // in the download leaves flag2 false, so it is logged as a failure.
-                    if (flag2)
+                    // in the download leaves downloaded false, so it is logged as a failure.
+                    if (downloaded)
                     {
                         this.WriteLog(string.Format("Success download plugin(s) [{0}]", downloadPlugins.Count));
-                        flag = this.InitPlugins(false);
-                        if (flag)
+                        initialized = this.InitPlugins(false);
+                        if (initialized)
                         {
                             // The embedded XML pass is given an empty string by reference. Success
                             // is reported only after it has run.
@@ -581,7 +581,7 @@ namespace Rendazo.Zalbenix
         {
             if (this.rendazoBrowser != null)
             {
-                bool flag = false;
+                bool fallBackToDocHandler = false;
                 // The script route is tried when the caller asks for it or when there is no
                 // DocHandler. A failed script call falls back to DocHandler only if one exists.
                 if (byScriptCall || (this.DocHandler == null))
@@ -592,12 +592,12 @@ namespace Rendazo.Zalbenix
                     }
                     catch (Exception)
                     {
-                        flag = this.DocHandler != null;
+                        fallBackToDocHandler = this.DocHandler != null;
                     }
                 }
                 // DocHandler writes the text directly unless the script call was requested and
                 // succeeded. When DocHandler is null and the script fails, nothing is written.
-                if ((!byScriptCall && this.DocHandler != null) || flag)
+                if ((!byScriptCall && this.DocHandler != null) || fallBackToDocHandler)
                 {
                     this.DocHandler.SetStatusHtml(aMessage, elementId);
                 }
@@ -614,7 +614,7 @@ namespace Rendazo.Zalbenix
 
         private void DoSetProgressBar(uint widthInPercent, string name, bool byScriptCall)
         {
-            bool flag = false;
+            bool fallBackToDocHandler = false;
             // Same script-first rule as DoSetDocumentText. The script gets the percentage as a
             // string.
             if (byScriptCall || (this.DocHandler == null))
@@ -625,10 +625,10 @@ namespace Rendazo.Zalbenix
                 }
                 catch (Exception)
                 {
-                    flag = this.DocHandler != null;
+                    fallBackToDocHandler = this.DocHandler != null;
                 }
             }
-            if (!byScriptCall || flag)
+            if (!byScriptCall || fallBackToDocHandler)
             {
                 this.DocHandler.SetProgressBar(widthInPercent, name);
             }

@@ -138,13 +138,13 @@ namespace Rendazo.LorleVan
             // loop still runs once, since elapsed time is 0, which is not > 0. The total wait is
             // roughly 100 ms plus timeToWait rounded up to 250 ms steps.
             int t0 = System.Environment.TickCount;
-            bool flag0 = ((System.Environment.TickCount - t0) > m_timeToWait);
-            while (!flag0 && !m_stopped)
+            bool timeElapsed = ((System.Environment.TickCount - t0) > m_timeToWait);
+            while (!timeElapsed && !m_stopped)
             {
                 // do wait 
                 System.Threading.Thread.Sleep(250);
                 DoEvent(worker, WaitEventType.Progress);
-                flag0 = ((System.Environment.TickCount - t0) > m_timeToWait);
+                timeElapsed = ((System.Environment.TickCount - t0) > m_timeToWait);
             }
         }
         /// <summary>
@@ -167,13 +167,13 @@ namespace Rendazo.LorleVan
             DoEvent(null, WaitEventType.Progress);
 
             int t0 = System.Environment.TickCount;
-            bool flag0 = ((System.Environment.TickCount - t0) > timeToWait);
-            while (!flag0 && !m_stopped)
+            bool timeElapsed = ((System.Environment.TickCount - t0) > timeToWait);
+            while (!timeElapsed && !m_stopped)
             {
                 // do wait 
                 System.Threading.Thread.Sleep(250);
                 DoEvent(null, WaitEventType.Progress);
-                flag0 = ((System.Environment.TickCount - t0) > timeToWait);
+                timeElapsed = ((System.Environment.TickCount - t0) > timeToWait);
             }
         }
 
