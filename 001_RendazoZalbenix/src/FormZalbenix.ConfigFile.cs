@@ -162,7 +162,7 @@ namespace Rendazo.Zalbenix
                     {
                         // This is still skipped if closing began between the Invoke and now, so no
                         // content is shown on a form that is shutting down.
-                        DoAsyncShowContent((uint)5000, true);
+                        DoAsyncShowContent(5000, true);
                         m_systemCursorDefault = SystemHelper.AutoSetSystemCursor(true, 0);
                         // Only the three error targets are handled here, and only when ActionInfo
                         // is an ErrorInfoHolder. Any other payload leaves the page as it is.

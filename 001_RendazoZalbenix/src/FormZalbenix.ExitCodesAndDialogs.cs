@@ -58,11 +58,6 @@ namespace Rendazo.Zalbenix
             WriteLogTimer(sinceStart, infoText, true);
         }
 
-        private void DoAsyncShowContent(uint delayFaktor, bool closeWaitDlg)
-        {
-            DoAsyncShowContent((int)delayFaktor, closeWaitDlg);
-        }
-
         private void SetCaptionTextInfo(string captionText)
         {
             m_captionText = string.IsNullOrEmpty(captionText) ? "Rendazo Data Service GmbH" : captionText;
