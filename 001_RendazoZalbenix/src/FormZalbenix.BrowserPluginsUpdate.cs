@@ -791,7 +791,7 @@ namespace Rendazo.Zalbenix
                     // min". Math.Round runs before Math.Ceiling, so the ceiling never changes the
                     // value. Anything that rounds to 0, roughly under half a minute, is shown as
                     // "< 1 min".
-                    quot = Math.Round(((double)patchSize * 8 / (double)1024 / (double)52 / 60), 0);
+                    quot = Math.Round(((double)patchSize * 8 / 1024 / 52 / 60), 0);
                     if (quot < 1)
                         strStatusText = "< 1 min";
                     else
@@ -800,7 +800,7 @@ namespace Rendazo.Zalbenix
                     
                     // Same formula at 62 kbit/s. 10 MiB gives 81920 / 62 = 1321 s, about 22.0 min,
                     // so "ca 22 min".
-                    quot = Math.Round(((double)patchSize * 8 / (double)1024 / (double)62 / 60), 0);
+                    quot = Math.Round(((double)patchSize * 8 / 1024 / 62 / 60), 0);
                     if (quot < 1)
                         strStatusText = "< 1 min";
                     else
@@ -809,7 +809,7 @@ namespace Rendazo.Zalbenix
 
                     // Same formula at 998 kbit/s. 10 MiB gives 81920 / 998 = 82 s, about 1.37 min,
                     // which rounds to "ca 1 min".
-                    quot = Math.Round(((double)patchSize * 8 / (double)1024 / (double)998 / 60), 0);
+                    quot = Math.Round(((double)patchSize * 8 / 1024 / 998 / 60), 0);
                     if (quot < 1)
                         strStatusText = "< 1 min";
                     else

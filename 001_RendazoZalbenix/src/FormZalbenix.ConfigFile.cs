@@ -260,7 +260,7 @@ namespace Rendazo.Zalbenix
                 {
                     // The error info is delivered through the wait worker after 1000 ms, and it
                     // arrives in OnWaitWorkerEvent as a Timeout with WaitTargetError.
-                    AsyncWaitAndExecute.Start3((uint)1000, WaitTarget.ErrorInfoPage, (object)this.ErrorInfo);
+                    AsyncWaitAndExecute.Start3((uint)1000, WaitTarget.ErrorInfoPage, this.ErrorInfo);
                 }
             }
             // Caption and timing are handled only when the top-level document finished, not when a
