@@ -15,7 +15,7 @@ namespace VELSAFEN.Web.Scraper
 
     /// <summary>
     /// The base part of the Commerzbank scraper: site, session, cached accounts and the page steps
-    /// the order pieces (.cs, .2) call. Each step posts the current page's form, or follows a link,
+    /// the order parts (CommerzbankScraper.cs, .Transfers.cs) call. Each step posts the current page's form, or follows a link,
     /// and returns the new page, or null with the failing URI or message in the ref argument.
     /// </summary>
     public partial class CommerzbankScraper : BACWebScraper
