@@ -18,14 +18,14 @@ namespace VELSAFEN.Web.Scraper
 	public partial class JalbeRo : BACWebScraper
 	{
 		/// <summary>The site's root; the login page and the main form are below it.</summary>
-		private const string O5WojIGefp = "https://banking.talviza.de";
+		private const string SiteRoot = "https://banking.talviza.de";
 		private static readonly char[] Separators = new char[] { ' ', '\u00A0' };
 		private static readonly Regex ProductNameRegex = new Regex(@"^\s*([^\d(]+)");
 		private static readonly Regex AccountNumberSubRegex = new Regex(@"(\d{2})\s*$");
-		private static readonly CultureInfo WLrolMMJAn = new CultureInfo("de-DE");
+		private static readonly CultureInfo GermanCulture = new CultureInfo("de-DE");
 
 		private static BACSegments defaultSegments = new BACSegments();
-		private readonly string loginPageUrl = O5WojIGefp + "/login";
+		private readonly string loginPageUrl = SiteRoot + "/login";
 		private readonly CultureInfo dateCulture = new CultureInfo("de-DE");
 		private readonly int maxLineLength = 27;
 		private readonly string descriptionSuffix = " (Talviza)";

@@ -380,7 +380,7 @@ namespace VELSAFEN.Web.Scraper
         {
             // Trims, decodes and upper-cases the whole text, then applies one fixed replacement
             // before it is cut into lines.
-            purposeText = Utilities.HtmlDecode(purposeText.Trim()).ToUpper(WLrolMMJAn)
+            purposeText = Utilities.HtmlDecode(purposeText.Trim()).ToUpper(GermanCulture)
                 .Replace(ScraperResources.StringTable.LXythNf4gK(71550), ScraperResources.StringTable.LXythNf4gK(71558));
             var sr = new StringReader(purposeText);
             string line = null;

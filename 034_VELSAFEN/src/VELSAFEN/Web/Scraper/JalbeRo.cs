@@ -135,7 +135,7 @@ namespace VELSAFEN.Web.Scraper
 						string mainFormURL = mainFormLink.GetAttributeValue(ScraperResources.StringTable.LXythNf4gK(27810), "");
 						// The href is appended to the base address as given. An empty or missing
 						// href requests the base address itself.
-						currentDocument = fLFXeIvb5t(O5WojIGefp + mainFormURL);
+						currentDocument = fLFXeIvb5t(SiteRoot + mainFormURL);
 					}
 				}
 				accountTableNode = currentDocument.DocumentNode.SelectSingleNode(ScraperResources.StringTable.LXythNf4gK(27822));
