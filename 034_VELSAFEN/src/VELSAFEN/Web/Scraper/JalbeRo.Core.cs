@@ -131,26 +131,6 @@ namespace VELSAFEN.Web.Scraper
 
 		#region Page requests
 
-		private HtmlDocument fLFXeIvb5t(string url)
-		{
-			return Load(url);
-		}
-
-		private HtmlDocument l5PXiq6MHn(HtmlNode link)
-		{
-			return Load(link);
-		}
-
-		private HtmlDocument HAsXYTkyy7(HtmlDocument document, string buttonName)
-		{
-			return Post(document, buttonName);
-		}
-
-		private HtmlDocument LANXs9bgwD(HtmlNode form, HtmlNode button)
-		{
-			return Post(form, button);
-		}
-
 		/// <summary>Posts the document's form, clicking the named button (or the first element the xpath finds).</summary>
 		private HtmlDocument SubmitForm(HtmlDocument document, string button)
 		{

@@ -407,7 +407,7 @@ namespace VELSAFEN.Web.Scraper
 			// The document is reloaded only when the selection changed. Otherwise the current page
 			// stays in use.
 			if (SelectOptionIfNeeded (value, search)) {
-				currentDocument = HAsXYTkyy7 (currentDocument, token);
+				currentDocument = ClickButton (currentDocument, token);
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace VELSAFEN.Web.Scraper
 			// The form is submitted only when the selection changed. Otherwise currentDocument is
 			// kept.
 			if (SelectOptionIfNeeded (value, search)) {
-				currentDocument = LANXs9bgwD (destroy, remain);
+				currentDocument = SubmitForm (destroy, remain);
 			}
 		}
 

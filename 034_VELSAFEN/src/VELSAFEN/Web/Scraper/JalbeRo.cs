@@ -26,7 +26,7 @@ namespace VELSAFEN.Web.Scraper
 			// currentDocument, accountTableNode and currentDate.
 			if ( !hasLoadedAccountPage )
 			{
-				currentDocument = fLFXeIvb5t(loginPageUrl);
+				currentDocument = Load(loginPageUrl);
 				
 				HtmlNode profileNode = SelectRequiredNodeOrFail(ScraperResources.StringTable.LXythNf4gK(25848), source, called_from, ScraperResources.StringTable.LXythNf4gK(25860));
 				// The profile text must match exactly after HTML decoding. Any other login page
@@ -135,7 +135,7 @@ namespace VELSAFEN.Web.Scraper
 						string mainFormURL = mainFormLink.GetAttributeValue(ScraperResources.StringTable.LXythNf4gK(27810), "");
 						// The href is appended to the base address as given. An empty or missing
 						// href requests the base address itself.
-						currentDocument = fLFXeIvb5t(SiteRoot + mainFormURL);
+						currentDocument = Load(SiteRoot + mainFormURL);
 					}
 				}
 				accountTableNode = currentDocument.DocumentNode.SelectSingleNode(ScraperResources.StringTable.LXythNf4gK(27822));
@@ -168,7 +168,7 @@ namespace VELSAFEN.Web.Scraper
 				customerName = HtmlWebScraper.DEFAULT_CUSTOMER_NAME;
 				HtmlNode node_ = HtmlWebScraper.SafeSelectSingleNode( currentDocument, ScraperResources.StringTable.LXythNf4gK(28176) );
 
-				currentDocument = l5PXiq6MHn(node_);
+				currentDocument = Load(node_);
 				VerifyNodeText(ScraperResources.StringTable.LXythNf4gK(28246), ScraperResources.StringTable.LXythNf4gK(28254), ScraperResources.StringTable.LXythNf4gK(28284), ScraperResources.StringTable.LXythNf4gK(28338));
 
 				HtmlNode dayNode = currentDocument.DocumentNode.SelectSingleNode(ScraperResources.StringTable.LXythNf4gK(28376));
@@ -214,7 +214,7 @@ namespace VELSAFEN.Web.Scraper
 
 				// The transaction table becomes the new current document, so every lookup below
 				// searches inside it.
-				currentDocument = l5PXiq6MHn(transactionTableNode);
+				currentDocument = Load(transactionTableNode);
 			
 				HtmlNode scriptNode = currentDocument.DocumentNode.SelectSingleNode(ScraperResources.StringTable.LXythNf4gK(29084));
 
@@ -399,7 +399,7 @@ namespace VELSAFEN.Web.Scraper
 
         // If s names one of the optional sections and the page did not have it, this lookup throws
         // KeyNotFoundException rather than PairedDataException.
-        currentDocument = l5PXiq6MHn(fieldNodes[s]);
+        currentDocument = Load(fieldNodes[s]);
         VerifyNodeText(ScraperResources.StringTable.LXythNf4gK(32654), expectedValue,
                   called_from,
                   ScraperResources.StringTable.LXythNf4gK(32662) + s + ScraperResources.StringTable.LXythNf4gK(32700));
