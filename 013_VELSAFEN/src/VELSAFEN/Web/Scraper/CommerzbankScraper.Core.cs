@@ -35,13 +35,6 @@ namespace VELSAFEN.Web.Scraper
         private List<BACSegment> iuNQGtBBQr;
         private List<BACSegment> Da6QnaaamI;
 
-        /// <summary>The payment pieces' name for the current page.</summary>
-        private HtmlDocument tZcQXRdoqD
-        {
-            get { return currentHtmlDocument; }
-            set { currentHtmlDocument = value; }
-        }
-
         /// <summary>A site or order error, reported in the order's acknowledgement (title, text).</summary>
         private class ScraperException : TableErrors.RowTableException
         {

@@ -35,9 +35,9 @@ namespace VELSAFEN.Web.Scraper
                     throw new ScraperErrorException("HKAUB", "Records of type U, V or W are not supported !");
                 }
 
-                if ((tZcQXRdoqD = OpenPaymentPage(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                if ((currentHtmlDocument = OpenPaymentPage(currentHtmlDocument, ref chkErrorMessage)) == null)
                     ParseError(chkErrorMessage);
-                if ((tZcQXRdoqD = OpenNewPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                if ((currentHtmlDocument = OpenNewPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                     ParseError(chkErrorMessage);
                 
                 String payeeAccountCountryCode = dtazvRecord.HisBankCountryCode; 
@@ -82,8 +82,8 @@ namespace VELSAFEN.Web.Scraper
                 // The status block is checked on the freshly opened form of each record, before
                 // country and currency are chosen.
                 ParseAndCheckPaymentStatusBlock(executingAccount,
-                    HtmlAgilityPackExtensions.HtmlWebScraper.SafeGetElementById(tZcQXRdoqD, "linkedcredit"));               
-                HtmlNode sltPayeeAccountCountryCode = tZcQXRdoqD.GetElementbyId("auftrag.auslandskz.fs1");
+                    HtmlAgilityPackExtensions.HtmlWebScraper.SafeGetElementById(currentHtmlDocument, "linkedcredit"));               
+                HtmlNode sltPayeeAccountCountryCode = currentHtmlDocument.GetElementbyId("auftrag.auslandskz.fs1");
                 if (sltPayeeAccountCountryCode == null)
                 {
                     throw new ScraperParseException("Could not get select box for country code !");
@@ -91,7 +91,7 @@ namespace VELSAFEN.Web.Scraper
                 HtmlSelectBox selDTAZV = new HtmlSelectBox(sltPayeeAccountCountryCode);
                 selDTAZV.SelectOption(payeeAccountCountryCode);              
 
-                HtmlNode sltAmountCurrency = tZcQXRdoqD.GetElementbyId("auftrag.waehrung.fs1");
+                HtmlNode sltAmountCurrency = currentHtmlDocument.GetElementbyId("auftrag.waehrung.fs1");
                 if (sltAmountCurrency == null)
                 {
                     throw new ScraperParseException("Could not get select box for currency !");
@@ -115,7 +115,7 @@ namespace VELSAFEN.Web.Scraper
                     hisCurrencyCode = selSessionCurrency;
                 }
 
-                HtmlNode txtAmount = tZcQXRdoqD.GetElementbyId("auftrag.betrag.fs1");
+                HtmlNode txtAmount = currentHtmlDocument.GetElementbyId("auftrag.betrag.fs1");
                 if (txtAmount == null)
                 {
                     throw new ScraperParseException("Could not get amount textfield !");
@@ -125,7 +125,7 @@ namespace VELSAFEN.Web.Scraper
                 // Country, currency and amount must be set before this update. Every lookup after
                 // it reads the returned document, so nodes fetched earlier belong to the old page
                 // and are not reused.
-                if ((tZcQXRdoqD = UpdatePaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                if ((currentHtmlDocument = UpdatePaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                     ParseError(chkErrorMessage);
 
                 // When the account number or bank code is missing, the page's own error messages
@@ -133,14 +133,14 @@ namespace VELSAFEN.Web.Scraper
                 if (hisAcctNo.Trim().Equals("") || hisBankCode.Trim().Equals(""))
                 {
                     // Corresponding error must be on the page 
-                    if ((tZcQXRdoqD = CheckErrorMessages(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                    if ((currentHtmlDocument = CheckErrorMessages(currentHtmlDocument, ref chkErrorMessage)) == null)
                         ParseError(chkErrorMessage);
                     throw new ScraperErrorException("HKAUB", 
                         "Account number or IBAN must be available");
                 }
                 // The amount label is found relative to the amount box, two levels up. It reflects
                 // the page returned by the update.
-                HtmlNode txtboxAmount = tZcQXRdoqD.DocumentNode.SelectSingleNode(AmtKtoOnlyForAmountEURPath);
+                HtmlNode txtboxAmount = currentHtmlDocument.DocumentNode.SelectSingleNode(AmtKtoOnlyForAmountEURPath);
                 HtmlNode laebelEuroBetrag = txtboxAmount.ParentNode.ParentNode.SelectSingleNode(
                     LabelBetragPath);
                 if (laebelEuroBetrag == null)
@@ -161,7 +161,7 @@ namespace VELSAFEN.Web.Scraper
                         "Your account-currency is not " + hisCurrencyCode + "."); 
                 }
 
-                HtmlNode rdPayeeAccount = tZcQXRdoqD.DocumentNode.SelectSingleNode(
+                HtmlNode rdPayeeAccount = currentHtmlDocument.DocumentNode.SelectSingleNode(
                     AufEigeneKontoPath);               
                 if (rdPayeeAccount == null)
                 {
@@ -170,44 +170,44 @@ namespace VELSAFEN.Web.Scraper
                 
                 // The payee fields are located only after the currency check, on the updated
                 // document.
-                HtmlNode txtPayeeNameAccountHolderOne = tZcQXRdoqD.GetElementbyId("auftrag.empfaenger1.bg1");
+                HtmlNode txtPayeeNameAccountHolderOne = currentHtmlDocument.GetElementbyId("auftrag.empfaenger1.bg1");
                 if (txtPayeeNameAccountHolderOne == null)
                 {
                     throw new ScraperParseException("Could not get textbox for payee name 'Kontoinhaber' !");
                 }
                 txtPayeeNameAccountHolderOne.SetAttributeValue("value", hisNameOne);
-                SetTextFieldContent(tZcQXRdoqD, ref rdPayeeAccount, 
+                SetTextFieldContent(currentHtmlDocument, ref rdPayeeAccount, 
                     "auftrag.empfaenger1.bg2", "value", hisNameTwo);
-                SetTextFieldContent(tZcQXRdoqD, ref rdPayeeAccount,
+                SetTextFieldContent(currentHtmlDocument, ref rdPayeeAccount,
                    "auftrag.empfaenger2.bg2", "value", hisPostalCode);
 
-                HtmlNode txtPayeeAccountNumber = tZcQXRdoqD.GetElementbyId("auftrag.konto.fs1");
+                HtmlNode txtPayeeAccountNumber = currentHtmlDocument.GetElementbyId("auftrag.konto.fs1");
                 if (txtPayeeAccountNumber == null)
                 {
                     throw new ScraperParseException("Could not get account number textbox !");
                 }
                 txtPayeeAccountNumber.SetAttributeValue("value", hisAcctNo);               
-                HtmlNode txtPayeeBankCodeNumber = tZcQXRdoqD.GetElementbyId("auftrag.blz.fs1");
+                HtmlNode txtPayeeBankCodeNumber = currentHtmlDocument.GetElementbyId("auftrag.blz.fs1");
                 if (txtPayeeBankCodeNumber == null)
                 {
                     throw new ScraperParseException("Could not get bank code textbox !");
                 }
                 txtPayeeBankCodeNumber.SetAttributeValue("value", hisBankCode);               
-                SetTextFieldContent(tZcQXRdoqD, ref rdPayeeAccount,
+                SetTextFieldContent(currentHtmlDocument, ref rdPayeeAccount,
                     "auftrag.bname1.bg1", "value", hisBankNameOne);
                 // The form has a single field for both the second bank line and the postal line,
                 // so they are joined with ", ".
-                SetTextFieldContent(tZcQXRdoqD, ref rdPayeeAccount,
+                SetTextFieldContent(currentHtmlDocument, ref rdPayeeAccount,
                    "auftrag.bname1.bg2", "value", hisBankNameTwo + ", " + hisBankPostalCode ); 
 
-                HtmlNode txtAreaPurpose = tZcQXRdoqD.GetElementbyId("auftrag.verwendungszweck.bg1");
+                HtmlNode txtAreaPurpose = currentHtmlDocument.GetElementbyId("auftrag.verwendungszweck.bg1");
                 if (txtAreaPurpose == null)
                 {
                     throw new ScraperParseException("Could not get textbox for purpose !");
                 }
                 
                 txtAreaPurpose.InnerHtml = purpose;
-                HtmlNode sltChargesAllotion = tZcQXRdoqD.GetElementbyId("auftrag.kennzeichenentgelte.fs1");
+                HtmlNode sltChargesAllotion = currentHtmlDocument.GetElementbyId("auftrag.kennzeichenentgelte.fs1");
                 if (sltChargesAllotion == null)
                 {
                     throw new ScraperParseException("Could not get select box for charges allotition !");
@@ -229,7 +229,7 @@ namespace VELSAFEN.Web.Scraper
                     selChargesAllotment.SelectOption("T");
                 }
 
-                HtmlNode sltInstructionKey = tZcQXRdoqD.GetElementbyId("auftrag.anweisungsschluessel.fs1");
+                HtmlNode sltInstructionKey = currentHtmlDocument.GetElementbyId("auftrag.anweisungsschluessel.fs1");
                 if (sltInstructionKey == null)
                 {
                     throw new ScraperParseException("Could not get select box for instruction key !");
@@ -262,18 +262,18 @@ namespace VELSAFEN.Web.Scraper
 
                 // The form is checked only after every field is filled, so errors the check
                 // reports can refer to any of them.
-                if ((tZcQXRdoqD = CheckDTAZVPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                if ((currentHtmlDocument = CheckDTAZVPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                     ParseError(chkErrorMessage);
 
                 // The onclick of the next button is replaced with the generated command before
                 // submitting, so the submit step runs that command instead of the page's own
                 // script.
-                String nextHTMLFormCommand = CreateSubmitProcessNewFormCmd(tZcQXRdoqD, transaction.OrderSegment);
-                HtmlNode submitBtnNextForm = HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(tZcQXRdoqD,
+                String nextHTMLFormCommand = CreateSubmitProcessNewFormCmd(currentHtmlDocument, transaction.OrderSegment);
+                HtmlNode submitBtnNextForm = HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(currentHtmlDocument,
                     EditFormNextButtonPath);
                 submitBtnNextForm.SetAttributeValue("onclick", nextHTMLFormCommand);
 
-                if ((tZcQXRdoqD = SubmitDTAZVPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+                if ((currentHtmlDocument = SubmitDTAZVPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                     ParseError(chkErrorMessage);
             }          
         }     
@@ -306,17 +306,17 @@ namespace VELSAFEN.Web.Scraper
                 ParseError("No valid SEPA order found !");
             }
 
-            if ((tZcQXRdoqD = OpenPaymentPage(tZcQXRdoqD, ref chkErrorMessage)) == null)
+            if ((currentHtmlDocument = OpenPaymentPage(currentHtmlDocument, ref chkErrorMessage)) == null)
                 ParseError(chkErrorMessage);
-            if ((tZcQXRdoqD = OpenNewPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+            if ((currentHtmlDocument = OpenNewPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                 ParseError(chkErrorMessage);
 
             // The payment status block is checked against the executing account before any field
             // on the new form is filled.
             ParseAndCheckPaymentStatusBlock(executingAccount,
-                HtmlAgilityPackExtensions.HtmlWebScraper.SafeGetElementById(tZcQXRdoqD, "linkedcredit"));
+                HtmlAgilityPackExtensions.HtmlWebScraper.SafeGetElementById(currentHtmlDocument, "linkedcredit"));
             
-            HtmlNode sltPayeeAccountCountryCode = tZcQXRdoqD.GetElementbyId("auftrag.auslandskz.fs1");
+            HtmlNode sltPayeeAccountCountryCode = currentHtmlDocument.GetElementbyId("auftrag.auslandskz.fs1");
             if (sltPayeeAccountCountryCode == null)
             {
                 throw new ScraperParseException("Could not get select box for country code !");
@@ -326,7 +326,7 @@ namespace VELSAFEN.Web.Scraper
             // "DE". An IBAN shorter than two characters throws ArgumentOutOfRangeException.
             selSepa.SelectOption(selectedOrder.ToAccount.IBAN.Substring(0,2));
             
-            HtmlNode sltAmountCurrency = tZcQXRdoqD.GetElementbyId("auftrag.waehrung.fs1");
+            HtmlNode sltAmountCurrency = currentHtmlDocument.GetElementbyId("auftrag.waehrung.fs1");
             if (sltAmountCurrency == null)
             {
                 throw new ScraperParseException("Could not get select box for currency !");
@@ -334,7 +334,7 @@ namespace VELSAFEN.Web.Scraper
             HtmlSelectBox selCurrencySepa = new HtmlSelectBox(sltAmountCurrency);
             selCurrencySepa.SelectOption(selectedOrder.CurrencyCode);
 
-            HtmlNode txtAmount = tZcQXRdoqD.GetElementbyId("auftrag.betrag.fs1");
+            HtmlNode txtAmount = currentHtmlDocument.GetElementbyId("auftrag.betrag.fs1");
             if (txtAmount == null)
             {
                 throw new ScraperParseException("Could not get amount textfield !");
@@ -343,7 +343,7 @@ namespace VELSAFEN.Web.Scraper
             
             // The IBAN and BIC go in before the update, together with country, currency and
             // amount. The payee name and purpose are set afterwards, on the refreshed document.
-            HtmlNode txtIBAN = tZcQXRdoqD.GetElementbyId("auftrag.iban.fs1");
+            HtmlNode txtIBAN = currentHtmlDocument.GetElementbyId("auftrag.iban.fs1");
             if (txtIBAN == null)
             {
                 throw new ScraperParseException("Could not get payee iban textbox !");
@@ -351,7 +351,7 @@ namespace VELSAFEN.Web.Scraper
             // set payee iban value attribute
             txtIBAN.SetAttributeValue("value", Convert.ToString( selectedOrder.ToAccount.IBAN));
 
-            HtmlNode txtBIC = tZcQXRdoqD.GetElementbyId("auftrag.bic.fs1");
+            HtmlNode txtBIC = currentHtmlDocument.GetElementbyId("auftrag.bic.fs1");
             if (txtBIC == null)
             {
                 throw new ScraperParseException("Could not get payee BIC textbox !");
@@ -361,34 +361,34 @@ namespace VELSAFEN.Web.Scraper
 
             // After this update the form is re-read, so the name and purpose fields must be looked
             // up on the returned document.
-            if ((tZcQXRdoqD = UpdatePaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+            if ((currentHtmlDocument = UpdatePaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                 ParseError(chkErrorMessage);
 
-            HtmlNode txtPayeeName = tZcQXRdoqD.GetElementbyId("auftrag.empfaenger1.fs1");
+            HtmlNode txtPayeeName = currentHtmlDocument.GetElementbyId("auftrag.empfaenger1.fs1");
             if (txtPayeeName == null)
             {
                 throw new ScraperParseException("Could not get payee name textbox !");
             }            
             txtPayeeName.SetAttributeValue("value", selectedOrder.ToAccount.NameEins);
 
-            HtmlNode txtAreaPurpose = tZcQXRdoqD.GetElementbyId("auftrag.verwendungszweck.bg1");
+            HtmlNode txtAreaPurpose = currentHtmlDocument.GetElementbyId("auftrag.verwendungszweck.bg1");
             if (txtAreaPurpose == null)
             {
                 throw new ScraperParseException("Could not get textbox for purpose !");
             }
             txtAreaPurpose.InnerHtml = selectedOrder.Purpose;
 
-            if ((tZcQXRdoqD = CheckSepaPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+            if ((currentHtmlDocument = CheckSepaPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                 ParseError(chkErrorMessage);
 
             // As in the foreign transfer, the next button's onclick is rewritten before the form
             // is submitted.
-            String nextHTMLFormCommand = CreateSubmitProcessNewFormCmd(tZcQXRdoqD, transaction.OrderSegment);
-            HtmlNode submitBtnNextForm = HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(tZcQXRdoqD,
+            String nextHTMLFormCommand = CreateSubmitProcessNewFormCmd(currentHtmlDocument, transaction.OrderSegment);
+            HtmlNode submitBtnNextForm = HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectSingleNode(currentHtmlDocument,
                 EditFormNextButtonPath);
             submitBtnNextForm.SetAttributeValue("onclick", nextHTMLFormCommand);
 
-            if ((tZcQXRdoqD = SubmitSepaPaymentForm(tZcQXRdoqD, ref chkErrorMessage)) == null)
+            if ((currentHtmlDocument = SubmitSepaPaymentForm(currentHtmlDocument, ref chkErrorMessage)) == null)
                 ParseError(chkErrorMessage);
         }              
 
