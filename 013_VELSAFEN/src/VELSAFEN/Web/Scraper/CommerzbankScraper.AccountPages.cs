@@ -21,8 +21,8 @@ namespace VELSAFEN.Web.Scraper
             string owner = Utilities.HtmlDecode(SafeSelectSingleNode(c, "/html/body/form/table/tr/td[4]/p").InnerText).Trim();
 
             // We have a valid login, save the cached results so we don't have to call the bank
-            iuNQGtBBQr = new List<BACSegment>();
-            Da6QnaaamI = new List<BACSegment>();
+            balanceSegments = new List<BACSegment>();
+            updSegments = new List<BACSegment>();
 
             HtmlNodeCollection accountnodes = SafeSelectNodes(c, "/html/body/form/table/tr[2]/td[2]/table/tr[2]/td/table/tr[position() > 1]");
 
@@ -71,7 +71,7 @@ namespace VELSAFEN.Web.Scraper
                     walkthrough["walkthrough", "customerAccountDatetime"] = DateTime.Now;
                     //Convert little sign to textual
                     walkthrough["walkthrough", "customerAccountBalanceLittleSign"] = (parsedBalance.Value > 0) ? "0" : "1";
-                    iuNQGtBBQr.Add(walkthrough);
+                    balanceSegments.Add(walkthrough);
 
                     BACSegment newSegment = new BACSegment("HIUPD", 6);
                     newSegment["walkthrough", 1] = currencycode;
@@ -116,12 +116,12 @@ namespace VELSAFEN.Web.Scraper
                         newSegment["walkthrough", "bookSentListAccountAccountID"] = "DDMercantilConstants.AccountAvailableWithoutCreditBalance"; 
                         newSegment["walkthrough", "bookSentListAccountAccountNameBookSent"] = 1;
                     }
-                    Da6QnaaamI.Add(newSegment);
+                    updSegments.Add(newSegment);
                 }
             }
 
             // We need to update the subaccount identifier for the purposes of this scraper
-            Utilities.UpdateSubAccountIdentifierInHIUPD(Da6QnaaamI);
+            Utilities.UpdateSubAccountIdentifierInHIUPD(updSegments);
 		}
 
         /// <summary>

@@ -32,8 +32,8 @@ namespace VELSAFEN.Web.Scraper
         private HtmlDocument currentHtmlDocument;
         /// <summary>One segment per account of the overview, keyed by its KTOID (the site's account key).</summary>
         private List<BACSegment> cachedSegments = new List<BACSegment>();
-        private List<BACSegment> iuNQGtBBQr;
-        private List<BACSegment> Da6QnaaamI;
+        private List<BACSegment> balanceSegments;
+        private List<BACSegment> updSegments;
 
         /// <summary>A site or order error, reported in the order's acknowledgement (title, text).</summary>
         private class ScraperException : TableErrors.RowTableException
