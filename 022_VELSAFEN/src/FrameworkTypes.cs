@@ -19,7 +19,7 @@ namespace HbciErrors
     }
 }
 
-namespace pK5ddQUThrPgKP8u3c
+namespace VELSAFEN.Web.Scraper
 {
     /// <summary>
     /// The execution date of an HKDAE order (text yyyyMMdd): its day of month and weekday. A text

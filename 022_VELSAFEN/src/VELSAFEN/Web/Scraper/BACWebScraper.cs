@@ -1008,7 +1008,7 @@ namespace VELSAFEN.Web.Scraper
                             string strExecutionDate = (string)transaction.OrderSegment[BACDataElementsTypes.OBJWIDDate, BACDataElementsTypes.OBJWIDDateGroup];
                             // The execution date text from the order is parsed first, so an
                             // unsupported form is rejected before the type-specific checks.
-                            pK5ddQUThrPgKP8u3c.OrderDateSpec dateSpec = pK5ddQUThrPgKP8u3c.OrderDateSpec.Parse(strExecutionDate);
+                            OrderDateSpec dateSpec = OrderDateSpec.Parse(strExecutionDate);
                             int nExecutonDateParameter = (int)transaction.OrderSegment[BACDataElementsTypes.OBJWIDint1, BACDataElementsTypes.OBJWIDint1Group];
                             string strExecutionDateType = (string)transaction.OrderSegment[BACDataElementsTypes.OBJWIDtyp, BACDataElementsTypes.OBJWIDtypGroup];
                             if (dateSpec.IsUnsupported())
