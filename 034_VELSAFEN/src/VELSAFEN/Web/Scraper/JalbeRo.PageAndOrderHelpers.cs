@@ -398,15 +398,15 @@ namespace VELSAFEN.Web.Scraper
 		/// <summary>
 		/// Selects an option and reloads the document
 		/// </summary>
-		/// <param name="value">Id of HTML element</param>
-		/// <param name="search">Selection value</param>
+		/// <param name="selectId">Id of HTML element</param>
+		/// <param name="optionText">Start of the text of the option to select</param>
 		/// <param name="token">Token passed on reload</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void SelectOptionAndLoad (string value, string search, string token)
+		private void SelectOptionAndLoad (string selectId, string optionText, string token)
 		{
 			// The document is reloaded only when the selection changed. Otherwise the current page
 			// stays in use.
-			if (SelectOptionIfNeeded (value, search)) {
+			if (SelectOptionIfNeeded (selectId, optionText)) {
 				currentDocument = ClickButton (currentDocument, token);
 			}
 		}
@@ -414,15 +414,15 @@ namespace VELSAFEN.Web.Scraper
 		/// <summary>
 		/// Selects an option and submits the form
 		/// </summary>
-		/// <param name="value">Element Id</param>
-		/// <param name="search">Select value</param>
+		/// <param name="selectId">Element Id</param>
+		/// <param name="optionText">Start of the text of the option to select</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-		private void SelectOptionAndSubmit (string value, string search, HtmlAgilityPack.HtmlNode remain, HtmlAgilityPack.HtmlNode destroy)
+		private void SelectOptionAndSubmit (string selectId, string optionText, HtmlAgilityPack.HtmlNode button, HtmlAgilityPack.HtmlNode form)
 		{
 			// The form is submitted only when the selection changed. Otherwise currentDocument is
 			// kept.
-			if (SelectOptionIfNeeded (value, search)) {
-				currentDocument = SubmitForm (destroy, remain);
+			if (SelectOptionIfNeeded (selectId, optionText)) {
+				currentDocument = SubmitForm (form, button);
 			}
 		}
 
