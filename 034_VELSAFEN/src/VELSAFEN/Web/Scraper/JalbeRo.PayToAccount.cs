@@ -21,7 +21,7 @@ namespace VELSAFEN.Web.Scraper
         /// stack traces.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PayToAccount(BACSegment c, BACAccount o, BACTransaction s)
+        private void PayToAccount(BACSegment bpdSegment, BACAccount executingAccount, BACTransaction transaction)
         {
             var       elementErrorText = StringTable.GetString(45470);
             var       elementErrorCode = StringTable.GetString(45548);
@@ -33,17 +33,17 @@ namespace VELSAFEN.Web.Scraper
             }
             // The order segment decides below whether a dated order is sent and which result node
             // is expected.
-            var       orderSegment              = s.OrderSegment;
-            var       segmentIndex             = (int)c[StringTable.GetString(45572), StringTable.GetString(45596)];
-            var           checkValue       = (string)c[StringTable.GetString(45664), StringTable.GetString(45688)];
-            var       request   = ReadTransferRequest(orderSegment, segmentIndex);
+            var       orderSegment              = transaction.OrderSegment;
+            var       maxPurposeLines             = (int)bpdSegment[StringTable.GetString(45572), StringTable.GetString(45596)];
+            var           checkValue       = (string)bpdSegment[StringTable.GetString(45664), StringTable.GetString(45688)];
+            var       request   = ReadTransferRequest(orderSegment, maxPurposeLines);
             // The request is validated before any page is loaded, so invalid data never reaches
             // the site.
             ValidateTransferRequest(request, checkValue);
             // The branch is chosen only by whether the account name contains the configured
             // marker. Every other account takes the second path, which splits into own-account and
             // outside-account transfers.
-            if (o.AcctName.Contains(StringTable.GetString(45722)))
+            if (executingAccount.AcctName.Contains(StringTable.GetString(45722)))
             {
                 ScrapePage(StringTable.GetString(45744));
                 if (isAlternateLayout)
@@ -384,7 +384,7 @@ namespace VELSAFEN.Web.Scraper
 
             // All three paths meet here with currentDocument on the page that asks for the TAN.
             // The TAN can only be requested after the order form has been accepted.
-            RequestTanAndSetValue(s.OrderSegment);
+            RequestTanAndSetValue(transaction.OrderSegment);
 
             // This submit sends the TAN. Its response is the page checked for the bank's
             // confirmation.
@@ -400,12 +400,12 @@ namespace VELSAFEN.Web.Scraper
         /// confirmation text to the trace.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void VerifyTransferConfirmation(HtmlDocument c)
+        private void VerifyTransferConfirmation(HtmlDocument document)
         {
             // Errors the page reports are raised before the confirmation node is looked for, so
             // they take precedence over the generic failure below.
-            CheckForErrors(c);
-            HtmlNode confirmationNode = c.DocumentNode.SelectSingleNode(StringTable.GetString(53036));
+            CheckForErrors(document);
+            HtmlNode confirmationNode = document.DocumentNode.SelectSingleNode(StringTable.GetString(53036));
             if (confirmationNode == null)
             {
                 var errorText = ReadChallengeText();
