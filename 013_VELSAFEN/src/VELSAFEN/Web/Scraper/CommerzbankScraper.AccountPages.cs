@@ -14,17 +14,17 @@ namespace VELSAFEN.Web.Scraper
         /// <summary>
 		/// Scrapes HTML document for Account Info segments and stores them in the cached BACSegment lists.
 		/// </summary>
-        /// <param name="c"></param>
+        /// <param name="document"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void scrapeAccountInfoInDetail(HtmlDocument c)
+        private void scrapeAccountInfoInDetail(HtmlDocument document)
         {
-            string owner = Utilities.HtmlDecode(SafeSelectSingleNode(c, "/html/body/form/table/tr/td[4]/p").InnerText).Trim();
+            string owner = Utilities.HtmlDecode(SafeSelectSingleNode(document, "/html/body/form/table/tr/td[4]/p").InnerText).Trim();
 
             // We have a valid login, save the cached results so we don't have to call the bank
             balanceSegments = new List<BACSegment>();
             updSegments = new List<BACSegment>();
 
-            HtmlNodeCollection accountnodes = SafeSelectNodes(c, "/html/body/form/table/tr[2]/td[2]/table/tr[2]/td/table/tr[position() > 1]");
+            HtmlNodeCollection accountnodes = SafeSelectNodes(document, "/html/body/form/table/tr[2]/td[2]/table/tr[2]/td/table/tr[position() > 1]");
 
             foreach (HtmlNode accountnode in accountnodes)
             {
@@ -130,11 +130,11 @@ namespace VELSAFEN.Web.Scraper
         /// </summary>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private BACSwiftInterimTransactionReport scrapeSwiftTransactionInfoInDetail(HtmlDocument c)
+        private BACSwiftInterimTransactionReport scrapeSwiftTransactionInfoInDetail(HtmlDocument document)
         {
             // A paragraph with class btextstyles marks a page without transaction access. Its text
             // is traced and null is returned instead of a report.
-            HtmlNode txRestricted = c.DocumentNode.SelectSingleNode("//p[@class='btextstyles']");
+            HtmlNode txRestricted = document.DocumentNode.SelectSingleNode("//p[@class='btextstyles']");
             if (txRestricted != null)
             {
                 CryptoTrace.WriteLine(Utilities.HtmlDecode(txRestricted.InnerHtml));
@@ -143,7 +143,7 @@ namespace VELSAFEN.Web.Scraper
 
             BACSwiftInterimTransactionReport report = new BACSwiftInterimTransactionReport();
 
-            HtmlNode node2 = SafeSelectSingleNode(c, "/html/body/form/table/tr/td[5]/table[2]/tr/td/p");
+            HtmlNode node2 = SafeSelectSingleNode(document, "/html/body/form/table/tr/td[5]/table[2]/tr/td/p");
             Match creditCardNumberMatch = creditCardNumberRegex.Match(Utilities.HtmlDecode(node2.InnerHtml).Trim());
             if (!creditCardNumberMatch.Success)
             {
@@ -157,14 +157,14 @@ namespace VELSAFEN.Web.Scraper
             report.TransactionReferenceNumber = DEFAULT_TRANSACTION_REFERENCE_NUMBER;
 
             // The last date of the report
-            HtmlNode node = SafeSelectSingleNode(c, "/html/body/form/table/tr/td[4]/p");
+            HtmlNode node = SafeSelectSingleNode(document, "/html/body/form/table/tr/td[4]/p");
             DateTime? d = Utilities.ParseDate(node.InnerText);
             // If the header date cannot be parsed, the report falls back to the current time.
             report.DateTimeIndicator = (d.HasValue) ? d.Value : DateTime.Now;
 
             // The lines must be filled in before the floor-limit loop below, because that loop
             // reads them.
-            firstVisaPageScrape(c, report, accountNumber);
+            firstVisaPageScrape(document, report, accountNumber);
 
             // Find the minimum floor limit amount and currency
             foreach (BACSwiftStatementLine line in report.StatementLines)
@@ -183,7 +183,7 @@ namespace VELSAFEN.Web.Scraper
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private BACSwiftStatement firstVisaPageScrape(HtmlDocument c, string accountNumber, decimal beginningBalance, bool lastVisaStatementDone)
+        private BACSwiftStatement firstVisaPageScrape(HtmlDocument document, string accountNumber, decimal beginningBalance, bool lastVisaStatementDone)
         {
             BACSwiftStatement statement = new BACSwiftStatement();
 
@@ -196,7 +196,7 @@ namespace VELSAFEN.Web.Scraper
             statement.ClosingBalanceCurrencyCode = CURRENCY_CODE_EUR;
             statement.ClosingBalanceDate = DateTime.Now;
 
-            HtmlNode noPaymentsNode = c.DocumentNode.SelectSingleNode("//h4[contains(.,',NO TRANSACTIONS ENTERED WITH THIS FILTERING CRITERIA ....')]");
+            HtmlNode noPaymentsNode = document.DocumentNode.SelectSingleNode("//h4[contains(.,',NO TRANSACTIONS ENTERED WITH THIS FILTERING CRITERIA ....')]");
             if (noPaymentsNode != null)
             {
                 // A page reporting no transactions yields zero opening and closing balances,
@@ -208,7 +208,7 @@ namespace VELSAFEN.Web.Scraper
             }
             else
             {
-                HtmlNode node = SafeSelectSingleNode(c, "//tr/td[5]/table[2]/tr/td/p");
+                HtmlNode node = SafeSelectSingleNode(document, "//tr/td[5]/table[2]/tr/td/p");
                 Match creditCardNumberMatch = creditCardNumberRegex.Match(Utilities.HtmlDecode(node.InnerHtml).Trim());
                 if (!creditCardNumberMatch.Success)
                 {
@@ -217,7 +217,7 @@ namespace VELSAFEN.Web.Scraper
                 string cardNumber = creditCardNumberMatch.Value.Replace("-", "");
                 statement.AccountIdentificationCode = contact.BankCode + " " + cardNumber;
 
-                firstVisaPageScrape(c, statement, cardNumber);
+                firstVisaPageScrape(document, statement, cardNumber);
 
                 // Both the first and the last line are indexed directly. This relies on the page
                 // having produced at least one statement line.
@@ -263,11 +263,11 @@ namespace VELSAFEN.Web.Scraper
         /// </summary>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private BACSwiftStatement scrapeStatementIntervalTransactionInfoInDetail(HtmlDocument c, DateTime dateFrom, DateTime dateTo)
+        private BACSwiftStatement scrapeStatementIntervalTransactionInfoInDetail(HtmlDocument document, DateTime dateFrom, DateTime dateTo)
         {
             // A paragraph with class btextstyles marks a page without transaction access. Its text
             // is traced and null is returned instead of a report.
-            HtmlNode txRestricted = c.DocumentNode.SelectSingleNode("//p[@class='btextstyles']");
+            HtmlNode txRestricted = document.DocumentNode.SelectSingleNode("//p[@class='btextstyles']");
             if (txRestricted != null)
             {
                 CryptoTrace.WriteLine(Utilities.HtmlDecode(txRestricted.InnerHtml));
@@ -277,7 +277,7 @@ namespace VELSAFEN.Web.Scraper
             BACSwiftStatement statement = new BACSwiftStatement();
 
             // Account information 
-            HtmlNode node = c.DocumentNode.SelectSingleNode("//input[@name='Account']");
+            HtmlNode node = document.DocumentNode.SelectSingleNode("//input[@name='Account']");
 
             if (node == null)
             {
@@ -296,7 +296,7 @@ namespace VELSAFEN.Web.Scraper
                 if (index != -1)
                     account = account.Substring(0, index);
                 //Sample value : 2004-04-30
-                HtmlNode headerNode = c.DocumentNode.SelectSingleNode("//colgroup");
+                HtmlNode headerNode = document.DocumentNode.SelectSingleNode("//colgroup");
                 if (headerNode == null)
                 {
                     throw new ParseException("Balance could not be parsed (second pass).");
@@ -305,7 +305,7 @@ namespace VELSAFEN.Web.Scraper
                 headerText = headerText.Trim();
                 //Sample value : Date to<br />2004-04-30 Balance EUR 1234.56<br />Page 1 of 1 "
 
-                HtmlNode statementNode = c.DocumentNode.SelectSingleNode("//p[@class='stmttext']");
+                HtmlNode statementNode = document.DocumentNode.SelectSingleNode("//p[@class='stmttext']");
                 if (statementNode == null)
                 {
                     throw new ParseException("Balance could not be parsed.");
@@ -343,7 +343,7 @@ namespace VELSAFEN.Web.Scraper
                 // required, while the closing date is only set when it parses.
                 statement.ClosingBalanceAmount = Utilities.ParseDecimal(balanceString).Value;
 
-                FillStatement(getStatementIntervalTransactionInfoInDetail(c, statement, account), statement, dateFrom, dateTo);
+                FillStatement(getStatementIntervalTransactionInfoInDetail(document, statement, account), statement, dateFrom, dateTo);
 
                 return statement;
             }
@@ -352,15 +352,15 @@ namespace VELSAFEN.Web.Scraper
         /// <summary>
         /// Scrapes a web page containing a result set in a standardized table and inserts the rows in the BACSwiftFormatSegment.
         /// </summary>
-        /// <param name="c"></param>
+        /// <param name="document"></param>
         /// <param name="statement"></param>
         /// <param name="accountNumber"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void firstVisaPageScrape(HtmlDocument c, IPersistStream statement, string accountNumber)
+        private void firstVisaPageScrape(HtmlDocument document, IPersistStream statement, string accountNumber)
         {
             // Every row after the fourth is treated as a transaction row. Index 0 and the last
             // index are read without a count check, so the page must yield at least one such row.
-            HtmlNodeCollection transactionNodes = SafeSelectNodes(c, "//tr[position() > 4]");
+            HtmlNodeCollection transactionNodes = SafeSelectNodes(document, "//tr[position() > 4]");
 
             DateTime? first = Utilities.ParseDate(SafeSelectSingleNode(transactionNodes[0], "td[2]").InnerHtml.Trim());
             DateTime? last = Utilities.ParseDate(SafeSelectSingleNode(transactionNodes[transactionNodes.Count - 1], "td[2]").InnerHtml.Trim());
