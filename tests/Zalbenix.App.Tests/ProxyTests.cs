@@ -14,13 +14,13 @@ namespace Zalbenix.App.Tests
 {
     // Z9: proxy settings from the registry (HKCU on4u3 Proxy/ProxyUser/ProxyPassword) read by 003's
     // ZalbenixProxyHandler, used by the downloads, and the 407 answer that makes 001 ask for credentials.
-    public class Z9ProxyTests : IDisposable
+    public class ProxyTests : IDisposable
     {
         static readonly string[] Names = { "Proxy", "ProxyUser", "ProxyPassword" };
         readonly Dictionary<string, object> m_saved = new Dictionary<string, object>();
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "z9_" + Guid.NewGuid().ToString("N"));
 
-        public Z9ProxyTests()
+        public ProxyTests()
         {
             Directory.CreateDirectory(m_dir);
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(ZalbenixHelper.ON4U3_REG_PATH))
@@ -58,7 +58,7 @@ namespace Zalbenix.App.Tests
                 return (string)key.GetValue(name);
         }
 
-        // A download through the proxy as 001 sets it up (see Z12DownloadTests); the target host
+        // A download through the proxy as 001 sets it up (see DownloadTests); the target host
         // exists only behind the proxy.
         DownloadInfo StartDownload(DownloadHandler handler, ZalbenixProxyHandler proxy, WaitLoop loop, bool await = true)
         {

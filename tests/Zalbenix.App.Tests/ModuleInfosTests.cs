@@ -9,7 +9,7 @@ namespace Zalbenix.App.Tests
 {
     // Z12 module inventory: ZalbenixModuleInfos and BdmscModuleInfosLogger list the program's
     // modules and plug-ins with version and signature (osslsigncode) in the log.
-    public class Z12ModuleInfosTests : IDisposable
+    public class ModuleInfosTests : IDisposable
     {
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "z12mod_" + Guid.NewGuid().ToString("N"));
         readonly string m_config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");

@@ -3,7 +3,7 @@ using Xunit;
 namespace Zalbenix.App.Tests
 {
     // Z2: the page's script API (window.external.InvokeExternalAction / GetExternalData).
-    public class Z2PageScriptTests
+    public class PageScriptTests
     {
         [Fact]
         public void InternalActionsOfThePageReachTheForm()

@@ -5,13 +5,13 @@ namespace Zalbenix.App.Tests
 {
     // Z9: a server asking for proxy authentication (HTTP 407) makes the program ask for the
     // credentials in its logon dialog (SelectUserDlg); closed by the user, the download fails.
-    public class Z9ProxyCredentialsTests
+    public class ProxyCredentialsTests
     {
         [Fact]
         public void Http407AsksForCredentials()
         {
             // a server that answers 407 to a request without proxy credentials
-            using (var server = new Z9ProxyTests.LoopbackProxy("x:y"))
+            using (var server = new ProxyTests.LoopbackProxy("x:y"))
             using (var app = new ZalbenixProcess("ForcePluginDownload", "1"))
             {
                 string island = "<xml id=\"metasystem\">" + ZalbenixProcess.PluginMetasystem("2.0", "http://127.0.0.1:" + server.Port + "/FirstPlugin.dll") + "</xml>";

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    public class Z7Z8ConfigPagesAndErrorsTests
+    public class ConfigPagesAndErrorsTests
     {
         const string ErrorPage = "<html><body><h1 id=\"caption\"></h1><p id=\"main\"></p><p id=\"status\"></p>" +
                                  "<input type=\"button\" name=\"RetryButton\" value=\"Wiederholen\"></body></html>";

@@ -5,7 +5,7 @@ using ZalbenixServers;
 
 namespace Zalbenix.App.Tests
 {
-    public class Z4Z5LicenceAndPortalTests
+    public class LicenceAndPortalTests
     {
         // Z4: the page's form (its hidden fields) goes to the portal when the page asks for
         // "autoforward"; the portal stand-in on 127.0.0.1 receives the POST.

@@ -13,7 +13,7 @@ namespace Zalbenix.App.Tests
     // Z12 downloads: 003's DownloadHandler / DownloadInfo / RendazoWebClient set up and awaited as
     // 001's DownloadFiles does it (asynchronous, events on the form's thread), against the update
     // server stand-in on 127.0.0.1.
-    public class Z12DownloadTests : IDisposable
+    public class DownloadTests : IDisposable
     {
         readonly string m_dir = Path.Combine(Path.GetTempPath(), "z12dl_" + Guid.NewGuid().ToString("N"));
         readonly ZalbenixServer m_server;
@@ -22,7 +22,7 @@ namespace Zalbenix.App.Tests
         readonly List<DownloadCompletedEventArgs> m_completed = new List<DownloadCompletedEventArgs>();
         WaitLoop m_loop;
 
-        public Z12DownloadTests()
+        public DownloadTests()
         {
             Directory.CreateDirectory(Path.Combine(m_dir, "served"));
             Directory.CreateDirectory(Path.Combine(m_dir, "target"));

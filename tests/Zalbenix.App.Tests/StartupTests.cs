@@ -4,7 +4,7 @@ using Xunit;
 namespace Zalbenix.App.Tests
 {
     // Z1: start-up of zalbenix.exe with a request on the command line.
-    public class Z1StartupTests
+    public class StartupTests
     {
         [Fact]
         public void MalformedRequestSetsTheCommandLineErrorCode()

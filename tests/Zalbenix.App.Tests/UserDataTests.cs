@@ -9,14 +9,14 @@ namespace Zalbenix.App.Tests
 {
     // Z12 user data: the address section of %Windir%\Rendazo.ini (IniHandler) and the product
     // registrations below HKCU\Software\Rendazo Data Service (RegHandler, Mono's registry).
-    public class Z12UserDataTests : IDisposable
+    public class UserDataTests : IDisposable
     {
         // one %Windir% for the process: IniHandler takes its default location from it once
         static readonly string m_windir = Path.Combine(Path.GetTempPath(), "z12win_" + Guid.NewGuid().ToString("N"));
         readonly string m_product = "Z12-" + Guid.NewGuid().ToString("N");
         readonly string m_oldWindir = Environment.GetEnvironmentVariable("Windir");
 
-        public Z12UserDataTests()
+        public UserDataTests()
         {
             Directory.CreateDirectory(m_windir);
             Environment.SetEnvironmentVariable("Windir", m_windir);

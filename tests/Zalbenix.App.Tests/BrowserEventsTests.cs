@@ -4,7 +4,7 @@ namespace Zalbenix.App.Tests
 {
     // Z10: the browser's navigation events reach the form and are logged (wbc.log); a failed
     // navigation is handled as a navigation error with its exit code.
-    public class Z10BrowserEventsTests
+    public class BrowserEventsTests
     {
         [Fact]
         public void FailedNavigationOfThePageBecomesANavigationError()

@@ -9,14 +9,14 @@ namespace Zalbenix.App.Tests
 {
     // Z12 timed waits: AsyncWaitAndExecute, which 001 uses to show a page after a wait (Start3) and
     // to break a wait off (Stop).
-    public class Z12TimedWaitTests : IDisposable
+    public class TimedWaitTests : IDisposable
     {
         readonly List<WaitEventType> m_events = new List<WaitEventType>();
         readonly ManualResetEvent m_complete = new ManualResetEvent(false);
         WaitTarget m_target;
         object m_info;
 
-        public Z12TimedWaitTests()
+        public TimedWaitTests()
         {
             AsyncWaitAndExecute.OnWaitWorkerEvent += OnWait;
         }
