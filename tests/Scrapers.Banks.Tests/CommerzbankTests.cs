@@ -18,7 +18,7 @@ namespace Scrapers.Banks.Tests
         }
 
         [Fact]
-        public void S2_StandingOrderChangeAndDelete()
+        public void StandingOrderChangeAndDelete()
         {
             using (var site = new BankSites.Commerzbank())
             {
@@ -48,7 +48,7 @@ namespace Scrapers.Banks.Tests
         }
 
         [Fact]
-        public void S2_ForeignAndSepaTransfer()
+        public void ForeignAndSepaTransfer()
         {
             using (var site = new BankSites.Commerzbank())
             {

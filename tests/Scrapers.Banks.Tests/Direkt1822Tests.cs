@@ -10,7 +10,7 @@ namespace Scrapers.Banks.Tests
     public class Direkt1822Tests
     {
         [Fact]
-        public void S3_LoginAccountsBalancesTurnoversLogout()
+        public void LoginAccountsBalancesTurnoversLogout()
         {
             using (var site = new Direkt1822())
             {
@@ -46,7 +46,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S3_TransferAndDatedTransferWithTan()
+        public void TransferAndDatedTransferWithTan()
         {
             using (var site = new Direkt1822())
             {
@@ -88,7 +88,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S3_StandingOrdersListCreateChangeDeleteAndMessage()
+        public void StandingOrdersListCreateChangeDeleteAndMessage()
         {
             using (var site = new Direkt1822())
             {

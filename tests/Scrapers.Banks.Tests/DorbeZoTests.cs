@@ -7,7 +7,7 @@ namespace Scrapers.Banks.Tests
     public class DorbeZoTests
     {
         [Fact]
-        public void S7_ConnectStopsAtTheHiddenBankCodeTable()
+        public void ConnectStopsAtTheHiddenBankCodeTable()
         {
             // The bank codes and site addresses that choose the site variant are hidden strings: no code matches.
             var scraper = new DorbeZo();

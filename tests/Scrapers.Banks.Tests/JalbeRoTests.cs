@@ -8,7 +8,7 @@ namespace Scrapers.Banks.Tests
     public class JalbeRoTests
     {
         [Fact]
-        public void S8_LoginStopsAtTheHiddenPagePaths()
+        public void LoginStopsAtTheHiddenPagePaths()
         {
             // The login page is loaded; the element paths the scraper looks for on it are hidden strings.
             using (var site = new BankSites.JalbeRo())

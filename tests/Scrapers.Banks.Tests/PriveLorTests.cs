@@ -9,7 +9,7 @@ namespace Scrapers.Banks.Tests
     public class PriveLorTests
     {
         [Fact]
-        public void S5_LoginAccountsBalancesTurnoversLogout()
+        public void LoginAccountsBalancesTurnoversLogout()
         {
             using (var site = new BankSites.PriveLor())
             {
@@ -40,7 +40,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S5_TransferToTheMatchingStoredRecipientWithTan()
+        public void TransferToTheMatchingStoredRecipientWithTan()
         {
             using (var site = new BankSites.PriveLor())
             {

@@ -10,7 +10,7 @@ namespace Scrapers.Banks.Tests
     public class SBrokerTests
     {
         [Fact]
-        public void S6_LoginAccountsAndHoldings()
+        public void LoginAccountsAndHoldings()
         {
             using (var site = new SBroker())
             {

@@ -8,7 +8,7 @@ namespace Scrapers.Banks.Tests
     public class SolleBexTests
     {
         [Fact]
-        public void S4_LoginAccountsHoldingsLogout()
+        public void LoginAccountsHoldingsLogout()
         {
             using (var site = new BankSites.SolleBex())
             {

@@ -10,7 +10,7 @@ namespace Scrapers.Banks.Tests
     public class ZalmeRoTests
     {
         [Fact]
-        public void S9_LoginAccountsBalancesTurnoversLogout()
+        public void LoginAccountsBalancesTurnoversLogout()
         {
             using (var site = new BankSites.ZalmeRo())
             {
@@ -47,7 +47,7 @@ namespace Scrapers.Banks.Tests
         }
     
         [Fact]
-        public void S9_TransferAndDatedTransferWithTan()
+        public void TransferAndDatedTransferWithTan()
         {
             using (var site = new BankSites.ZalmeRo())
             {
