@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LetsTrade.Core.Tests
 {
-    // L4: the bank list is read from its tab-separated file, and feature flags answer from the options.
+    // The bank list is read from its tab-separated file, and feature flags answer from the options.
     public class BankListTests
     {
         [Fact]

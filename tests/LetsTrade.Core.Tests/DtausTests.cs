@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LetsTrade.Core.Tests
 {
-    // L1: an order file is created through DTAManager, records are added and checked.
+    // An order file is created through DTAManager, records are added and checked.
     public class DtausTests
     {
         [Fact]

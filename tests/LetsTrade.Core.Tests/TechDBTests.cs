@@ -7,7 +7,7 @@ using Xunit;
 
 namespace LetsTrade.Core.Tests
 {
-    // L2: the technical DB is saved and loaded, plain and encrypted, and portable paths are resolved.
+    // The technical DB is saved and loaded, plain and encrypted, and portable paths are resolved.
     [Collection("TechDB")]
     public class TechDBTests : IDisposable
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LetsTrade.Core.Tests
 {
-    // L3: the engine's vault (ITresorManager over the native vault library's stand-in) keeps PINs in a vault file.
+    // The engine's vault (ITresorManager over the native vault library's stand-in) keeps PINs in a vault file.
     public class VaultTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "dts-" + Guid.NewGuid().ToString("N"));

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace LetsTrade.Engine.Tests
 {
-    // L6: account setup steps 1 and 2 against the LetsTrade server stand-in, the error report of a
+    // Account setup steps 1 and 2 against the LetsTrade server stand-in, the error report of a
     // failed setup, the credit-card turnovers and the host-XML converters.
     [Collection("Engine")]
     public class AccountSetupTests : IDisposable

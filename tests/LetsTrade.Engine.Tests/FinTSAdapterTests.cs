@@ -9,7 +9,7 @@ using Xunit;
 
 namespace LetsTrade.Engine.Tests
 {
-    // L7: the FinTS adapter's new-contact logic and its transactions, run by the engine against the
+    // The FinTS adapter's new-contact logic and its transactions, run by the engine against the
     // simulated bank of the VELSAFEN.Net stand-in.
     [Collection("Engine")]
     public partial class FinTSAdapterTests

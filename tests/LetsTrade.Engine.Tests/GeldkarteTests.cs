@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LetsTrade.Engine.Tests
 {
-    // L9: the Geldkarte request reads the purse of the card in the chip-card reader stand-in.
+    // The Geldkarte request reads the purse of the card in the chip-card reader stand-in.
     [Collection("Engine")]
     public class GeldkarteTests
     {

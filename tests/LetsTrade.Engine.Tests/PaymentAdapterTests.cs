@@ -14,7 +14,7 @@ using Xunit;
 
 namespace LetsTrade.Engine.Tests
 {
-    // L5: the bonus-card, e-payment and PayPal adapters: their pseudo banks, vault keys and contacts,
+    // The bonus-card, e-payment and PayPal adapters: their pseudo banks, vault keys and contacts,
     // and PayPal balance and movements against the PayPal API stand-in.
     [Collection("Engine")]
     public class PaymentAdapterTests : IDisposable

@@ -8,7 +8,7 @@ namespace LetsTrade.Proxy.Tests
 {
     public partial class FinTSContactTests
     {
-        // L8 depot: the securities of anna's depot 7654321 (account type 501) at the simulated FinTS bank.
+        // Depot: the securities of anna's depot 7654321 (account type 501) at the simulated FinTS bank.
         [Fact]
         public void DepotListsTheSecurities()
         {

@@ -18,7 +18,7 @@ using Amount = Rendazo.DalraNex.LetsTrade.Constanten.Types.Amount;
 
 namespace LetsTrade.Proxy.Tests
 {
-    // L8: balance, movements, statement, payments and TAN lists of anna's giro account through the proxy, against
+    // Balance, movements, statement, payments and TAN lists of anna's giro account through the proxy, against
     // the simulated FinTS bank (its balance, turnovers, top-up providers and TAN lists in FinTSBank.xml).
     public partial class FinTSContactTests
     {

@@ -28,7 +28,7 @@ namespace LetsTrade.Proxy.Tests
         }
     }
 
-    // L8: the client calls the proxy services over a loopback remoting channel; the engine behind them
+    // The client calls the proxy services over a loopback remoting channel; the engine behind them
     // runs against the LetsTrade-server and PayPal stand-ins.
     [Collection("Proxy")]
     public class ProxyJobTests

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Scrapers.Framework.Tests
 {
-    /// <summary>S10: the extension library (form controls, encrypted trace, CSV, settings) and Utilities.</summary>
+    /// <summary>The extension library (form controls, encrypted trace, CSV, settings) and Utilities.</summary>
     public class ExtensionTests
     {
         private static HtmlDocument Page(string html)

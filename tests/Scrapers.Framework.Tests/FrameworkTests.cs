@@ -59,7 +59,7 @@ namespace Scrapers.Framework.Tests
         }
     }
 
-    /// <summary>S1: the framework's dialog (Connect/Execute/Disconnect) as the banking library drives it.</summary>
+    /// <summary>The framework's dialog (Connect/Execute/Disconnect) as the banking library drives it.</summary>
     public class FrameworkTests
     {
         private static TestScraper Connected(out BACContact contact, out BACMessage answer)
@@ -219,7 +219,7 @@ namespace Scrapers.Framework.Tests
 
 namespace Scrapers.Framework.Tests
 {
-    /// <summary>S1: the page transport the scrapers rest on (HtmlWebScraper over the HtmlAgilityPack fork shim).</summary>
+    /// <summary>The page transport the scrapers rest on (HtmlWebScraper over the HtmlAgilityPack fork shim).</summary>
     public class PageTransportTests
     {
         [Fact]

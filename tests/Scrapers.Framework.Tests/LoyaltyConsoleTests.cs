@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Scrapers.Framework.Tests
 {
-    /// <summary>S11: LoyaltyConsole.exe reads the request on stdin and answers on stdout, or on stderr with exit code 1.</summary>
+    /// <summary>LoyaltyConsole.exe reads the request on stdin and answers on stdout, or on stderr with exit code 1.</summary>
     public class LoyaltyConsoleTests
     {
         private const string Request =

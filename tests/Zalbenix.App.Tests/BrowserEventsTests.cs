@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z10: the browser's navigation events reach the form and are logged (wbc.log); a failed
+    // The browser's navigation events reach the form and are logged (wbc.log); a failed
     // navigation is handled as a navigation error with its exit code.
     public class BrowserEventsTests
     {

@@ -7,7 +7,7 @@ namespace Zalbenix.App.Tests
         const string ErrorPage = "<html><body><h1 id=\"caption\"></h1><p id=\"main\"></p><p id=\"status\"></p>" +
                                  "<input type=\"button\" name=\"RetryButton\" value=\"Wiederholen\"></body></html>";
 
-        // Z7: start and error page are unpacked from the config's Base64 zips; Z8: an error is
+        // Start and error page are unpacked from the config's Base64 zips; an error is
         // shown on the config's error page with the system error code as exit code.
         [Fact]
         public void MissingStartPageIsShownOnTheConfigsErrorPage()
@@ -21,7 +21,7 @@ namespace Zalbenix.App.Tests
                 Assert.Contains("Setting errorpage to: ", app.Log);
                 Assert.Contains("Set ExitCode: -202 [ErrorInfoTypeSystem]", app.Log); // SYSTEM_ERROR_START_PAGE_MISSING
                 Assert.Contains("Zalbenix.Error.htm [PageTypeError, local]", app.Log);
-                // Z13: the texts are written into the error page's elements (BdmscDocHandler)
+                // The texts are written into the error page's elements (BdmscDocHandler)
                 Assert.Contains("<h1 id=\"caption\">Client Fehler</h1>", output);
                 Assert.Contains("<p id=\"main\">Bei der Verarbeitung ist ein Fehler aufgetreten.", output);
                 // "cancel" on the error page closes without asking: 98

@@ -10,7 +10,7 @@ using ZalbenixServers;
 
 namespace Zalbenix.App.Tests
 {
-    // Z12 downloads: 003's DownloadHandler / DownloadInfo / RendazoWebClient set up and awaited as
+    // Downloads: 003's DownloadHandler / DownloadInfo / RendazoWebClient set up and awaited as
     // 001's DownloadFiles does it (asynchronous, events on the form's thread), against the update
     // server stand-in on 127.0.0.1.
     public class DownloadTests : IDisposable

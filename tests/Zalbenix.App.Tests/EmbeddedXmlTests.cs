@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z11: encrypted nodes of the embedded xml, XSD validation, XML encryption.
+    // Encrypted nodes of the embedded xml, XSD validation, XML encryption.
     public class EmbeddedXmlTests
     {
         const string Password = "CHANGE_ME"; // the embedded xml handler's own password: under 17 bytes

@@ -7,7 +7,7 @@ namespace Zalbenix.App.Tests
 {
     public class LicenceAndPortalTests
     {
-        // Z4: the page's form (its hidden fields) goes to the portal when the page asks for
+        // The page's form (its hidden fields) goes to the portal when the page asks for
         // "autoforward"; the portal stand-in on 127.0.0.1 receives the POST.
         [Fact]
         public void AutoforwardPostsThePageFormToThePortal()
@@ -27,7 +27,7 @@ namespace Zalbenix.App.Tests
             }
         }
 
-        // Z5: a licence action (start trial) runs through DrmHandler to the DRM library; its
+        // A licence action (start trial) runs through DrmHandler to the DRM library; its
         // signature check refuses the unsigned stand-in, so no licence value reaches the page.
         [Fact]
         public void TrialActionEndsAtTheDrmRefusal()
@@ -44,7 +44,7 @@ namespace Zalbenix.App.Tests
             }
         }
 
-        // Z5: the forced offline wizard (no page completes under it) closes like the start page:
+        // The forced offline wizard (no page completes under it) closes like the start page:
         // a window close records 99, its Abbrechen answered Ja records 98.
         [Fact]
         public void ForcedOfflineWizardClosesOnWindowCloseAndOnCancel()

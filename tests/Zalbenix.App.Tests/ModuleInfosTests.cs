@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z12 module inventory: ZalbenixModuleInfos and BdmscModuleInfosLogger list the program's
+    // Module inventory: ZalbenixModuleInfos and BdmscModuleInfosLogger list the program's
     // modules and plug-ins with version and signature (osslsigncode) in the log.
     public class ModuleInfosTests : IDisposable
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z2: the page's script API (window.external.InvokeExternalAction / GetExternalData).
+    // The page's script API (window.external.InvokeExternalAction / GetExternalData).
     public class PageScriptTests
     {
         [Fact]

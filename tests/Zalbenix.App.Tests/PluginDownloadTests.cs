@@ -4,7 +4,7 @@ using ZalbenixServers;
 
 namespace Zalbenix.App.Tests
 {
-    // Z3 through the program: the page's xml island asks for a newer FirstPlugin than the one
+    // Plug-ins through the program: the page's xml island asks for a newer FirstPlugin than the one
     // installed, so the program downloads it from the island's address (plug-in server stand-in
     // on 127.0.0.1) and loads the plug-ins again.
     public class PluginDownloadTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z9: a server asking for proxy authentication (HTTP 407) makes the program ask for the
+    // A server asking for proxy authentication (HTTP 407) makes the program ask for the
     // credentials in its logon dialog (SelectUserDlg); closed by the user, the download fails.
     public class ProxyCredentialsTests
     {

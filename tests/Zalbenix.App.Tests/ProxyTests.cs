@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z9: proxy settings from the registry (HKCU on4u3 Proxy/ProxyUser/ProxyPassword) read by 003's
+    // Proxy settings from the registry (HKCU on4u3 Proxy/ProxyUser/ProxyPassword) read by 003's
     // ZalbenixProxyHandler, used by the downloads, and the 407 answer that makes 001 ask for credentials.
     public class ProxyTests : IDisposable
     {

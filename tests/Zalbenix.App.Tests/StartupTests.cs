@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z1: start-up of zalbenix.exe with a request on the command line.
+    // Start-up of zalbenix.exe with a request on the command line.
     public class StartupTests
     {
         [Fact]

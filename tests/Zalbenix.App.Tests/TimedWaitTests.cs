@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z12 timed waits: AsyncWaitAndExecute, which 001 uses to show a page after a wait (Start3) and
+    // Timed waits: AsyncWaitAndExecute, which 001 uses to show a page after a wait (Start3) and
     // to break a wait off (Stop).
     public class TimedWaitTests : IDisposable
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z6: the page asks for the update; the update state comes from the DRM library (CheckUpdate),
+    // The page asks for the update; the update state comes from the DRM library (CheckUpdate),
     // whose signature check refuses the unsigned stand-in: the update ends with an update error.
     public class UpdateTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Zalbenix.App.Tests
 {
-    // Z12 user data: the address section of %Windir%\Rendazo.ini (IniHandler) and the product
+    // User data: the address section of %Windir%\Rendazo.ini (IniHandler) and the product
     // registrations below HKCU\Software\Rendazo Data Service (RegHandler, Mono's registry).
     public class UserDataTests : IDisposable
     {
