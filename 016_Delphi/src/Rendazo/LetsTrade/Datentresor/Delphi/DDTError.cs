@@ -27,9 +27,9 @@ namespace Rendazo.LetsTrade.Datentresor.Delphi
 				{
 				case 0:
 					return ErrorTextResources.ErrorTexts.DtOk();
-				case -100:
+				case DDTConstants.DT_ERROR:
 					return ErrorTextResources.ErrorTexts.DtError();
-				case -101:
+				case DDTConstants.DT_LIB_NOT_LOADED:
 					return ErrorTextResources.ErrorTexts.DtLibNotLoaded();
 				case 1:
 					return ErrorTextResources.ErrorTexts.DtInputClosedOk();
@@ -41,75 +41,75 @@ namespace Rendazo.LetsTrade.Datentresor.Delphi
 					return ErrorTextResources.ErrorTexts.DtInputOpenCancel();
 				case 5:
 					return ErrorTextResources.ErrorTexts.DtTresor();
-				case -102:
+				case DDTConstants.DT_XML_NOT_INSTALLED:
 					return ErrorTextResources.ErrorTexts.DtXmlNotInstalled();
-				case -103:
+				case DDTConstants.DT_XML_INVALID:
 					return ErrorTextResources.ErrorTexts.DtXmlInvalid();
-				case -104:
+				case DDTConstants.DT_XML_PARSE:
 					return ErrorTextResources.ErrorTexts.DtXmlParse();
-				case -105:
+				case DDTConstants.DT_XML_IMPORT:
 					return ErrorTextResources.ErrorTexts.DtXmlImport();
-				case -106:
+				case DDTConstants.DT_ENTRY_INSERT:
 					return ErrorTextResources.ErrorTexts.DtEntryInsert();
-				case -107:
+				case DDTConstants.DT_ENTRY_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtEntryExists();
-				case -109:
+				case DDTConstants.DT_ENTRY_INVALID:
 					return ErrorTextResources.ErrorTexts.DtEntryInvalid();
-				case -110:
+				case DDTConstants.DT_ENTRY_FULL:
 					return ErrorTextResources.ErrorTexts.DtEntryFull();
-				case -112:
+				case DDTConstants.DT_WRITE_DATA:
 					return ErrorTextResources.ErrorTexts.DtWriteData();
-				case -113:
+				case DDTConstants.DT_READ_DATA:
 					return ErrorTextResources.ErrorTexts.DtReadData();
-				case -114:
+				case DDTConstants.DT_FILE_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtFileExists();
-				case -115:
+				case DDTConstants.DT_FILE_NOT_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtFileNotExists();
-				case -116:
+				case DDTConstants.DT_IS_CLOSE:
 					return ErrorTextResources.ErrorTexts.DtIsClose();
-				case -117:
+				case DDTConstants.DT_IS_OPEN:
 					return ErrorTextResources.ErrorTexts.DtIsOpen();
-				case -118:
+				case DDTConstants.DT_USERDATA:
 					return ErrorTextResources.ErrorTexts.DtUserData();
-				case -108:
+				case DDTConstants.DT_ENTRY_NOT_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtEntryNotExists();
-				case -111:
+				case DDTConstants.DT_ENTRY_EMPTY:
 					return ErrorTextResources.ErrorTexts.DtEntryEmpty();
-				case -119:
+				case DDTConstants.DT_USER_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtUserExists();
-				case -120:
+				case DDTConstants.DT_USER_NOT_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtUserNotExists();
-				case -121:
+				case DDTConstants.DT_NO_MEDIUM:
 					return ErrorTextResources.ErrorTexts.DtNoMedium();
-				case -122:
+				case DDTConstants.DT_MUTEX:
 					return ErrorTextResources.ErrorTexts.DtMutex();
-				case -123:
+				case DDTConstants.DT_SHARED_MEM:
 					return ErrorTextResources.ErrorTexts.DtSharedMem();
-				case -124:
+				case DDTConstants.DT_USER_CANCEL:
 					return ErrorTextResources.ErrorTexts.DtUserCancel();
-				case -125:
+				case DDTConstants.DT_TRESOR_DELETE:
 					return ErrorTextResources.ErrorTexts.DtTresorDelete();
-				case -126:
+				case DDTConstants.DT_TRESOR_RENAME:
 					return ErrorTextResources.ErrorTexts.DtTresorRename();
-				case -127:
+				case DDTConstants.DT_EXCEPTION:
 					return ErrorTextResources.ErrorTexts.DtException();
-				case -128:
+				case DDTConstants.DT_CHANGE_PWD:
 					return ErrorTextResources.ErrorTexts.DtChangePwd();
-				case -129:
+				case DDTConstants.DT_NOT_IMPLEMENTED:
 					return ErrorTextResources.ErrorTexts.DtNotImplemented();
-				case -130:
+				case DDTConstants.DT_MULTI_OPEN:
 					return ErrorTextResources.ErrorTexts.DtMultiOpen();
-				case -131:
+				case DDTConstants.DT_REGISTER:
 					return ErrorTextResources.ErrorTexts.DtRegister();
-				case -132:
+				case DDTConstants.DT_TRESOR_EXISTS:
 					return ErrorTextResources.ErrorTexts.DtTresorExists();
-				case -133:
+				case DDTConstants.DT_TANS:
 					return ErrorTextResources.ErrorTexts.DtTans();
-				case -134:
+				case DDTConstants.DT_TAN_NOT_FOUND:
 					return ErrorTextResources.ErrorTexts.DtTanNotFound();
-				case -135:
+				case DDTConstants.DT_UKNOWN:
 					return ErrorTextResources.ErrorTexts.DtUnknown();
-				case -136:
+				case DDTConstants.DT_XML_CONTENT:
 					return ErrorTextResources.ErrorTexts.DtXmlContent();
 				// Any code outside the known set, such as -99 or 2, gets the generic undefined
 				// text rather than an exception.
