@@ -7,31 +7,31 @@ namespace ConsoleTracing
     internal class ConsoleTraceListener : TraceListener
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void WriteLine(string c)
+        public override void WriteLine(string message)
         {
             // No newline is written; the line ends only with a "|" mark, so consecutive messages
             // run together on one console line.
-            Write(c + "|");
+            Write(message + "|");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Write(string c)
+        public override void Write(string message)
         {
-            Write(c, "");
+            Write(message, "");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Write(string c, string e)
+        public override void Write(string message, string category)
         {
             // A null or empty category still prints as "[] ".
-            Console.Write("[" + e + "] " + c);
+            Console.Write("[" + category + "] " + message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void WriteLine(string c, string e)
+        public override void WriteLine(string message, string category)
         {
             // This overload ends its message with "?" rather than "|".
-            Write(c + "?", e);
+            Write(message + "?", category);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
