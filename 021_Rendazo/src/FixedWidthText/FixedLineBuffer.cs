@@ -140,17 +140,17 @@ namespace FixedWidthText
         [SpecialName]
         public int CountFilledLines()
         {
-            int num = 0;
-            int num2 = this.GetLineCount();
-            for (int i = 0; i < num2; i++)
+            int filled = 0;
+            int count = this.GetLineCount();
+            for (int i = 0; i < count; i++)
             {
                 if (this.lines[i] == null)
                 {
                     break;
                 }
-                num++;
+                filled++;
             }
-            return num;
+            return filled;
         }
 
         [SpecialName]
@@ -162,38 +162,38 @@ namespace FixedWidthText
         [SpecialName]
         public string JoinLines()
         {
-            string newValue = string.Empty;
-            int num = this.GetLineCount();
-            for (int i = 0; i < num; i++)
+            string joined = string.Empty;
+            int count = this.GetLineCount();
+            for (int i = 0; i < count; i++)
             {
                 if (this.lines[i] == null)
                 {
                     break;
                 }
-                newValue = newValue + this.lines[i] + Environment.NewLine;
+                joined = joined + this.lines[i] + Environment.NewLine;
             }
-            return newValue;
+            return joined;
         }
 
         [SpecialName]
         public void SetText(string text)
         {
-            string[] delimiter = Strings.Split(text, Environment.NewLine, this.GetLineCount(), CompareMethod.Text);
-            for (int i = delimiter.Length; i > 0; i--)
+            string[] parts = Strings.Split(text, Environment.NewLine, this.GetLineCount(), CompareMethod.Text);
+            for (int i = parts.Length; i > 0; i--)
             {
-                if (!string.IsNullOrEmpty(delimiter[i - 1]))
+                if (!string.IsNullOrEmpty(parts[i - 1]))
                 {
                     break;
                 }
-                delimiter[i - 1] = null;
+                parts[i - 1] = null;
             }
             this.ClearLines();
-            int num2 = delimiter.Length - 1;
-            for (int j = 0; j <= num2; j++)
+            int lastIndex = parts.Length - 1;
+            for (int j = 0; j <= lastIndex; j++)
             {
-                if (delimiter[j] != null)
+                if (parts[j] != null)
                 {
-                    this.lines[j] = this.NormalizeLine(delimiter[j]);
+                    this.lines[j] = this.NormalizeLine(parts[j]);
                 }
             }
         }

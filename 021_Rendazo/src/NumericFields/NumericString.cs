@@ -75,9 +75,9 @@ namespace NumericFields
 
         public string PadToWidth(int width, PadMode mode)
         {
-            bool flag = mode == PadMode.Left;
+            bool padLeft = mode == PadMode.Left;
             string text = this.GetValue();
-            return TextUtilities.FieldFormatter.FitToLength(text, width, '0', flag);
+            return TextUtilities.FieldFormatter.FitToLength(text, width, '0', padLeft);
         }
 
         public override string ToString()
