@@ -67,8 +67,7 @@ namespace FixedWidthText
             {
                 str = string.Empty;
             }
-            Alignment e = alignment;
-            switch (e)
+            switch (alignment)
             {
                 case Alignment.SpaceLeft:
                     return TextUtilities.FieldFormatter.FitToLength(str, width, ' ', true);
