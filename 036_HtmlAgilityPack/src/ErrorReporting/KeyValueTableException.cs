@@ -22,21 +22,21 @@ namespace ErrorReporting
         private string description;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string FormatTable(string[,] c)
+        private static string FormatTable(string[,] rows)
         {
             // A null or zero-cell table yields null, not an empty string, so callers must handle
             // null.
-            if (c == null || c.Length == 0)
+            if (rows == null || rows.Length == 0)
                 return null;
-            StringBuilder n = new StringBuilder(
-                c[0, 0] + StringResolver.Resolve(33854) + c[0, 1]);
+            StringBuilder text = new StringBuilder(
+                rows[0, 0] + StringResolver.Resolve(33854) + rows[0, 1]);
             // Row 0 goes in without a leading separator and each later row adds one, so three rows
             // get two separators.
-            for (int o = 1; o < c.GetLength(0); o++)
-                n.Append(
-                    StringResolver.Resolve(33860) + c[o, 0] +
-                    StringResolver.Resolve(33866) + c[o, 1]);
-            return n.ToString();
+            for (int row = 1; row < rows.GetLength(0); row++)
+                text.Append(
+                    StringResolver.Resolve(33860) + rows[row, 0] +
+                    StringResolver.Resolve(33866) + rows[row, 1]);
+            return text.ToString();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -29,15 +29,15 @@ namespace Reporting.Tables
         int currentIndex;
         string label;
 
-        static string FormatRows (string[,] c)
+        static string FormatRows (string[,] table)
         {
             // Null or empty tables give null, not an empty string, so callers must handle null.
-            if (c == null || c.Length == 0) return null;
-            StringBuilder o = new StringBuilder (c[0, 0] + ScraperStrings.E9BDTaaGfN(38646) + c[0, 1]);
-            for (int s = 1 ; s < c.GetLength(0) ; s++)
-                o.Append (ScraperStrings.E9BDTaaGfN(38652) + c[s, 0] + ScraperStrings.E9BDTaaGfN(38658) + c[s, 1]);
+            if (table == null || table.Length == 0) return null;
+            StringBuilder text = new StringBuilder (table[0, 0] + ScraperStrings.E9BDTaaGfN(38646) + table[0, 1]);
+            for (int row = 1 ; row < table.GetLength(0) ; row++)
+                text.Append (ScraperStrings.E9BDTaaGfN(38652) + table[row, 0] + ScraperStrings.E9BDTaaGfN(38658) + table[row, 1]);
             
-            return o.ToString();
+            return text.ToString();
         }
 
         public string CurrentValue()
