@@ -29,13 +29,13 @@ namespace ErrorReporting
             if (rows == null || rows.Length == 0)
                 return null;
             StringBuilder text = new StringBuilder(
-                rows[0, 0] + StringResolver.Resolve(33854) + rows[0, 1]);
+                rows[0, KeyColumn] + StringResolver.Resolve(33854) + rows[0, ValueColumn]);
             // Row 0 goes in without a leading separator and each later row adds one, so three rows
             // get two separators.
             for (int row = 1; row < rows.GetLength(0); row++)
                 text.Append(
-                    StringResolver.Resolve(33860) + rows[row, 0] +
-                    StringResolver.Resolve(33866) + rows[row, 1]);
+                    StringResolver.Resolve(33860) + rows[row, KeyColumn] +
+                    StringResolver.Resolve(33866) + rows[row, ValueColumn]);
             return text.ToString();
         }
 
@@ -44,7 +44,7 @@ namespace ErrorReporting
         {
             // Index must be a valid row, or the array access throws.
             if (table != null && table.Length != 0)
-                return table[index, 1];
+                return table[index, ValueColumn];
             return null;
         }
 
@@ -52,7 +52,7 @@ namespace ErrorReporting
         public string Key()
         {
             if (table != null && table.Length != 0)
-                return table[index, 0];
+                return table[index, KeyColumn];
             return null;
         }
 

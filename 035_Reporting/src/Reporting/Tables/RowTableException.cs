@@ -33,9 +33,9 @@ namespace Reporting.Tables
         {
             // Null or empty tables give null, not an empty string, so callers must handle null.
             if (table == null || table.Length == 0) return null;
-            StringBuilder text = new StringBuilder (table[0, 0] + ScraperStrings.E9BDTaaGfN(38646) + table[0, 1]);
+            StringBuilder text = new StringBuilder (table[0, KeyColumn] + ScraperStrings.E9BDTaaGfN(38646) + table[0, ValueColumn]);
             for (int row = 1 ; row < table.GetLength(0) ; row++)
-                text.Append (ScraperStrings.E9BDTaaGfN(38652) + table[row, 0] + ScraperStrings.E9BDTaaGfN(38658) + table[row, 1]);
+                text.Append (ScraperStrings.E9BDTaaGfN(38652) + table[row, KeyColumn] + ScraperStrings.E9BDTaaGfN(38658) + table[row, ValueColumn]);
             
             return text.ToString();
         }
@@ -44,7 +44,7 @@ namespace Reporting.Tables
         {
             // currentIndex is not range-checked here; it must be below rows.GetLength(0).
             if (rows != null && rows.Length != 0)
-                return rows[currentIndex, 1];
+                return rows[currentIndex, ValueColumn];
             else
                 return null;
         }
@@ -52,7 +52,7 @@ namespace Reporting.Tables
         public string CurrentKey()
         {
             if (rows != null && rows.Length != 0)
-                return rows[currentIndex, 0];
+                return rows[currentIndex, KeyColumn];
             else
                 return null;
         }
