@@ -397,19 +397,12 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 
                 string message;
                 SetupStandingOrderResponse bResp = GlobalAdapter.Instance.LtAdapter.SetupStandingOrder(account, req, out message);
-                if (bResp == null)
-                {
-                    response.ErrorOccured = true;
-                    response.Message = message;
-                    GlobalAdapter.Instance.Reset();
-                    return response;
-                }
 
 
                 // OrderID is copied before FillResponseProperties, which returns the response
                 // object that is then used. The bank's order id survives alongside the common
                 // result fields.
-                response.OrderID = bResp.OrderID;
+                response.OrderID = bResp?.OrderID;
 
                 response = ResponseHelper.FillResponseProperties(bResp, message, response);
 
@@ -421,7 +414,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 }
 
 
-                GlobalAdapter.Instance.LoggingService.Log(Category.TabProtocol, "---------------------------" + DateTime.Now + "-------------------------------\n" + "-Class: SetupStandingOrder \n \t-- Method: CreateSetupStandingOrder Ende Konto gefunden \n\t\t--- Parameter: \n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + bResp.TransResult);
+                GlobalAdapter.Instance.LoggingService.Log(Category.TabProtocol, "---------------------------" + DateTime.Now + "-------------------------------\n" + "-Class: SetupStandingOrder \n \t-- Method: CreateSetupStandingOrder Ende Konto gefunden \n\t\t--- Parameter: \n\t\t\t---- Message " + message + "\n\t\t\t---- Transresult " + bResp?.TransResult);
 
                 return response;
             }
@@ -581,19 +574,12 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 account.TanVerfahren = sicherheitsfunktion;
 
                 ModifyStandingOrderResponse bResp = GlobalAdapter.Instance.LtAdapter.ModifyStandingOrder(account, req, out message);
-                if (bResp == null)
-                {
-                    response.ErrorOccured = true;
-                    response.Message = message;
-                    GlobalAdapter.Instance.Reset();
-                    return response;
-                }
 
                 // A change can give the order a new id. Both the new id and the previous id are
                 // returned so the caller can update its stored reference.
-                response.OrderID = bResp.OrderID;
+                response.OrderID = bResp?.OrderID;
 
-                response.OrderID_Old = bResp.OrderID_Old;
+                response.OrderID_Old = bResp?.OrderID_Old;
 
                 response = ResponseHelper.FillResponseProperties(bResp, message, response);
 
