@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 
 using Rendazo.MetaPlugin;
@@ -294,12 +295,7 @@ namespace Rendazo.Plugin
         {
             if (a == null || b == null)
                 return a == b;
-            if (a.Length != b.Length)
-                return false;
-            for (int i = 0; i < a.Length; i++)
-                if (a[i] != b[i])
-                    return false;
-            return true;
+            return a.SequenceEqual(b);
         }
 
         /// <summary>
