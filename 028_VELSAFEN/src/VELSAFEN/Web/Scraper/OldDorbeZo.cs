@@ -243,8 +243,8 @@ namespace VELSAFEN.Web.Scraper
 				container["Saldo", 2] = Math.Abs((decimal)balanceDec);
 				// A balance of exactly zero is marked "D".
 				container["Soll_Haben_Kennzeichen", 1] = (balanceDec > 0 ? "H" : "D");
-				container["Datum_letzter_Auszug", 1] = Utilities.ParseDate(currentDoc.SafeSelectSingleNode("//table[last()]/tr[4]/td").InnerText);
 				var elDate = currentDoc.SafeSelectSingleNode("//table[last()]/tr[4]/td");
+				container["Datum_letzter_Auszug", 1] = Utilities.ParseDate(elDate.InnerText);
 
 				container["Datum", 1] = Utilities.ParseDate(elDate.InnerText);
 			}
