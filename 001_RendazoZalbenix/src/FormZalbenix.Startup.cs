@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
@@ -331,11 +332,11 @@ namespace Rendazo.Zalbenix
                 {
                     if (i == postValues.Count - 1)
                     {
-                        postStr += postValues.Keys[i] + "=" + postValues.Values[i];
+                        postStr += WebUtility.UrlEncode(postValues.Keys[i]) + "=" + WebUtility.UrlEncode(postValues.Values[i]);
                     }
                     else
                     {
-                        postStr += postValues.Keys[i] + "=" + postValues.Values[i] + "&";
+                        postStr += WebUtility.UrlEncode(postValues.Keys[i]) + "=" + WebUtility.UrlEncode(postValues.Values[i]) + "&";
                     }
                 }
 
@@ -344,7 +345,7 @@ namespace Rendazo.Zalbenix
 
                 byte[] postData = System.Text.Encoding.UTF8.GetBytes(postStr);
                 m_CheckHTTPPost = new HTTPPostDelegate(this.DoHttpPostEx);
-                m_CheckHTTPPost.BeginInvoke(urlStr, postData, null, null);
+                rendazoBrowser.BeginInvoke(m_CheckHTTPPost, urlStr, postData);
                 Application.DoEvents();
             }
             else
@@ -548,7 +549,7 @@ namespace Rendazo.Zalbenix
                         pageHeight = CmdLineParameters.StartPage.Height;
                         scrollBars = CmdLineParameters.StartPage.ScrollBars;
                     }
-                    validConfigLocation = true;
+                    validConfigLocation = !CmdLineParameters.ConfigFileNeeded || CmdLineParameters.ConfigFileExists;
                 }
                 else
                 {

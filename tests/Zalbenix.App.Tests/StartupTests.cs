@@ -19,6 +19,12 @@ namespace Zalbenix.App.Tests
                 Assert.Equal(99, app.CloseAndWait());
                 Assert.Contains("ExitCode history: 99;-200;", app.Log);
             }
+            using (var app = new ZalbenixProcess())
+            {
+                // a request whose action needs a config file that is not there
+                string output = app.Drive(ZalbenixProcess.Request("GetUser", Path.Combine(app.Home, "missing.cfg")), "internal|close|0|");
+                Assert.Contains("(-200 \"Konfigurationsdatei Datei konnte nicht gefunden werden", output);
+            }
         }
 
         [Fact]
