@@ -151,7 +151,7 @@ namespace Rendazo.Zalbenix
                         httpWebRequest = (HttpWebRequest)WebRequest.Create(downloadFiles[ii].RemoteUri);
                         httpWebRequest.Timeout = 5000;
                         httpWebRequest.Proxy = ProxyInfo.WebProxy;
-                        if (httpWebRequest.Proxy.Credentials != null)
+                        if (httpWebRequest.Proxy != null && httpWebRequest.Proxy.Credentials != null)
                         {
                             httpWebRequest.Credentials = httpWebRequest.Proxy.Credentials;
                         }
@@ -735,10 +735,9 @@ namespace Rendazo.Zalbenix
 
                                                 retVal = (int)DocumentVariableEnum.ERROR_DOWNLOAD_EXCEPTION;
 
-                                                if (downloadInfo.Status == DownloadStatus.NotStarted
-                                                    && (downloadInfo.Tag >= 2))
+                                                if (downloadInfo.Status == DownloadStatus.NotStarted)
                                                 {
-                                                    doResume = true;
+                                                    doResume = downloadInfo.Tag < 2;
                                                     retVal = (int)DocumentVariableEnum.ERROR_DOWNLOAD_BUHLSVR;
                                                 }
 

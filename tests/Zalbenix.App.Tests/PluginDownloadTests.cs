@@ -9,11 +9,13 @@ namespace Zalbenix.App.Tests
     // on 127.0.0.1) and loads the plug-ins again.
     public class PluginDownloadTests
     {
-        [Fact]
-        public void OutdatedPluginIsDownloadedFromTheIslandsAddress()
+        [Theory]
+        [InlineData("default")]
+        [InlineData("bypass")] // a direct connection: no proxy on the requests
+        public void OutdatedPluginIsDownloadedFromTheIslandsAddress(string proxy)
         {
             using (var server = new ZalbenixServer(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory))
-            using (var app = new ZalbenixProcess("ForcePluginDownload", "1"))
+            using (var app = new ZalbenixProcess("ForcePluginDownload", "1", "Proxy", proxy))
             {
                 string island = "<xml id=\"metasystem\">" + ZalbenixProcess.PluginMetasystem("2.0", server.PluginUrl + "FirstPlugin.dll") + "</xml>";
                 app.Drive(ZalbenixProcess.Request("DoActivation", app.Config("DoActivation", "<html><body>" + island + "</body></html>")), "internal|init|0|");
