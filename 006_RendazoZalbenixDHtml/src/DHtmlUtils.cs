@@ -558,14 +558,13 @@ namespace Rendazo.Zalbenix.DHtml
                                     }
                                     if (asId == true)
                                     {
-                                        // SortedList.Add throws on a duplicate key, so two matched
-                                        // inputs with the same id (or same name, e.g. radio
-                                        // groups) raise an exception.
-                                        hiddenInputs.Add(element.id, value.ToString());
+                                        // Two matched inputs with the same id (or same name, e.g.
+                                        // radio groups) share one entry: the later one's value.
+                                        hiddenInputs[element.id] = value.ToString();
                                     }
                                     else
                                     {
-                                        hiddenInputs.Add(inputElement.name, value.ToString());
+                                        hiddenInputs[inputElement.name] = value.ToString();
                                     }
                                 }
                             }

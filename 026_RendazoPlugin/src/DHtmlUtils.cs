@@ -554,14 +554,13 @@ namespace Rendazo.Plugin {
                                 }
 
                                 if (asId) {
-                                    // SortedList.Add throws ArgumentException on a duplicate key,
-                                    // so two matching inputs sharing an id (or a name when asId is
-                                    // false, as radio groups do) make the whole call throw; a null
-                                    // id throws ArgumentNullException.
-                                    inputList.Add(element.id, elVal.ToString());
+                                    // Two matching inputs sharing an id (or a name when asId is
+                                    // false, as radio groups do) share one entry: the later one's
+                                    // value; a null id throws ArgumentNullException.
+                                    inputList[element.id] = elVal.ToString();
                                 }
                                 else {
-                                    inputList.Add(hidden.name, elVal.ToString());
+                                    inputList[hidden.name] = elVal.ToString();
                                 }
                             }
                         }

@@ -97,11 +97,13 @@ namespace Zalbenix.Controls.Tests
                 form.Show();
                 browser.Navigate("about:blank");
                 PumpUntil(() => navigated != null);
-                Assert.True(browser.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("<html><body><form><input type='text'/></form>" +
+                Assert.True(browser.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes("<html><body><form><input type='text'/><input type='hidden' name='job' value='unset'/></form>" +
                     "<form name='main' method='post' action='" + new Uri(missing).AbsoluteUri + "'><input type='button' value='Drucken'/></form></body></html>"))));
                 HTMLDocument doc = (HTMLDocument)browser.Webbrowser.Document;
 
                 Assert.True(DHtmlUtils.AddHiddenElement(doc, "main", "job", "job", "Activation"));
+                // the hidden fields of all forms, as the program logs them before a post: one entry per name
+                Assert.Equal("Activation", DHtmlUtils.GetHiddenFields(doc, "", false)["job"]);
                 Assert.True(DHtmlUtils.Submit(doc, "main"));
                 PumpUntil(() => navigated == missing);
             }
