@@ -163,8 +163,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
         {
             #region  log request
 
-            // This log reads Amount.Value and the nested PayeeAccount fields directly. That
-            // happens before AllDataAvailable checks them for null.
+            // This log runs before AllDataAvailable checks Amount and PayeeAccount, so it reads
+            // them null-safely.
             GlobalAdapter.Instance.LoggingService.Log(Category.Debug,
                                                       "---------------------------" + DateTime.Now +
                                                       "-------------------------------\n" +
@@ -179,15 +179,15 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                                                       "\t\t\t---- bankCode " +
                                                       request.BankCode + WebConstants.NewLine +
                                                       "\t\t\t---- contactID: " + request.ContactId + WebConstants.NewLine +
-                                                      "\t\t\t---- amount " + request.Amount.Value + WebConstants.NewLine +
+                                                      "\t\t\t---- amount " + request.Amount?.Value + WebConstants.NewLine +
                                                       "\t\t\t---- currency " + request.Waehrungskuerzel +
                                                       WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountNumber: " + request.PayeeAccount.AccountNumber + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountBIC: " + request.PayeeAccount.BIC + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount.BankID.CountryCode +
+                                                      "\t\t\t---- payeeAccountNumber: " + request.PayeeAccount?.AccountNumber + WebConstants.NewLine +
+                                                      "\t\t\t---- payeeAccountBIC: " + request.PayeeAccount?.BIC + WebConstants.NewLine +
+                                                      "\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount?.BankID?.CountryCode +
                                                       WebConstants.NewLine +
                                                       "\t\t\t---- payeeName1: " + request.PayeeName1 + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountSubAccountCharacteristic: " + request.PayeeAccount.SubAccountCharacteristic +
+                                                      "\t\t\t---- payeeAccountSubAccountCharacteristic: " + request.PayeeAccount?.SubAccountCharacteristic +
                                                       WebConstants.NewLine +
                                                       "\t\t\t---- SepaPurpose " +
                                                       request.SEPAPurpose + WebConstants.NewLine +
@@ -260,7 +260,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 // The helper builds the result from the adapter response and message, including
                 // ErrorOccured, which decides below whether to reset.
                 response = ResponseHelper.FillResponseProperties(ltResponse, message, response);
-                response.OrderID = ltResponse.OrderId;
+                response.OrderID = ltResponse?.OrderId;
 
                 if(response.ErrorOccured)
                 {
@@ -279,7 +279,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                                                           WebConstants.NewLine +
                                                           "\t\t--- Parameter: " + WebConstants.NewLine +
                                                           "\t\t\t---- Message " + message + WebConstants.NewLine
-                                                          + "\t\t\t---- Transresult " + ltResponse.TransResult);
+                                                          + "\t\t\t---- Transresult " + ltResponse?.TransResult);
 
                 #endregion
 
@@ -322,15 +322,15 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                                                       "\t\t\t---- bankCode " +
                                                       request.BankCode + WebConstants.NewLine +
                                                       "\t\t\t---- contactID: " + request.ContactId + WebConstants.NewLine +
-                                                      "\t\t\t---- amount " + request.Amount.Value + WebConstants.NewLine +
+                                                      "\t\t\t---- amount " + request.Amount?.Value + WebConstants.NewLine +
                                                       "\t\t\t---- currency " + request.Waehrungskuerzel +
                                                       WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountNumber: " + request.PayeeAccount.AccountNumber + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountBIC: " + request.PayeeAccount.BIC + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount.BankID.CountryCode +
+                                                      "\t\t\t---- payeeAccountNumber: " + request.PayeeAccount?.AccountNumber + WebConstants.NewLine +
+                                                      "\t\t\t---- payeeAccountBIC: " + request.PayeeAccount?.BIC + WebConstants.NewLine +
+                                                      "\t\t\t---- payeeAccountBankCountryCode " + request.PayeeAccount?.BankID?.CountryCode +
                                                       WebConstants.NewLine +
                                                       "\t\t\t---- payeeName1: " + request.PayeeName1 + WebConstants.NewLine +
-                                                      "\t\t\t---- payeeAccountSubAccountCharacteristic: " + request.PayeeAccount.SubAccountCharacteristic +
+                                                      "\t\t\t---- payeeAccountSubAccountCharacteristic: " + request.PayeeAccount?.SubAccountCharacteristic +
                                                       WebConstants.NewLine +
                                                       "\t\t\t---- SepaPurpose " +
                                                       request.SEPAPurpose + WebConstants.NewLine +
@@ -419,7 +419,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                                                           WebConstants.NewLine +
                                                           "\t\t--- Parameter: " + WebConstants.NewLine +
                                                           "\t\t\t---- Message " + message + WebConstants.NewLine
-                                                          + "\t\t\t---- Transresult " + ltResponse.TransResult);
+                                                          + "\t\t\t---- Transresult " + ltResponse?.TransResult);
 
                 #endregion
 
@@ -517,7 +517,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                                                           WebConstants.NewLine +
                                                           "\t\t--- Parameter: " + WebConstants.NewLine +
                                                           "\t\t\t---- Message " + message + WebConstants.NewLine
-                                                          + "\t\t\t---- Transresult " + ltResponse.TransResult);
+                                                          + "\t\t\t---- Transresult " + ltResponse?.TransResult);
 
                 #endregion
 

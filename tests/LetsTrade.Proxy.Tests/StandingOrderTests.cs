@@ -128,6 +128,8 @@ namespace LetsTrade.Proxy.Tests
                 Amount = new Amount(70m, "EUR"), PayeeAccount = payee, PayeeName1 = "Hotel", SEPAPurpose = "Anzahlung", ExecutingDate = DateTime.Today.AddDays(20)
             }));
             Assert.False(created.ErrorOccured, created.Message);
+            // without amount and payee account the request is incomplete: no order, no answer
+            Assert.Null(service.CreatePostdatedSingRemitt(GiroRequest(new SetupSEPAPostdatedSingRemittRequest { PayeeName1 = "Hotel" })));
 
             TransactionResponsePostdatedSingRemitt transfer = SepaScheduledTransfer(created.OrderID);
             Assert.Equal(new object[] { true, 70m, "Hotel", "AT611904300234573201", "Anzahlung", DateTime.Today.AddDays(20) },
