@@ -650,11 +650,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
 				// The orderer's bank code comes from the resolved account, not from a parameter,
 				// so the account must be non-null here. The null check above ensures that.
 				ltReq.OrderingCustAcct.BankID.BankCode = account.BankCode;
-				// The chained assignment runs right to left. PayeeAcct.AcctNo gets the orderer's
-				// IBAN first, and that same value then goes into
-				// OrderingCustAcct.SubAccountCharacteristic. Both fields therefore hold the IBAN
-				// parameter, not payeeIBAN. The payee's own IBAN travels only in ltReq.IBAN.
-				ltReq.OrderingCustAcct.SubAccountCharacteristic = ltReq.PayeeAcct.AcctNo = IBAN;
+				// The orderer's sub-account and the payee's account (its IBAN) come from their
+				// own parameters.
+				ltReq.OrderingCustAcct.SubAccountCharacteristic = accountSubAccountCharacteristic;
+				ltReq.PayeeAcct.AcctNo = payeeIBAN;
 
 				//payee
 				ltReq.PayeeAcct.BankID.BankCode = payeeBankBIC;
@@ -825,10 +824,10 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 // from the looked-up account.
                 ltReq.OrderingCustAcct.BankID.CountryCode = "280";
                 ltReq.OrderingCustAcct.BankID.BankCode = account.BankCode;
-                // The chained assignment writes the orderer's IBAN into PayeeAcct.AcctNo and then
-                // into OrderingCustAcct.SubAccountCharacteristic. The payee's IBAN is carried only
-                // by ltReq.IBAN. Splitting this line into two assignments must keep both targets.
-                ltReq.OrderingCustAcct.SubAccountCharacteristic = ltReq.PayeeAcct.AcctNo = IBAN;
+                // The orderer's sub-account and the payee's account (its IBAN) come from their
+                // own parameters, as in the obsolete overload.
+                ltReq.OrderingCustAcct.SubAccountCharacteristic = accountSubAccountCharacteristic;
+                ltReq.PayeeAcct.AcctNo = payeeIBAN;
 
                 //payee
                 ltReq.PayeeAcct.BankID.BankCode = payeeBankBIC;
