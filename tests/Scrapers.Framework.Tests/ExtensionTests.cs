@@ -126,5 +126,12 @@ namespace Scrapers.Framework.Tests
             Assert.Equal(new[] { "ab cd efgh", "ijklmnop" }, Utilities.WrapText("ab cd efghijklmnop", 10));
             Assert.Equal(new[] { "abc", "def", "g" }, Utilities.SplitText("abcdefg", 3));
         }
+
+        [Fact]
+        public void ExtractFromStringKeepsTheValueWhenItsOnlySeparatorIsMissing()
+        {
+            Assert.Equal("Datum bis", Utilities.ExtractFromString("Datum bis", "", "colspan=\"5\">"));
+            Assert.Equal("Datum bis", Utilities.ExtractFromString("Datum bis", "Saldo ", ""));
+        }
     }
 }

@@ -279,18 +279,23 @@ namespace VELSAFEN.Web.Scraper {
             string after)
         {
             // An empty before takes the text up to the first after. An empty after takes the text
-            // from the first before. If that separator is missing, IndexOf returns -1 and
-            // Substring throws, or in the second case the start shifts by the separator length.
+            // from the first before. If that separator is missing, the value is returned unchanged.
             if (before == "")
             {
                 int idx = value.IndexOf(after);
-                value = value.Substring(0, idx);
+                if (idx > -1)
+                {
+                    value = value.Substring(0, idx);
+                }
                 return value;
             }
             if (after == "")
             {
                 int idx = value.IndexOf(before);
-                value = value.Substring(idx + before.Length);
+                if (idx > -1)
+                {
+                    value = value.Substring(idx + before.Length);
+                }
                 return value;
             }
             if (before != "" && after != "")
