@@ -27,8 +27,8 @@ namespace VELSAFEN.Web.Scraper
 		public OldDorbeZo ( String startUrl )
 		{
 			bpdSegments = new BACSegments();
-			accountOwnerRegex = new Regex("\\-" );
-			cardOwnerRegex = new Regex("\\:" );
+			accountOwnerRegex = new Regex("\\-\\s*(?<accountOwner>.*\\S)" );
+			cardOwnerRegex = new Regex("\\:\\s*(?<accountOwner>.*\\S)" );
 			accountNumberRegex = new Regex("(\\d{4})(\\d{4})(\\d{2})" );
 
 			// BPD segments are read once, here, and replayed unchanged on every ProcessHKVVB call.
