@@ -66,7 +66,7 @@ namespace BonusCardAdapter
             }
             XmlNodeList list = null;
             list = document.SelectNodes(a.h("VQBtAHMAYQBlAHQAegBlAC8AVQBtAHMAYQB0AHoA"));
-            if (list == null)
+            if (list == null || list.Count == 0)
             {
                 list = document.SelectNodes(a.h("VQBtAHMA5AB0AHoAZQAvAFUAbQBzAGEAdAB6AA=="));
             }
