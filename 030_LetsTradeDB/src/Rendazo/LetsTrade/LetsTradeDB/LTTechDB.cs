@@ -350,6 +350,8 @@ namespace Rendazo.LetsTrade.LetsTradeDB
                                 /* second try to read the file using UTF-8 if first attempt didn't work */
                                 try
                                 {
+                                    sr.BaseStream.Position = 0;
+                                    sr.DiscardBufferedData();
                                     MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(sr.ReadToEnd()));
                                     ms.Position = 0;
                                     xmlDocument.Load(ms);
