@@ -549,7 +549,7 @@ namespace Rendazo.Zalbenix
                         pageHeight = CmdLineParameters.StartPage.Height;
                         scrollBars = CmdLineParameters.StartPage.ScrollBars;
                     }
-                    validConfigLocation = !CmdLineParameters.ConfigFileNeeded || CmdLineParameters.ConfigFileExists;
+                    validConfigLocation = validConfigLocation || !CmdLineParameters.ConfigFileNeeded;
                 }
                 else
                 {
