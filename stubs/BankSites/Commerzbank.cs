@@ -74,8 +74,8 @@ namespace BankSites
                 for (int i = 0; i < fields.GetLength(0); i++)
                     html.Append("<input type='hidden' name='" + fields[i, 0] + "' value='" + Enc(fields[i, 1]) + "'/>");
                 html.Append("<input type='decimal' name='BESTAND.AMOUNT' value='" + (string)order.Attribute("amount") + "'/></div>"
-                    + "<input id='formAction:selectable:selectedIndex' name='formAction:selectable:selectedIndex'/><input id='fieldAccountOrderBankCode' name='fieldAccountOrderBankCode'/>"
-                    + "<input id='fieldIBAN' name='fieldIBAN'/><input id='fieldBIC' name='fieldBIC'/><div id='fieldAmount'></div>"
+                    + "<input id='formAction:selectable:selectedIndex' name='formAction:selectable:selectedIndex'/><input id='form:ktonr' name='form:ktonr'/>"
+                    + "<input id='fieldAccountOrderBankCode' name='fieldAccountOrderBankCode'/><input id='fieldAmount' name='fieldAmount'/><input id='form:txt' name='form:txt'/><input id='form:name' name='form:name'/>"
                     + "<select id='jform:anrede' name='anrede'><option value='0009'>Dauerauftrag</option><option value='\\f05'>Lastschrift</option></select>"
                     + "<select id='fieldExecutionCount' name='turnus'><option value='006'>monatlich</option><option value='0'>einmalig</option></select>"
                     + "<input type='button' name='pruefen' value='Prüfen'/>");

@@ -36,6 +36,9 @@ namespace Scrapers.Banks.Tests
                 Assert.Equal("changed", site.Executed.Single().Key);
                 Assert.Equal("K1", site.Executed[0].Value["formAction:selectable:selectedIndex"]);
                 Assert.Equal("0009", site.Executed[0].Value["anrede"]);
+                // Each value in its own field, the amount formatted once.
+                Assert.Equal(new[] { "9999999999", "37040044", "750,00", "Miete", "Miete" }, new[] { "form:ktonr", "fieldAccountOrderBankCode", "fieldAmount", "form:txt", "form:name" }
+                    .Select(field => site.Executed[0].Value[field]).ToArray());
 
                 BACSegment delete = Order("HKDAL", standingOrder.Concat(new object[] { "LIMITART", "LIMIT_CODE", "1", "LIMITGRENZE", "LIMITVALUE", "1000", "LIMITTAGE", "LIMIT_DAYS", "30" }).ToArray());
                 Assert.Contains(20, BankingHost.Codes(scraper.Execute(delete).Transactions[0]));

@@ -86,7 +86,7 @@ namespace VELSAFEN.Web.Scraper
               string orderBLZ = (string)orderTemporarySegment["BLZ", "BLZ"];
               {
                 // The decimal amount is converted with the current culture and then passed through
-                // FormatAmount. It is formatted once more when written into the form further down.
+                // FormatAmount, once; the form takes it as it is.
                 string orderAmount = FormatAmount(Convert.ToString((decimal)orderTemporarySegment["BESTAND", "AMOUNT"]));
                 {
                   string orderDescription1 = (string)orderTemporarySegment["KTOBEZ", "KTOBEZ"];
@@ -120,7 +120,7 @@ namespace VELSAFEN.Web.Scraper
                             throw new XmlStructureException("HTML-Element form:ktoID not found");
                           ktoIDElem.SetAttributeValue("value", orderUserKeyValue);
                           {
-                            HtmlNode elemKTONR = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='fieldAccountOrderBankCode']");
+                            HtmlNode elemKTONR = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='form:ktonr']");
                             if (elemKTONR == null)
                               throw new XmlStructureException("HTML-Element form:ktonr not found");
                             elemKTONR.SetAttributeValue("value", orderAccountNumber);
@@ -130,17 +130,17 @@ namespace VELSAFEN.Web.Scraper
                                 throw new XmlStructureException("HTML-Element form:blz not found");
                               elemBLZ.SetAttributeValue("value", orderBLZ);
                               {
-                                HtmlNode elemBIC = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='fieldIBAN']");
+                                HtmlNode elemBIC = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='fieldAmount']");
                                 if (elemBIC == null)
                                   throw new XmlStructureException("HTML-Element form:bic not found");
-                                elemBIC.SetAttributeValue("value", FormatAmount(orderAmount));
+                                elemBIC.SetAttributeValue("value", orderAmount);
                                 {
-                                  HtmlNode elemTXT = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='fieldBIC']");
+                                  HtmlNode elemTXT = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='form:txt']");
                                   if (elemTXT == null)
                                     throw new XmlStructureException("HTML-Element form:txt not found");
                                   elemTXT.SetAttributeValue("value", orderDescription1);
                                   {
-                                    HtmlNode elemNAME = currentHtmlDocument.DocumentNode.SelectSingleNode("//div[@id='fieldAmount']");
+                                    HtmlNode elemNAME = currentHtmlDocument.DocumentNode.SelectSingleNode("//input[@id='form:name']");
 
                                     if (elemNAME == null)
                                       throw new XmlStructureException("HTML-Element form:name not found");
