@@ -323,7 +323,8 @@ namespace VELSAFEN.Web.Scraper
 			// Index i is used in both lists, so the two pages must list the holdings in the same
 			// order, and NoBr must have at least as many rows.
 			HtmlAgilityPack.HtmlNodeCollection accountMarketSubEntries = HtmlAgilityPackExtensions.HtmlWebScraper.SafeSelectNodes(NoBr,
-							"//div[contains(@class, 'structuredProductsHoldings') and contains(@class, 'sphContentRow0') " +
+							"//div[contains(@class, 'structuredProductsHoldings') and contains(@class, 'sphContentRow0')" +
+							" or contains(@class, 'sphContentRow1') " +
 							"and (not(@id) or (@id!='Scrollable_Container_Structured_Products_Liquidity_Data_Container_Header'))]");
 
 
@@ -332,7 +333,7 @@ namespace VELSAFEN.Web.Scraper
 				BACSwiftStatementOfHoldingsEntry swiftEntry = new BACSwiftStatementOfHoldingsEntry(swiftResult);
 
 				// Summenzeile erreicht
-				if (currentDoc.DocumentNode.SelectSingleNode("//div[@class='portfolioTotalHoldingsValueInAccountCurrency']") != null)
+				if (accountExtendSubEntries[i].SelectSingleNode(".//div[@class='portfolioTotalHoldingsValueInAccountCurrency']") != null)
 					break;
 
 				// Metadaten
@@ -386,11 +387,11 @@ namespace VELSAFEN.Web.Scraper
 					if (matDate == null)
 						throw new ParseFailureException("Ausgelesene Wert ist kein Datum.");
 
-					// Keeps only the text before the date, written as dd.MM.yy, and drops "min.".
-					// For example, "min. 1.000 EUR 31.12.25" leaves " 1.000 EUR ". If the date
-					// does not appear in exactly that form, IndexOf returns -1 and Substring
-					// throws.
-					securitiesDateOrQty = securitiesDateOrQty.Substring(0, securitiesDateOrQty.IndexOf(matDate.Value.ToString("dd.MM.yy"))).Replace("min.", "");
+					// Keeps only the text before the date, found by its day and month (dd.MM.), so a
+					// two- or four-digit year both fit, and drops "min.". For example,
+					// "min. 1.000 EUR 31.12.25" leaves " 1.000 EUR ". If the date does not appear
+					// in that form, IndexOf returns -1 and Substring throws.
+					securitiesDateOrQty = securitiesDateOrQty.Substring(0, securitiesDateOrQty.IndexOf(matDate.Value.ToString("dd.MM."))).Replace("min.", "");
 
 					string euroStuck = "";
 
