@@ -1779,7 +1779,7 @@ namespace Rendazo.Windows.Controls
 		/// With no BrowserMessage handler attached, true shows a MessageBox captioned with
 		/// MessageCaption, and false leaves the dialog to the browser.
 		/// </summary>
-		[DefaultValue(false),
+		[DefaultValue(true),
 		Browsable(true)]
 		public bool HandleBrowserMessages{
 			get{
@@ -1814,9 +1814,11 @@ namespace Rendazo.Windows.Controls
 				return base.Url;
 			}
 			set{
-				// In design mode only base.Url is stored and no navigation starts.
-				base.Url = value;
-				if(!this.DesignMode){
+				// In design mode only base.Url is stored and no navigation starts; at runtime
+				// Navigate alone loads the page, since base.Url would start a second navigation.
+				if(this.DesignMode){
+					base.Url = value;
+				}else{
 					try{
 						Cursor.Current = Cursors.WaitCursor;
 						this.Navigate(value);
