@@ -334,7 +334,8 @@ namespace Rendazo.LetsTrade.LetsTradeDB
                             {
                                 if (sr.CurrentEncoding != Encoding.UTF8)
                                 {
-                                    MemoryStream ms = new MemoryStream(Encoding.Default.GetBytes(sr.ReadToEnd()));
+                                    string dbText = sr.ReadToEnd();
+                                    MemoryStream ms = new MemoryStream(sr.CurrentEncoding.GetBytes(dbText));
                                     ms.Position = 0;
                                     xmlDocument.Load(ms);
                                     ms.Close();
