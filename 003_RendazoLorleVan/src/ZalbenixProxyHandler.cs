@@ -234,7 +234,7 @@ namespace Rendazo.LorleVan {
                     }
                     try {
                         if (m_serverAddress != string.Empty) {
-                            // A Uri that cannot be parsed leaves the previous m_server in place.
+                            // A Uri that cannot be parsed leaves no server, so ServerValid is false.
                             m_server = new Uri(m_serverAddress);
                         }
                         else {
@@ -243,6 +243,7 @@ namespace Rendazo.LorleVan {
                     }
                     catch {
                         // definitiv keine gueltige URL
+                        m_server = null;
                     }
                 }
             }

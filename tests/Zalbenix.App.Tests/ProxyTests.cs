@@ -143,6 +143,8 @@ namespace Zalbenix.App.Tests
             Assert.Equal(2, proxy.Enabled);
             Assert.Equal(new Uri("http://proxy.example:3128/"), ((WebProxy)proxy.WebProxy).Address);
             Assert.Equal("bob", proxy.WebProxy.Credentials.GetCredential(proxy.Server, "Basic").UserName);
+            proxy.ServerAddress = "no such host:x"; // an entry that is no address replaces the valid one
+            Assert.False(proxy.ServerValid);
 
             SetRegistry("no such host:x", "", "");
             proxy = new ZalbenixProxyHandler();
