@@ -301,7 +301,7 @@ namespace Rendazo.Zalbenix
             if (submitAsync)
             {
                 m_CheckForSubmit = new FormSubmitDelegate(this.FormSubmit);
-                m_CheckForSubmit.BeginInvoke(null, null);
+                rendazoBrowser.BeginInvoke(m_CheckForSubmit);
                 Application.DoEvents();
             }
             else
