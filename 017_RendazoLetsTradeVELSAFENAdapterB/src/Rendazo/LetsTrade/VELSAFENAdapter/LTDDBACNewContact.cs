@@ -120,7 +120,8 @@ namespace Rendazo.LetsTrade.VELSAFENAdapter
             if (blz != global::b.i("MwAzADMANQA1ADUANQA1AA=="))
             {
                 m_BankXml = blzInfo.FindByBLZ(blz);
-                doc.LoadXml(m_BankXml);
+                if (!string.IsNullOrEmpty(m_BankXml))
+                    doc.LoadXml(m_BankXml);
                 m_Name = blzInfo.GetValue(m_BankXml, global::b.i("LwAvAEIAQQBOAEsALwBOAEEATQBFAA=="));
             }
             else
