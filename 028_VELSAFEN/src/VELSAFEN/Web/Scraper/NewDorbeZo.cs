@@ -85,7 +85,7 @@ public class NewDorbeZo : BACWebScraper
             bankMessage = new BACSegment("HIKAZ", 3);
             bankMessage["KUN", 1] = this.contact.UserID;
             bankMessage["LIMIT", 1] = "N";
-            bankMessage["LIMIT", 1] = "90";
+            bankMessage["LIMIT", 2] = "90";
             bankMessage.Verify();
             transHKVVB.ResponseSegments.Add(bankMessage);
             HtmlNode node = HtmlWebScraper.SafeSelectSingleNode(this.currentDoc, "//h3");

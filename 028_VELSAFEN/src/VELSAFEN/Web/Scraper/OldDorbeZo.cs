@@ -287,7 +287,7 @@ namespace VELSAFEN.Web.Scraper
 
 				//  Dates.
 				string strBookingDate = Utilities.HtmlDecode(row.SafeSelectSingleNode("td[1]").InnerText).Trim().Replace("Buchungstag", "");
-				string strValuteDate = Utilities.HtmlDecode(row.SafeSelectSingleNode("td[1]").InnerText).Trim().Replace("Valuta", "");
+				string strValuteDate = Utilities.HtmlDecode(row.SafeSelectSingleNode("td[2]").InnerText).Trim().Replace("Valuta", "");
 				// Reorders the first eight characters from ddMMyyyy to yyyyMMdd, e.g. "01022003"
 				// becomes "20030201". Substring throws if fewer than eight characters remain.
 				strBookingDate = strBookingDate.Substring(4, 4) + strBookingDate.Substring(2, 2) + strBookingDate.Substring(0, 2);
