@@ -287,8 +287,8 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                 "\n\t\t\t---- PainMessage " + request.PainMessage);
 
             // Cancelling checks only the order id and the pain message. Amount, payee and
-            // AllDataAvailable are not required here, but the standing order details are still
-            // read below.
+            // AllDataAvailable are not required here; the standing order details are passed on
+            // when the request has them.
             if (!string.IsNullOrEmpty(request.OrderId) && !string.IsNullOrEmpty(request.PainMessage))
             {
                 StandingOrderResponse response = new StandingOrderResponse();
@@ -306,7 +306,7 @@ namespace Rendazo.DalraNex.LetsTrade.Proxy
                     return response;
                 }
                 SEPAPainInformation sepaPainInformation = SEPAPainInformation.Deserialize(request.PainMessage);
-                StandingOrder_Details standingOrderDetails = new StandingOrder_Details
+                StandingOrder_Details standingOrderDetails = request.SEPAStandingOrderDetails == null ? null : new StandingOrder_Details
                 {
                     ExecDay = request.SEPAStandingOrderDetails.ExecutingDay,
                     Execute_FirstTimeOn = new VirtualDate(request.SEPAStandingOrderDetails.ExecuteFirstTimeOn),

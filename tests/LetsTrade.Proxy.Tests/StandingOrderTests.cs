@@ -112,7 +112,7 @@ namespace LetsTrade.Proxy.Tests
 
             StandingOrderResponse cancelled = service.CancelStandingOrder(GiroRequest(new CancelSEPAStandingOrderRequest
             {
-                SEPAStandingOrderDetails = details, OrderId = created.OrderID, PainMessage = order.PainMessage
+                OrderId = created.OrderID, PainMessage = order.PainMessage // no schedule details: a cancel needs none
             }));
             Assert.False(cancelled.ErrorOccured, cancelled.Message);
             Assert.Null(SepaStandingOrder(created.OrderID));
