@@ -50,6 +50,10 @@ namespace LetsTrade.Engine.Tests
 
             // The retry after the wrong PIN, in the same process.
             LTDDBACContact contact = NewContact("12345", out text);
+            Assert.Equal("1234567,7654321", string.Join(",", contact.Accounts.Select(a => a.Kontonummer)));
+            Assert.All(contact.Accounts, a => Assert.Equal(LTAccountType.Kontokorrent, a.AccountType));
+            Assert.Equal("DE02122990000001234567", ((LTDDBACAccount)contact.Accounts[0]).Account.IBAN);
+            Assert.Equal("anna", contact.Benutzerkennung);
 
             // The wizard's retry goes through the same setup, which keeps its transaction account.
             LTDDBACNewContact setup = new LTDDBACNewContact { NCUserID = "anna" };
@@ -58,10 +62,6 @@ namespace LetsTrade.Engine.Tests
             Assert.Null(setup.AccountSetup2(LTAccessType.PTAN, "1234567", "Girokonto", out text));
             Engine.Pin = "12345";
             Assert.NotNull(setup.AccountSetup2(LTAccessType.PTAN, "1234567", "Girokonto", out text));
-            Assert.Equal("1234567,7654321", string.Join(",", contact.Accounts.Select(a => a.Kontonummer)));
-            Assert.All(contact.Accounts, a => Assert.Equal(LTAccountType.Kontokorrent, a.AccountType));
-            Assert.Equal("DE02122990000001234567", ((LTDDBACAccount)contact.Accounts[0]).Account.IBAN);
-            Assert.Equal("anna", contact.Benutzerkennung);
 
             LTDDBACNewContact unknown = new LTDDBACNewContact();
             Assert.True(unknown.PopulateNewContact("12345678"));
